@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// unknow is the first member, so it is the default value.
+/// </summary>
+public enum BgAudioType
+{
+    unknow,
+    hall,
+    game
+}

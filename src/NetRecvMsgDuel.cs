@@ -1,0 +1,316 @@
+using System.Collections;
+using System.Collections.Generic;
+using Ether;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using LitJson;
+
+
+/// <summary>
+/// Implemented by the duel game scene, which receives parsed server messages for each game step.
+/// </summary>
+public interface INetRecvMsgDuelCallback
+{
+    void OnRecvFlushRoomPlayers ();
+    void OnRecvInitGameData(int playerId, int[] wonderCards, int[] develops, int turn);
+    void OnRecvSelectWonderCardComplete(int playerId, int turn, int confirmId, int[] wonderCards);
+    void OnRecvGameStart(int playerId, int eraAge, int conflictIndicator, int[] eraCards);
+    void OnRecvNewEraGameStart(int playerId, int eraAge, int startType, int[] eraCards);
+    void OnRecvSelectedDevelopCardComplete(int playerId, int nextRoundDevelop);
+
+    void OnRecvNewEraPlayerStartAction (int playerId);
+    void OnRecvBuildAbandonCardComplete(int playerId, int eraCard);
+    void OnRecvAbandonOppoHandCardComplete(int playerId, int rivalId, int cardNo, int abandonType);
+    void OnRecvSelectedCardComplete(int playerId, int eraCard, int wonderCard, int actionType);
+    void OnRecvAbandonOppoHandCardStart (int playerId, int rivalId, int[] rivalCards, int abandonType);
+    void OnRecvSelectedDevelopCardStart(int playerId, int[] develops, int from);
+    void OnRecvBuildAbandonCardStart(int playerId, int[] abandonEraCards);
+    void OnRecvGameTurnPlayer(int playerId);
+    void OnRecvGameOver(Duel_GameOverData data);
+    void OnRecvGameDataSyn (Duel_GameRestoreData data);
+    void OnRecvErrorMessage(int playerId);
+
+}
+public class NetRecvMsgDuel {
+
+    public INetRecvMsgDuelCallback recvMessageCallback = null;
+    /// <summary>
+    /// Holds the last message so the animation manager can replay it through RecvMessageInGame()
+    /// once an animation ends.
+    /// </summary>
+    private MessageBaseBean latestMessage = null;	//服务器那边发来的最新消息，不管是对方还是自己
+
+    public NetRecvMsgDuel ()
+    {
+
+    }
+
+    public void setNetRecvMessageCallback (INetRecvMsgDuelCallback recvMessageCallback)
+    {
+        this.recvMessageCallback = recvMessageCallback;
+    }
+
+    public void SetDelayRecvMessage(MessageBaseBean msg)
+    {
+        latestMessage = msg;
+    }
+
+    public MessageBaseBean GetLatestMessage()
+    {
+        return latestMessage;
+    }
+
+    public void RecvMessageInGame()
+    {
+        if (latestMessage != null)
+        {
+            RecvMessageInGame(latestMessage);
+        }
+    }
+
+
+    /// <summary>
+    /// Until the duel scene is ready, only the full state sync (100) is processed; it can rebuild
+    /// the scene state by itself.
+    /// </summary>
+    public void RecvMessageInGame(MessageBaseBean msg)
+    {
+        if (!Duel_Game.gameScenceFine)
+        {
+			if(msg.code != 100)
+            return;
+        }
+		JsonData data = null;
+        int iOpCode = msg.code;
+        switch (iOpCode)
+        {
+            case 201:
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvInitGameData((int)data["playerId"], JsonMapper.ToObject<int[]>(data["wonders"].ToJson()),
+                    JsonMapper.ToObject<int[]>(data["develops"].ToJson()), (int)data["turn"]);
+                break;
+
+            case 202:
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvSelectWonderCardComplete((int)data["playerId"], (int)data["turn"], (int)data["confirmId"],
+                                                        JsonMapper.ToObject<int[]>(data["cardNo"].ToJson())); 
+                break;
+
+            case 203:
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvGameStart((int)data["playerId"], (int)data["eraAge"], (int)data["conflictIndicator"],
+                                                    JsonMapper.ToObject<int[]>(data["eraData"].ToJson()));
+                break;
+
+            // While an animation plays, the message is stored with its step and handled
+            // afterwards, so the board does not jump ahead of the visuals.
+            case 204:
+                if (Duel_AnimationManager.Instance.IsPlaying())
+                {
+                    Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepNewEra, msg);
+                    return;
+                }
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvNewEraGameStart((int)data["playerId"], (int)data["eraAge"],
+							(int)data["startType"], JsonMapper.ToObject<int[]>(data["cards"].ToJson()));
+                break;
+
+            case 205:
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvSelectedDevelopCardComplete((int)data["playerId"], (int)data["develop"]);
+                break;
+
+			case 206: // new era start for the first action
+				data = JsonMapper.ToObject(msg.body);
+				recvMessageCallback.OnRecvNewEraPlayerStartAction((int)data["playerId"]);
+				break;
+
+            // The completion callback always runs at once; only the follow-up develop-card choice
+            // waits for an animation.
+            case 208:
+                Duel_AnimationManager.Instance.StartToDelayMessage();
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvBuildAbandonCardComplete((int)data["playerId"], (int)data["eraCard"]);
+                int actionType2 = (int)data["action"]["actionType"];
+                if (actionType2 == DuelData.DUEL_ACTION.DEVELOP)
+                {
+                    if (Duel_AnimationManager.Instance.IsPlaying())
+                    {
+                        Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepBuildOrDiscard, msg);
+                        return;
+                    }
+                    recvMessageCallback.OnRecvSelectedDevelopCardStart((int)data["playerId"],
+                                                                       JsonMapper.ToObject<int[]>(data["action"]["develop"].ToJson()),
+                    (int)data["action"]["from"]
+                                                                   
+                                                                  );
+                }
+                break;
+
+            case 209:
+                data = JsonMapper.ToObject(msg.body);
+                Duel_AnimationManager.Instance.StartToDelayMessage();
+                recvMessageCallback.OnRecvAbandonOppoHandCardComplete((int)data["playerId"], (int)data["rivalId"], (int)data["cardNo"], (int)data["abandonType"]);
+                break;
+
+            // actionType decides what the player must do next: discard from the rival's hand, pick
+            // a development, or pick a card to discard after building. Other values have no
+            // follow-up.
+            case 210:
+                data = JsonMapper.ToObject(msg.body);
+                Duel_AnimationManager.Instance.StartToDelayMessage();
+                recvMessageCallback.OnRecvSelectedCardComplete((int)data["playerId"], (int)data["eraCard"], (int)data["wonderCard"],
+														(int)data["actionType"]);
+                int actionType = (int)data["action"]["actionType"];
+                switch (actionType)
+                {
+                    case DuelData.DUEL_ACTION.DISCARD:
+                        if (Duel_AnimationManager.Instance.IsPlaying())
+                        {
+                            Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepSelectCard, msg);
+                            return;
+                        }
+                        recvMessageCallback.OnRecvAbandonOppoHandCardStart((int)data["playerId"], (int)data["action"]["rivalId"],
+                                                                           JsonMapper.ToObject<int[]>(data["action"]["rivalCards"].ToJson()),
+                                                                           (int)data["action"]["abandonType"]);
+                        break;
+                    case DuelData.DUEL_ACTION.DEVELOP:
+                        if (Duel_AnimationManager.Instance.IsPlaying())
+                        {
+                            Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepBuildOrDiscard, msg);
+                            return;
+                        }
+                        recvMessageCallback.OnRecvSelectedDevelopCardStart((int)data["playerId"],
+                                                                           JsonMapper.ToObject<int[]>(data["action"]["develop"].ToJson()),
+                                                                           (int)data["action"]["from"]
+                                                                          );
+                        break;
+                    case DuelData.DUEL_ACTION.BUILDING:
+                        if (Duel_AnimationManager.Instance.IsPlaying())
+                        {
+                            Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepDiscardAndSelectNextCardAciton, msg);
+                            return;
+                        }
+                        recvMessageCallback.OnRecvBuildAbandonCardStart((int)data["playerId"], JsonMapper.ToObject<int[]>(data["action"]["abandonEra"].ToJson()));
+                        break;
+                    default:
+                        break;
+                }
+                break;
+
+            case 211:
+                if (Duel_AnimationManager.Instance.IsPlaying())
+                {
+                    Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepGameTurn, msg);
+                    return;
+                }
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvGameTurnPlayer((int)data["playerId"]);
+                break;
+
+            case 213:
+                if (Duel_AnimationManager.Instance.IsPlaying())
+                {
+                    Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepGameOver, msg);
+                    return;
+                }
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvGameOver(JsonMapper.ToObject<Duel_GameOverData>(data.ToJson()));
+                break;
+            case 100:
+                data = JsonMapper.ToObject(msg.body);
+                recvMessageCallback.OnRecvGameDataSyn(JsonMapper.ToObject<Duel_GameRestoreData>(data.ToJson()));
+			    break;
+			case 500:
+				data = JsonMapper.ToObject(msg.body);
+				// An error without a playerId is ignored.
+				if (((IDictionary)data).Contains("playerId"))
+					recvMessageCallback.OnRecvErrorMessage((int)data["playerId"]);
+				break;
+        }
+    }
+	
+
+    /// <summary>
+    /// Safe to call before a callback is registered; it then does nothing.
+    /// </summary>
+    public void RecvFlushRoomPlayers()
+    {
+        if (recvMessageCallback != null)
+        {
+            recvMessageCallback.OnRecvFlushRoomPlayers();
+        }
+    }
+
+    /// <summary>
+    /// Seconds to wait after a replayed message before playing the next one; unknown codes and
+    /// empty input give 0. For code 210 the wait is 7 s only when a follow-up action is shown.
+    /// </summary>
+    public float GetReplayMessageDelayTime(string msg)
+    {
+        float delay = 0.0f;
+        if (msg == null || msg.Length <= 0)
+            return delay;
+
+        MessageBaseBean messageData = JsonMapper.ToObject<MessageBaseBean>(msg);
+        JsonData data = JsonMapper.ToObject(messageData.body);
+        int code = messageData.code;
+        switch (code)
+        {
+            case 201:
+                delay = 3.0f;
+                break;
+
+            case 202:
+                delay = 3.0f;
+                break;
+
+            case 203:
+                delay = 7.0f;
+                break;
+
+            case 204:
+                delay = 10.0f;
+                break;
+
+            case 205:
+                delay = 3.0f;
+                break;
+
+			case 206:
+				delay = 3.0f;
+				break;
+
+            case 208:
+                delay = 4.0f;
+                break;
+
+            case 209:
+                delay = 3f;
+                break;
+
+            case 210:
+                switch ((int)data["action"]["actionType"])
+                {
+                    case DuelData.DUEL_ACTION.DISCARD:
+                    case DuelData.DUEL_ACTION.DEVELOP:
+                    case DuelData.DUEL_ACTION.BUILDING:
+                        delay = 7f;
+                        break;
+                    default:
+                        delay = 0f;
+                        break;
+                }
+                break;
+
+            case 211:
+                delay = 7.0f;
+                break;
+
+            case 213:
+                delay = 15.0f;
+                break;
+        }
+        return delay;
+    }
+}
