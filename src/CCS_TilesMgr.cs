@@ -1182,6 +1182,7 @@ public class CCS_TilesMgr : MonoBehaviour
         {
             RefreshFlagCount();
             m_nAnimFlagFly = 0;
+            needDelFlagDataList.Clear();
         }
         else
         {

@@ -18,6 +18,17 @@ public class Duel_AnimationManager
     public const int NextToBuildAbandonCard = 5;
     public const int NextToGameOver = 6;
 
+    // 动画播放时延迟处理的消息步骤 (与 NextTo* 的值一一对应)
+    public static class DuelAnimationStep
+    {
+        public const int StepNewEra = NextToNewEraGame;
+        public const int StepGameTurn = NextToTurnPlayer;
+        public const int StepBuildOrDiscard = NextToSelectDevelop;
+        public const int StepSelectCard = NextToAbandonOppoHandCard;
+        public const int StepDiscardAndSelectNextCardAciton = NextToBuildAbandonCard;
+        public const int StepGameOver = NextToGameOver;
+    }
+
     private bool isPlaying;
     private int nextStep;
     private MessageBaseBean nextMessage;

@@ -473,7 +473,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     //玩家建造奇观后更新信息
     public void BuildWonderToUpdatePlayerInfo(int playerId, int wonderCardNo)
     {
-        if (wonderCardNo <= 0 || playerId <= 0)
+        if (wonderCardNo <= 0 || playerId < 0)
         {
             return;
         }
@@ -505,6 +505,8 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                 panelLeftConflict.eventAnimFinish = OnWarFireAnimFinish;
                 panelLeftConflict.PlayWarFireAnimation(lastConflictIndicator, currentConflictIndicator, MilitaryGoldByWarFlag(), playerId);
             }
+            else
+                Duel_AnimationManager.Instance.FinishToContinueMessage();
         }
     }
 
@@ -873,7 +875,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
             {
                 PlayGainNewScienceAnimation(playerId, eraCardData.worth.scienceID);
             }
-            else if (playerInfo.ownScience[eraCardData.worth.scienceID] == 2)
+            else
             {
                 //已经拥有此科技图标 -> 直接发送动画结束消息
                 Duel_AnimationManager.Instance.FinishToContinueMessage();
@@ -989,7 +991,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     // 设置轮流优先玩家
     private void SetNewEraPlayerStart(int playerId)
     {
-        if (playerId <= 0)
+        if (playerId < 0)
         {
             Debug.Log("不存在此玩家！");
             return;
@@ -1065,6 +1067,8 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
             anim.eventAnimFinish = OnBuildEraCardsFinish;
             anim.Play();
         }
+        else
+            Duel_AnimationManager.Instance.FinishToContinueMessage();
         SetTableEraCardClickedEnable(false);
         panelGameActionHint.Dismiss();
 
@@ -1137,6 +1141,8 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                         anim.eventAnimFinish = OnBuildEraCardsFinish;
                         anim.Play();
                     }
+                    else
+                        Duel_AnimationManager.Instance.FinishToContinueMessage();
                     break;
                 }
             case 1: // 弃牌
@@ -1151,7 +1157,8 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                         Refresh_ResPanel();
                         AddOrRemoveInAbandonCards(eraCard, true);
                     }
-
+                    else
+                        Duel_AnimationManager.Instance.FinishToContinueMessage();
                     break;
                 }
 

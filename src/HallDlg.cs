@@ -336,7 +336,7 @@ public class HallDlg : MonoBehaviour {
         {
             canBeLoadMore = true;
         }
-        if(totalPage < page)
+        if(totalPage < page && page > 1)
         {
             canBeLoadMore = false;
             return;

@@ -2,15 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public enum HallPageEnum
-{
-    main = 0,
-    shop,
-    rank,
-    personal = 4,
-    setting,
-}
-
 public class HallBottomDlg : MonoBehaviour {
 
     [SerializeField]

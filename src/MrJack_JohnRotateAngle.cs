@@ -82,7 +82,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
             MrJack_MapUnit mapUnitSc = mapUnit.GetComponent<MrJack_MapUnit>();
             // Only Normal and Well tiles are highlighted; any other kind left in the list stays in
             // it without being shown.
-            if (mapUnitSc.mapUnitKind == MapUnitKind.Normal || mapUnitSc.mapUnitKind == MapUnitKind.Well)
+            if (mapUnitSc.mapUnitKind == MapUnitKind.Street || mapUnitSc.mapUnitKind == MapUnitKind.Well)
             {
                 Transform mImgTrans = mapUnit.Find("highlight_img");
                 if (mImgTrans != null)

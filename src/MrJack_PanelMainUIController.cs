@@ -119,7 +119,7 @@ public class MrJack_PanelMainUIController : UIControllerBase
         instance = null;
     }
     
-    public void ShowUIMsgBox(string msg, float timeDelay)
+    public void ShowUIMsgBox(string msg, float timeDelay = 0f)
     {
         CommonFunc.ShowMessage(msg, timeDelay, null);
     }
@@ -143,7 +143,7 @@ public class MrJack_PanelMainUIController : UIControllerBase
     /// </summary>
     /// <param name="msg"></param>
     /// <param name="timeDelay"></param>
-    public void ShowIdentityMsg(string msg, float timeDelay)
+    public void ShowIdentityMsg(string msg, float timeDelay = 0f)
     {
         MrJack_ShowIdentityPanelController.Instance.ShowMsg(msg, timeDelay);
     }
@@ -347,7 +347,7 @@ public class MrJack_PanelMainUIController : UIControllerBase
     /// </summary>
     /// <param name="uiName"></param>
     /// <returns></returns>
-    public GameObject AddUI(UILayer layer, string uiName, int siblingIndex)
+    public GameObject AddUI(UILayer layer, string uiName, int siblingIndex = int.MaxValue)
     {
         GameObject uiGameObject = MrJack_GameResourcesManager.GetUIPrefab(uiName);
         uiGameObject = AddChild(GetLayerContainer(layer), uiGameObject, siblingIndex);

@@ -179,7 +179,7 @@ public class MrJack_UICardListController : MonoBehaviour
         _tempJackCardObj.transform.SetParent(_showJackObj.transform, false);
         _tempJackCardObj.name = "JackCard";
         //只有自己选了人，才能看到牌正面
-        if (MrJack_GameDefaultManager.Instance._roleKind == ChessRoleKind.Jack)
+        if (MrJack_GameDefaultManager.Instance._roleKind == RoleKind.Jack)
         {
             _tempJackCardObj.transform.Find("back").gameObject.SetActive(false);
             _tempJackCardObj.transform.Find("front").gameObject.SetActive(true);

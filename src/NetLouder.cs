@@ -197,6 +197,10 @@ public class NetLouder
             else
                 playingTweener.Complete(true);
         }
+        else
+        {
+            PlayLouder();
+        }
     }
 
 
@@ -210,7 +214,7 @@ public class NetLouder
                 Transform MainPanel = UIRootManager.Instance.transMainPanel.Find("UpPanel");
 
                 Transform top1 = MainPanel.Find("Encyclopedia");
-                Transform subLou1 = top1.GetComponentInChildren<NotificationAnimation>().transform;
+                Transform subLou1 = top1.GetComponentInChildren<NotificationAnimation>(true).transform;
                 if (subLou1.gameObject.activeInHierarchy)
                 {
                     NotificationAnimation ShowMsg = subLou1.GetComponent<NotificationAnimation>();
@@ -230,7 +234,7 @@ public class NetLouder
                 }
 
                 Transform top2 = MainPanel.Find("Fight");
-                Transform subLou2 = top2.GetComponentInChildren<NotificationAnimation>().transform;
+                Transform subLou2 = top2.GetComponentInChildren<NotificationAnimation>(true).transform;
                 if (subLou2.gameObject.activeInHierarchy)
                 {
                     NotificationAnimation ShowMsg = subLou2.GetComponent<NotificationAnimation>();

@@ -276,7 +276,6 @@ public class NetManager
         {
             // A shared client gets no game disconnect or reconnecting handler here; its drops are
             // reported by the announcement handlers set in NotificationConnectCallback.
-            client.reConnectingCallback -= reConnectingCallback;
             client.receivedMessageCallback -= receivedMessageCallback;
             client.connectCallback -= ClientConnectAgainCallback;
             client.disConnectCallback -= disConnectCallback;
@@ -546,6 +545,7 @@ public class NetManager
     {
         Debug.Log("roomBeKickCallback");
 
+        RequestLeaveRoom();
         SceneManager.LoadScene("Login");
     }
 

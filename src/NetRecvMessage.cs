@@ -886,34 +886,44 @@ public class NetRecvMessage
 
     #region 显示隐藏提示红点
     /// <summary>
-    /// Each path must exist in its scene, because Find is not null-checked. A scene not listed here
-    /// is ignored.
+    /// The red dot is found under its active parent, so a hidden dot can be shown again. A scene not
+    /// listed here is ignored.
     /// </summary>
     public void SetNotificationVisible(bool visible)
     {
         switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
         {
             case "Hall":
-                GameObject.Find("Canvas/Room/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Canvas/Room/ButtonChat", "ImageNotification", visible);
                 break;
             case "Carcassonne":
-                GameObject.Find("Canvas/GameBottom/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Canvas/GameBottom/ButtonChat", "ImageNotification", visible);
                 break;
             case "Manila":
-                GameObject.Find("Canvas/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Canvas/ButtonChat", "ImageNotification", visible);
                 break;
             case "Duel":
-                GameObject.Find("Canvas/PanelPlayerSelfInfo/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Canvas/PanelPlayerSelfInfo/ButtonChat", "ImageNotification", visible);
                 break;
             case "Stones":
-                GameObject.Find("Canvas/Root/PlayersLayer/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Canvas/Root/PlayersLayer/ButtonChat", "ImageNotification", visible);
                 break;
             case "MrJack":
-                GameObject.Find("UIMain/Camera/Canvas/PanelMain/PanelPopupTip/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("UIMain/Camera/Canvas/PanelMain/PanelPopupTip/ButtonChat", "ImageNotification", visible);
                 break;
             case "Bricks":
-                GameObject.Find("Root/UILayer/Canvas/ButtonChat/ImageNotification").SetActive(visible);
+                SetChildActive("Root/UILayer/Canvas/ButtonChat", "ImageNotification", visible);
                 break;
+        }
+    }
+
+    private void SetChildActive(string parentPath, string childName, bool visible)
+    {
+        GameObject parent = GameObject.Find(parentPath);
+        Transform child = parent != null ? parent.transform.Find(childName) : null;
+        if (child != null)
+        {
+            child.gameObject.SetActive(visible);
         }
     }
     #endregion
@@ -1376,7 +1386,7 @@ public class NetRecvMessage
             //观战
             CommonFunc.ShowMessage("杰克先生暂不支持观战，已退回到大厅", 0f, null);
 
-            NetManager.Instance().room.leave();
+            NetManager.Instance().RequestLeaveRoom();
             UnityEngine.SceneManagement.SceneManager.LoadScene("Hall");
         }
     }

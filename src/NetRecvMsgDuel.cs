@@ -6,31 +6,6 @@ using UnityEngine.SceneManagement;
 using LitJson;
 
 
-/// <summary>
-/// Implemented by the duel game scene, which receives parsed server messages for each game step.
-/// </summary>
-public interface INetRecvMsgDuelCallback
-{
-    void OnRecvFlushRoomPlayers ();
-    void OnRecvInitGameData(int playerId, int[] wonderCards, int[] develops, int turn);
-    void OnRecvSelectWonderCardComplete(int playerId, int turn, int confirmId, int[] wonderCards);
-    void OnRecvGameStart(int playerId, int eraAge, int conflictIndicator, int[] eraCards);
-    void OnRecvNewEraGameStart(int playerId, int eraAge, int startType, int[] eraCards);
-    void OnRecvSelectedDevelopCardComplete(int playerId, int nextRoundDevelop);
-
-    void OnRecvNewEraPlayerStartAction (int playerId);
-    void OnRecvBuildAbandonCardComplete(int playerId, int eraCard);
-    void OnRecvAbandonOppoHandCardComplete(int playerId, int rivalId, int cardNo, int abandonType);
-    void OnRecvSelectedCardComplete(int playerId, int eraCard, int wonderCard, int actionType);
-    void OnRecvAbandonOppoHandCardStart (int playerId, int rivalId, int[] rivalCards, int abandonType);
-    void OnRecvSelectedDevelopCardStart(int playerId, int[] develops, int from);
-    void OnRecvBuildAbandonCardStart(int playerId, int[] abandonEraCards);
-    void OnRecvGameTurnPlayer(int playerId);
-    void OnRecvGameOver(Duel_GameOverData data);
-    void OnRecvGameDataSyn (Duel_GameRestoreData data);
-    void OnRecvErrorMessage(int playerId);
-
-}
 public class NetRecvMsgDuel {
 
     public INetRecvMsgDuelCallback recvMessageCallback = null;

@@ -50,8 +50,7 @@ public class NicknameChangeDlg : MonoBehaviour
 		}
 
 		/// <summary>
-		/// A cost of 0 hides the price panel. The cost field on the dialog itself is never set
-		/// here, so it keeps its default.
+		/// A cost of 0 hides the price panel.
 		/// </summary>
 		internal static void CreatNicknameChangeDlg(Transform transParent, GameObject prefab, int cost)
 		{
@@ -60,6 +59,7 @@ public class NicknameChangeDlg : MonoBehaviour
 				goNicknameChangeDlg.transform.SetParent(transParent, false);
 
 				var nicknameChange = goNicknameChangeDlg.GetComponent<NicknameChangeDlg>();
+				nicknameChange.cost = cost;
 				if (cost == 0)
 				{
 					nicknameChange.diamondCost.gameObject.SetActive(false);

@@ -52,7 +52,7 @@ public class PanelBidDirector : MonoBehaviour
     public void OnClickDec()
     {
         AudioManager_Manila.Instance.PlayExfSound("sound_btn_click");
-        if (price <= currentPrice)
+        if (price <= currentPrice + 1)
         {
            return;
         }

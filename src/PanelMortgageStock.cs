@@ -63,11 +63,12 @@ public class PanelMortgageStock : MonoBehaviour
                 imagStatus[index].gameObject.SetActive(true);
                 mortgageNum[index]++;
                 textStockMortgageNum[index].text = mortgageNum[index]+"";
-                // Adds an entry per click holding the running count, so two clicks on one type
-                // give entries with num 1 and num 2, not one entry with 2.
+                // One entry per type holding the running count: two clicks on one type give one
+                // entry with num 2.
                 StockData _stockData = new StockData();
                 _stockData.flag = index;
                 _stockData.num = mortgageNum[index];
+                loanList.RemoveAll(item => item.flag == index);
                 loanList.Add(_stockData);
             }
         }

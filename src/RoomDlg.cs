@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Mr_Jack;
 
 public class RoomDlg : MonoBehaviour
 {
@@ -184,7 +185,7 @@ public class RoomDlg : MonoBehaviour
     public void OnClick_Share()
     {
         AudioManager.Instance().PlayBtnClick();
-        globalListener.ShareSDK_Invite();
+        GameObject.Find("GlobalListener").GetComponent<GlobalListener>().ShareSDK_Invite();
     }
 
     public void OnClick_Speak()

@@ -29,8 +29,8 @@ public class RoomItem : MonoBehaviour
     private void RequestEnterRoom()
     {
         RoomItemData data = NetManager.Instance().userData.GetRoomItemDataByID(roomID);
-        // A room id of zero or below means the room is gone.
-        if (data.roomid <= 0)
+        // No entry, or a room id of zero or below, means the room is gone.
+        if (data == null || data.roomid <= 0)
         {
             CommonFunc.ShowMessage("此房间已销毁，无法加入", 0);
             return;

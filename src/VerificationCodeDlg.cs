@@ -3,12 +3,6 @@ using UnityEngine.UI;
 using System.Text.RegularExpressions;
 using UnityEngine.Events;
 
-public enum CodeType
-{
-    SendCode,
-    SendForgetCode,
-    SendBindPhone,
-}
 public abstract class VerificationCodeDlg : MonoBehaviour
 {
     [SerializeField]

@@ -65,6 +65,7 @@ public class WebSendMessage : MonoBehaviour {
 			}
 			var loadFab =  Resources.Load<GameObject> ("Prefabs/UI/CheckUserSuspend");
 			GameObject window = GameObject.Instantiate (loadFab) as GameObject;
+			window.name = "CheckUserSuspend";
 			window.transform.SetParent (traCanvas, false);
 		}
 	}

@@ -150,6 +150,7 @@ namespace Bricks
 		private void Start()
 		{
 			mode = GameSettingControl.Instance ().mode;
+			if (mode == GameMode.Guide) GameSettingControl.Instance ().playerNum = 2;	//新手指导为两人
 			
 			FitMainCameraFieldViewToScreen(750,1334,5.431135f);
 			InitGame();
@@ -354,10 +355,11 @@ namespace Bricks
 					timeCount = 0;
 					// On timeout, the local player's unfinished pick or placement is cancelled.
 					// Spectators have no choice to cancel.
-					if (me != null) {
+					if (me != null && GameSettingControl.Instance ().mode == GameMode.Online) {
 						if (state == GameState.PlayerTurn || state == GameState.SelfChoosing) {
 							state = GameState.Wait;
 							CancelChoose ();
+							InvokeCompleteMessage ();
 						}
 					}
 				}
@@ -1419,6 +1421,7 @@ namespace Bricks
 								//提示等待他家执行
 								ShowToast("等待"+(turnSeat + 1)+"号玩家执行");
 							}
+							if(GameSettingControl.Instance().mode != GameMode.Online || state != GameState.PlayerTurn)
 							InvokeCompleteMessage();
 							break;
 						}
@@ -1454,6 +1457,7 @@ namespace Bricks
 							return;
 						}
 					}
+					InvokeCompleteMessage();
 					break;
 				
 				case 214:
@@ -2206,6 +2210,7 @@ namespace Bricks
 			{
 				for (int i = 0; i < meControl.actionBean.dish.transform.GetChild(0).childCount; i++)
 				{
+					if(meControl.actionBean.dish.transform.GetChild(0).GetChild(i).childCount == 0) continue;
 					Transform brakeTrans = meControl.actionBean.dish.transform.GetChild(0).GetChild(i).GetChild(0);
 					if(brakeTrans.GetComponent<BrakeControl>().brakeBean.tiling == theColor)
 					{
@@ -2544,6 +2549,7 @@ namespace Bricks
 		//显示游戏结束界面
 		private void ShowGameOver()
 		{
+			if(gameResoultBean == null && (GameSettingControl.Instance().mode == GameMode.Online || GameSettingControl.Instance().mode == GameMode.History)) return;
 			panel_gameOver.SetActive(true);
 			string description = null;
 
@@ -3870,7 +3876,7 @@ namespace Bricks
 			// the current state.
 			rtmpControl.InitCallback(new VoiceController.StartPublishCallback(() =>
 			{
-				if(rtmpControl.curPublisherState == VoiceController.PublisherState.PUBLISHER_WAIT_SEQ)
+				if(rtmpControl.curPublisherState == Rtmp.RtmpClient.RtmpPublisherState.Publishing)
 				{
 					ShowToast("连麦成功，请发言");
 				}

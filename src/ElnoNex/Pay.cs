@@ -129,7 +129,7 @@ namespace ElnoNex
         {
             // Stored before any native work so a result arriving at once already has a target.
             aliPayCallback = callback;
-            initAndroidNative();
+            initAndroidNative(1, param);
         }
 
         /// <summary>
@@ -139,11 +139,12 @@ namespace ElnoNex
         {
             // Stored before any native work so a result arriving at once already has a target.
             wxPayCallback = callback;
-            initAndroidNative();
+            initAndroidNative(2, param);
         }
 
-        static void initAndroidNative()
+        static void initAndroidNative(int payType, string param)
         {
+            PayNative.StartPay(payType, param, elnoNexNativeCallback);
         }
     }
 }

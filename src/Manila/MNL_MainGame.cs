@@ -1220,7 +1220,7 @@ namespace Manila
                     }
                 }
 
-                if (boardlist != null || boardlist.Count > 0)
+                if (boardlist != null && boardlist.Count > 0)
                 {
                     panelPirateRobberyAction.Show(boardlist, timeout);
 

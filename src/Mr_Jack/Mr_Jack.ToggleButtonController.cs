@@ -19,6 +19,27 @@ namespace Mr_Jack
 			}
 		}
 
+		/// <summary>
+		/// RoomDlg 的准备按钮用：设置状态不换图片，ChangeButtonImage 翻转状态并换图片（不回调）。
+		/// </summary>
+		public bool isOn
+		{
+			get
+			{
+				return IsOn;
+			}
+			set
+			{
+				_clickCount = value ? 1 : 0;
+			}
+		}
+
+		public void ChangeButtonImage()
+		{
+			_clickCount ++;
+			GetComponent<Image>().sprite = IsOn ? _onImage : _offImage;
+		}
+
 		void Start () 
 		{
 			_toggleButton = GetComponent<Button>();

@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using Stones;
+using UnityEngine;
+using UnityEngine.UI;
+using static Player.Build;
+
+namespace Player
+{
+	// Scene "Stones": "Canvas/Root" with Stones.StonesGame and the objects it reads from its fields; the prefabs of the
+	// cards, nobles and stones, and the card highlight sprite holders.
+	static partial class Scenes
+	{
+		static partial void RegisterStones()
+		{
+			EngineHost.RegisterScene("Stones", BuildStones);
+			foreach (string name in new[] { "bg_enableCard", "bg_enableCard2" })
+				BricksSpriteHolder("Prefabs/Stones/Image/" + name);
+			EngineHost.RegisterPrefab("Stones/Card", () =>
+			{
+				GameObject go = Go("Card");
+				Add<Image>(go);
+				Add<Card>(go);
+				Ui<Image>(go, "Bg");
+				Ui<Text>(go, "Score");
+				Ui<Image>(go, "Color");
+				Ui<Text>(go, "Cost");
+				Ui<Text>(go, "Level");
+				Add<Image>(Go("Highlight", go, false));
+				return go;
+			});
+			EngineHost.RegisterPrefab("Stones/Noble", () =>
+			{
+				GameObject go = Go("Noble");
+				Add<Image>(go);
+				Add<Noble>(go);
+				Ui<Text>(go, "Text");
+				return go;
+			});
+			for (int c = 0; c < 6; c++)
+			{
+				int color = c;
+				EngineHost.RegisterPrefab("Stones/Stone" + c, () =>
+				{
+					GameObject go = Go("Stone" + color);
+					Add<Image>(go);
+					Add<Stone>(go).color = color;
+					return go;
+				});
+			}
+		}
+
+		static Button StonesButton(GameObject parent, string path, UnityEngine.Events.UnityAction action)
+		{
+			Button b = Ui<Button>(parent, path);
+			Add<Image>(b.gameObject);
+			b.onClick.AddListener(action);
+			return b;
+		}
+
+		static void BuildStones()
+		{
+			GameMode mode = GameRuleSetting.instance().mode;
+			GameObject camera = Go("Main Camera");
+			Camera cam = Add<Camera>(camera);
+			GameObject canvas = Go("Canvas");
+			Add<Canvas>(canvas);
+			VoiceController voice = Add<VoiceController>(canvas);
+			GameObject root = Go("Root", canvas);
+			StonesGame sg = Add<StonesGame>(root);
+			sg.MainCamera = cam;
+			sg.rtmpControl = voice;
+			sg.layer_activeShow = Go("ActiveShow", root);
+			sg.layer_touch = Go("TouchLayer", root, false);
+
+			sg.cardGroup = Go("CardGroup", root);
+			for (int i = 0; i < 26; i++)
+			{
+				Vector3 pos;
+				if (i < 3)
+					pos = new Vector3(-300f, 200f - i * 150f, 0f);			// decks
+				else if (i < 15)
+					pos = new Vector3(-150f + (i - 3) % 4 * 120f, 200f - (i - 3) / 4 * 150f, 0f);	// shown cards
+				else if (i < 21)
+					pos = new Vector3(-300f + (i - 15) * 80f, -250f, 0f);	// stone piles
+				else
+					pos = new Vector3(350f, 250f - (i - 21) * 100f, 0f);	// nobles
+				Go("Slot" + i, sg.cardGroup).transform.localPosition = pos;
+			}
+			sg.stonesLayer = Go("StonesLayer", root);
+			sg.playersLayer = Go("PlayersLayer", root);
+			sg.playerViews = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject p = Go("Player" + i, sg.playersLayer);
+				p.transform.position = new Vector3(-500f + i * 300f, -400f, 0f);
+				Add<Stones.Player>(p);
+				GameObject info = Go("Info", p);
+				Ui<Text>(info, "Name");
+				Ui<Text>(info, "Score");
+				Ui<Text>(info, "Stones");
+				Ui<Text>(info, "Cards");
+				Go("ChooseBox", p);
+				Go("Highlight", p, false);
+				Go("Cover", p, false);
+				sg.playerViews[i] = p;
+			}
+			Go("ImageNotification", StonesButton(sg.playersLayer, "ButtonChat", sg.OnClick_Chat).gameObject, false);
+			Add<ChatDlg>(Go("Chat", root, false));
+
+			sg.view_chooseNoble = Go("ChooseNoble", root, false);
+			for (int i = 0; i < 5; i++)
+				Go("Slot" + i, sg.view_chooseNoble).transform.localPosition = new Vector3(-200f + i * 100f, 0f, 0f);
+
+			sg.view_cardOperate = Go("CardOperate", root, false);
+			StonesButton(sg.view_cardOperate, "ButtonBuy", sg.BuyCard);
+			StonesButton(sg.view_cardOperate, "ButtonWant", sg.WantCard);
+			StonesButton(sg.view_cardOperate, "ButtonCancel", sg.CloseCardOperate);
+			sg.view_wanted = Go("Wanted", root);
+
+			GameObject self = Go("SelfStones", root);
+			sg.label_stonesNum = Ui<Text>(self, "StonesNum").gameObject;
+			GameObject[] nums = new GameObject[6];
+			string[] names = { "White", "Blue", "Green", "Red", "Brown", "Gold" };
+			for (int c = 0; c < 6; c++)
+			{
+				int color = c;
+				nums[c] = Go(names[c] + "Num", self, false);
+				Ui<Text>(nums[c], "Num");
+				StonesButton(nums[c], "Arrow", () => sg.ReturnStone(color)).gameObject.SetActive(false);
+			}
+			sg.gameObject_whiteNum = nums[0];
+			sg.gameObject_blueNum = nums[1];
+			sg.gameObject_greenNum = nums[2];
+			sg.gameObject_redNum = nums[3];
+			sg.gameObject_brownNum = nums[4];
+			sg.gameObject_goldNum = nums[5];
+			sg.btn_sure = StonesButton(root, "ButtonSure", sg.ConfirmStones).gameObject;
+			sg.btn_sure.SetActive(false);
+			StonesButton(root, "ButtonCancelStones", sg.CancelStones);
+			StonesButton(root, "ButtonExit", sg.exitGame);
+
+			sg.view_gameOver = Go("GameOver", root, false);
+			GameResult result = Add<GameResult>(sg.view_gameOver);
+			GameObject panel = Go("Panel", sg.view_gameOver);
+			GameObject list = Go("List", panel);
+			Ui<Text>(panel, "Time");
+			result.text_winner = Ui<Text>(panel, "Winner");
+			GameObject award = Go("Award", panel);
+			Ui<Text>(award, "Exp");
+			Ui<Text>(award, "Gold");
+			Ui<Text>(award, "Standings");
+			result.items = new List<GameObject>();
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject item = Go("Item" + i, list);
+				Ui<Text>(item, "Rank");
+				Ui<Text>(item, "Name");
+				Ui<Text>(item, "Score");
+				result.items.Add(item);
+			}
+			StonesButton(panel, "ButtonContinue", sg.ContinueGame);
+			StonesButton(panel, "ButtonShare", sg.shareRecord);
+			StonesButton(panel, "ButtonExit", sg.exitGame);
+
+			sg.view_sendGift = Go("SendGift", root, false);
+			Add<GiftDlg>(sg.view_sendGift);
+			Go("Panel", sg.view_sendGift);
+			sg.guideView = Go("Guide", root, false);
+			Ui<Text>(sg.guideView, "Text").text = "点击高亮的卡，购买它";
+
+			sg.audioPlayer = BricksAudio(Go("Audio", root), 6);
+			sg.Prefab_card = Resources.Load<GameObject>("Stones/Card");
+			sg.Prefab_noble = Resources.Load<GameObject>("Stones/Noble");
+			sg.Prefab_stones = new GameObject[6];
+			for (int c = 0; c < 6; c++)
+				sg.Prefab_stones[c] = Resources.Load<GameObject>("Stones/Stone" + c);
+
+			GameObject replay = Go("Replay", root, mode == GameMode.History);
+			ReplayDlg dlg = Add<ReplayDlg>(replay);
+			Set(dlg, "play", StonesButton(replay, "Play", () => dlg.OnClick_Play()).gameObject);
+			Set(dlg, "pause", StonesButton(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
+			Set(dlg, "next", StonesButton(replay, "Next", () => dlg.OnClick_PlayNext()));
+			Set(dlg, "num", Ui<Text>(replay, "Num"));
+			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
+			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
+			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
+			StonesButton(replay, "Return", () => dlg.OnClick_Return());
+			sg.replayDlg = dlg;
+		}
+	}
+}

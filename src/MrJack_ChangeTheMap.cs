@@ -1,0 +1,9 @@
+/// <summary>
+/// 地图替换
+/// </summary>
+public class MrJack_ChangeTheMap
+{
+	public static void ChangeTheDefaultMap()
+	{
+	}
+}

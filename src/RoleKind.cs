@@ -1,0 +1,6 @@
+public enum RoleKind
+{
+	Undefine,
+	Jack,
+	Detective,
+}
