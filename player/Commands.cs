@@ -133,7 +133,7 @@ namespace Player
 			Button b = go.GetComponent<Button>();
 			if (b != null)
 			{
-				if (!b.interactable)
+				if (!b.IsInteractable())
 					return "not interactable: " + path;
 				b.onClick.Invoke();
 				return "clicked";
@@ -164,7 +164,7 @@ namespace Player
 			if (f == null)
 				return "no input field at " + path;
 			f.text = text;
-			f.onEndEdit.Invoke(text);
+			f.onEndEdit.Invoke(f.text);
 			return "typed";
 		}
 

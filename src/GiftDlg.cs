@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 送礼窗口（房间 Canvas/Room/ImageGift，游戏场景 Canvas/ImageGift 等）：点头像打开，选礼物后 SendGiftService；
-/// 服务器转发 107 后播放送礼动画（从所选礼物按钮飞向接收者），动画结束关闭窗口。
+/// 服务器转发 107 后播放送礼动画（从所选礼物按钮飞向接收者），同时关闭窗口。
+/// ImageGift 本身一直显示（各处用 GameObject.Find 找它），打开关闭的是礼物面板 BoomGiftInfo。
 /// 礼物按钮：BoomGiftInfo/ImageGiftInfos/Gift{i}/Button{i}，名称 Gift{i}/TextName，价格 Gift{i}/TextPrice。
 /// </summary>
 public class GiftDlg : MonoBehaviour
@@ -16,6 +17,15 @@ public class GiftDlg : MonoBehaviour
     Transform GiftInfos
     {
         get { return transform.Find("BoomGiftInfo/ImageGiftInfos"); }
+    }
+
+    void ShowPanel(bool show)
+    {
+        Transform panel = transform.Find("BoomGiftInfo");
+        if (panel != null)
+        {
+            panel.gameObject.SetActive(show);
+        }
     }
 
     void Awake()
@@ -41,6 +51,7 @@ public class GiftDlg : MonoBehaviour
         this.targetUserid = targetUserid;
         sending = false;
         gameObject.SetActive(true);
+        ShowPanel(true);
         Refresh();
     }
 
@@ -102,7 +113,7 @@ public class GiftDlg : MonoBehaviour
 
     public void OnClick_Close()
     {
-        gameObject.SetActive(false);
+        ShowPanel(false);
     }
 
     Vector3 ButtonPosition()
@@ -123,7 +134,7 @@ public class GiftDlg : MonoBehaviour
     {
         GiftAnimUtil.Instance().PlaySendGiftAnim(ButtonPosition(), target, giftid);
         sending = false;
-        gameObject.SetActive(false);
+        ShowPanel(false);
     }
 
     public void StartHallSendGiftAnim(ReceiveGiftData data)
@@ -161,7 +172,7 @@ public class GiftDlg : MonoBehaviour
 
     public void StartDuelSendGiftAnim(ReceiveGiftData data)
     {
-        gameObject.SetActive(false);
+        ShowPanel(false);
         sending = false;
         Duel_Game game = FindObjectOfType<Duel_Game>();
         if (game != null)
@@ -183,7 +194,7 @@ public class GiftDlg : MonoBehaviour
         if (sending)
         {
             sending = false;
-            gameObject.SetActive(false);
+            ShowPanel(false);
         }
     }
 }

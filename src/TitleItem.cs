@@ -20,6 +20,7 @@ public class TitleItem : MonoBehaviour
         // 选择后需要先把所有的按钮设置为off，再更改层级
         GameObject dlg = GameObject.Find("Canvas/TitleOption");
         TitleDlg titleDlg = dlg.GetComponent<TitleDlg>();
+        bool wasOn = checkOn;
         Transform content = dlg.transform.Find("Loop Vertical Scroll Rect/Content");
         for (int i = 0; i < content.childCount; ++i)
         {
@@ -29,7 +30,7 @@ public class TitleItem : MonoBehaviour
             titleItem.checkOn = false;
         }
 
-        if (!checkOn)
+        if (!wasOn)
         {
             checkOn = true;
             titleDlg.id = id;

@@ -431,6 +431,7 @@ namespace Tests
 				h.Run("click Canvas/EnsureDlg/ButtonConfirm");
 				Assert.True(h.Until(() => SceneIs("Login") && NM.userData.userid == -1));
 				other.disConnect();
+				h.Wait(0.5);
 			}
 		}
 

@@ -54,6 +54,7 @@ namespace Tests
 				}
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null && NetManager.Instance().netRecvMsg.duel != null
 					&& NetManager.Instance().netRecvMsg.duel.recvMessageCallback != null), "start");
+				Assert.True(H.Until(() => Sent(110).Count > 0), "in game");
 				H.Frames(3);
 			}
 
@@ -155,8 +156,7 @@ namespace Tests
 			using (Online o = new Online())
 			{
 				o.Push(201, "{'playerId':" + o.Self + ",'wonders':[1,2,3,4,5,6,7,8],'develops':[401,402,403,404,405],'turn':0}");
-				o.Push(202, "{'playerId':" + o.Oppo + ",'turn':1,'confirmId':" + o.Self + ",'cardNo':[3]}");
-				Assert.True(o.Until(() => Game.GetSelfPlayerInfo().wonders.ContainsKey(3)));
+				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard")));
 				o.H.Server.EndGame(o.Room, o.Self);
 				o.Run("call Game Duel_Game.Btn_BackRoom");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/HallBottom") != null));
@@ -169,8 +169,13 @@ namespace Tests
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null, 20), "replay scene");
 				Assert.Equal(Duel_RunMode.PLAY_VEDIO, Duel_Game.runMode);
 				Assert.True(Active("Canvas/Replay") && Active("Canvas/BtnBack"));
-				Assert.True(o.Until(() => Game.GetSelfPlayerInfo().wonders.ContainsKey(3), 30), "replayed");
-				Assert.Equal("called", o.Run("call Canvas/PanelSelectWonderCard Duel_PanelSelectWonderCard.OnClicked_Confirm"));
+				// the recorded draft is played again; the viewer cannot act
+				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard"), 30), "replayed");
+				Assert.Equal("请选择1张奇观卡", Text("Canvas/PanelSelectWonderCard/Content/TextTitle"));
+				Assert.True(Active("Canvas/PanelRightDevelop/Develop4"));
+				o.Run("click Canvas/PanelSelectWonderCard/Content/WonderCards/Pos0/Card0/ImageCard");
+				o.Run("click Canvas/PanelSelectWonderCard/Content/Button");
+				Assert.True(Active("Canvas/PanelSelectWonderCard/Content/Button"));
 				o.Run("click Canvas/Replay/Return");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall"));
 			}

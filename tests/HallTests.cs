@@ -285,7 +285,8 @@ namespace Tests
 				Assert.True(h.Until(() => Find(a1) != null && TextOf(a1 + "ButtonAward/Text") == "领取"));
 				int gold = User.gold;
 				Do(h, "click " + a1 + "ButtonAward");
-				Assert.True(h.Until(() => User.gold == gold + 100 && Find(a1) != null && TextOf(a1 + "ButtonAward/Text") == "已领取"));
+				// the award: 100 gold (the game's winnings come with the same reply)
+				Assert.True(h.Until(() => User.gold >= gold + 100 && Find(a1) != null && TextOf(a1 + "ButtonAward/Text") == "已领取"));
 			}
 		}
 
@@ -361,9 +362,12 @@ namespace Tests
 			Assert.True(h.Until(() => Find("Canvas/Room").activeSelf && User.roomMemberDataList.Count == 1), "room");
 			int roomid = h.Server.RoomIdOf(uid);
 			h.Server.EnterRoom(other, roomid);
-			if (!seatOther)
-				h.Server.Seat(other, false);
 			Assert.True(h.Until(() => User.roomMemberDataList.Count == 2), "carol");
+			if (!seatOther)
+			{
+				h.Server.Seat(other, false);
+				Assert.True(h.Until(() => User.roomMemberDataList.Count == 1), "carol stands");
+			}
 			h.Frames(3);
 			return roomid;
 		}
@@ -541,7 +545,7 @@ namespace Tests
 				Assert.True(h.Until(() => Find(gifts + "Gift0").activeSelf && TextOf(gifts + "Gift0/TextName") == "鲜花"));
 				Do(h, "click " + gifts + "Gift0/Button0");
 				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount == 1 && User.gold == gold - 10), "send anim");
-				Assert.False(Find("Canvas/Room/ImageGift").activeSelf);
+				Assert.False(Find("Canvas/Room/ImageGift/BoomGiftInfo").activeSelf);
 				h.Wait(2);
 				Assert.Equal(0, GiftAnimUtil.Instance().PlayingCount);
 				h.Server.Call(other, "SendGiftService", "{\"giftid\":2,\"targetuserid\":" + User.userid + "}");

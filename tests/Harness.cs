@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using LitJson;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -79,6 +82,46 @@ namespace Tests
 		public string Run(string command)
 		{
 			return Console.Run(command);
+		}
+
+		// Logs in as a new user, opens a room of the game with the others seated and ready, gets ready: the server starts
+		// the game (105) and the client loads its scene. Returns the userids, the own one first.
+		public int[] StartGame(int gameid, string scene, int players)
+		{
+			int[] users = new int[players];
+			for (int i = 0; i < players; i++)
+				users[i] = Server.AddUser("player" + i, "pw", "玩家" + i);
+			WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
+			Assert.True(Until(() => NetManager.Instance().userData.userid == users[0]), "login");
+			NetManager.Instance().userData.gameid = gameid;
+			WebSendMessage.Instance().SendCreateRoomService("房间", players, 30, "");
+			Assert.True(Until(() => (Room = Server.RoomIdOf(users[0])) > 0 && Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");
+			for (int i = 1; i < players; i++)
+			{
+				Server.EnterRoom(users[i], Room);
+				Server.Seat(users[i], true);
+				Server.Ready(users[i], true);
+			}
+			Until(() => NetManager.Instance().userData.roomMemberDataList.Count == players, 5);
+			WebSendMessage.Instance().SendReadyService(Room, true);
+			Assert.True(Until(() => SceneManager.GetActiveScene().name == scene && NetManager.Instance().netSendMsg != null), "start");
+			Frames(3);
+			return users;
+		}
+
+		public int Room;
+
+		// The server's part: a message into the room (single quotes stand for double ones).
+		public void Push(int code, string body)
+		{
+			Server.Push(Room, code, body.Replace('\'', '"'));
+		}
+
+		// The client's own room messages with that code, as parsed bodies.
+		public List<JsonData> Sent(int code)
+		{
+			return Server.RoomLog(Room).Select(m => JsonMapper.ToObject(m)).Where(m => !(bool)m["fromserver"] && (int)m["code"] == code)
+				.Select(m => JsonMapper.ToObject((string)m["body"])).ToList();
 		}
 
 		public static GameObject Find(string path)

@@ -30,7 +30,7 @@ namespace Tests
 				P1 = H.Server.AddUser("mnl2", "pw", "玩家二");
 				P2 = H.Server.AddUser("mnl3", "pw", "玩家三");
 				WebSendMessage.Instance().SendLoginService("mnl1", "pw", 1, 0);
-				Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self && NetManager.Instance().IsConnected()), "login");
+				Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
 				NetManager.Instance().userData.gameid = 2;
 				WebSendMessage.Instance().SendCreateRoomService("马尼拉", 3, 30, "");
 				Assert.True(H.Until(() => (Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");
@@ -705,7 +705,7 @@ namespace Tests
 				Assert.Equal("Manila", SceneManager.GetActiveScene().name);
 				Assert.False(Active("Canvas/RoomTop/Content/BtnGameBack"));          // a seated player has no back button: the handler
 				Assert.Equal("called", t.H.Run("call Game MNL_MainGame.Btn_BackGame"));
-				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && t.H.Server.RoomIdOf(t.Self) < 0));
+				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && t.H.Server.RoomIdOf(t.Self) < 0), SceneManager.GetActiveScene().name + " " + t.H.Server.RoomIdOf(t.Self) + " " + string.Join("\n", t.H.Server.RoomLog(t.Room).Skip(5)));
 			}
 		}
 

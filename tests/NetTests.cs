@@ -77,6 +77,49 @@ namespace Tests
 			}
 		}
 
+		static JsonObject Call(ServerHost s, int userid, string service, string body)
+		{
+			return JsonNode.Parse(s.Call(userid, service, body)).AsObject();
+		}
+
+		[Fact]
+		public void ServicesRefuseAndChargeByTheRules()
+		{
+			using (Harness h = new Harness(false))
+			{
+				ServerHost s = h.Server;
+				int a = s.AddUser("a", "p", "A"), b = s.AddUser("b", "p", "B"), c = s.AddUser("c", "p", "C");
+				int room = (int)Call(s, a, "CreateRoomService", "{\"gameid\":5,\"title\":\"t\",\"maxnum\":2,\"password\":\"pw\"}")["data"]["roomid"];
+				Assert.Equal(990, (int)Call(s, a, "QueryUserInfoService", "{}")["data"]["gold"]);
+				Assert.Equal(2, (int)Call(s, b, "JoinRoomService", "{\"roomid\":" + room + ",\"password\":\"no\"}")["result"]);
+				Assert.Equal(0, (int)Call(s, b, "JoinRoomService", "{\"roomid\":" + room + ",\"password\":\"pw\"}")["result"]);
+				Call(s, c, "JoinRoomService", "{\"roomid\":" + room + ",\"password\":\"pw\"}");
+				Assert.NotEqual(0, (int)Call(s, c, "ReadyService", "{\"isready\":true}")["result"]);
+				Assert.Single(Call(s, a, "GetLookerListService", "{}")["data"].AsArray());
+				Assert.NotEqual(0, (int)Call(s, b, "KickUserService", "{\"kickuserid\":" + c + "}")["result"]);
+				Assert.Equal(0, (int)Call(s, a, "KickUserService", "{\"kickuserid\":" + c + "}")["result"]);
+				Assert.Equal(-1, s.RoomIdOf(c));
+				Assert.Equal(0, (int)Call(s, a, "SendGiftService", "{\"giftid\":2,\"targetuserid\":" + b + "}")["result"]);
+				Assert.Equal(5, (int)Call(s, b, "QueryUserInfoService", "{}")["data"]["meili"]);
+				Assert.Contains(s.RoomLog(room), m => m.Contains("\"code\":107"));
+				s.Ready(a, true);
+				s.Ready(b, true);
+				Assert.Contains(s.RoomLog(room), m => m.Contains("\"code\":105"));
+				s.Push(room, 5001, "{\"action\":1}");
+				s.EndGame(room, a);
+				JsonObject records = Call(s, b, "GetUserGameRecordService", "{\"page\":1,\"limit\":10}");
+				Assert.Equal(1, (int)records["total"]);
+				int recordId = (int)records["data"][0]["recordID"];
+				JsonArray replay = Call(s, b, "BuyGameReport", "{\"recordid\":" + recordId + "}")["data"].AsArray();
+				Assert.Contains(replay, m => ((string)m).Contains("\"code\":5001"));
+				JsonObject order = Call(s, a, "CreatePayOrderService", "{\"paytype\":1,\"chargeid\":1,\"paymoney\":6}");
+				Assert.Equal(0, (int)order["data"]["paystatus"]);
+				Assert.Equal(1, (int)Call(s, a, "CheckCode", "{\"phonenum\":\"13800000000\",\"code\":\"1\"}")["result"]);
+				Call(s, a, "SendBindPhone", "{\"phonenum\":\"13800000000\"}");
+				Assert.Equal(0, (int)Call(s, a, "BindPhonenumService", "{\"phonenum\":\"13800000000\",\"checkcode\":\"" + s.SmsCode("13800000000") + "\"}")["result"]);
+			}
+		}
+
 		[Fact]
 		public void ReconnectsAfterADropAndReportsAConflict()
 		{

@@ -206,7 +206,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
+					if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req);
 			Component c = NewComponent(go, t);
 			if (c is MonoBehaviour mb && !go.m_IsAsset && s_SceneBuilding == 0 && go.activeInHierarchy) AwakeAndEnable(mb);
 			return c;

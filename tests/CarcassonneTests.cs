@@ -1,0 +1,273 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	// Carcassonne (GameType 1): the jobs of issue 6 through the program; the game server's part is pushed into the room.
+	public class CarcassonneTests
+	{
+		static CCS_TilesMgr Mgr { get { return Harness.Find("TileRoot").GetComponent<CCS_TilesMgr>(); } }
+		static CCS_Data Data { get { return CCS_Data.Instance(); } }
+
+		static string TextOf(string path)
+		{
+			return Harness.Find(path).GetComponent<Text>().text;
+		}
+
+		static bool Active(string path)
+		{
+			GameObject go = Harness.Find(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		// a two-player online game: me (Blue) and the other player (Purple)
+		static int[] Start(Harness h)
+		{
+			int[] users = h.StartGame(1, "Carcassonne", 2);
+			Assert.True(h.Until(() => NetManager.Instance().netRecvMsg.ccs != null && Data.playerList.Count == 2));
+			return users;
+		}
+
+		// 221 deals a tile, 220 places it: "userid,tileID,x,y,direct,seq"
+		static void Place(Harness h, int round, int userid, int tileID, int x, int y, int direct, int seq, bool cardover = false)
+		{
+			h.Push(221, "{'roundCard':'" + userid + "," + (round - 1) + "," + tileID + "'}");
+			Assert.True(h.Until(() => Mgr.GetBackTile(x, y) != null), "dealt");
+			h.Push(220, "{'gameRound':" + round + ",'cardover':" + (cardover ? "true" : "false") + ",'roundData':'" + userid + "," + tileID + "," + x + "," + y + "," + direct + "," + seq + "'}");
+			Assert.True(h.Until(() => Mgr.GetTile(x, y) != null && Mgr.NewTile == null), "placed");
+		}
+
+		static void ScoringDone(Harness h)
+		{
+			Assert.True(h.Until(() => !Mgr.IsAnimFlagFlying()));
+		}
+
+		[Fact]
+		public void OnlineStart_DealtTile_LocalPlacementWithFollowerIsSent()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Assert.True(h.Until(() => h.Sent(110).Count > 0));
+				Assert.Equal("玩家0", TextOf("Canvas/GameTop/ImageBg/Player/Player0/TextName"));
+				Assert.Equal("玩家1", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextName"));
+
+				// tile 4 (a city on one side) is mine: the only cell is above the start tile's city, turned once
+				h.Push(221, "{'roundCard':'" + u[0] + ",0,4'}");
+				Assert.True(h.Until(() => Data.netControllClickable));
+				Assert.Equal("70", TextOf("Canvas/GameBottom/TileLeftCount"));
+				Assert.True(Active("Canvas/GameTop/ImageBg/Player/Player0/ImageAct"));
+				Assert.Null(Harness.Find("TileRoot/Back_-1_0"));
+				Assert.Equal(new[] { 2 }, Mgr.GetBackTile(0, 1).GetLegalDirects());
+				Assert.Equal("clicked", h.Run("click TileRoot/Back_0_1"));
+				CCS_TileController tc = Mgr.NewTile.GetComponent<CCS_TileController>();
+				Assert.Equal(2, tc.GetDirect());
+				h.Run("click TileRoot/Tile_0_1");
+				Assert.Equal(2, tc.GetDirect());
+
+				// OK: the follower step offers the city and the field; Cancel takes it back
+				h.Run("click Canvas/GameBottom/ButtonOK");
+				Assert.True(h.Until(() => Active("Canvas/GameBottom/ButtonCancel")));
+				Assert.NotNull(Harness.Find("TileRoot/Tile_0_1/FlagBorder0"));
+				h.Run("click TileRoot/Tile_0_1/FlagBorder0");
+				Assert.Equal(0, tc.GetFlagSeq());
+				h.Run("click Canvas/GameBottom/ButtonCancel");
+				Assert.Equal(-1, tc.GetFlagSeq());
+				Assert.True(Active("Canvas/GameBottom/ButtonOK"));
+				h.Run("click Canvas/GameBottom/ButtonOK");
+				Assert.True(h.Until(() => Active("Canvas/GameBottom/ButtonCancel")));
+				h.Run("click TileRoot/Tile_0_1/FlagBorder0");
+				h.Run("click Canvas/GameBottom/ButtonOK");
+				Assert.True(h.Until(() => h.Sent(203).Count > 0));
+				Assert.Equal(u[0] + ",4,0,1,2,0", (string)h.Sent(203)[0]["roundData"]);
+
+				// the server's 220 confirms it: the city of two tiles is complete, 4 points
+				h.Push(220, "{'gameRound':1,'cardover':false,'roundData':'" + u[0] + ",4,0,1,2,0'}");
+				Assert.True(h.Until(() => Data.playerList[0].score == 4));
+				Assert.Equal("4", TextOf("Canvas/GameTop/ImageBg/Player/Player0/TextScore"));
+				Assert.Equal("城堡：+4分", TextOf("Canvas/GainScore/TextScore"));
+				ScoringDone(h);
+				Assert.Equal("7/7", TextOf("Canvas/GameBottom/FlagLeftCount"));
+			}
+		}
+
+		[Fact]
+		public void OtherPlayersPlacements_RoadScoringAndOccupiedFeature()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				// the other player's cloister tile, its road joining the start tile's road, a follower on that road
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);
+				Assert.Equal(6, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.Equal("6", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextFlag"));
+
+				// my straight road continues it: the road spot is taken, the fields are free
+				h.Push(221, "{'roundCard':'" + u[0] + ",1,20'}");
+				Assert.True(h.Until(() => Data.netControllClickable));
+				h.Run("click TileRoot/Back_1_0");
+				h.Run("click Canvas/GameBottom/ButtonOK");
+				Assert.True(h.Until(() => Active("Canvas/GameBottom/ButtonCancel")));
+				Assert.Null(Harness.Find("TileRoot/Tile_1_0/FlagBorder0"));
+				Assert.NotNull(Harness.Find("TileRoot/Tile_1_0/FlagBorder1"));
+				h.Run("click Canvas/GameBottom/ButtonOK");
+				Assert.True(h.Until(() => h.Sent(203).Count > 0));
+				h.Push(220, "{'gameRound':2,'cardover':false,'roundData':'" + u[0] + ",20,1,0,1,-1'}");
+				Assert.True(h.Until(() => Mgr.NewTile == null));
+
+				// a road end closes it: four tiles for its owner; the follower comes back
+				Place(h, 3, u[1], 0, 2, 0, 3, -1);
+				Assert.True(h.Until(() => Data.playerList[1].score == 4));
+				Assert.Equal("道路：+4分", TextOf("Canvas/GainScore/TextScore"));
+				ScoringDone(h);
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.Equal(0, Data.playerList[0].score);
+			}
+		}
+
+		[Fact]
+		public void Rules_TiedRoadPaysBoth_FinalCloisterAndIncompleteCity()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);          // Purple on the road, closed at its west end
+				Place(h, 2, u[0], 20, 1, 0, 1, -1);         // the road goes on east
+				Place(h, 3, u[0], 0, 2, 0, 3, 1);           // Blue closes it on its own road end: a tie, both score 4
+				Assert.True(h.Until(() => Data.playerList[0].score == 4 && Data.playerList[1].score == 4));
+				ScoringDone(h);
+
+				// the last card: Blue's cloister with three tiles around it and Purple's unfinished city score at the end
+				Place(h, 4, u[1], 4, 0, 1, 2, 0);           // city above the start tile: complete at once, Purple +4
+				Assert.True(h.Until(() => Data.playerList[1].score == 8));
+				ScoringDone(h);
+				Place(h, 5, u[1], 8, -1, 1, 0, 0);          // a city on its north side only: Purple on it
+				Place(h, 6, u[0], 1, 1, 1, 0, 0, true);     // cloister: 1 + 4 tiles around; the open city: 1 tile
+				Assert.True(h.Until(() => Data.playerList[0].score == 9 && Data.playerList[1].score == 9));
+				ScoringDone(h);
+			}
+		}
+
+		[Fact]
+		public void GameEnd_SendsScores_ShowsRanks_LastPlayerWins()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				h.Push(221, "{'roundCard':'" + u[0] + ",0,-1'}");
+				Assert.True(h.Until(() => h.Sent(204).Count > 0));
+				Assert.Equal(2, (int)h.Sent(204)[0]["count"]);
+
+				h.Push(214, "{'count':2,'winner':'" + u[1] + "','data':[{'userid':" + u[1] + ",'score':12,'gold':5,'exp':3,'standing':2},{'userid':" + u[0] + ",'score':7,'gold':1,'exp':1,'standing':-1}]}");
+				Assert.True(h.Until(() => Active("Canvas/GameEnd")));
+				Assert.Equal("玩家1", TextOf("Canvas/GameEnd/Scores/playerScore1/TextName"));
+				Assert.True(Active("Canvas/GameEnd/Scores/playerScore1/ImageCup"));
+				Assert.Equal("2", TextOf("Canvas/GameEnd/Scores/playerScore2/ImageRank/Text"));
+				Assert.True(Active("Canvas/GameEnd/Scores/playerScore2/ImageFrame"));
+				Assert.Equal("+1", TextOf("Canvas/GameEnd/Awards/TextExp"));
+
+				h.Push(209, "{}");
+				Assert.True(h.Until(() => h.Sent(204).Count > 1));
+				h.Run("click Canvas/GameEnd/ButtonReturn");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+			}
+		}
+
+		[Fact]
+		public void PlayAgainstTheComputer_ToTheEnd()
+		{
+			using (Harness h = new Harness())
+			{
+				NetManager.Instance().userData.gameid = 1;
+				SceneManager.LoadScene("Hall");
+				Assert.True(h.Until(() => Active("Canvas/Hall")));
+				h.Run("click Canvas/Hall/ButtonAI");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne" && Harness.Find("TileRoot") != null && Data.playerList.Count == 2));
+				Assert.Equal(CCS_RunMode.AI, Data.runMode);
+				for (int turn = 0; turn < 300 && !Active("Canvas/GameEnd"); turn++)
+				{
+					h.Frames(10);
+					if (!Data.netControllClickable || Mgr.NewTile != null || Mgr.GetBackTileList().Count == 0)
+						continue;
+					h.Run("click TileRoot/" + Mgr.GetBackTileList()[0].name);
+					h.Run("click Canvas/GameBottom/ButtonOK");
+					h.Frames(8);
+					if (Active("Canvas/GameBottom/ButtonCancel"))
+						h.Run("click Canvas/GameBottom/ButtonOK");
+				}
+				Assert.True(Active("Canvas/GameEnd"));
+				Assert.True(Mgr.GetAllTileCount() > 60);
+				string[] names = { TextOf("Canvas/GameEnd/Scores/playerScore1/TextName"), TextOf("Canvas/GameEnd/Scores/playerScore2/TextName") };
+				Assert.Contains("聪明的电脑", names);
+				Assert.Equal(Data.playerList.Max(p => p.score).ToString(), TextOf("Canvas/GameEnd/Scores/playerScore1/TextScore"));
+			}
+		}
+
+		[Fact]
+		public void WatcherFollowsWithoutActing()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				NetManager.Instance().userData.roomMemberDataList.RemoveAt(0);
+				NetManager.Instance().netRecvMsg.ccs.NetGameStart(false);
+				Assert.Equal(CCS_RunMode.Watch, Data.runMode);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);
+				h.Push(221, "{'roundCard':'" + u[1] + ",1,4'}");
+				Assert.True(h.Until(() => Mgr.GetBackTile(0, 1) != null));
+				h.Run("click TileRoot/Back_0_1");
+				Assert.Null(Mgr.NewTile);
+				Assert.False(Data.netControllClickable);
+			}
+		}
+
+		[Fact]
+		public void Recovery_RebuildsTheBoard_OutOfOrderTileResyncs()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				h.Push(100, "{'userid':" + u[0] + ",'roundCard':'" + u[0] + ",2,4','data':'" + u[1] + ",0,-1,0,1,1;" + u[0] + ",20,1,0,1,-1'}");
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 3 && Data.netControllClickable));
+				Assert.Equal(6, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.NotNull(Mgr.GetBackTile(0, 1));
+
+				// a tile out of order: the client asks again through the Switch scene (112)
+				h.Push(221, "{'roundCard':'" + u[1] + ",9,5'}");
+				Assert.True(h.Until(() => h.Sent(112).Count > 0));
+			}
+		}
+
+		[Fact]
+		public void TileLibrary_CountsWhatIsLeft()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 4, 0, 1, 2, -1);
+				h.Run("click Canvas/GameBottom/ButtonTileLibrary");
+				Assert.True(Active("Canvas/TileLibrary"));
+				Assert.Equal("4/5", TextOf("Canvas/TileLibrary/CardContent/CardInfo (4)/Text"));
+				Assert.Equal("4/4", TextOf("Canvas/TileLibrary/CardContent/CardInfo (3)/Text"));
+				h.Run("click Canvas/TileLibrary/ButtonReturn");
+				Assert.False(Active("Canvas/TileLibrary"));
+			}
+		}
+
+		[Fact]
+		public void InGame_ChatDotAndOfflineMark()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				h.Server.Say(u[1], 120, "{\"username\":\"玩家1\",\"content\":\"你好\"}");
+				Assert.True(h.Until(() => Active("Canvas/GameBottom/ButtonChat/ImageNotification")));
+				h.Server.LeaveRoom(u[1]);
+				Assert.True(h.Until(() => Active("Canvas/GameTop/ImageBg/Player/Player1/ImageOffline")));
+			}
+		}
+	}
+}
