@@ -28,6 +28,7 @@ public abstract class AlvaraGameControl : MonoBehaviour
 	private bool isHandling;				//是否有消息正在处理
 	private bool isCompleting;				//当前消息已结束，正在等待延时后处理下一条
 	private int holderVersion;				//清空队列时加一，使之前的延时作废
+	private float lastReplayTime;			//回放时上一次请求下一条记录的时间
 
 	//提示
 	public void ShowToast(string text)
@@ -108,13 +109,29 @@ public abstract class AlvaraGameControl : MonoBehaviour
 		{
 			HandleNextMessage();
 		}
-		else if (mode == GameMode.History)
+		else if (mode == GameMode.History && replayDlg != null)
 		{
-			//回放时由游戏驱动播放下一条记录
-			if (replayDlg != null)
-			{
-				replayDlg.PlayReplayMsgByGame(GetHistoryDuration());
-			}
+			//回放时由游戏驱动播放下一条记录：距上一条至少 GetHistoryDuration 秒，且不在本次调用中
+			//（回放界面在发出一条记录之后才前进，同步调用会重复发出同一条）
+			StartCoroutine(PlayNextReplayMessage(holderVersion));
+		}
+	}
+
+	private IEnumerator PlayNextReplayMessage(int version)
+	{
+		float wait = lastReplayTime + GetHistoryDuration() - Time.time;
+		if (wait > 0f)
+		{
+			yield return new WaitForSeconds(wait);
+		}
+		else
+		{
+			yield return null;
+		}
+		if (version == holderVersion && !isHandling && messagesHolder.Count == 0)
+		{
+			lastReplayTime = Time.time;
+			replayDlg.PlayReplayMsgByGame(GetHistoryDuration());
 		}
 	}
 

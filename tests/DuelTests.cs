@@ -178,6 +178,7 @@ namespace Tests
 				Assert.True(Active("Canvas/PanelSelectWonderCard/Content/Button"));
 				o.Run("click Canvas/Replay/Return");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				o.H.Wait(0.5);   // the hall's requests answered before the server stops
 			}
 		}
 
@@ -469,6 +470,7 @@ namespace Tests
 				Assert.False(Active("Canvas/BtnBack"));          // a seated player leaves by the game over panel or this handler
 				o.Run("call Game Duel_Game.Btn_BackRoom");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				o.H.Wait(0.5);   // the hall's requests answered before the server stops
 			}
 		}
 

@@ -621,9 +621,9 @@ namespace Tests
 				Do(h, "click Canvas/Room/ImageBottomBg/ButtonSpeak");
 				See(h, "电脑版本目前暂不支持语音！");
 				Transform seat = Find("Canvas/Room/PlayerInfoRoot").GetComponentsInChildren<RoomMemberItem>().First(x => x.IsMySelf(other)).transform;
-				h.Server.Push(roomid, 106, "{\"userid\":" + other + ",\"status\":1}");
+				h.Server.Push(roomid, 106, "{\"userid\":" + other + ",\"status\":true}");
 				Assert.True(h.Until(() => seat.Find("ImageSpeak").gameObject.activeSelf), "speaking");
-				h.Server.Push(roomid, 106, "{\"userid\":" + other + ",\"status\":0}");
+				h.Server.Push(roomid, 106, "{\"userid\":" + other + ",\"status\":false}");
 				Assert.True(h.Until(() => !seat.Find("ImageSpeak").gameObject.activeSelf), "stopped");
 			}
 		}

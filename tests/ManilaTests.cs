@@ -705,7 +705,13 @@ namespace Tests
 				Assert.Equal("Manila", SceneManager.GetActiveScene().name);
 				Assert.False(Active("Canvas/RoomTop/Content/BtnGameBack"));          // a seated player has no back button: the handler
 				Assert.Equal("called", t.H.Run("call Game MNL_MainGame.Btn_BackGame"));
-				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && t.H.Server.RoomIdOf(t.Self) < 0), SceneManager.GetActiveScene().name + " " + t.H.Server.RoomIdOf(t.Self) + " " + string.Join("\n", t.H.Server.RoomLog(t.Room).Skip(5)));
+				// back in the hall; the room of the running game sees this user leave its MUC (offline)
+				Func<bool> selfOffline = () =>
+				{
+					JsonData roster = JsonMapper.ToObject((string)JsonMapper.ToObject(t.H.Server.RoomLog(t.Room).Last(m => m.Contains("\"code\":101")))["body"]);
+					return Enumerable.Range(0, roster["playerlist"].Count).Any(i => (int)roster["playerlist"][i]["userid"] == t.Self && !(bool)roster["playerlist"][i]["isonline"]);
+				};
+				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && selfOffline()));
 			}
 		}
 

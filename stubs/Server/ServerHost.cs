@@ -475,6 +475,12 @@ namespace StandIn.Server
 		private void ServeWeb(HttpListenerContext ctx)
 		{
 			string reply;
+			if (ctx.Request.HttpMethod != "POST")
+			{
+				ctx.Response.StatusCode = 404;   // no files (rule pictures, icons) are served
+				ctx.Response.Close();
+				return;
+			}
 			try
 			{
 				string service = ctx.Request.Url.AbsolutePath.Trim('/');
