@@ -200,8 +200,7 @@ public class MainUI_PersonalDlg : ChangeAvatar
 		}
 		else if (transformImageBg.childCount > 2)
 		{
-			// With no worn items the loop stops at j > 2, so child 2 is never destroyed.
-			for (int j = transformImageBg.childCount - 1; j > 2; j--)
+			for (int j = transformImageBg.childCount - 1; j >= 2; j--)
 			{
 				Destroy(transformImageBg.GetChild(j).gameObject);
 			}

@@ -13,6 +13,10 @@ using UnityEngine.UI;
 public class MrJack_ChessUnit : MonoBehaviour
 {
 	public static MrJack_ChessUnit _selectedChess;
+	/// <summary>
+	/// 本回合选中的角色
+	/// </summary>
+	public static MrJack_ChessUnit _turnChess;
 	public ChessUnitKind chessUnitKind;
 	public Vector3 chessUnitXYZ;
 	public bool _interactable;
@@ -133,6 +137,7 @@ public class MrJack_ChessUnit : MonoBehaviour
 	/// </summary>
 	void ShowActionBox()
 	{
+		_turnChess = this;
 		MrJack_GameDefaultManager gdm = MrJack_GameDefaultManager.Instance;
 		Transform old = MrJack_PanelMainUIController.Instance.PanelPopupWindow.transform.Find("MessageBox");
 		if (old != null)
@@ -280,18 +285,30 @@ public class MrJack_ChessUnit : MonoBehaviour
 		MrJack_MapUnit his = gull._standAtMapTransform.GetComponent<MrJack_MapUnit>();
 		mine.PutRole(gull);
 		his.PutRole(this);
-		foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
-		{
-			chess.GetComponent<MrJack_ChessUnit>().ChessIconStopBlink();
-		}
 		gdm._gullExchangeRole = false;
 		gdm.RoleChessAlreadyMoved = true;
-		gdm.RoleSkillAlreadyUsed = true;
+		EndSkill();
 		if (MrJack_SoundManager.instance)
 		{
 			MrJack_SoundManager.instance.PlayExfSound(MrJack_SoundType.chess_move);
 		}
 		gdm._mapScript.EndMessageExcute();
+	}
+
+	/// <summary>
+	/// 技能用完：停止闪烁，只有本回合的角色还能点
+	/// </summary>
+	public static void EndSkill()
+	{
+		MrJack_GameDefaultManager gdm = MrJack_GameDefaultManager.Instance;
+		foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
+		{
+			MrJack_ChessUnit unit = chess.GetComponent<MrJack_ChessUnit>();
+			unit.ChessIconStopBlink();
+			unit._interactable = unit == _turnChess;
+		}
+		gdm.GoodlayCallRole = false;
+		gdm.RoleSkillAlreadyUsed = true;
 	}
 
 	public void SendSearchRouteMessage()

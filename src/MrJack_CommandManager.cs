@@ -31,3 +31,32 @@ public class MrJack_CommandManager
 		_commands.Clear();
 	}
 }
+
+/// <summary>
+/// 角色的一次移动：移动已由 move_chess 同步完成，撤销时发 cancel_move 让双方把棋子放回原处
+/// </summary>
+public class MrJack_MoveCommand : ICommand
+{
+	private int _chess, _start, _end;
+
+	public MrJack_MoveCommand(int chess, int start, int end)
+	{
+		_chess = chess;
+		_start = start;
+		_end = end;
+	}
+
+	public void Execute()
+	{
+	}
+
+	public void Undo()
+	{
+		LitJson.JsonData data = new LitJson.JsonData();
+		data["action"] = "cancel_move";
+		data["move_chess"] = _chess;
+		data["start_num"] = _start;
+		data["end_num"] = _end;
+		NetManager.Instance().netSendMsg.mrJack.SendRoomMessage(data);
+	}
+}

@@ -73,6 +73,7 @@ public class MrJack_Map : MonoBehaviour {
 		MrJack_GameDefaultManager._routeTrans = transform.Find("map_root_mask/map_root/route");
 		//Instance脚本
 		MrJack_GameDefaultManager.Instance._mapScript = this;
+		MrJack_GameDefaultManager.Instance._John_H_WastonExposeList.Clear(); // tiles of a scene left by a reconnect
 
 		//地图替换
 		MrJack_ChangeTheMap.ChangeTheDefaultMap();
@@ -418,7 +419,7 @@ public class MrJack_Map : MonoBehaviour {
                 // handler also sets day and round to 1, which makes a repeated message a no-op.
                 if (MrJack_GameDefaultManager.Instance.CurrentDay == 1 && MrJack_GameDefaultManager.Instance.CurrentRound == 1)
                 {
-                    // Returns without calling EndMessageExcute, so the queue keeps waiting here.
+                    EndMessageExcute();
                     return;
                 }
 
@@ -906,7 +907,8 @@ public class MrJack_Map : MonoBehaviour {
 
 			MrJack_GameMainLogic.RoundEndGameFlowLogicControl();
 			MrJack_GameMainLogic.RoundEndMaskControl();
-			EndMessageExcute();
+			// Rounds 2-4 and round 1 of an even day slide in the role card list, whose tween ends the message.
+			if (MrJack_GameDefaultManager.Instance.CurrentRound == 1 && MrJack_GameDefaultManager.Instance.CurrentDay % 2 == 1) EndMessageExcute();
         }
     }
 
@@ -934,7 +936,7 @@ public class MrJack_Map : MonoBehaviour {
 
         MrJack_GameMainLogic.RoundEndGameFlowLogicControl();
         MrJack_GameMainLogic.RoundEndMaskControl();
-        EndMessageExcute();
+        if (MrJack_GameDefaultManager.Instance.CurrentRound == 1 && MrJack_GameDefaultManager.Instance.CurrentDay % 2 == 1) EndMessageExcute();
     }
 
     void HideMessageBox()

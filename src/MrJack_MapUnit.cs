@@ -93,7 +93,7 @@ public class MrJack_MapUnit : MonoBehaviour
 				chess.ChessIconStopBlink();
 				if (gdm._totalSteps <= 0)
 				{
-					EndSkill();
+					MrJack_ChessUnit.EndSkill();
 				}
 			}
 			else
@@ -117,29 +117,13 @@ public class MrJack_MapUnit : MonoBehaviour
 			}
 			_putOnObject = chess.gameObject;
 			Place(chess);
-			EndSkill();
+			MrJack_ChessUnit.EndSkill();
 		}
 		if (MrJack_SoundManager.instance)
 		{
 			MrJack_SoundManager.instance.PlayExfSound(MrJack_SoundType.chess_move);
 		}
 		gdm._mapScript.EndMessageExcute();
-	}
-
-	static void EndSkill()
-	{
-		MrJack_GameDefaultManager gdm = MrJack_GameDefaultManager.Instance;
-		foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
-		{
-			MrJack_ChessUnit unit = chess.GetComponent<MrJack_ChessUnit>();
-			unit.ChessIconStopBlink();
-			if (unit != MrJack_ChessUnit._selectedChess)
-			{
-				unit._interactable = false;
-			}
-		}
-		gdm.GoodlayCallRole = false;
-		gdm.RoleSkillAlreadyUsed = true;
 	}
 
 	/// <summary>

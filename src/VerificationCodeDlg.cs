@@ -140,8 +140,7 @@ public abstract class VerificationCodeDlg : MonoBehaviour
     public void GetVerificationCodeFailed()
     {
         Debug.Log("获取验证码失败");
-        // The pending CountDown invoke is not cancelled here, so it keeps ticking the hidden label
-        // until it reaches zero and resets the button again.
+        CancelInvoke("CountDown");
         getCodeBtn.interactable = true;
         getCodeBtn.transform.Find("Text").GetComponent<Text>().text = "获取验证码";
         countDownText.text = string.Empty;

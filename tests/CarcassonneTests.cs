@@ -129,7 +129,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Rules_TiedRoadPaysBoth_FinalCloisterAndIncompleteCity()
+		public void Rules_TiedRoadPaysBoth_FinalCloisterFieldAndOpenCity()
 		{
 			using (Harness h = new Harness())
 			{
@@ -140,14 +140,16 @@ namespace Tests
 				Assert.True(h.Until(() => Data.playerList[0].score == 4 && Data.playerList[1].score == 4));
 				ScoringDone(h);
 
-				// the last card: Blue's cloister with three tiles around it and Purple's unfinished city score at the end
+				// the last card: Blue's cloister, Purple's open city and Purple's field beside the finished city score at the end
 				Place(h, 4, u[1], 4, 0, 1, 2, 0);           // city above the start tile: complete at once, Purple +4
 				Assert.True(h.Until(() => Data.playerList[1].score == 8));
 				ScoringDone(h);
-				Place(h, 5, u[1], 8, -1, 1, 0, 0);          // a city on its north side only: Purple on it
-				Place(h, 6, u[0], 1, 1, 1, 0, 0, true);     // cloister: 1 + 4 tiles around; the open city: 1 tile
-				Assert.True(h.Until(() => Data.playerList[0].score == 9 && Data.playerList[1].score == 9));
+				Place(h, 5, u[1], 4, -1, 1, 0, 0);          // a city open to the north: Purple on it
+				Place(h, 6, u[1], 1, 0, 2, 0, 1);           // a field touching the finished city: Purple on it
+				Place(h, 7, u[0], 1, 1, 1, 0, 0, true);     // cloister: itself and 5 tiles around
+				Assert.True(h.Until(() => Data.playerList[0].score == 10 && Data.playerList[1].score == 12));
 				ScoringDone(h);
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Purple));
 			}
 		}
 
@@ -258,13 +260,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InGame_ChatDotAndOfflineMark()
+		public void InGame_ChatDotGiftAndOfflineMark()
 		{
 			using (Harness h = new Harness())
 			{
 				int[] u = Start(h);
 				h.Server.Say(u[1], 120, "{\"username\":\"玩家1\",\"content\":\"你好\"}");
 				Assert.True(h.Until(() => Active("Canvas/GameBottom/ButtonChat/ImageNotification")));
+				h.Push(107, "{'userid':" + u[1] + ",'targetuserid':" + u[0] + ",'giftid':1}");
+				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount == 1));
+				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount == 0));
 				h.Server.LeaveRoom(u[1]);
 				Assert.True(h.Until(() => Active("Canvas/GameTop/ImageBg/Player/Player1/ImageOffline")));
 			}

@@ -195,7 +195,10 @@ namespace Tests
 			{
 				Login(h, "alice", "Alice");
 				int goldBefore = NM.userData.gold;
-				WebSendMessage.Instance().SendLouderService("大家好");
+				h.Run("click Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/NavigationBar/ButtonTrumpet");
+				h.Frames(2);
+				h.Run("type Canvas/UIRoot/PopWindow/NotificationDlg/InputField 大家好");
+				h.Run("click Canvas/UIRoot/PopWindow/NotificationDlg/ButtonSend");
 				Assert.True(h.Until(() => NM.netLouder.louderRecords.Contains("[Alice]大家好")));
 				Assert.True(h.Until(() => NotificationAnimation.strShow == "[Alice]大家好"));
 				Assert.Equal(goldBefore - NM.systemConfigData.sendTrumpetCost, NM.userData.gold);

@@ -127,7 +127,7 @@ namespace Tests
 				Assert.True(o.Until(() => Active("Canvas/PanelGameActionHint")));
 				// the robot refuses gifts
 				Game.Click_Avatar(false);
-				Assert.False(Active("Canvas/ImageGift"));
+				Assert.False(Active("Canvas/ImageGift/BoomGiftInfo"));
 			}
 		}
 
@@ -179,6 +179,38 @@ namespace Tests
 				o.Run("click Canvas/Replay/Return");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall"));
 				o.H.Wait(0.5);   // the hall's requests answered before the server stops
+			}
+		}
+
+		[Fact]
+		public void J1_WatchingAGame()
+		{
+			using (Harness h = new Harness())
+			{
+				int self = h.Server.AddUser("watcher", "pw", "观众"), b = h.Server.AddUser("pb", "pw", "乙"), c = h.Server.AddUser("pc", "pw", "丙");
+				int room = (int)JsonMapper.ToObject(h.Server.Call(b, "CreateRoomService", "{\"gameid\":6,\"title\":\"对决\",\"maxnum\":2,\"timeout\":45,\"password\":\"\"}"))["data"]["roomid"];
+				h.Server.EnterRoom(c, room);
+				h.Server.Seat(c, true);
+				WebSendMessage.Instance().SendLoginService("watcher", "pw", 1, 0);
+				Assert.True(h.Until(() => NetManager.Instance().userData.userid == self), "login");
+				PlayerPrefs.SetInt("DuelGuide", 1);
+				NetManager.Instance().userData.DescribeData.gameLaunchId = 6;
+				UIRootManager.Instance.NormalStart();
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+				WebSendMessage.Instance().SendJoinRoomService(room, "");
+				Assert.True(h.Until(() => h.Server.RoomIdOf(self) == room && NetManager.Instance().userData.roomMemberDataList.Count == 2), "looker");
+				h.Server.Ready(c, true);
+				h.Server.Ready(b, true);
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null && NetManager.Instance().netRecvMsg.duel != null), "start");
+				h.Frames(3);
+				Assert.Equal(b, Game.GetSelfPlayerInfo().playerId);
+				Assert.Equal("丙", Game.GetOppoPlayerInfo().nickname);
+				Assert.True(Active("Canvas/BtnBack"));
+				Assert.False(Active("Canvas/BtnDefeat") || Active("Canvas/BtnAbandon"));
+				h.Server.Push(room, 203, "{\"playerId\":" + c + ",\"eraAge\":1,\"conflictIndicator\":0,\"eraData\":[" + Ids(Era1) + "]}");
+				Assert.True(h.Until(() => Active("Canvas/PanelGameActionHint")));
+				Assert.Equal("丙 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.False(Game.GetTableEraCard(120).IsClickEnable());
 			}
 		}
 
@@ -421,6 +453,38 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J7_MilitaryAndScienceWinsShowAtOnce()
+		{
+			using (Online o = new Online())
+			{
+				LayEra1(o, o.Self);
+				Duel_PlayerInfo self = Game.GetSelfPlayerInfo(), oppo = Game.GetOppoPlayerInfo();
+				Game.tableGameData.conflictIndicator = 9;
+				self.AddScience(1);
+				self.AddScience(2);
+				o.Push(213, "{'winner':" + o.Self + ",'winType':3,'playerlist':[]}");
+				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
+				Assert.False(Active("Canvas/AnimPanelCalculate"));
+				Assert.Equal("玩家一", Text("Canvas/PanelGameOver/Row1/TextName"));
+				Assert.Equal("2", Text("Canvas/PanelGameOver/Row1/TextScience"));
+				Assert.True(Active("Canvas/PanelGameOver/Row1/ImageWinType"));
+				Assert.False(Active("Canvas/PanelGameOver/Row2/ImageWinType"));
+				Assert.Equal(12, self.score);      // military 10, 7 gold / 3
+				Assert.Equal("Sound_GameWin", Duel_AudioManager.Instance.lastSound);
+				// defeat: the badge is on the loser's row
+				Game.panelGameOver.Dismiss();
+				o.Push(213, "{'winner':" + o.Oppo + ",'winType':4,'playerlist':[]}");
+				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
+				Assert.False(Active("Canvas/PanelGameOver/Row1/ImageWinType"));
+				Assert.True(Active("Canvas/PanelGameOver/Row2/ImageWinType"));
+				// continue: an online game goes back to the room
+				o.Run("click Canvas/PanelGameOver/BtnContinue");
+				Assert.True(o.Until(() => SceneManager.GetActiveScene().name != "Duel"));
+				o.H.Wait(0.5);
+			}
+		}
+
+		[Fact]
 		public void J8_ReconnectAndRestore()
 		{
 			using (Online o = new Online())
@@ -445,6 +509,15 @@ namespace Tests
 				Assert.Contains(102, Game.tableGameData.abandonEra);
 				Assert.True(Active("Canvas/PanelPlayerSelfInfo/Wonders/Wonder0/Built"));
 				Assert.Equal("12", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextGold"));
+				// restored while the opponent chooses who starts the next era
+				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Oppo + ",'resumeType':2,'data':{'turn':0,'earAge':1,'eraGameTable':[" + Ids(Era1)
+					+ "],'abandonEra':[],'develops':[401,402,403,405,406],'wonders':[1,3,9],'action':{'actionType':0},'players':" + players + "}}");
+				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "玩家二 正在选择先手玩家！" && Active("Canvas/PanelGameActionHint")));
+				// restored in the wonder draft, self to pick
+				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Self + ",'resumeType':0,'data':{'turn':1,'earAge':0,"
+					+ "'wonders':[-1,2,-1,4,5,6,7,8],'develops':[401,402,403,405,406],'action':{'actionType':0},'players':" + players + "}}");
+				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard") && Text("Canvas/PanelSelectWonderCard/Content/TextTitle") == "请选择2张奇观卡"));
+				Assert.Equal(2, Game.GetSelfPlayerInfo().wonders.Count);
 			}
 		}
 
@@ -453,13 +526,14 @@ namespace Tests
 		{
 			using (Online o = new Online())
 			{
-				o.H.Server.Drop(o.Oppo);
-				NetManager.Instance().userData.roomMemberDataList.Find(m => m.userid == o.Oppo).offLine = true;
-				NetManager.Instance().netRecvMsg.duel.RecvFlushRoomPlayers();
-				Assert.True(Active("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/ImageOffline"));
+				// the room's roster marks the opponent offline: the mark, and a shorter countdown
+				o.Push(101, "{'playerlist':[{'userid':" + o.Self + ",'nickname':'玩家一','iconurl':'','seatnum':0,'isready':true,'isonline':true},"
+					+ "{'userid':" + o.Oppo + ",'nickname':'玩家二','iconurl':'','seatnum':1,'isready':true,'isonline':false}]}");
+				Assert.True(o.Until(() => Active("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/ImageOffline")));
+				Assert.False(Active("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/ImageOffline"));
 				Assert.Equal(Duel_Game.ACTION_TIMEOUT_OFFLINE, Game.GetPlayerActionTimeout(o.Oppo));
 				o.Run("click Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/ImageAvatar");
-				Assert.True(Active("Canvas/ImageGift"));
+				Assert.True(Active("Canvas/ImageGift/BoomGiftInfo"));
 				// the opponent's gift to self flies between the avatars
 				o.Push(107, "{'userid':" + o.Oppo + ",'targetuserid':" + o.Self + ",'giftid':1}");
 				Assert.True(o.Until(() => Harness.Find("Canvas/GiftAnim") != null));

@@ -55,9 +55,9 @@ namespace Tests
 		}
 
 		// uid and other play one game of game 1 on the server's side (a record, and each other's recent players), then leave
-		static int PlayOneGame(Harness h, int uid, int other, int winner)
+		static int PlayOneGame(Harness h, int uid, int other, int winner, int gameid = 1)
 		{
-			int roomid = (int)LitJson.JsonMapper.ToObject(h.Server.Call(uid, "CreateRoomService", "{\"gameid\":1,\"title\":\"r\",\"maxnum\":2,\"timeout\":30,\"password\":\"\"}"))["data"]["roomid"];
+			int roomid = (int)LitJson.JsonMapper.ToObject(h.Server.Call(uid, "CreateRoomService", "{\"gameid\":" + gameid + ",\"title\":\"r\",\"maxnum\":2,\"timeout\":30,\"password\":\"\"}"))["data"]["roomid"];
 			h.Server.EnterRoom(other, roomid);
 			h.Server.Seat(other, true);
 			h.Server.Ready(other, true);
@@ -111,12 +111,19 @@ namespace Tests
 				Do(h, "type " + f + "InputField/InputFieldMobileNum 12345");
 				Do(h, "click " + f + "ButtonGetCode");
 				See(h, "电话号码错误");
+				// a number with no account: the server refuses, the button comes back and its countdown stops
+				Do(h, "type " + f + "InputField/InputFieldMobileNum 13900000009");
+				Do(h, "click " + f + "ButtonGetCode");
+				See(h, "该手机号未绑定账号");
+				Assert.True(Find(f + "ButtonGetCode").GetComponent<Button>().interactable);
+				Assert.False(Find(f + "ButtonGetCode/CountDown").activeSelf);
 				Do(h, "type " + f + "InputField/InputFieldMobileNum 13900000002");
 				Do(h, "click " + f + "ButtonGetCode");
 				Assert.Equal("60s", TextOf(f + "ButtonGetCode/CountDown"));
 				Assert.False(Find(f + "ButtonGetCode").GetComponent<Button>().interactable);
 				See(h, "验证码已发送，请注意查收");
-				Assert.True(h.Until(() => TextOf(f + "ButtonGetCode/CountDown") == "58s"));
+				h.Frames(41);
+				Assert.Equal("58s", TextOf(f + "ButtonGetCode/CountDown"));
 				string code = h.Server.SmsCode("13900000002");
 				Do(h, "type " + f + "InputField/VerificationCode 12");
 				Do(h, "click " + f + "ButtonConfirm");
@@ -164,7 +171,9 @@ namespace Tests
 		{
 			using (Harness h = new Harness())
 			{
-				LogIn(h);
+				int uid = LogIn(h);
+				h.Server.Call(uid, "BuyGoodsService", "{\"goodsid\":1,\"goodsnum\":1}");
+				h.Server.Call(uid, "UpdateGoodsUseService", "{\"goodsid\":1,\"isused\":true}");
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
 				Assert.True(h.Until(() => TextOf(UserInfo + "TextName") == "爱丽丝"));
 				Assert.Equal("1000", TextOf(UserInfo + "TextGold"));
@@ -175,6 +184,16 @@ namespace Tests
 				Assert.Equal(User.gamedataList.Count, content.childCount);
 				Assert.True(content.childCount > 0);
 				Assert.Equal(User.gamedataList[0].gamename, content.GetChild(0).Find("TextName").GetComponent<Text>().text);
+
+				// the worn item after the user's data; taken off, it goes
+				Transform imageBg = Find(Personal + "NavigationBar/PersonalData/ImageBG").transform;
+				Assert.Equal(3, imageBg.childCount);
+				Assert.True(imageBg.GetChild(2).gameObject.activeSelf);
+				Assert.Equal(User.wearedUrlList[0], imageBg.GetChild(2).GetComponent<AsyncImageDownload>().url);
+				h.Server.Call(uid, "UpdateGoodsUseService", "{\"goodsid\":1,\"isused\":false}");
+				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonEncyclopedia");
+				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+				Assert.True(h.Until(() => User.wearedUrlList.Count == 0 && imageBg.childCount == 2));
 			}
 		}
 
@@ -589,13 +608,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ReplayOfARecordStartsTheGameScene()
+		public void ReplayOfARecordPlaysAndReturns()
 		{
 			using (Harness h = new Harness())
 			{
 				int uid = LogIn(h);
-				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), uid);
-				User.gameid = 1;
+				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), uid, 6);
+				User.gameid = 6;
 				SceneManager.LoadScene("Hall");
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/HallBottom") != null));
 				h.Frames(3);
@@ -607,7 +626,14 @@ namespace Tests
 				Do(h, "click " + rec + "ButtonReplay");
 				Assert.True(h.Until(() => User.replayNetMsgList.Count > 0 && User.diamond == diamond - 1));
 				Assert.True(NetManager.Instance().enterRecordMode);
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne", 20), "replay scene");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Duel" && Find("Canvas/Replay") != null && Find("Canvas/Replay").activeSelf, 20), "replay scene");
+				h.Frames(3);
+				Do(h, "click Canvas/Replay/Pause");
+				Assert.True(Find("Canvas/Replay/Play").activeSelf);
+				Do(h, "click Canvas/Replay/Play");
+				Assert.True(Find("Canvas/Replay/Pause").activeSelf);
+				Do(h, "click Canvas/Replay/Return");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/RecordInfo") != null && Find("Canvas/RecordInfo").activeSelf), "back to the records");
 			}
 		}
 

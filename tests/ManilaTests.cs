@@ -643,6 +643,29 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void Rules_ARobbedShipPaysThePiratesNotItsCrew()
+		{
+			using (Table t = new Table())
+			{
+				t.Init();
+				t.Ships("5,2,2");
+				t.Put(0, 2, 5);                                       // captain
+				t.Put(1, 3, 5);                                       // pirate
+				t.Put(2, 11, 1);                                      // crew of cargo 0 (18)
+				t.Roll(6, 1, 1);
+				t.Roll(2, 1, 1);
+				Assert.Equal(13, Game.ships[0].GetCurrentChannel());
+				t.Push(27, "{'seatnum':0,'ships':{'0':true}}");
+				Assert.True(t.Until(() => Game.ships[0].isShipPirateRobbery() && Game.ports[0].GetArrivedShip() == Game.ships[0]));
+				Assert.True(t.Until(() => Money(0) == "25" && Money(1) == "25" && Money(2) == "29"));
+				t.Push(28, "{'list':[]}");
+				Assert.True(t.Until(() => Money(0) == "34" && Money(1) == "34", 30), Money(0) + " " + Money(1));
+				t.H.Wait(1);
+				Assert.Equal("29", Money(2));
+			}
+		}
+
 		// ---------- J13 recovery ----------
 
 		[Fact]

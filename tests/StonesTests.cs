@@ -57,6 +57,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Open_FromRoomStart105_AIGameAndFirstGuide()
+		{
+			using (Harness h = new Harness())
+			{
+				SeatOnline(3, 2);
+				NetManager.Instance().InitGameNetHandler();
+				Push(h, 105, "{}");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
+				Assert.Equal(GameMode.Online, GameRuleSetting.instance().mode);
+				Assert.Equal(2, GameRuleSetting.instance().room.maxnum);
+				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				Assert.Equal("我", Bean(Players(sg)[0]).nickname);
+				SceneManager.LoadScene("Hall");
+				h.Frames(3);
+				Assert.Equal("clicked", h.Run("click Canvas/Hall/ButtonAI"));
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
+				Assert.Equal(GameMode.Single, GameRuleSetting.instance().mode);
+				sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				Assert.True(h.Until(() => Shown(sg).Count(c => c != null) == 12, 5));
+				SceneManager.LoadScene("Login");
+				h.Frames(3);
+				NetManager.Instance().userData.DescribeData.gameLaunchId = 3;
+				h.Run("call Canvas/UIRoot UIRootManager.NormalStart");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
+				Assert.Equal(GameMode.Guide, GameRuleSetting.instance().mode);
+			}
+		}
+
+		[Fact]
 		public void OpenSingle_DealsTheBoardForTwo()
 		{
 			using (Harness h = new Harness())

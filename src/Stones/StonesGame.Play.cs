@@ -591,13 +591,13 @@ namespace Stones
 			{
 				btn_sure.SetActive(false);
 			}
+			//先放回场上，再按结果从场上拿走（联网时由服务器的结果执行）
+			for (int c = 0; c < 5; c++)
+			{
+				AddToPile(c, take.Get(c));
+			}
 			if (mode == GameMode.Online)
 			{
-				//联网时放回场上，由服务器的结果执行
-				for (int c = 0; c < 5; c++)
-				{
-					AddToPile(c, take.Get(c));
-				}
 				state = GameState.Wait;
 				SendAction(new ChooseResult() { action = 1, stones = take });
 				return;

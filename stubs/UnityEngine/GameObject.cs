@@ -76,12 +76,13 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return m_Components.Where(c => Is(c, typeof(T))).Cast<T>().ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
+		// the object itself is always searched; its children only when active (or includeInactive), as Unity documents
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
 		{
-			if (!includeInactive && !ActiveForLookup()) yield break;
 			yield return this;
 			foreach (Transform ch in m_Transform.m_Children.ToArray())
-				foreach (var g in ch.m_GameObject.SelfAndDescendants(includeInactive)) yield return g;
+				if (includeInactive || ch.m_GameObject.ActiveForLookup())
+					foreach (var g in ch.m_GameObject.SelfAndDescendants(includeInactive)) yield return g;
 		}
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -102,7 +103,7 @@ namespace UnityEngine
 		{
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
 			{
-				if (!includeInactive && !t.m_GameObject.ActiveForLookup()) continue;
+				if (!includeInactive && t != m_Transform && !t.m_GameObject.ActiveForLookup()) continue;
 				var c = t.m_GameObject.GetComponent(type); if (c != null) return c;
 			}
 			return null;
@@ -113,7 +114,7 @@ namespace UnityEngine
 		{
 			var list = new List<Component>();
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.ActiveForLookup()) list.AddRange(t.m_GameObject.GetComponents(type));
+				if (includeInactive || t == m_Transform || t.m_GameObject.ActiveForLookup()) list.AddRange(t.m_GameObject.GetComponents(type));
 			return list.ToArray();
 		}
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
@@ -139,6 +140,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
+			if (!activeInHierarchy) return;
 			foreach (var g in SelfAndDescendants(false).ToList()) g.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
 
