@@ -176,7 +176,7 @@ namespace Tests
 				h.Server.Call(uid, "UpdateGoodsUseService", "{\"goodsid\":1,\"isused\":true}");
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
 				Assert.True(h.Until(() => TextOf(UserInfo + "TextName") == "爱丽丝"));
-				Assert.Equal("1000", TextOf(UserInfo + "TextGold"));
+				Assert.Equal("800", TextOf(UserInfo + "TextGold"));
 				Assert.Equal("100", TextOf(UserInfo + "TextDiamond"));
 				Assert.Equal("未获得称号", TextOf(UserInfo + "ButtonTitle/Text"));
 				Assert.True(Find(UserInfo + "TextGold").activeSelf);

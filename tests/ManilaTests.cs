@@ -738,6 +738,38 @@ namespace Tests
 			}
 		}
 
+		// ---------- J15 replay ----------
+
+		[Fact]
+		public void J15_ReplayOfARecordedGame()
+		{
+			using (Table t = new Table())
+			{
+				t.Init();
+				t.Push(10, "{'seatnum':1,'price':5}");
+				Assert.True(t.Until(() => Money(1) == "25"));
+				t.H.Server.EndGame(t.Room, t.P1);
+				t.H.Run("call Game MNL_MainGame.Btn_BackGame");
+				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/HallBottom") != null));
+				t.H.Frames(3);
+				t.H.Run("click Canvas/HallBottom/ButtonPersonal");
+				t.H.Run("click Canvas/Personal/ButtonRecord");
+				string rec = "Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/";
+				Assert.True(t.Until(() => Harness.Find(rec) != null));
+				t.H.Run("click " + rec + "ButtonReplay");
+				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && Active("Canvas/Replay"), 20), "replay scene");
+				Assert.Equal(GameMode.History, MNL_MainGame.mode);
+				// the recorded messages are played again, paced by GetReplayMessageDelayTime; the viewer has no own panel
+				Assert.True(t.Until(() => Money(1) == "25" && Active("Canvas/PlayerInfo/PanelPlayer1/ImageDirectorIcon"), 30), "replayed");
+				Assert.Equal("30", Money(0));
+				Assert.False(Active("Canvas/PanelUserInfo"));
+				Assert.Equal(-1, MNL_MainGame.GetUserselfSeatnum());
+				t.H.Run("click Canvas/Replay/Return");
+				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				t.H.Wait(0.5);
+			}
+		}
+
 		// ---------- J15 replay pacing ----------
 
 		[Fact]

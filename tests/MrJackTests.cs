@@ -63,6 +63,32 @@ namespace Tests
 			return go == null ? null : go.GetComponent<Text>().text;
 		}
 
+		// a toast (CommonFunc.ShowMessage) with that text is up
+		static bool Toast(string msg)
+		{
+			foreach (Transform t in Harness.Find("UIMain/Camera/Canvas").transform)
+				if (t.name == "MessageTip" && t.Find("Text").GetComponent<Text>().text == msg)
+					return true;
+			return false;
+		}
+
+		// allocation_role (Jack is me or the other), Jack picks his character, the cards of days 1-2 are dealt
+		static void Begin(Game g, bool meJack, ChessUnitKind jack = ChessUnitKind.Sherlock_Holmes)
+		{
+			g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
+			Assert.True(g.H.Until(() => Gdm.Player_CMD == CMD.jack_choose_card && Harness.Find(Cards + "InnocentCardList/CardList/" + jack) != null));
+			Assert.True(g.Idle());
+			if (meJack)
+				Assert.Equal("clicked", g.H.Run("click " + Cards + "InnocentCardList/CardList/" + jack + "/back"));
+			else
+				g.Push(g.Other, "'action':'jack_choose_card','jack_choose_card':" + (int)jack);
+			Assert.True(g.H.Until(() => Harness.Find(Map + "Left_bar/JackCard/JackRole/JackCard") != null));
+			Assert.True(g.Idle());
+			g.Push(g.Me, "'action':'system_allocation_card','game_cards':'" + All + "'");
+			Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/RoundDetail/RoundCard").transform.childCount == 8));
+			Assert.True(g.Idle());
+		}
+
 		static bool Masked { get { return MrJack_PanelMainUIController.Instance.PanelMask.activeSelf; } }
 
 		[Fact]
@@ -77,6 +103,41 @@ namespace Tests
 				Assert.Equal("房间号：" + g.H.Room, Text(Map + "bg_border/RoomInfo/RoomId"));
 				Assert.NotNull(Harness.Find(Pmc + "PanelBottom/UIGamePanel"));
 				Assert.True(Masked);
+			}
+		}
+
+		[Fact]
+		public void J3_RoleAllocationVsAndIdentity()
+		{
+			using (Game g = new Game())
+			{
+				g.Push(g.Me, "'action':'allocation_role','jack_cards':'" + All + "'");
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelTop/VSPanel") != null));
+				Assert.True(g.H.Until(() => Toast("本局你的身份是: 杰克")));
+				Assert.Null(Harness.Find(Pmc + "PanelTop/VSPanel"));
+				Assert.Equal(RoleKind.Jack, Gdm._roleKind);
+				Assert.True(g.Idle());
+				Assert.Equal(CMD.jack_choose_card, Gdm.Player_CMD);
+				Assert.Equal(8, Harness.Find(Cards + "InnocentCardList/CardList").transform.childCount);
+				Assert.Equal(Vector3.zero, Harness.Find(Cards + "InnocentCardList").transform.localPosition);
+				Assert.False(Masked);
+			}
+		}
+
+		[Fact]
+		public void J4_JackChoosesHisCharacter()
+		{
+			using (Game g = new Game())
+			{
+				Begin(g, true, ChessUnitKind.Miss_Stealthy);
+				Assert.Equal(16, (int)g.Sent("jack_choose_card").Single()["jack_choose_card"]);
+				Assert.Equal(ChessUnitKind.Miss_Stealthy, Gdm._jackChessUnitKind);
+				Transform card = Harness.Find(Map + "Left_bar/JackCard/JackRole/JackCard").transform;
+				Assert.True(card.Find("front").gameObject.activeSelf);
+				Assert.Null(Harness.Find(Cards + "InnocentCardList/CardList/Miss_Stealthy"));
+				Assert.Null(Harness.Find(Cards + "ShowJackObj"));
+				Assert.Equal(1, Gdm.CurrentDay);
+				Assert.Equal(1, Gdm.CurrentRound);
 			}
 		}
 	}

@@ -424,6 +424,19 @@ namespace Player
 				gameOver.playerRankInfo[i] = rank;
 			}
 
+			// replay controls (History only: the Switch's completeAction finds the active ReplayDlg and starts it)
+			GameObject replay = Go("Replay", canvas, MNL_MainGame.mode == GameMode.History);
+			ReplayDlg rd = Add<ReplayDlg>(replay);
+			Set(rd, "play", ManilaButton(replay, "Play", rd.OnClick_Play).gameObject);
+			Set(rd, "pause", ManilaButton(replay, "Pause", rd.OnClick_Pause).gameObject);
+			Set(rd, "next", ManilaButton(replay, "Next", rd.OnClick_PlayNext));
+			Set(rd, "num", Ui<Text>(replay, "Num"));
+			Set(rd, "progress", Ui<Image>(replay, "Progress"));
+			Set(rd, "progressHandle", Go("ProgressHandle", replay));
+			Set(rd, "countDown", Ui<Image>(replay, "CountDown"));
+			ManilaButton(replay, "Return", rd.OnClick_Return);
+			ManilaButton(replay, "Restart", rd.OnClick_Restart);
+
 			// ---------- MNL_MainGame's inspector fields ----------
 			mg.panelBidDirector = bid;
 			mg.panelBuyStock = buy;

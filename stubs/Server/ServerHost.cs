@@ -120,7 +120,12 @@ namespace StandIn.Server
 
 		private static void Background(Action action)
 		{
-			Thread t = new Thread(() => action());
+			// a link that the other side or Stop closed ends its thread quietly
+			Thread t = new Thread(() =>
+			{
+				try { action(); }
+				catch (Exception e) when (e is ObjectDisposedException || e is IOException || e is HttpListenerException || e is InvalidOperationException) { }
+			});
 			t.IsBackground = true;
 			t.Start();
 		}
