@@ -55,7 +55,7 @@ namespace Player
 			});
 			reader.IsBackground = true;
 			reader.Start();
-			while (!commands.Quit)
+			while (!commands.Quit && !EngineHost.QuitRequested)
 			{
 				Frame(clock, ref last);
 				string line;

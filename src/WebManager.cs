@@ -1055,7 +1055,7 @@ public class WebManager
 
     private static ChargeInfoDlg FindChargeInfoDlg()
     {
-        ChargeInfoDlg dlg = FindComponent<ChargeInfoDlg>("Canvas/Shop/ImageTip", "Canvas/Personal/ImageTip");
+        ChargeInfoDlg dlg = FindComponent<ChargeInfoDlg>("Canvas/Shop", "Canvas/Personal");
         if (dlg == null)
         {
             dlg = FindPopWindow<ChargeInfoDlg>("ImageCharge");

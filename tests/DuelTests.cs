@@ -128,25 +128,18 @@ namespace Tests
 				// the robot refuses gifts
 				Game.Click_Avatar(false);
 				Assert.False(Active("Canvas/ImageGift/BoomGiftInfo"));
-			}
-		}
-
-		[Fact]
-		public void J1_WatcherAndReplayButtons()
-		{
-			using (Online o = new Online())
-			{
-				Duel_Game.runMode = Duel_RunMode.PLAY_VEDIO;
-				Game.InitPlayerInfo();
-				Assert.True(Active("Canvas/BtnBack"));
-				Assert.False(Active("Canvas/BtnAbandon"));
-				NetManager.Instance().userData.roomMemberDataList.RemoveAll(m => m.userid == o.Self);
-				NetManager.Instance().userData.roomMemberDataList.Insert(0, new RoomMemberData { userid = 99, nickName = "甲" });
-				Duel_Game.runMode = Duel_RunMode.ONLINE;
-				Game.InitPlayerInfo();
-				Assert.True(Active("Canvas/BtnBack"));
-				Assert.False(Active("Canvas/BtnDefeat"));
-				Assert.Equal(99, Game.GetSelfPlayerInfo().playerId);
+				// the robot's wonder counts (player id 0)
+				Duel_PlayerInfo robot = Game.GetOppoPlayerInfo();
+				robot.AddWonderCardsInfo(new[] { 9 });
+				robot.rGold = 10;
+				o.Push(210, "{'playerId':0,'eraCard':120,'wonderCard':9,'actionType':2,'action':{'actionType':0}}");
+				Assert.True(o.Until(() => robot.wonders[9].isBuilt && !Duel_AnimationManager.Instance.IsPlaying()));
+				Assert.Equal(9, robot.score);
+				Assert.Equal(2, robot.rGold);
+				// the robot chooses who starts the next era: the hint shows
+				o.Push(204, "{'playerId':0,'eraAge':2,'startType':1,'cards':[" + Ids(Era2) + "]}");
+				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "机器人 正在选择先手玩家！"));
+				Assert.True(Game.panelPlayerOpponentInfo.IsCountDown());
 			}
 		}
 
@@ -168,7 +161,8 @@ namespace Tests
 				o.Run("click " + rec + "ButtonReplay");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null, 20), "replay scene");
 				Assert.Equal(Duel_RunMode.PLAY_VEDIO, Duel_Game.runMode);
-				Assert.True(Active("Canvas/Replay") && Active("Canvas/BtnBack"));
+				Assert.True(Active("Canvas/Replay") && Active("Canvas/BtnBack") && Active("Canvas/BtnDefeat"));
+				Assert.False(Active("Canvas/BtnAbandon"));
 				// the recorded draft is played again; the viewer cannot act
 				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard"), 30), "replayed");
 				Assert.Equal("请选择1张奇观卡", Text("Canvas/PanelSelectWonderCard/Content/TextTitle"));

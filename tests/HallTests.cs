@@ -669,5 +669,30 @@ namespace Tests
 				See(h, "分享服务不可用");
 			}
 		}
+
+		[Fact]
+		public void HallRulesAndTheTrumpetDialog()
+		{
+			using (Harness h = new Harness())
+			{
+				Assert.True(h.Until(() => NetManager.Instance().systemConfigData.isOpenGame));
+				string enc = Root + "MainPanel/UpPanel/Encyclopedia/";
+				Do(h, "click " + enc + "NavigationBar/ButtonTrumpet");
+				Assert.True(h.Until(() => Find(Pop + "NotificationDlg") != null));
+				Assert.Equal("10", TextOf(Pop + "NotificationDlg/detail/DiamondCount"));
+
+				LogIn(h, "dave", "戴夫");
+				User.gameid = 2;
+				SceneManager.LoadScene("Hall");
+				Assert.True(h.Until(() => Find("Canvas/Hall") != null && Find("Canvas/Hall").activeSelf));
+				// the rule address comes with GetBoardGameInner; until then the button says it has none
+				Assert.True(h.Until(() => { h.Run("click Canvas/Hall/Top/ButtonRule"); return Find("Canvas/RuleIntroduce") != null; }), "rule page");
+				WebViewDlg_New page = Find("Canvas/RuleIntroduce").GetComponent<WebViewDlg_New>();
+				Assert.EndsWith("/rules/Manila.png", page.Url);
+				Assert.False(Find("Canvas/Hall").activeSelf);
+				Do(h, "click Canvas/RuleIntroduce/ButtonReturn");
+				Assert.True(h.Until(() => Find("Canvas/RuleIntroduce") == null && Find("Canvas/Hall").activeSelf));
+			}
+		}
 	}
 }

@@ -21,9 +21,9 @@ namespace Tests
 		sealed class Table : IDisposable
 		{
 			public readonly Harness H;
-			public int Self, P1, P2, Room;
+			public int Self, P1, P2, Room, Gone;
 
-			public Table()
+			public Table(bool seatHole = false)
 			{
 				H = new Harness();
 				Self = H.Server.AddUser("mnl1", "pw", "玩家一");
@@ -32,14 +32,21 @@ namespace Tests
 				WebSendMessage.Instance().SendLoginService("mnl1", "pw", 1, 0);
 				Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
 				NetManager.Instance().userData.gameid = 2;
-				WebSendMessage.Instance().SendCreateRoomService("马尼拉", 3, 30, "");
+				WebSendMessage.Instance().SendCreateRoomService("马尼拉", seatHole ? 4 : 3, 30, "");
 				Assert.True(H.Until(() => (Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");
+				if (seatHole)
+				{
+					Gone = H.Server.AddUser("mnl4", "pw", "玩家四");
+					H.Server.EnterRoom(Gone, Room);
+				}
 				foreach (int p in new[] { P1, P2 })
 				{
 					H.Server.EnterRoom(p, Room);
 					H.Server.Seat(p, true);
 					H.Server.Ready(p, true);
 				}
+				if (seatHole)
+					H.Server.LeaveRoom(Gone);                         // seats 0, 2, 3: the one on seat 1 left before the start
 				H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3, 5);
 				WebSendMessage.Instance().SendReadyService(Room, true);
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && NetManager.Instance().netRecvMsg.manila != null
@@ -164,6 +171,31 @@ namespace Tests
 				Assert.Equal(2, MNL_MainGame.GetPlayer().GetPlayerInfo().stocknum);
 				Assert.True(Active("Canvas/PanelUserInfo") && Active("Canvas/PanelSpeaker"));
 				Assert.False(Active("Canvas/PlayerInfo/PanelPlayer0/ImageDirectorIcon"));
+			}
+		}
+
+		[Fact]
+		public void J2_SeatsWithAGapAfterSomeoneLeftBeforeTheStart()
+		{
+			using (Table t = new Table(true))
+			{
+				Assert.Equal(new[] { 0, 2, 3 }, NetManager.Instance().userData.roomMemberDataList.Select(m => m.seatNum).OrderBy(x => x).ToArray());
+				t.Push(7, "{'playerlist':[{'userid':" + t.Self + ",'seatnum':0,'money':30,'partnernum':3,'stocks':[{'flag':0,'num':1,'loannum':0}],'initstocks':[0]},"
+					+ "{'userid':" + t.P1 + ",'seatnum':2,'money':31,'partnernum':3,'stocks':[{'flag':1,'num':1,'loannum':0}],'initstocks':[1]},"
+					+ "{'userid':" + t.P2 + ",'seatnum':3,'money':32,'partnernum':3,'stocks':[{'flag':2,'num':1,'loannum':0}],'initstocks':[2]}],"
+					+ "'stocks':[{'flag':0,'price':0},{'flag':1,'price':0},{'flag':2,'price':0},{'flag':3,'price':0}]}");
+				Assert.True(t.Until(() => Money(3) == "32"), "init");
+				Assert.Equal("31", Money(2));
+				Assert.False(Active("Canvas/PlayerInfo/PanelPlayer1"));
+				t.Push(8, "{'seatnum':3,'price':0,'timeout':30}");
+				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
+				Assert.Contains("玩家三", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				// the next round starts from a reset table
+				t.Push(7, "{'playerlist':[{'userid':" + t.Self + ",'seatnum':0,'money':20,'partnernum':3,'stocks':[{'flag':0,'num':1,'loannum':0}],'initstocks':[0]},"
+					+ "{'userid':" + t.P1 + ",'seatnum':2,'money':21,'partnernum':3,'stocks':[{'flag':1,'num':1,'loannum':0}],'initstocks':[1]},"
+					+ "{'userid':" + t.P2 + ",'seatnum':3,'money':22,'partnernum':3,'stocks':[{'flag':2,'num':1,'loannum':0}],'initstocks':[2]}],"
+					+ "'stocks':[{'flag':0,'price':0},{'flag':1,'price':0},{'flag':2,'price':0},{'flag':3,'price':0}]}");
+				Assert.True(t.Until(() => Money(3) == "22" && Money(0) == "20"), "second init");
 			}
 		}
 

@@ -140,5 +140,108 @@ namespace Tests
 				Assert.Equal(1, Gdm.CurrentRound);
 			}
 		}
+	
+		static string Slot(int i)
+		{
+			return Harness.Find(Map + "Right_bar/RoundDetail/RoundCard").transform.GetChild(i).name;
+		}
+
+		// the opponent ends the turn
+		static void EndTurn(Game g, int user, int day, int round, int added)
+		{
+			g.Push(user, "'action':'end_round','day':" + day + ",'round':" + round + ",'isAddedDay':" + added);
+			Assert.True(g.H.Until(() => Gdm.CurrentRound == round && Gdm.CurrentDay == day));
+			Assert.True(g.Idle(20));
+		}
+
+		[Fact]
+		public void J5_CardsDealtAndChosenByTheDaysOrder()
+		{
+			using (Game g = new Game())
+			{
+				Begin(g, true);
+				Assert.Equal(CMD.detective_choose_firstcard, Gdm.Player_CMD);
+				Assert.True(Masked);
+				Assert.Equal(Vector3.zero, Harness.Find(Cards + "RoleCardList").transform.localPosition);
+				Assert.True(Harness.Find(Cards + "RoleCardList/CardList/John_H_Watson/front").activeSelf);
+				Assert.True(Harness.Find(Cards + "RoleCardList/CardList/Miss_Stealthy/back").activeSelf);
+				Assert.Equal("Inspector_Lestrade", Slot(4));
+				// the detective takes Smith (4th odd card): it moves to the turn's slot
+				g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':14");
+				Assert.True(g.Idle());
+				Assert.Equal("John_Smith", Slot(0));
+				Assert.False(Harness.Find(Cards + "RoleCardList/CardList/John_Smith/front").GetComponent<Button>().interactable);
+				Assert.NotEqual(Vector3.zero, Harness.Find(Cards + "RoleCardList").transform.localPosition);
+				EndTurn(g, g.Other, 1, 2, 0);
+				Assert.Equal(CMD.jack_choose_firstcard, Gdm.Player_CMD);
+				Assert.False(Masked);
+				Assert.Equal("杰克选择第一张角色牌", Text(Cards + "RoleCardList/Title"));
+				Assert.Same(MrJack_GameDefaultManager.Instance._mapScript._iconJackGreen, Harness.Find(Map + "Right_bar/RoundDetail/Round/1").GetComponent<Image>().sprite);
+				Assert.Equal("clicked", g.H.Run("click " + Cards + "RoleCardList/CardList/Sherlock_Holmes/front"));
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupWindow/MessageBox") != null));
+				Assert.Equal(11, (int)g.Sent("player_choosed_card").Single()["player_choosed_card"]);
+				Assert.Equal("Sherlock_Holmes", Slot(1));
+			}
+		}
+	
+		// the child index of the tile at cube (x, y)
+		static int Tile(int x, int y)
+		{
+			int index = 0;
+			for (int c = 0; c < x + 4; c++)
+				index += Player.Scenes.JackBoard[c].Length;
+			return index + y - Math.Max(-4, -x - 4);
+		}
+
+		static MrJack_MapUnit Unit(int x, int y)
+		{
+			return MrJack_GameDefaultManager._mapTrans.GetChild(Tile(x, y)).GetComponent<MrJack_MapUnit>();
+		}
+
+		static MrJack_ChessUnit Piece(ChessUnitKind kind) { return MrJack_ChessUnit.Find(kind); }
+
+		// I am Jack (Holmes); the detective took Smith and ended turn 1; I take 'card' for turn 2 and get the action box
+		static void MyTurn(Game g, string card)
+		{
+			Begin(g, true);
+			g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':14");
+			Assert.True(g.Idle());
+			EndTurn(g, g.Other, 1, 2, 0);
+			Assert.Equal("clicked", g.H.Run("click " + Cards + "RoleCardList/CardList/" + card + "/front"));
+			Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupWindow/MessageBox") != null));
+			Assert.True(g.Idle());
+		}
+
+		[Fact]
+		public void J6_MoveAlongALegalPathAndUndo()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, "Sherlock_Holmes");
+				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/MessageBox/MoveBtn"));
+				Assert.True(g.H.Until(() => MrJack_GameDefaultManager._routeTrans.childCount > 0));
+				Assert.Equal(0, (int)g.Sent("search_route").Single()["route_form"]);
+				Assert.Null(MrJack_GameDefaultManager._routeTrans.Find(Tile(1, -2).ToString()));
+				// a building is not on the route: the click does nothing
+				g.H.Run("click " + Tiles + Tile(1, -2));
+				Assert.Empty(g.Sent("move_chess"));
+				Assert.Equal("clicked", g.H.Run("click " + Tiles + Tile(0, -1)));
+				Assert.True(g.H.Until(() => Piece(ChessUnitKind.Sherlock_Holmes)._standAtMapTransform == Unit(0, -1).transform));
+				Assert.True(g.Idle());
+				Assert.Equal(Piece(ChessUnitKind.Sherlock_Holmes).gameObject, Unit(0, -1)._standOnRole);
+				Assert.Null(Unit(0, 0)._standOnRole);
+				Assert.True(Gdm.RoleChessAlreadyMoved);
+				Assert.Equal(0, MrJack_GameDefaultManager._routeTrans.childCount);
+				Assert.Equal("clicked", g.H.Run("click " + Map + "Right_bar/CancelBtn"));
+				Assert.True(g.H.Until(() => Piece(ChessUnitKind.Sherlock_Holmes)._standAtMapTransform == Unit(0, 0).transform));
+				JsonData cancel = g.Sent("cancel_move").Single();
+				Assert.Equal(Tile(0, 0), (int)cancel["start_num"]);
+				Assert.Equal(Tile(0, -1), (int)cancel["end_num"]);
+				Assert.True(g.Idle());
+				Assert.False(Gdm.RoleChessAlreadyMoved);
+				Assert.False(Gdm._mapScript.CanUndo());
+				Assert.False(Harness.Find(Map + "Right_bar/CancelBtn").GetComponent<Button>().interactable);
+			}
+		}
 	}
 }

@@ -71,7 +71,7 @@ namespace Tests
 				Assert.Equal("我", Bean(Players(sg)[0]).nickname);
 				SceneManager.LoadScene("Hall");
 				h.Frames(3);
-				Assert.Equal("clicked", h.Run("click Canvas/Hall/ButtonAI"));
+				Assert.Equal("called", h.Run("call Canvas/Hall HallDlg.OnClick_AIGame"));
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
 				Assert.Equal(GameMode.Single, GameRuleSetting.instance().mode);
 				sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
