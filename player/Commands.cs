@@ -60,22 +60,26 @@ namespace Player
 			}
 		}
 
-		// Finds an object by path from the scene's roots, inactive ones too.
+		// Finds an object by path from the scene's roots, inactive ones too. A part "Name[i]" is the i-th object of that
+		// name among its siblings (list cells share their prefab's name).
 		public static GameObject Find(string path)
 		{
-			path = path.Trim('/');
-			string[] parts = path.Split('/');
-			foreach (GameObject root in EngineHost.SceneRoots())
+			string[] parts = path.Trim('/').Split('/');
+			List<Transform> level = EngineHost.SceneRoots().Where(r => r != null).Select(r => r.transform).ToList();
+			Transform cur = null;
+			foreach (string part in parts)
 			{
-				if (root == null || root.name != parts[0])
-					continue;
-				if (parts.Length == 1)
-					return root;
-				Transform t = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-				if (t != null)
-					return t.gameObject;
+				string name = part;
+				int index = 0;
+				int open = part.LastIndexOf('[');
+				if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+					name = part.Substring(0, open);
+				cur = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
+				if (cur == null)
+					return null;
+				level = Enumerable.Range(0, cur.childCount).Select(i => cur.GetChild(i)).ToList();
 			}
-			return null;
+			return cur == null ? null : cur.gameObject;
 		}
 
 		static GameObject Need(string path)

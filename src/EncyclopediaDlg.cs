@@ -204,7 +204,7 @@ public class EncyclopediaDlg : MonoBehaviour
         if (index == 0)
         {
             item = view.NewListViewItem("ItemRefresh");
-            SetTipText(item, mIsWaittingRefreshData ? "刷新中..." : "下拉刷新");
+            SetTipText(item, "下拉刷新");
             if (!item.IsInitHandlerCalled)
             {
                 item.IsInitHandlerCalled = true;
@@ -215,7 +215,7 @@ public class EncyclopediaDlg : MonoBehaviour
         if (index == m_list.Count + 1)
         {
             item = view.NewListViewItem("ItemLoadMore");
-            SetTipText(item, canBeLoadMore ? (mIsWaitLoadingMoreData ? "加载中..." : "加载更多") : "没有更多游戏了");
+            SetTipText(item, canBeLoadMore ? "加载更多" : "没有更多游戏了");
             if (!item.IsInitHandlerCalled)
             {
                 item.IsInitHandlerCalled = true;

@@ -60,6 +60,7 @@ public class PanelSpeaker : MonoBehaviour
         {
             for (int i = 0; i < Manila.MNL_MainGame.GetPlayers().Length; i++)
             {
+                if (Manila.MNL_MainGame.GetPlayers()[i] == null) continue;
                 int _userid = Manila.MNL_MainGame.GetPlayers()[i].userid;
                 int _seatnum = Manila.MNL_MainGame.GetPlayers()[i].seatnum;
                 // Panels are indexed by seat number; seats out of range are skipped.

@@ -206,6 +206,12 @@ namespace Tests
 				Assert.True(h.Until(() => banner.GetComponentInChildren<Text>().text == "[Alice]大家好"));
 				// the tween's end frees the banner again and the system announcement follows
 				Assert.True(h.Until(() => NotificationAnimation.strShow == NM.netLouder.sysLouder));
+
+				// in a game's hall the hall's banner scrolls the next one
+				EnterHall(h, 1);
+				h.Server.Announce("Bob", "开黑吗");
+				Text hallBanner = Harness.Find("Canvas/Hall/Top/ImageBG/ImageTrump/NotificationHall/Text").GetComponent<Text>();
+				Assert.True(h.Until(() => hallBanner.text == "[Bob]开黑吗"));
 			}
 		}
 
@@ -402,6 +408,15 @@ namespace Tests
 				h.Server.Push(roomid, 109, "{}");
 				Assert.True(h.Until(() => Toast("游戏异常，已终止")));
 				Assert.True(h.Until(() => SceneIs("Hall") && InRoom()));
+
+				// 109 while the Switch scene still loads: SwitchCanvasController.ReturnHall stops the load
+				SwitchScene.nextSceneName = "Stones";
+				SceneManager.LoadScene("Switch");
+				Assert.True(h.Until(() => SceneIs("Switch")));
+				NM.netRecvMsg.RecvMessageInGame("{\"code\":109,\"body\":\"{}\",\"fromserver\":true,\"timestamp\":0}");
+				Assert.True(h.Until(() => SceneIs("Hall") && InRoom()));
+				h.Frames(10);
+				Assert.True(SceneIs("Hall"));
 			}
 		}
 

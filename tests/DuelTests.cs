@@ -258,6 +258,12 @@ namespace Tests
 				o.Push(202, "{'playerId':" + o.Self + ",'turn':-1,'confirmId':" + o.Self + ",'cardNo':[2]}");
 				Assert.True(o.Until(() => !Active("Canvas/PanelSelectWonderCard")));
 				Assert.True(Active("Canvas/PanelPlayerSelfInfo/Wonders/Wonder1"));
+				// a progress token of the board: its description
+				o.Run("click Canvas/PanelRightDevelop/Develop0");
+				Assert.True(Active("Canvas/PanelSeeDevelopCard"));
+				Assert.Equal("立即获得6金币，游戏结束时获得4分", Text("Canvas/PanelSeeDevelopCard/Content/TextDescription"));
+				o.Run("click Canvas/PanelSeeDevelopCard/Content/BtnClose");
+				Assert.False(Active("Canvas/PanelSeeDevelopCard"));
 			}
 		}
 

@@ -81,7 +81,7 @@ namespace Tests
 				string reg = Root + "ReUseUI/Register/ImageBG/";
 				Do(h, "type " + reg + "InputField/InputFieldMobileNum 13800000001");
 				Do(h, "click " + reg + "ButtonGetCode");
-				Assert.True(h.Until(() => h.Server.SmsCode("13800000001") != null));
+				See(h, "验证码已发送，请注意查收");
 				Do(h, "type " + reg + "InputField/VerificationCode " + h.Server.SmsCode("13800000001"));
 				Do(h, "type " + reg + "InputField/InputFieldPwd pw123");
 				Do(h, "type " + reg + "InputField/InputFieldPwdAg pw123");
@@ -525,8 +525,14 @@ namespace Tests
 				NetManager.Instance().RequestLeaveRoom();
 				SceneManager.LoadScene("Login");
 				Assert.True(h.Until(() => UIRootManager.Instance != null));
-				// the invitation arrives as push data (SplashCtrl.HandlePushData, as after a login that carries it)
-				SplashCtrl.HandlePushData(new PushData { pushtype = "1", fromnick = "卡罗", password = "", gameid = "1", roomid = roomid.ToString(), inviteid = "1" });
+				// the invitation arrives as push data (SplashCtrl.HandlePushData, as after a login that carries it): refused, then accepted
+				PushData push = new PushData { pushtype = "1", fromnick = "卡罗", password = "", gameid = "1", roomid = roomid.ToString(), inviteid = "1" };
+				SplashCtrl.HandlePushData(push);
+				h.Frames(2);
+				Do(h, "click " + Pop + "ReceiveInviteDlg/ImageBG/ButtonCancel");
+				Assert.True(h.Until(() => Find(Pop + "ReceiveInviteDlg") == null));
+				Assert.Equal("Login", SceneManager.GetActiveScene().name);
+				SplashCtrl.HandlePushData(push);
 				Assert.Equal("卡罗", TextOf(Pop + "ReceiveInviteDlg/ImageBG/TextName"));
 				h.Frames(2);
 				Do(h, "click " + Pop + "ReceiveInviteDlg/ImageBG/ButtonGo");
@@ -692,6 +698,26 @@ namespace Tests
 				Assert.False(Find("Canvas/Hall").activeSelf);
 				Do(h, "click Canvas/RuleIntroduce/ButtonReturn");
 				Assert.True(h.Until(() => Find("Canvas/RuleIntroduce") == null && Find("Canvas/Hall").activeSelf));
+			}
+		}
+
+		[Fact]
+		public void SettingsSwitchesAndLogout()
+		{
+			using (Harness h = new Harness())
+			{
+				LogIn(h);
+				Assert.Equal("alice", PlayerPrefs.GetString("account", ""));
+				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+				Do(h, "click " + Personal + "NavigationBar/ButtonSetting");
+				string setup = Root + "ReUseUI/Setup/";
+				Find(setup + "ImageBG/ToggleMusic").GetComponent<Toggle>().isOn = false;
+				Assert.False(User.musicSwitcher);
+				Do(h, "click " + setup + "ImageBG/ButtonLogout");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Login" && UIRootManager.Instance != null));
+				Assert.Equal(-1, User.userid);
+				Assert.Equal("", PlayerPrefs.GetString("account", ""));
+				Assert.False(NetManager.Instance().IsNotificationClientConnected());
 			}
 		}
 	}

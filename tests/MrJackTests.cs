@@ -30,9 +30,25 @@ namespace Tests
 
 			public Game(bool robot = false)
 			{
-				int[] users = H.StartGame(5, "MrJack", 2);
-				Me = users[0];
-				Other = users[1];
+				if (robot)
+				{
+					// the hall's robot game: a room of one, ready with isbot, the server starts it
+					Me = H.Server.AddUser("jack1", "pw", "玩家0");
+					WebSendMessage.Instance().SendLoginService("jack1", "pw", 1, 0);
+					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Me), "login");
+					NetManager.Instance().userData.DescribeData.gameLaunchId = 5;
+					UIRootManager.Instance.NormalStart();
+					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+					H.Run("call Canvas/Hall HallDlg.OnClick_AIGame");
+					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "MrJack"), "start");
+					H.Room = H.Server.RoomIdOf(Me);
+				}
+				else
+				{
+					int[] users = H.StartGame(5, "MrJack", 2);
+					Me = users[0];
+					Other = users[1];
+				}
 				Assert.True(H.Until(() => Gdm._mapScript != null && Harness.Find(Map + "Right_bar") != null && Harness.Find(Cards + "RoleCardList") != null));
 				H.Frames(2);
 			}
@@ -43,8 +59,10 @@ namespace Tests
 				H.Push(300, "{'userid':'" + user + "'," + body + "}");
 			}
 
+			// the client's own messages of that action (waiting a little for the room's relay)
 			public List<JsonData> Sent(string action)
 			{
+				H.Until(() => H.Sent(300).Any(m => (string)m["action"] == action), 2);
 				return H.Sent(300).Where(m => (string)m["action"] == action).ToList();
 			}
 
@@ -73,7 +91,7 @@ namespace Tests
 		}
 
 		// allocation_role (Jack is me or the other), Jack picks his character, the cards of days 1-2 are dealt
-		static void Begin(Game g, bool meJack, ChessUnitKind jack = ChessUnitKind.Sherlock_Holmes)
+		static void Begin(Game g, bool meJack, ChessUnitKind jack = ChessUnitKind.Sherlock_Holmes, string deal = All)
 		{
 			g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
 			Assert.True(g.H.Until(() => Gdm.Player_CMD == CMD.jack_choose_card && Harness.Find(Cards + "InnocentCardList/CardList/" + jack) != null));
@@ -84,7 +102,7 @@ namespace Tests
 				g.Push(g.Other, "'action':'jack_choose_card','jack_choose_card':" + (int)jack);
 			Assert.True(g.H.Until(() => Harness.Find(Map + "Left_bar/JackCard/JackRole/JackCard") != null));
 			Assert.True(g.Idle());
-			g.Push(g.Me, "'action':'system_allocation_card','game_cards':'" + All + "'");
+			g.Push(g.Me, "'action':'system_allocation_card','game_cards':'" + deal + "'");
 			Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/RoundDetail/RoundCard").transform.childCount == 8));
 			Assert.True(g.Idle());
 		}
@@ -200,11 +218,12 @@ namespace Tests
 
 		static MrJack_ChessUnit Piece(ChessUnitKind kind) { return MrJack_ChessUnit.Find(kind); }
 
-		// I am Jack (Holmes); the detective took Smith and ended turn 1; I take 'card' for turn 2 and get the action box
-		static void MyTurn(Game g, string card)
+		// I am Jack (Holmes); the detective took 'other' and ended turn 1; I take 'card' for turn 2 and get the action box
+		static void MyTurn(Game g, ChessUnitKind card, ChessUnitKind other = ChessUnitKind.John_Smith)
 		{
-			Begin(g, true);
-			g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':14");
+			int[] deal = new[] { (int)card, (int)other }.Concat(Enumerable.Range(11, 8).Where(k => k != (int)card && k != (int)other)).ToArray();
+			Begin(g, true, ChessUnitKind.Sherlock_Holmes, string.Join(",", deal));
+			g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':" + (int)other);
 			Assert.True(g.Idle());
 			EndTurn(g, g.Other, 1, 2, 0);
 			Assert.Equal("clicked", g.H.Run("click " + Cards + "RoleCardList/CardList/" + card + "/front"));
@@ -217,7 +236,7 @@ namespace Tests
 		{
 			using (Game g = new Game())
 			{
-				MyTurn(g, "Sherlock_Holmes");
+				MyTurn(g, ChessUnitKind.Sherlock_Holmes);
 				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/MessageBox/MoveBtn"));
 				Assert.True(g.H.Until(() => MrJack_GameDefaultManager._routeTrans.childCount > 0));
 				Assert.Equal(0, (int)g.Sent("search_route").Single()["route_form"]);
@@ -241,6 +260,266 @@ namespace Tests
 				Assert.False(Gdm.RoleChessAlreadyMoved);
 				Assert.False(Gdm._mapScript.CanUndo());
 				Assert.False(Harness.Find(Map + "Right_bar/CancelBtn").GetComponent<Button>().interactable);
+			}
+		}
+	
+		static string Click(Game g, string path)
+		{
+			string r = g.H.Run("click " + path);
+			g.H.Frames(2);
+			return r;
+		}
+
+		[Fact]
+		public void J7_WatsonTurnsHisLantern()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, ChessUnitKind.John_H_Watson);
+				Assert.Equal("clicked", Click(g, Pmc + "PanelPopupWindow/MessageBox/SkillBtn"));
+				Assert.True(Harness.Find(Chess + "John_H_Watson/RotateAngle").activeSelf);
+				Assert.Equal("clicked", Click(g, Chess + "John_H_Watson/RotateAngle/Angle330"));
+				Assert.Equal(5, (int)g.Sent("john_H_Waston_rotate").Single()["john_H_Waston_angle_index"]);
+				Assert.True(g.H.Until(() => Gdm.RoleSkillAlreadyUsed));
+				Assert.True(g.Idle());
+				Assert.Equal(330, Gdm._John_H_WastonAngle);
+				Assert.False(Harness.Find(Chess + "John_H_Watson/RotateAngle").activeSelf);
+				Assert.Equal(0.5f, Unit(0, -1).transform.Find("highlight_img").GetComponent<Image>().color.a);
+			}
+		}
+
+		// Watson at (-2,1,1): each direction is a line of cube coordinates, cut by a lamp holder, a building or an exit; cordon
+		// holders let the light pass
+		[Fact]
+		public void Rules_WatsonsLightLine()
+		{
+			using (Game g = new Game())
+			{
+				Func<int, int[]> beam = index =>
+				{
+					g.Push(g.Other, "'action':'john_H_Waston_rotate','john_H_Waston_angle_index':" + index);
+					Assert.True(g.H.Until(() => Gdm._John_H_WastonAngle == 30 + 60 * index));
+					Assert.True(g.Idle());
+					return Gdm._John_H_WastonExposeList.Select(t => t.GetSiblingIndex()).OrderBy(i => i).ToArray();
+				};
+				Assert.Equal(new[] { Tile(-1, 0), Tile(0, -1) }, beam(5));          // 330: stops at the building (1,-2)
+				Assert.Equal(new[] { Tile(-1, 1), Tile(0, 1) }, beam(0));           // 30: stops at the lamp holder (1,1)
+				Assert.Empty(beam(3));                                              // 210: a lamp holder next to him
+				Assert.Equal(new[] { Tile(-2, -2), Tile(-2, -1), Tile(-2, 0) }, beam(4)); // 270: over the well to the edge
+				Assert.Empty(beam(1));                                              // 90: lamp holder (-2,2)
+				// the witness call: a character in the beam or next to another character or a lit lamp is seen
+				Assert.True(MrJack_GameMainLogic.CheckChessIsExpose(ChessUnitKind.John_H_Watson));   // lamp light1 at (-3,1) next to him
+				Assert.False(MrJack_GameMainLogic.CheckChessIsExpose(ChessUnitKind.Sir_William_Gull)); // (-3,-1): alone in the dark
+				Assert.True(MrJack_GameMainLogic.CheckChessIsExpose(ChessUnitKind.John_Smith));     // next to Holmes
+			}
+		}
+	
+		// Smith moves a lamp to a free lamp holder, Bert a manhole cover to an open well, Lestrade a cordon to a free holder
+		[Theory]
+		[InlineData(ChessUnitKind.John_Smith, ChessUnitKind.light1, -3, 1, 2, -1, 2)]
+		[InlineData(ChessUnitKind.Jeremy_Bert, ChessUnitKind.cap0, -2, -1, -1, 0, 4)]
+		[InlineData(ChessUnitKind.Inspector_Lestrade, ChessUnitKind.PoliceBoardA, -4, 1, -1, 4, 2)]
+		public void J7_LampsManholesAndCordons(ChessUnitKind role, ChessUnitKind thing, int fx, int fy, int tx, int ty, int targets)
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, role, ChessUnitKind.Sherlock_Holmes);
+				Assert.Equal("clicked", Click(g, Pmc + "PanelPopupWindow/MessageBox/SkillBtn"));
+				Assert.True(Harness.Find(Chess + thing + "/select_effect").activeSelf);
+				Assert.Equal("clicked", Click(g, Chess + thing));
+				Assert.True(g.H.Until(() => MrJack_GameDefaultManager._routeTrans.childCount == targets));
+				Assert.True(g.Idle());
+				Assert.Equal("clicked", Click(g, Tiles + Tile(tx, ty)));
+				Assert.True(g.H.Until(() => Unit(tx, ty)._putOnObject == Piece(thing).gameObject));
+				Assert.True(g.Idle());
+				Assert.NotEqual(Piece(thing).gameObject, Unit(fx, fy)._putOnObject);
+				Assert.True(Gdm.RoleSkillAlreadyUsed);
+				Assert.False(Gdm.RoleChessAlreadyMoved);
+				Assert.False(Harness.Find(Chess + thing + "/select_effect").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void J7_GullExchangesPlaces()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, ChessUnitKind.Sir_William_Gull);
+				Click(g, Pmc + "PanelPopupWindow/MessageBox/SkillBtn");
+				Assert.True(Gdm._gullExchangeRole);
+				Assert.Equal("clicked", Click(g, Chess + "Sherlock_Holmes"));
+				Assert.True(g.H.Until(() => Piece(ChessUnitKind.Sir_William_Gull)._standAtMapTransform == Unit(0, 0).transform));
+				Assert.True(g.Idle());
+				Assert.Equal(Unit(-3, -1).transform, Piece(ChessUnitKind.Sherlock_Holmes)._standAtMapTransform);
+				Assert.Equal(Piece(ChessUnitKind.Sherlock_Holmes).gameObject, Unit(-3, -1)._standOnRole);
+				Assert.True(Gdm.RoleChessAlreadyMoved && Gdm.RoleSkillAlreadyUsed);
+				Assert.True(Harness.Find(Map + "Right_bar/EndRoundBtn").GetComponent<Button>().interactable);
+			}
+		}
+
+		// Goodley's whistle: 3 steps in all, each step closer to him
+		[Fact]
+		public void J7_GoodleysWhistle()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, ChessUnitKind.Sergeant_Goodley);
+				Click(g, Pmc + "PanelPopupWindow/MessageBox/SkillBtn");
+				Assert.True(Gdm.GoodlayCallRole);
+				Assert.Equal("clicked", Click(g, Chess + "John_H_Watson"));
+				Assert.Equal(12, (int)g.Sent("goodlay_call_chess").Single()["goodlay_call_chess"]);
+				Assert.True(g.H.Until(() => MrJack_GameDefaultManager._routeTrans.childCount == 3));
+				Assert.True(g.Idle());
+				Assert.NotNull(MrJack_GameDefaultManager._routeTrans.Find(Tile(0, -1).ToString()));
+				Assert.Null(MrJack_GameDefaultManager._routeTrans.Find(Tile(-3, 1).ToString()));
+				Click(g, Tiles + Tile(0, -1));
+				Assert.True(g.H.Until(() => Gdm._totalSteps == 1));
+				Assert.True(g.Idle());
+				Assert.True(Gdm.GoodlayCallRole);
+				Assert.Equal(1, (int)g.Sent("move_chess").Single()["IsGoodlayCall"]);
+				Click(g, Chess + "Jeremy_Bert");
+				Assert.True(g.H.Until(() => MrJack_GameDefaultManager._routeTrans.childCount == 1));
+				Assert.True(g.Idle());
+				Click(g, Tiles + Tile(2, 1));
+				Assert.True(g.H.Until(() => Gdm.RoleSkillAlreadyUsed));
+				Assert.True(g.Idle());
+				Assert.False(Gdm.GoodlayCallRole);
+				Assert.Equal(Unit(2, 1).transform, Piece(ChessUnitKind.Jeremy_Bert)._standAtMapTransform);
+			}
+		}
+
+		// Holmes: the server opens the alibi cards, Holmes' player draws one and only he sees its face
+		[Fact]
+		public void J7_HolmesDrawsAnInnocentCard()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, ChessUnitKind.Sherlock_Holmes);
+				g.Push(g.Me, "'action':'holmes_show_innocent_list'");
+				Assert.True(g.H.Until(() => Gdm.Player_CMD == CMD.holmes_choose_innocent));
+				Assert.True(g.Idle());
+				Assert.Equal(Vector3.zero, Harness.Find(Cards + "InnocentCardList").transform.localPosition);
+				Assert.Equal("夏洛克抽取一张无辜者牌", Text(Cards + "InnocentCardList/Title"));
+				Assert.Equal("clicked", Click(g, Cards + "InnocentCardList/CardList/John_Smith/back"));
+				Assert.Equal(14, (int)g.Sent("holmes_choose_innocent").Single()["holmes_choose_innocent"]);
+				Assert.True(g.H.Until(() => Harness.Find(Cards + "InnocentCardList/CardList/John_Smith/front").activeSelf));
+				Assert.True(g.H.Until(() => Harness.Find(Cards + "InnocentCardList/CardList/John_Smith") == null));
+				Assert.True(g.Idle());
+				Assert.True(Gdm.RoleSkillAlreadyUsed);
+				Assert.Equal(-950, Harness.Find(Cards + "InnocentCardList").transform.localPosition.y);
+			}
+		}
+	
+		// I end my turn (Gull swapped with Jack's Holmes), the detective ends the day: witness call (Jack hidden in the dark),
+		// the seen suspects are struck off, lamp 1 goes out, day 2 begins with Jack choosing from the even cards
+		[Fact]
+		public void J8_EndTheTurnAndTheDay()
+		{
+			using (Game g = new Game())
+			{
+				MyTurn(g, ChessUnitKind.Sir_William_Gull);
+				Click(g, Pmc + "PanelPopupWindow/MessageBox/SkillBtn");
+				Click(g, Chess + "Sherlock_Holmes");
+				Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/EndRoundBtn").GetComponent<Button>().interactable));
+				Assert.True(g.Idle());
+				Assert.Equal("clicked", Click(g, Map + "Right_bar/EndRoundBtn"));
+				JsonData end = g.Sent("end_round").Single();
+				Assert.Equal(new[] { 1, 3, 0 }, new[] { (int)end["day"], (int)end["round"], (int)end["isAddedDay"] });
+				Assert.True(g.Idle());
+				Assert.Equal(CMD.jack_choose_secondcard, Gdm.Player_CMD);
+				Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), Harness.Find(Map + "Right_bar/RoundDetail/RoundCard").transform.GetChild(1).GetComponent<Image>().color);
+				EndTurn(g, g.Other, 1, 4, 0);
+				Assert.True(Masked);
+				g.Push(g.Other, "'action':'end_round','day':2,'round':1,'isAddedDay':1");
+				Assert.True(g.H.Until(() => Toast("杰克隐藏中")));
+				Assert.True(g.H.Until(() => Toast("第 1 天结束")));
+				Assert.True(g.Idle(20));
+				JsonData suspects = g.Sent("suspect_list").Single();
+				Assert.Equal(0, (int)suspects["jack_expose"]);
+				Assert.Equal(7, ((string)suspects["suspect_list"]).Split(',').Length);
+				Transform list = Harness.Find(Map + "Left_bar/Suspect/SuspectList").transform;
+				Assert.Equal("Sherlock_Holmes", list.GetChild(0).name + (list.childCount == 1 ? "" : "+"));
+				Assert.True(Piece(ChessUnitKind.John_H_Watson)._isExclude);
+				Assert.Same(Gdm._mapScript._img_exposeStatus1, Harness.Find(Map + "Left_bar/ExposeFlag/ExposeStatus").GetComponent<Image>().sprite);
+				Assert.Null(Harness.Find(Chess + "light1"));
+				Assert.Null(Unit(-3, 1)._putOnObject);
+				Assert.Equal(CMD.jack_choose_firstcard, Gdm.Player_CMD);
+				Assert.False(Masked);
+				Assert.True(Harness.Find(Cards + "RoleCardList/CardList/Miss_Stealthy/front").activeSelf);
+				Assert.Same(Gdm._mapScript._iconJackGreen, Harness.Find(Map + "Right_bar/RoundDetail/Round/4").GetComponent<Image>().sprite);
+			}
+		}
+	
+		[Fact]
+		public void J1_ANonMemberIsSentBackToTheHall()
+		{
+			using (Game g = new Game())
+			{
+				NetManager.Instance().userData.roomMemberDataList.RemoveAll(m => m.userid == g.Me);
+				g.H.Push(105, "{}");
+				Assert.True(g.H.Until(() => Toast("杰克先生暂不支持观战，已退回到大厅")));
+				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+			}
+		}
+
+		[Fact]
+		public void J1_RobotRoomAndTheRobotGivesUp()
+		{
+			using (Game g = new Game(true))
+			{
+				Assert.True(Gdm.isRobotRoom);
+				Assert.Equal("機器人J", Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
+				Assert.False(Harness.Find(Map + "Left_bar/UserInfoLeft").GetComponent<Button>().interactable);
+				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonChat").activeSelf);
+				// the robot's moves come from the push, as Jack (userid 0)
+				g.Push(0, "'action':'allocation_role','jack_cards':'" + All + "'");
+				Assert.True(g.H.Until(() => Gdm._roleKind == RoleKind.Detective));
+				g.Push(0, "'action':'player_give_up'");
+				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				Assert.False(NetManager.Instance().userData.bIsPlaying);
+			}
+		}
+
+		[Fact]
+		public void J9_TurnTimer()
+		{
+			using (Game g = new Game())
+			{
+				g.Push(g.Me, "'action':'roomtimer','timenum':3");
+				Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf));
+				Assert.Equal("3", Text(Map + "Right_bar/Timerbg/Timer/Text"));
+				g.H.Frames(21);
+				Assert.Equal("2", Text(Map + "Right_bar/Timerbg/Timer/Text"));
+				g.H.Frames(45);
+				Assert.False(Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf);
+			}
+		}
+
+		// game_end: who wins by the role (winner 0 = Jack), the end mode's picture and text, the awards; overtype 5 (give-up)
+		// skips the queue; confirm goes back to the hall
+		[Theory]
+		[InlineData(true, 0, 0, true, "img_jack_escape", "杰克成功逃走，杰克胜利！")]
+		[InlineData(true, 1, 3, false, "img_jack_arrested", "杰克被成功逮捕，警探胜利！")]
+		[InlineData(false, 0, 1, false, "img_jack_hide", "未能抓到真正的杰克，杰克胜利！")]
+		[InlineData(false, 0, 2, false, "img_jack_hide", "未能抓到真正的杰克，杰克胜利！")]
+		[InlineData(false, 1, 4, true, null, null)]
+		[InlineData(false, 1, 5, true, "img_jack_hide", "对手认输，游戏胜利！")]
+		public void J9_GameEnd(bool meJack, int winner, int overtype, bool win, string picture, string text)
+		{
+			using (Game g = new Game())
+			{
+				g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
+				Assert.True(g.H.Until(() => Gdm._roleKind != RoleKind.Undefine));
+				g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
+				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose");
+				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
+				Assert.Equal("+20", Text(panel + "/Award/TextExp/Text"));
+				Assert.Equal("-3", Text(panel + "/Award/TextStanding/Text"));
+				Assert.Equal(text, Text(panel + "/EndText(Clone)"));
+				Assert.Equal(picture != null, Harness.Find(panel + "/Prefabs/Jack/EndGamePrefabs/" + picture + "(Clone)") != null || Harness.Find(panel + "/" + picture + "(Clone)") != null);
+				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
+				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/UIEndGamePanel/ConfirmButton"));
+				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
 			}
 		}
 	}

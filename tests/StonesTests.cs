@@ -61,14 +61,12 @@ namespace Tests
 		{
 			using (Harness h = new Harness())
 			{
-				SeatOnline(3, 2);
-				NetManager.Instance().InitGameNetHandler();
-				Push(h, 105, "{}");
+				StartRoomGame(h, 3, "Stones");
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
 				Assert.Equal(GameMode.Online, GameRuleSetting.instance().mode);
 				Assert.Equal(2, GameRuleSetting.instance().room.maxnum);
 				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
-				Assert.Equal("我", Bean(Players(sg)[0]).nickname);
+				Assert.Equal("玩家0", Bean(Me(sg)).nickname);
 				SceneManager.LoadScene("Hall");
 				h.Frames(3);
 				Assert.Equal("called", h.Run("call Canvas/Hall HallDlg.OnClick_AIGame"));
@@ -243,31 +241,58 @@ namespace Tests
 		{
 			using (Harness h = new Harness())
 			{
-				SeatOnline(3, 2);
-				StonesGame sg = Open(h, GameMode.Online);
-				Assert.Equal("对手", Bean(Players(sg)[1]).nickname);
+				StartRoomGame(h, 3, "Stones");
+				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				GameObject other = Players(sg).First(p => p != Me(sg));
+				Assert.Equal("玩家1", Bean(other).nickname);
 				Send(h, sg, 201, "{\"firstSeat\":0,\"cards\":[0,1,2,3,40,41,42,43,70,71,72,73],\"nobles\":[0,1,2]}");
 				Assert.Equal(0, Shown(sg)[0].GetComponent<Card>().bean.id);
 				Assert.Equal(73, Shown(sg)[11].GetComponent<Card>().bean.id);
-				Send(h, sg, 213, "{\"userid\":1}");
+				Send(h, sg, 213, Ids("{\"userid\":{ME}}"));
 				Assert.Equal(Stones.GameState.SelfTurn, State(sg));
 				TakeTop(sg, 0);
 				TakeTop(sg, 0);
 				sg.ConfirmStones();                        // sent as code 9; shown when the server answers
 				Assert.Equal(Stones.GameState.Wait, State(sg));
 				Assert.Equal(4, Pile(sg, "whiteStones").Count);
-				Send(h, sg, 203, "{\"action\":1,\"userid\":1,\"stones\":{\"white\":2}}");
+				Func<List<LitJson.JsonData>> sent9 = () => h.Server.RoomLog(h.Room).Select(m => LitJson.JsonMapper.ToObject(m))
+					.Where(m => (int)m["code"] == 9).Select(m => LitJson.JsonMapper.ToObject((string)m["body"])).ToList();
+				Assert.True(h.Until(() => sent9().Count == 1, 5));
+				Assert.Equal(1, (int)sent9()[0]["action"]);
+				Assert.Equal(2, (int)sent9()[0]["stones"]["white"]);
+				Send(h, sg, 203, Ids("{\"action\":1,\"userid\":{ME},\"stones\":{\"white\":2}}"));
 				Assert.Equal(2, Bean(Me(sg)).stones.white);
-				Send(h, sg, 213, "{\"userid\":2}");
-				Send(h, sg, 203, "{\"action\":3,\"userid\":2,\"cardid\":1,\"newcardid\":5}");
+				Send(h, sg, 213, Ids("{\"userid\":{OTHER}}"));
+				Send(h, sg, 203, Ids("{\"action\":3,\"userid\":{OTHER},\"cardid\":1,\"newcardid\":5}"));
 				Assert.True(h.Until(() => Shown(sg)[1] != null && Shown(sg)[1].GetComponent<Card>().bean.id == 5, 5));
-				Assert.Equal(1, Bean(Players(sg)[1]).stones.gold);
-				Push(h, 208, "{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":1,\"exp\":12,\"gold\":3,\"standings\":4}]}");
+				Assert.Equal(1, Bean(other).stones.gold);
+				Push(h, 208, Ids("{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":{ME},\"exp\":12,\"gold\":3,\"standings\":4}]}"));
 				Assert.True(h.Until(() => sg.view_gameOver.activeSelf, 5));
 				Transform panel = sg.view_gameOver.transform.GetChild(0);
 				Assert.Equal("本局游戏历时1分钟5秒   9轮次", panel.GetChild(1).GetComponent<Text>().text);
 				Assert.Equal("12", panel.GetChild(3).GetChild(0).GetComponent<Text>().text);
 				Assert.Equal("+4", panel.GetChild(3).GetChild(2).GetComponent<Text>().text);
+			}
+		}
+
+		[Fact]
+		public void InGame_PlayerListChatAndGifts()
+		{
+			using (Harness h = new Harness())
+			{
+				StartRoomGame(h, 3, "Stones");
+				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				GameObject other = Players(sg).First(p => p != Me(sg));
+				Push(h, 101, RoomPlayersOtherOffline());
+				Assert.True(h.Until(() => !Bean(other).isonline, 5));
+				Assert.True(Bean(Me(sg)).isonline);
+				Push(h, 120, "{\"username\":\"玩家1\",\"content\":\"你好\"}");
+				Assert.True(h.Until(() => Harness.Find("Canvas/Root/PlayersLayer/ButtonChat/ImageNotification").activeSelf, 5));
+				other.GetComponent<Stones.Player>().OnPointerClick(null);
+				Assert.True(sg.view_sendGift.activeSelf);
+				Push(h, 107, Ids("{\"userid\":{OTHER},\"targetuserid\":{ME},\"giftid\":1}"));
+				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount > 0, 5));
+				sg.shareRecord();
 			}
 		}
 

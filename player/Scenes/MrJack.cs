@@ -16,7 +16,7 @@ namespace Player
 		// the characters' start tiles (x, y) in the order of the pieces under chess
 		public static readonly ChessUnitKind[] JackRoles = { ChessUnitKind.John_H_Watson, ChessUnitKind.Sherlock_Holmes, ChessUnitKind.Sergeant_Goodley,
 			ChessUnitKind.John_Smith, ChessUnitKind.Inspector_Lestrade, ChessUnitKind.Miss_Stealthy, ChessUnitKind.Sir_William_Gull, ChessUnitKind.Jeremy_Bert };
-		static readonly int[] JackRoleTiles = { -2, 1, 0, 0, 2, -2, 1, -1, -1, 3, 3, -2, -3, 0, 1, 2 };
+		static readonly int[] JackRoleTiles = { -2, 1, 0, 0, 2, -2, 1, -1, -1, 3, 3, -2, -3, -1, 1, 2 };
 		static readonly string JackUi = "Prefabs/Jack/UIPrefab/";
 
 		static partial void RegisterMrJack()

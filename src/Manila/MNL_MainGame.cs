@@ -223,7 +223,7 @@ namespace Manila
 
         /// <summary>
         /// Each player is stored at the index of its seatnum, and seats outside 0 to 4 are skipped;
-        /// the array has list.Count entries, so seat numbers must be lower than the player count.
+        /// the array has an entry per seat 0 to 4, and seats nobody sits on stay null.
         /// </summary>
         void InitPlayerInfoData(List<PlayerInfoData> list)
         {
@@ -231,7 +231,7 @@ namespace Manila
             {
                 //设置自己的座位号
                 userself_seatnum = -1;                
-                players = new MNL_Player[list.Count];
+                players = new MNL_Player[5];
                 for (int i = 0; i < list.Count; i++)
                 {
                     if (list[i].seatnum >= 0 && list[i].seatnum < 5)
@@ -988,7 +988,7 @@ namespace Manila
             {
                 for (int i = 0; i < players.Length; i++)
                 {
-                    players[i].ResetPlayer();
+                    if (players[i] != null) players[i].ResetPlayer();
                 }
             }
 
