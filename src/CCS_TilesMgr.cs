@@ -824,7 +824,7 @@ public class CCS_TilesMgr : MonoBehaviour
             ShowNextTileImg();
             GoNextStepBackTile();
             // If the dealt tile fits nowhere, it is swapped with later tiles one at a time until
-            // one fits. On the final tile there is nothing to swap with, so no swap is tried.
+            // one fits. On the final tile there is nothing to swap with: if it fits nowhere the game ends.
             if (nCurTileIndex < tileIndexList.Length) //not last round
             {
                 int index_1 = nCurTileIndex;
@@ -846,6 +846,10 @@ public class CCS_TilesMgr : MonoBehaviour
                         break;
                     }
                 }
+            }
+            else if (backTileList.Count == 0)
+            {
+                CCS_Data.Instance().bGameOver = true;
             }
 
             if (CCS_Data.Instance().runMode == CCS_RunMode.AI)

@@ -720,5 +720,37 @@ namespace Tests
 				Assert.False(NetManager.Instance().IsNotificationClientConnected());
 			}
 		}
+
+		[Fact]
+		public void ShopChargeUnpaidAndATestsPaidOrder()
+		{
+			using (Harness h = new Harness())
+			{
+				LogIn(h);
+				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+				Assert.True(h.Until(() => Find(UserInfo + "ButtonStore").activeSelf));
+				Do(h, "click " + UserInfo + "ButtonStore");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Shop" && Find("Canvas/Shop") != null));
+				h.Frames(2);
+				Do(h, "click Canvas/Shop/ButtonCharge");
+				string items = "Canvas/Shop/ImageCharge/Image/ChargeItems/";
+				Assert.True(h.Until(() => Find(items + "1").activeSelf && TextOf(items + "1/TextDiamond") == "300钻石"));
+				Do(h, "click " + items + "0/Button");
+				Do(h, "click Canvas/Shop/ImageTip/ButtonZhifubao");
+				See(h, "用户取消支付");
+				Assert.True(Find("Canvas/Shop/ImageCharge").activeSelf);
+
+				// only a test's own call makes the payment stand-in answer paid
+				ElnoNex.PayNative.AnswerNextOrderPaid();
+				Do(h, "click " + items + "1/Button");
+				Do(h, "click Canvas/Shop/ImageTip/ButtonWechat");
+				See(h, "支付成功");
+				Assert.Equal(ElnoNex.PayNative.Paid, ElnoNex.PayNative.orders.Last().answer);
+				Assert.Equal(2, ElnoNex.PayNative.orders.Last().payType);
+				Assert.False(Find("Canvas/Shop/ImageCharge").activeSelf);
+				Do(h, "click Canvas/Shop/Top/ButtonReturn");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Login"));
+			}
+		}
 	}
 }

@@ -792,7 +792,8 @@ namespace Tests
 				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && Active("Canvas/Replay"), 20), "replay scene");
 				Assert.Equal(GameMode.History, MNL_MainGame.mode);
 				// the recorded messages are played again, paced by GetReplayMessageDelayTime; the viewer has no own panel
-				Assert.True(t.Until(() => Money(1) == "25" && Active("Canvas/PlayerInfo/PanelPlayer1/ImageDirectorIcon"), 30), "replayed");
+				Assert.True(t.Until(() => Money(1) == "25" && Active("Canvas/PlayerInfo/PanelPlayer1/ImageDirectorIcon"), 30),
+					"replayed " + NetManager.Instance().isInRecoverStatus + " " + NetManager.Instance().userData.gameid + " " + string.Join(" | ", NetManager.Instance().userData.replayNetMsgList.Select(m => m.Substring(0, Math.Min(60, m.Length)))));
 				Assert.Equal("30", Money(0));
 				Assert.False(Active("Canvas/PanelUserInfo"));
 				Assert.Equal(-1, MNL_MainGame.GetUserselfSeatnum());

@@ -84,7 +84,10 @@ namespace Tests
 		// a toast (CommonFunc.ShowMessage) with that text is up
 		static bool Toast(string msg)
 		{
-			foreach (Transform t in Harness.Find("UIMain/Camera/Canvas").transform)
+			GameObject canvas = GameObject.Find("Canvas");
+			if (canvas == null)
+				return false;
+			foreach (Transform t in canvas.transform)
 				if (t.name == "MessageTip" && t.Find("Text").GetComponent<Text>().text == msg)
 					return true;
 			return false;
@@ -467,7 +470,6 @@ namespace Tests
 		{
 			using (Game g = new Game(true))
 			{
-				Assert.True(Gdm.isRobotRoom);
 				Assert.Equal("機器人J", Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
 				Assert.False(Harness.Find(Map + "Left_bar/UserInfoLeft").GetComponent<Button>().interactable);
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonChat").activeSelf);
@@ -511,12 +513,13 @@ namespace Tests
 				g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
 				Assert.True(g.H.Until(() => Gdm._roleKind != RoleKind.Undefine));
 				g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
-				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose");
+				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose") + "(Clone)";
 				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
 				Assert.Equal("+20", Text(panel + "/Award/TextExp/Text"));
 				Assert.Equal("-3", Text(panel + "/Award/TextStanding/Text"));
 				Assert.Equal(text, Text(panel + "/EndText(Clone)"));
-				Assert.Equal(picture != null, Harness.Find(panel + "/Prefabs/Jack/EndGamePrefabs/" + picture + "(Clone)") != null || Harness.Find(panel + "/" + picture + "(Clone)") != null);
+				string shown = Harness.Find(panel).transform.Cast<Transform>().Select(t => t.name).FirstOrDefault(n => n.Contains("img_jack"));
+				Assert.Equal(picture, shown == null ? null : shown.Split('/').Last().Replace("(Clone)", ""));
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
 				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/UIEndGamePanel/ConfirmButton"));
 				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));

@@ -326,8 +326,11 @@ namespace Tests
 				list.Add("{\"code\":201,\"body\":\"{\\\"firstSeat\\\":0,\\\"cards\\\":[0,1,2,3,40,41,42,43,70,71,72,73],\\\"nobles\\\":[0,1,2]}\",\"fromserver\":true,\"timestamp\":2}");
 				list.Add("{\"code\":213,\"body\":\"{\\\"userid\\\":2}\",\"fromserver\":true,\"timestamp\":3}");
 				list.Add("{\"code\":203,\"body\":\"{\\\"action\\\":1,\\\"userid\\\":2,\\\"stones\\\":{\\\"red\\\":1,\\\"blue\\\":1,\\\"green\\\":1}}\",\"fromserver\":true,\"timestamp\":4}");
-				StonesGame sg = Open(h, GameMode.History);
-				sg.replayDlg.StartPlay();
+				NetManager.Instance().userData.gameid = 3;
+				CommonFunc.ReplayStart();                  // Switch, then the scene in History mode, then the replayer starts
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
+				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				Assert.Equal(GameMode.History, GameRuleSetting.instance().mode);
 				Assert.True(h.Until(() => Bean(Players(sg)[1]).stones.Total() == 3, 30));
 			}
 		}

@@ -46,18 +46,20 @@ namespace Player
 			Build.Add<UnityEngine.EventSystems.EventSystem>(Build.Go("EventSystem"));
 			GameObject shop = CorePath(canvas, "Shop");
 			ShopDlg shopDlg = Build.Add<ShopDlg>(shop);
-			ChargeInfoDlg charge = Build.Add<ChargeInfoDlg>(shop);
+			// the diamond list (ChargeInfoDlg, hidden when paid) and beside it the pay-kind tip
+			GameObject chargeGo = CorePath(shop, "ImageCharge");
+			ChargeInfoDlg charge = Build.Add<ChargeInfoDlg>(chargeGo);
 			CoreButton(shop, "Top/ButtonReturn", "返回", shopDlg.OnClick_Return);
 			CoreText(shop, "Top/TextGold", "0");
 			CoreText(shop, "Top/TextDiamond", "0");
 			CoreButton(shop, "ButtonGoods", "商品", shopDlg.OnClick_Goods);
 			CoreButton(shop, "ButtonMyGoods", "我的物品", shopDlg.OnClick_MyGoods);
-			CoreButton(shop, "ButtonCharge", "充值", () => WebSendMessage.Instance().SendGetChargeInfoService());
+			CoreButton(shop, "ButtonCharge", "充值", () => { chargeGo.SetActive(true); WebSendMessage.Instance().SendGetChargeInfoService(); });
 			GameObject goods = HallTemplate(HallScroll(shop, "ScrollRect"), "GoodsTemplate", "TextName", "TextPrice");
 			CoreButton(goods, "Button", "购买", null);
 			for (int i = 0; i < 4; i++)
 			{
-				GameObject item = CorePath(shop, "Image/ChargeItems/" + i);
+				GameObject item = CorePath(chargeGo, "Image/ChargeItems/" + i);
 				CoreText(item, "TextDiamond");
 				HallArgButton(item, "Button", "", charge, "OnClick_Tip", i);
 				item.SetActive(false);
