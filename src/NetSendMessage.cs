@@ -107,12 +107,12 @@ public class NetSendMessage
         SendRoomMessage(MsgCode.DATA_SYNC, body);
     }
 
-    public static void SendRoomMessage(int code, JsonData body)
+    public static void SendRoomMessage(int code, object body)
     {
         Dictionary<string, object> msg = new Dictionary<string, object>();
         msg.Add("code", code);
         msg.Add("fromserver", false);
-        msg.Add("body", body.ToJson());
+        msg.Add("body", JsonMapper.ToJson(body));
         msg.Add("timestamp", System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
         NetManager.Instance().SendMsgByRoom(JsonMapper.ToJson(msg));
     }

@@ -19,12 +19,7 @@ public class NetSendMsgDuel
             return;
         }
         body["playerId"] = NetManager.Instance().userData.userid;
-        MessageBaseBean msg = new MessageBaseBean();
-        msg.code = code;
-        msg.fromserver = false;
-        msg.body = JsonMapper.ToJson(body);
-        msg.timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        NetManager.Instance().SendMsgByRoom(JsonMapper.ToJson(msg));
+        NetSendMessage.SendRoomMessage(code, body);
     }
 
     // 请求断线重连数据

@@ -152,11 +152,6 @@ public class NetSendMsgManila
 
     private void SendMsg(int code, JsonData body)
     {
-        Dictionary<string, object> msg = new Dictionary<string, object>();
-        msg.Add("code", code);
-        msg.Add("fromserver", false);
-        msg.Add("body", body.ToJson());
-        msg.Add("timestamp", System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-        NetManager.Instance().SendMsgByRoom(JsonMapper.ToJson(msg));
+        NetSendMessage.SendRoomMessage(code, body);
     }
 }

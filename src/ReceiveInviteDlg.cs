@@ -70,7 +70,7 @@ public class ReceiveInviteDlg : MonoBehaviour
 		if (NetManager.Instance().userData.userid == -1)
 			return;
 
-        CheckGameUnlockedSuccess();
+        WebSendMessage.Instance().SendCheckGameUnlocked(gameid);
 	}
 
 	public void CheckGameUnlockedSuccess()

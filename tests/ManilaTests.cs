@@ -51,6 +51,8 @@ namespace Tests
 				WebSendMessage.Instance().SendReadyService(Room, true);
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && NetManager.Instance().netRecvMsg.manila != null
 					&& NetManager.Instance().netRecvMsg.manila.recvMessageCallback != null), "start");
+				// the game server starts the game once the players are in the scene (110)
+				Assert.True(H.Until(() => Sent(110).Count > 0), "110 sent");
 				H.Frames(3);
 			}
 
@@ -70,6 +72,13 @@ namespace Tests
 			{
 				Assert.True(Until(() => Sent(code).Count > 0), "sent " + code);
 				return Sent(code).Last();
+			}
+
+			// The client's n-th message with that code (1-based), once sent.
+			public JsonData Nth(int code, int n)
+			{
+				Assert.True(Until(() => Sent(code).Count >= n), "sent " + code + " #" + n);
+				return Sent(code)[n - 1];
 			}
 
 			public bool Until(Func<bool> cond, double s = 10) { return H.Until(cond, s); }
@@ -149,7 +158,7 @@ namespace Tests
 			using (Table t = new Table())
 			{
 				Assert.Equal(GameMode.Online, MNL_MainGame.mode);
-				Assert.True(t.Until(() => t.Sent(110).Count > 0), "110 sent");
+				Assert.Single(t.Sent(110));
 				Assert.Equal("房号:" + t.Room, Game.textRoomID.text);
 				Assert.Equal("马尼拉", Game.textRoomName.text);
 				Assert.True(Active("Canvas/PlayerInfo/PanelPlayer2") && !Active("Canvas/PlayerInfo/PanelPlayer3"));
@@ -390,8 +399,8 @@ namespace Tests
 				Assert.False(Active("Canvas/PanelPutPartnerToShip"));
 				t.Click("Game/Board/Ship1");
 				t.Click("Canvas/PanelPutPartnerToShip/BtnConfirm");
-				Assert.Equal(14, (int)t.LastSent(18)["positionflag"]);
-				Assert.Equal(2, (int)t.LastSent(18)["coinnum"]);
+				Assert.Equal(14, (int)t.Nth(18, 2)["positionflag"]);
+				Assert.Equal(2, (int)t.Nth(18, 2)["coinnum"]);
 				t.Put(0, 14, 2);
 				// the next pawn on that ship takes its next seat
 				t.Push(17, "{'seatnum':0,'timeout':30}");
@@ -405,8 +414,7 @@ namespace Tests
 				t.Click("Canvas/PanelPayCoinHint/BtnCancel");
 				// skip
 				t.Click("Canvas/PanelSkipPutPartner/BtnSkip");
-				Assert.True(t.Until(() => t.Sent(18).Count == 3));
-				Assert.True((bool)t.LastSent(18)["isskip"]);
+				Assert.True((bool)t.Nth(18, 3)["isskip"]);
 				Assert.False(Active("Canvas/PanelSkipPutPartner"));
 				// another player's turn: placing is off for this user
 				t.Push(17, "{'seatnum':1,'timeout':30}");

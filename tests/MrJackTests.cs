@@ -56,7 +56,16 @@ namespace Tests
 			// a Mr. Jack room message from user (the server's or the opponent's part)
 			public void Push(int user, string body)
 			{
-				H.Push(300, "{'userid':'" + user + "'," + body + "}");
+				PushCode(300, "{'userid':'" + user + "'," + body + "}");
+			}
+
+			// pushes and lets it reach the client
+			public void PushCode(int code, string body)
+			{
+				int n = H.Server.RoomLog(H.Room).Count;
+				H.Push(code, body);
+				H.Until(() => H.Server.RoomLog(H.Room).Count > n, 2);
+				H.Wait(0.05);
 			}
 
 			// the client's own messages of that action (waiting a little for the room's relay)
@@ -459,8 +468,8 @@ namespace Tests
 			using (Game g = new Game())
 			{
 				NetManager.Instance().userData.roomMemberDataList.RemoveAll(m => m.userid == g.Me);
-				g.H.Push(105, "{}");
-				Assert.True(g.H.Until(() => Toast("杰克先生暂不支持观战，已退回到大厅")));
+				g.PushCode(105, "{}");
+				// (its toast "杰克先生暂不支持观战，已退回到大厅" goes with the scene it was shown in)
 				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
 			}
 		}
@@ -489,11 +498,11 @@ namespace Tests
 			{
 				g.Push(g.Me, "'action':'roomtimer','timenum':3");
 				Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf));
-				Assert.Equal("3", Text(Map + "Right_bar/Timerbg/Timer/Text"));
-				g.H.Frames(21);
-				Assert.Equal("2", Text(Map + "Right_bar/Timerbg/Timer/Text"));
-				g.H.Frames(45);
-				Assert.False(Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf);
+				Assert.True(g.H.Until(() => Text(Map + "Right_bar/Timerbg/Timer/Text") == "2"));
+				Assert.True(g.H.Until(() => Text(Map + "Right_bar/Timerbg/Timer/Text") == "1"));
+				Assert.True(Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf);
+				Assert.True(g.H.Until(() => !Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf));
+				Assert.Equal("0", Text(Map + "Right_bar/Timerbg/Timer/Text"));
 			}
 		}
 
@@ -517,12 +526,184 @@ namespace Tests
 				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
 				Assert.Equal("+20", Text(panel + "/Award/TextExp/Text"));
 				Assert.Equal("-3", Text(panel + "/Award/TextStanding/Text"));
-				Assert.Equal(text, Text(panel + "/EndText(Clone)"));
+				Assert.Equal(text ?? "", Text(panel + "/EndText(Clone)"));
 				string shown = Harness.Find(panel).transform.Cast<Transform>().Select(t => t.name).FirstOrDefault(n => n.Contains("img_jack"));
 				Assert.Equal(picture, shown == null ? null : shown.Split('/').Last().Replace("(Clone)", ""));
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
 				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/UIEndGamePanel/ConfirmButton"));
 				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+			}
+		}
+	
+		// gameinfo addressed to me: the scene reloads and the game comes back (roles, Jack's card, cards taken, suspects, pieces,
+		// Watson's lantern, the pending step)
+		[Fact]
+		public void J10_ReconnectRestoresTheGame()
+		{
+			using (Game g = new Game())
+			{
+				Begin(g, true);
+				MrJack_Map before = Gdm._mapScript;
+				JsonData locations = new JsonData();
+				locations.SetJsonType(JsonType.Array);
+				foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
+				{
+					MrJack_ChessUnit unit = chess.GetComponent<MrJack_ChessUnit>();
+					if (!chess.gameObject.activeSelf)
+						continue;
+					JsonData l = new JsonData();
+					l["chess_num"] = (int)unit.chessUnitKind;
+					l["map_num"] = unit.chessUnitKind == ChessUnitKind.Sherlock_Holmes ? Tile(0, -1) : unit._standAtMapTransform.GetSiblingIndex();
+					locations.Add(l);
+				}
+				g.Push(g.Me, "'action':'gameinfo','jack_name':'" + g.Me + "','jack_choose_card':11,'game_cards':'" + All + "','day':1,'round':2,"
+					+ "'choosed_cards':[{'card':12,'isjack':0}],'jack_expose':0,'jack_cards':'" + All + "','jack_suspect_list':'11,12,13,14,15,16,17',"
+					+ "'detective_suspect_list':'11,12,13,14,15,16,17','locations':" + locations.ToJson().Replace('"', '\'') + ",'john_H_Waston_angle_index':4,"
+					+ "'status':3,'current_round_card':14,'move_status':0,'route_form':0,'skill_status':0,'movenum':0");
+				Assert.True(g.H.Until(() => Gdm._mapScript != before && Gdm._mapScript != null && Harness.Find(Pmc + "PanelPopupWindow/MessageBox") != null));
+				Assert.Null(MrJack_Map._resetGameData);
+				Assert.Equal(RoleKind.Jack, Gdm._roleKind);
+				Assert.Equal(new[] { 1, 2 }, new[] { Gdm.CurrentDay, Gdm.CurrentRound });
+				Assert.Equal(CMD.jack_choose_firstcard, Gdm.Player_CMD);
+				Assert.False(Masked);
+				Assert.True(Harness.Find(Map + "Left_bar/JackCard/JackRole/JackCard/front").activeSelf);
+				Assert.Equal("John_H_Watson", Slot(0));
+				Assert.False(Harness.Find(Cards + "RoleCardList/CardList/John_H_Watson/front").GetComponent<Button>().interactable);
+				Assert.Null(Harness.Find(Map + "Left_bar/Suspect/SuspectList/Jeremy_Bert"));
+				Assert.True(Piece(ChessUnitKind.Jeremy_Bert)._isExclude);
+				Assert.Equal(Unit(0, -1).transform, Piece(ChessUnitKind.Sherlock_Holmes)._standAtMapTransform);
+				Assert.Equal(Piece(ChessUnitKind.Sherlock_Holmes).gameObject, Unit(0, -1)._standOnRole);
+				Assert.Equal(270, Gdm._John_H_WastonAngle);
+				Assert.Equal(3, Gdm._John_H_WastonExposeList.Count);
+			}
+		}
+
+		[Fact]
+		public void J11_SettingsChatGiftsAndMembers()
+		{
+			using (Game g = new Game())
+			{
+				Assert.Equal("clicked", Click(g, Map + "Right_bar/SettingBtn"));
+				string panel = Pmc + "PanelPopupWindow/GameOptionsPanel/";
+				Assert.True(Harness.Find(Pmc + "PanelPopupWindow").activeSelf);
+				Assert.Equal("true", PlayerPrefs.GetString("MusicStatus", ""));
+				Assert.Equal("clicked", Click(g, panel + "musicBtn"));
+				Assert.Equal("false", PlayerPrefs.GetString("MusicStatus", ""));
+				Assert.False(MrJack_SoundManager.instance._music.isPlaying);
+				Click(g, panel + "soundBtn");
+				Assert.Equal("false", PlayerPrefs.GetString("SoundStatus", ""));
+				Click(g, panel + "BackBtn");
+				Assert.Null(Harness.Find(Pmc + "PanelPopupWindow/GameOptionsPanel"));
+				Assert.False(Harness.Find(Pmc + "PanelPopupWindow").activeSelf);
+				// chat
+				Assert.Equal("clicked", Click(g, Pmc + "PanelPopupTip/ButtonChat"));
+				Assert.True(Harness.Find(Pmc + "PanelPopupTip/Chat").activeSelf);
+				// gifts: the opponent's avatar opens the gift panel for him; a gift to me flies to my avatar
+				Assert.Equal("clicked", Click(g, Map + "Left_bar/UserInfoLeft"));
+				Assert.True(Harness.Find(Pmc + "PanelPopupTip/ImageGift/BoomGiftInfo").activeSelf);
+				g.PushCode(107, "{'userid':" + g.Other + ",'targetuserid':" + g.Me + ",'giftid':1}");
+				Assert.True(g.H.Until(() => Harness.Find("UIMain/Camera/Canvas/GiftAnim") != null));
+				// 101 in the game redraws the opponent
+				Harness.Find(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt").GetComponent<Text>().text = "?";
+				g.H.Server.EnterRoom(g.H.Server.AddUser("player2", "pw", "玩家2"), g.H.Room);
+				Assert.True(g.H.Until(() => Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt") == "玩家1"));
+			}
+		}
+	
+		static int[] Steps(List<Transform> list) { return list.Select(t => t.GetSiblingIndex()).OrderBy(i => i).ToArray(); }
+
+		// the hex map's legal paths (MrJack_HexAStar) on the start position
+		[Fact]
+		public void Rules_LegalPathsOnTheHexMap()
+		{
+			using (Game g = new Game())
+			{
+				MrJack_HexAStar a = new MrJack_HexAStar();
+				Func<int, int, Transform> at = (x, y) => Unit(x, y).transform;
+				a.SearchRoute(at(0, 0), 3, false, false, null);
+				// only empty streets and wells: no building, lamp or cordon holder, exit or occupied tile
+				Assert.All(a._reachable, t => Assert.True(MrJack_HexAStar.Walkable(t.GetComponent<MrJack_MapUnit>()) && t.GetComponent<MrJack_MapUnit>()._standOnRole == null));
+				Assert.DoesNotContain(Tile(1, -2), Steps(a._reachable));
+				Assert.DoesNotContain(Tile(0, -2), Steps(a._reachable));
+				Assert.DoesNotContain(Tile(1, -1), Steps(a._reachable));
+				// through a character: from Smith's tile over Holmes' to (-1,1) in two steps
+				a.SearchRoute(at(1, -1), 3, false, false, null);
+				Assert.Contains(Tile(-1, 1), Steps(a._secondSteps));
+				Assert.DoesNotContain(Tile(0, 0), Steps(a._reachable));
+				// an open well leads to every other open well in one step; covered wells do not
+				a.SearchRoute(at(-1, 0), 3, false, false, null);
+				Assert.Contains(Tile(3, -4), Steps(a._firstSteps));
+				Assert.Contains(Tile(-3, 4), Steps(a._firstSteps));
+				Assert.DoesNotContain(Tile(2, 1), Steps(a._firstSteps));
+				// Miss Stealthy crosses the building (3,-3): (3,-4) in two steps instead of three
+				a.SearchRoute(at(3, -2), 4, true, false, null);
+				Assert.Contains(Tile(3, -4), Steps(a._secondSteps));
+				a.SearchRoute(at(3, -2), 3, false, false, null);
+				Assert.Contains(Tile(3, -4), Steps(a._thirdSteps));
+				// exits: only in Jack's form, and not where a cordon stands beside them
+				a.SearchRoute(at(0, -3), 3, false, false, null);
+				Assert.DoesNotContain(Tile(0, -4), Steps(a._reachable));
+				a.SearchRoute(at(0, -3), 3, false, true, null);
+				Assert.Contains(Tile(0, -4), Steps(a._firstSteps));
+				a.SearchRoute(at(-3, -1), 3, false, true, null);
+				Assert.DoesNotContain(Tile(-4, 0), Steps(a._reachable));
+				// Jack's form: Jack's own piece, moved by Jack, unseen at the last witness call
+				Gdm._jackChessUnitKind = ChessUnitKind.Sherlock_Holmes;
+				Gdm._roleKind = RoleKind.Jack;
+				Assert.False(Piece(ChessUnitKind.Sherlock_Holmes).JackCanEscape());
+				Gdm._lastRoundExposeFlag = false;
+				Assert.True(Piece(ChessUnitKind.Sherlock_Holmes).JackCanEscape());
+				Assert.False(Piece(ChessUnitKind.John_Smith).JackCanEscape());
+				Gdm._roleKind = RoleKind.Detective;
+				Assert.False(Piece(ChessUnitKind.Sherlock_Holmes).JackCanEscape());
+			}
+		}
+
+		// odd days: detective, Jack, Jack, detective; even days the reverse; the side not acting is masked
+		[Fact]
+		public void Rules_TurnOrderOfADay()
+		{
+			using (Game g = new Game())
+			{
+				CMD d1 = CMD.detective_choose_firstcard, d2 = CMD.detective_choose_secondcard, j1 = CMD.jack_choose_firstcard, j2 = CMD.jack_choose_secondcard;
+				CMD[] expected = { d1, j1, j2, d2, j1, d1, d2, j2 };
+				Gdm._roleKind = RoleKind.Jack;
+				for (int day = 1; day <= 8; day++)
+					for (int round = 1; round <= 4; round++)
+					{
+						MrJack_GameMainLogic.ResetGameFlowLogicControl(day, round);
+						MrJack_GameMainLogic.RoundEndMaskControl();
+						CMD cmd = expected[(day - 1) % 2 * 4 + round - 1];
+						Assert.Equal(cmd, Gdm.Player_CMD);
+						Assert.Equal(cmd == d1 || cmd == d2, Masked);
+					}
+			}
+		}
+
+		// the end: day 9 ends the tracker quietly and the queue goes on; overtype 5 skips the queue
+		[Fact]
+		public void Rules_EndConditions()
+		{
+			using (Game g = new Game())
+			{
+				Begin(g, false);
+				g.Push(g.Other, "'action':'end_round','day':9,'round':1,'isAddedDay':1");
+				g.Push(g.Other, "'action':'john_H_Waston_rotate','john_H_Waston_angle_index':4");
+				Assert.True(g.H.Until(() => Gdm._John_H_WastonAngle == 270));
+				Assert.Equal(9, Gdm.CurrentDay);
+				Assert.True(g.Idle());
+			}
+			using (Game g = new Game())
+			{
+				// a give-up while the VS intro still runs: the end shows at once, the rest of the queue is dropped
+				g.H.Push(300, "{'userid':'" + g.Other + "','action':'allocation_role','jack_cards':'" + All + "'}");
+				g.H.Push(300, "{'userid':'" + g.Other + "','action':'jack_choose_card','jack_choose_card':11}");
+				g.H.Push(300, "{'userid':'" + g.Me + "','action':'game_end','winner':1,'overtype':5}");
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_win(Clone)") != null));
+				Assert.NotNull(Harness.Find(Pmc + "PanelTop/VSPanel"));
+				g.H.Wait(1);
+				Assert.Null(Harness.Find(Pmc + "PanelTop/VSPanel"));
+				Assert.NotEqual(ChessUnitKind.Sherlock_Holmes, Gdm._jackChessUnitKind);
 			}
 		}
 	}

@@ -130,6 +130,65 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SingleGame_PlayedToTheEnd()
+		{
+			using (Harness h = new Harness())
+			{
+				StonesGame sg = Open(h, GameMode.Single);
+				int lastSeatAtEnd = -1;
+				Assert.True(h.Until(() =>
+				{
+					GameObject me = Me(sg);
+					PlayerBean mine = Bean(me);
+					switch (State(sg))
+					{
+						case Stones.GameState.SelfTurn:
+							Card buy = Shown(sg).Where(c => c != null).Select(c => c.GetComponent<Card>())
+								.Concat(Get<List<GameObject>>(sg, "cards_order").Select(c => c.GetComponent<Card>()))
+								.Where(c => StonesGame.ComputePay(mine, c.bean) != null).OrderByDescending(c => c.bean.score).FirstOrDefault();
+							if (buy != null)
+							{
+								buy.OnPointerClick(null);
+								sg.BuyCard();
+								break;
+							}
+							StonesBean pile = new StonesBean();
+							for (int c = 0; c < 6; c++)
+								pile.Add(c, Pile(sg, Piles[c]).Count);
+							StonesBean take = StonesGame.RobotTakeFrom(mine, Shown(sg).Where(c => c != null).Select(c => c.GetComponent<Card>().bean).ToList(), pile);
+							if (take.Total() == 0)
+							{
+								Shown(sg).First(c => c != null).GetComponent<Card>().OnPointerClick(null);
+								sg.WantCard();
+								break;
+							}
+							for (int c = 0; c < 5; c++)
+								for (int k = 0; k < take.Get(c); k++)
+									TakeTop(sg, c);
+							sg.ConfirmStones();
+							break;
+						case Stones.GameState.ReturnStones:
+							sg.ReturnStone(Enumerable.Range(0, 6).OrderByDescending(c => mine.stones.Get(c)).First());
+							break;
+						case Stones.GameState.ChooseNoble:
+							Get<List<GameObject>>(sg, "nobles_choose")[0].GetComponent<Noble>().OnPointerClick(null);
+							break;
+						case Stones.GameState.End:
+							lastSeatAtEnd = Get<int>(sg, "index_turn");
+							break;
+					}
+					return sg.view_gameOver.activeSelf;
+				}, 150));
+				Assert.Contains(Players(sg), p => Bean(p).score >= 15);
+				Assert.Equal(Players(sg).Length - 1, Get<int>(sg, "index_turn"));       // the round was played out
+				Assert.All(Players(sg), p => Assert.True(Bean(p).stones.Total() <= 10));
+				GameResult result = sg.view_gameOver.GetComponent<GameResult>();
+				PlayerBean winner = Players(sg).Select(Bean).OrderByDescending(b => b.score).ThenBy(StonesGame.CardCount).First();
+				Assert.Equal(winner.nickname + " 获胜", result.text_winner.text);
+			}
+		}
+
+		[Fact]
 		public void Turn_BuyAndReserveCards()
 		{
 			using (Harness h = new Harness())
@@ -266,6 +325,25 @@ namespace Tests
 				Send(h, sg, 203, Ids("{\"action\":3,\"userid\":{OTHER},\"cardid\":1,\"newcardid\":5}"));
 				Assert.True(h.Until(() => Shown(sg)[1] != null && Shown(sg)[1].GetComponent<Card>().bean.id == 5, 5));
 				Assert.Equal(1, Bean(other).stones.gold);
+				// my purchase of card 0 (brown) brings two nobles: I choose one, and the choice is sent (code 9, action 5)
+				PlayerBean mine = Bean(Me(sg));
+				for (int k = 0; k < 4; k++)
+				{
+					mine.redCards.Add(new CardBean() { color = 3 });
+					mine.blueCards.Add(new CardBean() { color = 1 });
+					mine.greenCards.Add(new CardBean() { color = 2 });
+				}
+				for (int k = 0; k < 3; k++)
+					mine.brownCards.Add(new CardBean() { color = 4 });
+				Send(h, sg, 213, Ids("{\"userid\":{ME}}"));
+				Push(h, 203, Ids("{\"action\":2,\"userid\":{ME},\"cardid\":0,\"newcardid\":4}"));
+				Assert.True(h.Until(() => State(sg) == Stones.GameState.ChooseNoble, 5));
+				Assert.Equal(1, mine.stones.white);
+				Get<List<GameObject>>(sg, "showNobles")[1].GetComponent<Noble>().OnPointerClick(null);
+				Assert.Equal(3, mine.score);
+				Assert.True(h.Until(() => sent9().Count == 2, 5));
+				Assert.Equal(5, (int)sent9()[1]["action"]);
+				Assert.Equal(1, (int)sent9()[1]["cardid"]);
 				Push(h, 208, Ids("{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":{ME},\"exp\":12,\"gold\":3,\"standings\":4}]}"));
 				Assert.True(h.Until(() => sg.view_gameOver.activeSelf, 5));
 				Transform panel = sg.view_gameOver.transform.GetChild(0);

@@ -120,7 +120,7 @@ namespace Player
 			return list;
 		}
 
-		static Button BricksButton(GameObject parent, string path, GameControl gc, UnityEngine.Events.UnityAction action)
+		static Button BricksButton(GameObject parent, string path, UnityEngine.Events.UnityAction action)
 		{
 			Button b = Ui<Button>(parent, path);
 			Add<Image>(b.gameObject);
@@ -233,15 +233,15 @@ namespace Player
 			}
 			gc.choosedNum = Go("ChoosedNum", gc.view_showBoard, false);
 			Ui<Image>(gc.choosedNum, "Num");
-			gc.btn_submit = BricksButton(gc.view_showBoard, "ButtonSure", gc, gc.Btn_click_sure).gameObject;
-			BricksButton(gc.view_showBoard, "ButtonWaste", gc, gc.Btn_waste_click);
-			BricksButton(gc.panel_choose, "ButtonCancel", gc, gc.Btn_click_cancel);
+			gc.btn_submit = BricksButton(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure).gameObject;
+			BricksButton(gc.view_showBoard, "ButtonWaste", gc.Btn_waste_click);
+			BricksButton(gc.panel_choose, "ButtonCancel", gc.Btn_click_cancel);
 
 			// buttons of the table
-			gc.btn_speak = BricksButton(canvas, "ButtonSpeak", gc, gc.Btn_begSpeak_click).gameObject;
-			gc.btn_chat = BricksButton(canvas, "ButtonChat", gc, gc.OnClick_Chat).gameObject;
+			gc.btn_speak = BricksButton(canvas, "ButtonSpeak", gc.Btn_begSpeak_click).gameObject;
+			gc.btn_chat = BricksButton(canvas, "ButtonChat", gc.OnClick_Chat).gameObject;
 			Go("ImageNotification", gc.btn_chat, false);
-			gc.btn_exit = BricksButton(canvas, "ButtonExit", gc, gc.Btn_exit).gameObject;
+			gc.btn_exit = BricksButton(canvas, "ButtonExit", gc.Btn_exit).gameObject;
 			gc.view_sendGift = Go("SendGift", canvas, false);
 			Add<GiftDlg>(gc.view_sendGift);
 			Go("Panel", gc.view_sendGift);
@@ -265,9 +265,9 @@ namespace Player
 				Ui<Text>(p, "Score");
 				gc.playerInfos.Add(p);
 			}
-			BricksButton(gc.panel_gameOver, "ButtonRestart", gc, gc.Btn_click_Restart);
-			BricksButton(gc.panel_gameOver, "ButtonShare", gc, gc.Btn_share_click);
-			BricksButton(gc.panel_gameOver, "ButtonExit", gc, gc.Btn_exit);
+			BricksButton(gc.panel_gameOver, "ButtonRestart", gc.Btn_click_Restart);
+			BricksButton(gc.panel_gameOver, "ButtonShare", gc.Btn_share_click);
+			BricksButton(gc.panel_gameOver, "ButtonExit", gc.Btn_exit);
 
 			// the guide: stage 0 (hints 0 with 2 texts, 1, 2 with 3 parts) and stage 1 (hints 0 with 2 texts, 1 with 2 parts)
 			gc.guideView = Go("Guide", canvas, false);
@@ -287,19 +287,19 @@ namespace Player
 			GameObject hint11 = Go("Hint1", stage1, false);
 			Go("Part0", hint11);
 			Go("Part1", hint11);
-			BricksButton(gc.guideView, "ButtonContinue", gc, gc.Btn_guideContinue_click);
+			BricksButton(gc.guideView, "ButtonContinue", gc.Btn_guideContinue_click);
 
 			// replay controls (History only: ReplayDlg runs from its Start)
 			GameObject replay = Go("Replay", canvas, mode == GameMode.History);
 			ReplayDlg dlg = Add<ReplayDlg>(replay);
-			Set(dlg, "play", BricksButton(replay, "Play", gc, () => dlg.OnClick_Play()).gameObject);
-			Set(dlg, "pause", BricksButton(replay, "Pause", gc, () => dlg.OnClick_Pause()).gameObject);
-			Set(dlg, "next", BricksButton(replay, "Next", gc, () => dlg.OnClick_PlayNext()));
+			Set(dlg, "play", BricksButton(replay, "Play", () => dlg.OnClick_Play()).gameObject);
+			Set(dlg, "pause", BricksButton(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
+			Set(dlg, "next", BricksButton(replay, "Next", () => dlg.OnClick_PlayNext()));
 			Set(dlg, "num", Ui<Text>(replay, "Num"));
 			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
 			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
 			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
-			BricksButton(replay, "Return", gc, () => dlg.OnClick_Return());
+			BricksButton(replay, "Return", () => dlg.OnClick_Return());
 			gc.replayDlg = dlg;
 		}
 

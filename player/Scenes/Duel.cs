@@ -37,23 +37,6 @@ namespace Player
 			});
 		}
 
-		static Sprite[] DuelSprites(string name, int n)
-		{
-			Sprite[] sprites = new Sprite[n];
-			for (int i = 0; i < n; i++)
-				sprites[i] = Resources.Load<Sprite>("Duel/" + name + i);
-			return sprites;
-		}
-
-		// An editor-wired button at root/path.
-		static Button DuelButton(GameObject root, string path, UnityAction action)
-		{
-			Button b = Ui<Button>(root, path);
-			Add<Image>(b.gameObject);
-			b.onClick.AddListener(action);
-			return b;
-		}
-
 		static T DuelPanel<T>(GameObject canvas, string name, bool active = false) where T : Component
 		{
 			T panel = Ui<T>(canvas, name);
@@ -67,15 +50,15 @@ namespace Player
 			Duel_Game dg = Add<Duel_Game>(game);
 			SpriteManager sm = Ui<SpriteManager>(game, "SpriteManager");
 			Set(sm, "nomalIcon", Resources.Load<Sprite>("Duel/NomalIcon"));
-			Set(sm, "spriteWonderCards", DuelSprites("Wonder", 12));
-			Set(sm, "spriteEraCards_1", DuelSprites("EraCard1_", 24));
-			Set(sm, "spriteEraCards_2", DuelSprites("EraCard2_", 24));
-			Set(sm, "spriteEraCards_3", DuelSprites("EraCard3_", 28));
-			Set(sm, "spriteScience", DuelSprites("Science", 8));
-			Set(sm, "spriteScienceAnim", DuelSprites("ScienceAnim", 9));
-			Set(sm, "spriteDevelopsNormal", DuelSprites("Develop", 10));
-			Set(sm, "spriteDevelopsLight", DuelSprites("DevelopLight", 10));
-			Set(sm, "spriteChains", DuelSprites("Chain", 17));
+			Set(sm, "spriteWonderCards", Sprites("Duel/Wonder", 12));
+			Set(sm, "spriteEraCards_1", Sprites("Duel/EraCard1_", 24));
+			Set(sm, "spriteEraCards_2", Sprites("Duel/EraCard2_", 24));
+			Set(sm, "spriteEraCards_3", Sprites("Duel/EraCard3_", 28));
+			Set(sm, "spriteScience", Sprites("Duel/Science", 8));
+			Set(sm, "spriteScienceAnim", Sprites("Duel/ScienceAnim", 9));
+			Set(sm, "spriteDevelopsNormal", Sprites("Duel/Develop", 10));
+			Set(sm, "spriteDevelopsLight", Sprites("Duel/DevelopLight", 10));
+			Set(sm, "spriteChains", Sprites("Duel/Chain", 17));
 			for (int i = 1; i <= 3; i++)
 				Go("TableEraCard_" + i, game);
 
@@ -86,20 +69,20 @@ namespace Player
 			dg.panelPlayerSelfInfo = DuelPlayerPanel(canvas, "PanelPlayerSelfInfo", true);
 			dg.panelPlayerOpponentInfo = DuelPlayerPanel(canvas, "PanelPlayerOpponentInfo", false);
 			// the chat: Canvas/Chat is made from the shared chat prefab on the first click
-			DuelButton(canvas, "PanelPlayerSelfInfo/ButtonChat", () => CommonFunc.ShowChatDlg("Canvas"));
+			Button(canvas, "PanelPlayerSelfInfo/ButtonChat", () => CommonFunc.ShowChatDlg("Canvas"));
 			Ui<Image>(canvas, "PanelPlayerSelfInfo/ButtonChat/ImageNotification").gameObject.SetActive(false);
 
 			// the wonder draft
 			Duel_PanelSelectWonderCard pw = DuelPanel<Duel_PanelSelectWonderCard>(canvas, "PanelSelectWonderCard");
 			Ui<Text>(pw.gameObject, "Content/TextTitle");
-			DuelButton(pw.gameObject, "Content/Button", pw.OnClicked_Confirm);
+			Button(pw.gameObject, "Content/Button", pw.OnClicked_Confirm);
 			Ui<Text>(pw.gameObject, "Content/CardInfo/TextName");
 			Ui<Text>(pw.gameObject, "Content/CardInfo/TextDiscrible");
 			for (int i = 0; i < 4; i++)
 			{
 				int index = i;
 				GameObject card = Path(pw.gameObject, "Content/WonderCards/Pos" + i + "/Card" + i);
-				DuelButton(card, "ImageCard", () => pw.OnClicked_CardSelected(index));
+				Button(card, "ImageCard", () => pw.OnClicked_CardSelected(index));
 				Ui<Image>(card, "ImageSelectedCircle");
 			}
 			dg.panelSelectWonderCard = pw;
@@ -113,42 +96,42 @@ namespace Player
 			for (int i = 0; i < 5; i++)
 			{
 				int index = i;
-				DuelButton(pr.gameObject, "Develop" + i, () => pr.OnClick_Develop(index));
+				Button(pr.gameObject, "Develop" + i, () => pr.OnClick_Develop(index));
 			}
 			dg.panelRightDevelop = pr;
 			Duel_PanelBuildDevelopCard pd = DuelPanel<Duel_PanelBuildDevelopCard>(canvas, "PanelBuildDevelopCard");
 			for (int i = 0; i < 5; i++)
 			{
 				int index = i;
-				DuelButton(pd.gameObject, "Content/Card" + i, () => pd.OnClick_Select(index));
+				Button(pd.gameObject, "Content/Card" + i, () => pd.OnClick_Select(index));
 				Ui<Image>(pd.gameObject, "Content/Card" + i + "/ImageSelected");
 			}
 			Ui<Text>(pd.gameObject, "Content/TextTitle");
 			Ui<Text>(pd.gameObject, "Content/TextDescription");
-			DuelButton(pd.gameObject, "Content/BtnConfirm", pd.OnClick_Confirm);
+			Button(pd.gameObject, "Content/BtnConfirm", pd.OnClick_Confirm);
 			dg.panelBuildDevelopCard = pd;
 			Duel_PanelSeeDevelopCard psd = DuelPanel<Duel_PanelSeeDevelopCard>(canvas, "PanelSeeDevelopCard");
 			Ui<Image>(psd.gameObject, "Content/Image");
 			Set(psd, "textDescription", Ui<Text>(psd.gameObject, "Content/TextDescription"));
-			DuelButton(psd.gameObject, "Content/BtnClose", psd.OnClick_Close);
+			Button(psd.gameObject, "Content/BtnClose", psd.OnClick_Close);
 
 			// who starts the next era
 			Duel_PanelSelectNewEraPlayerStart pn = DuelPanel<Duel_PanelSelectNewEraPlayerStart>(canvas, "PanelSelectNewEraPlayerStart");
-			DuelButton(pn.gameObject, "Content/BtnSelf", pn.BtnSelectedPlayerSelfStart);
-			DuelButton(pn.gameObject, "Content/BtnOppo", pn.BtnSelectedPlayerOppoStart);
+			Button(pn.gameObject, "Content/BtnSelf", pn.BtnSelectedPlayerSelfStart);
+			Button(pn.gameObject, "Content/BtnOppo", pn.BtnSelectedPlayerOppoStart);
 			dg.panelSelectNewEraPlayerStart = pn;
 
 			// the discard pile and the opponent's cards
 			Duel_PanelSeeOrBuildEraCards pe = DuelPanel<Duel_PanelSeeOrBuildEraCards>(canvas, "PanelSeeOrBuildEraCards");
 			pe.textSort = Ui<Text>(pe.gameObject, "Content/TextSort");
 			pe.textTitle = Ui<Text>(pe.gameObject, "Content/TextTitle");
-			pe.btnBuild = DuelButton(pe.gameObject, "Content/BtnBuild", pe.BuildEraCard);
-			pe.btnAbandon = DuelButton(pe.gameObject, "Content/BtnAbandon", pe.AbandonOppoCard);
-			DuelButton(pe.gameObject, "Content/BtnClose", pe.OnCloseClicked);
+			pe.btnBuild = Button(pe.gameObject, "Content/BtnBuild", pe.BuildEraCard);
+			pe.btnAbandon = Button(pe.gameObject, "Content/BtnAbandon", pe.AbandonOppoCard);
+			Button(pe.gameObject, "Content/BtnClose", pe.OnCloseClicked);
 			pe.enhanceScrollView = Ui<Duel_EnhanceScrollView>(pe.gameObject, "Content/EnhanceScrollView");
 			Path(pe.enhanceScrollView.gameObject, "Content");
-			DuelButton(pe.gameObject, "Content/BtnNext", pe.enhanceScrollView.OnClick_Next);
-			DuelButton(pe.gameObject, "Content/BtnPrev", pe.enhanceScrollView.OnClick_Prev);
+			Button(pe.gameObject, "Content/BtnNext", pe.enhanceScrollView.OnClick_Next);
+			Button(pe.gameObject, "Content/BtnPrev", pe.enhanceScrollView.OnClick_Prev);
 			dg.panelSeeOrBuildEraCards = pe;
 
 			// a wonder: see it or build it
@@ -157,14 +140,14 @@ namespace Player
 			pwc.textDescrible = Ui<Text>(pwc.gameObject, "Content/TextDescrible");
 			pwc.imageCard = Ui<Image>(pwc.gameObject, "Content/ImageCard");
 			pwc.unableBuildFlag = Ui<Text>(pwc.gameObject, "Content/UnableBuildFlag");
-			DuelButton(pwc.gameObject, "Content/BtnBuild", pwc.OnClick_Build);
+			Button(pwc.gameObject, "Content/BtnBuild", pwc.OnClick_Build);
 			Ui<Text>(pwc.gameObject, "Content/TextSpandNum");
-			DuelButton(pwc.gameObject, "Content/BtnClose", pwc.OnClick_Close);
+			Button(pwc.gameObject, "Content/BtnClose", pwc.OnClick_Close);
 			dg.panelSeeOrBuildWonderCard = pwc;
 			Duel_PanelConfirmWonderFoundation pf = DuelPanel<Duel_PanelConfirmWonderFoundation>(canvas, "PanelConfirmWonderFoundation");
 			Ui<Text>(pf.gameObject, "Content/TextHint");
-			DuelButton(pf.gameObject, "Content/BtnConfirm", pf.OnClick_Confirm);
-			DuelButton(pf.gameObject, "Content/BtnCancel", pf.OnClick_Cancel);
+			Button(pf.gameObject, "Content/BtnConfirm", pf.OnClick_Confirm);
+			Button(pf.gameObject, "Content/BtnCancel", pf.OnClick_Cancel);
 			Go("BgBuildFoundationAction", canvas, false);
 
 			// a table card: build or sell
@@ -173,9 +156,9 @@ namespace Player
 			Ui<Text>(pb.gameObject, "Content/TextName");
 			Ui<Text>(pb.gameObject, "Content/TextCost");
 			Ui<Text>(pb.gameObject, "Content/TextSell");
-			DuelButton(pb.gameObject, "Content/BtnBuild", pb.OnClick_Build);
-			DuelButton(pb.gameObject, "Content/BtnSell", pb.OnClick_Sell);
-			DuelButton(pb.gameObject, "Content/BtnClose", pb.OnClick_Close);
+			Button(pb.gameObject, "Content/BtnBuild", pb.OnClick_Build);
+			Button(pb.gameObject, "Content/BtnSell", pb.OnClick_Sell);
+			Button(pb.gameObject, "Content/BtnClose", pb.OnClick_Close);
 			dg.panelBuildEraCard = pb;
 
 			Duel_PanelGameActionHint ph = DuelPanel<Duel_PanelGameActionHint>(canvas, "PanelGameActionHint");
@@ -183,8 +166,8 @@ namespace Player
 			dg.panelGameActionHint = ph;
 
 			Duel_PanelAdmitGameDefeat pa = DuelPanel<Duel_PanelAdmitGameDefeat>(canvas, "PanelAdmitGameDefeat");
-			DuelButton(pa.gameObject, "Content/BtnConfirm", pa.OnClick_Confirm);
-			DuelButton(pa.gameObject, "Content/BtnCancel", pa.OnClick_Cancel);
+			Button(pa.gameObject, "Content/BtnConfirm", pa.OnClick_Confirm);
+			Button(pa.gameObject, "Content/BtnCancel", pa.OnClick_Cancel);
 			dg.panelAdmitGameDefeat = pa;
 
 			// animations
@@ -221,21 +204,21 @@ namespace Player
 			po.textEXP = Ui<Text>(row, "TextEXP");
 			po.textGold = Ui<Text>(row, "TextGold");
 			po.textStanding = Ui<Text>(row, "TextStanding");
-			po.spriteWinType = DuelSprites("WinType", 5);
-			DuelButton(row, "BtnContinue", po.BtnGameContinue);
-			DuelButton(row, "BtnShared", po.BtnGameShared);
+			po.spriteWinType = Sprites("Duel/WinType", 5);
+			Button(row, "BtnContinue", po.BtnGameContinue);
+			Button(row, "BtnShared", po.BtnGameShared);
 			dg.panelGameOver = po;
 
 			// buttons and anchors of the table
-			dg.transformBtnBack = DuelButton(canvas, "BtnBack", dg.Btn_BackRoom).transform;
-			dg.transformDefeat = DuelButton(canvas, "BtnDefeat", dg.SendAdmitGameDefeat).transform;
-			dg.transformBtnAbandon = DuelButton(canvas, "BtnAbandon", dg.Btn_Abandon).transform;
+			dg.transformBtnBack = Button(canvas, "BtnBack", dg.Btn_BackRoom).transform;
+			dg.transformDefeat = Button(canvas, "BtnDefeat", dg.SendAdmitGameDefeat).transform;
+			dg.transformBtnAbandon = Button(canvas, "BtnAbandon", dg.Btn_Abandon).transform;
 			dg.transformSelf = Go("TransformSelf", canvas).transform;
 			dg.transformOppo = Go("TransformOppo", canvas).transform;
 			dg.transformWatch = Go("TransformWatch", canvas).transform;
 			Duel_PanelSpeaking speak = Ui<Duel_PanelSpeaking>(canvas, "PanelSpeaking");
 			Add<Image>(speak.gameObject);
-			DuelButton(canvas, "PanelSpeaking", speak.OnClick_Speak);
+			Button(canvas, "PanelSpeaking", speak.OnClick_Speak);
 			Set(speak, "sprSpeakOff", Resources.Load<Sprite>("Duel/SpeakOff"));
 			Set(speak, "sprSpeakOn", Resources.Load<Sprite>("Duel/SpeakOn"));
 			GameObject gift = Go("ImageGift", canvas, false);
@@ -244,15 +227,15 @@ namespace Player
 			// replay controls (PLAY_VEDIO only: the Switch's completeAction finds the active ReplayDlg and starts it)
 			GameObject replay = Go("Replay", canvas, Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO);
 			ReplayDlg rd = Add<ReplayDlg>(replay);
-			Set(rd, "play", DuelButton(replay, "Play", rd.OnClick_Play).gameObject);
-			Set(rd, "pause", DuelButton(replay, "Pause", rd.OnClick_Pause).gameObject);
-			Set(rd, "next", DuelButton(replay, "Next", rd.OnClick_PlayNext));
+			Set(rd, "play", Button(replay, "Play", rd.OnClick_Play).gameObject);
+			Set(rd, "pause", Button(replay, "Pause", rd.OnClick_Pause).gameObject);
+			Set(rd, "next", Button(replay, "Next", rd.OnClick_PlayNext));
 			Set(rd, "num", Ui<Text>(replay, "Num"));
 			Set(rd, "progress", Ui<Image>(replay, "Progress"));
 			Set(rd, "progressHandle", Go("ProgressHandle", replay));
 			Set(rd, "countDown", Ui<Image>(replay, "CountDown"));
-			DuelButton(replay, "Return", rd.OnClick_Return);
-			DuelButton(replay, "Restart", rd.OnClick_Restart);
+			Button(replay, "Return", rd.OnClick_Return);
+			Button(replay, "Restart", rd.OnClick_Restart);
 		}
 
 		// The player's panel: avatar, name, gold, score, countdown, resources, the four wonders.
@@ -261,7 +244,7 @@ namespace Player
 			Duel_PanelPlayerInfo p = Ui<Duel_PanelPlayerInfo>(canvas, name);
 			p.isSelf = isSelf;
 			GameObject go = p.gameObject;
-			DuelButton(go, "BtnMenu/PlayerInfo/ImageAvatar", p.OnClick_Avatar);
+			Button(go, "BtnMenu/PlayerInfo/ImageAvatar", p.OnClick_Avatar);
 			foreach (string t in new[] { "TextName", "TextGold", "TextScore", "TextGoldChange", "TextScoreChange", "TextCountDown" })
 				Ui<Text>(go, "BtnMenu/PlayerInfo/" + t);
 			Go("ImageOffline", Path(go, "BtnMenu/PlayerInfo"), false);
@@ -275,7 +258,7 @@ namespace Player
 			for (int i = 0; i < 4; i++)
 			{
 				int index = i;
-				DuelButton(w.gameObject, "Wonder" + i, () => w.OnClick_Wonder(index)).gameObject.SetActive(false);
+				Button(w.gameObject, "Wonder" + i, () => w.OnClick_Wonder(index)).gameObject.SetActive(false);
 				Go("Built", Path(w.gameObject, "Wonder" + i), false);
 			}
 			p.panelPlayerWondersCard = w;

@@ -50,23 +50,6 @@ namespace Player
 			});
 		}
 
-		static Sprite[] ManilaSprites(string name, int n)
-		{
-			Sprite[] sprites = new Sprite[n];
-			for (int i = 0; i < n; i++)
-				sprites[i] = Resources.Load<Sprite>("Manila/" + name + i);
-			return sprites;
-		}
-
-		// An editor-wired button at root/path.
-		static Button ManilaButton(GameObject root, string path, UnityAction action)
-		{
-			Button b = Ui<Button>(root, path);
-			Add<Image>(b.gameObject);
-			b.onClick.AddListener(action);
-			return b;
-		}
-
 		static T[] ManilaArray<T>(GameObject root, string name, int n, bool active = true) where T : Component
 		{
 			T[] items = new T[n];
@@ -155,8 +138,8 @@ namespace Player
 			dices.imageDiceGoods = new Image[3];
 			for (int i = 0; i < 3; i++)
 				dices.imageDiceGoods[i] = Ui<Image>(dices.gameObject, "Dice" + i + "/Bg");
-			dices.spriteDiceNum = ManilaSprites("dice_", 6);
-			dices.spriteGoods = ManilaSprites("dice_goods_", 4);
+			dices.spriteDiceNum = Sprites("Manila/dice_", 6);
+			dices.spriteGoods = Sprites("Manila/dice_goods_", 4);
 
 			GameObject playersRoot = Go("Players", game);
 			for (int i = 0; i < 5; i++)
@@ -171,7 +154,7 @@ namespace Player
 			GameObject canvas = Go("Canvas");
 			Add<Canvas>(canvas);
 			Add<VoiceController>(canvas);
-			ManilaButton(canvas, "RoomTop/Content/BtnGameBack", mg.Btn_BackGame);
+			Button(canvas, "RoomTop/Content/BtnGameBack", mg.Btn_BackGame);
 			Text textRoomName = Ui<Text>(canvas, "RoomTop/Content/TextRoomName");
 			Text textRoomID = Ui<Text>(canvas, "RoomTop/Content/TextRoomID");
 			Go("WatchPosition", canvas);
@@ -195,8 +178,8 @@ namespace Player
 				p.ImageCoinIcon = Ui<Image>(p.gameObject, "ImageCoinIcon");
 				p.imageDirectorIcon = Ui<Image>(p.gameObject, "ImageDirectorIcon");
 				p.stocks = ManilaArray<Image>(p.gameObject, "Stocks/Stock", 20);
-				p.stockIcon = ManilaSprites("stock_", 5);
-				p.mortgageStockIcon = ManilaSprites("stock_mortgage_", 5);
+				p.stockIcon = Sprites("Manila/stock_", 5);
+				p.mortgageStockIcon = Sprites("Manila/stock_mortgage_", 5);
 				p.imageCountDown = Ui<Image>(p.gameObject, "ImageCountDown");
 				p.imageCountDown.gameObject.SetActive(false);
 				p.transform.localPosition = new Vector3(-600, 300 - 150 * i, 0);
@@ -210,10 +193,10 @@ namespace Player
 			self.textPartnerNum = Ui<Text>(self.gameObject, "TextPartnerNum");
 			self.imageDirectorIcon = Ui<Image>(self.gameObject, "ImageDirectorIcon");
 			self.stocks = ManilaArray<Image>(self.gameObject, "Stocks/Stock", 20);
-			self.spriteStock = ManilaSprites("stock_", 4);
-			self.spriteMortgageStock = ManilaSprites("stock_mortgage_", 4);
-			self.spritePartner = ManilaSprites("partner_", 5);
-			self.spriteSeatnum = ManilaSprites("seat_", 5);
+			self.spriteStock = Sprites("Manila/stock_", 4);
+			self.spriteMortgageStock = Sprites("Manila/stock_mortgage_", 4);
+			self.spritePartner = Sprites("Manila/partner_", 5);
+			self.spriteSeatnum = Sprites("Manila/seat_", 5);
 			self.imageSeatnum = Ui<Image>(self.gameObject, "ImageSeatnum");
 			self.imagePartner = Ui<Image>(self.gameObject, "ImagePartner");
 
@@ -247,29 +230,29 @@ namespace Player
 				mortgageStock.textStockHoldNum[i] = Ui<Text>(item, "TextHoldNum");
 				mortgageStock.textStockMortgageNum[i] = Ui<Text>(item, "TextMortgageNum");
 				mortgageStock.imagStatus[i] = Ui<Image>(item, "ImageStatus");
-				ManilaButton(item, "Button", () => mortgageStock.OnClick(index));
+				Button(item, "Button", () => mortgageStock.OnClick(index));
 			}
-			ManilaButton(mortgageStock.gameObject, "BtnConfirm", mortgageStock.Confirm);
-			ManilaButton(mortgageStock.gameObject, "BtnCancel", mortgageStock.Cancel);
+			Button(mortgageStock.gameObject, "BtnConfirm", mortgageStock.Confirm);
+			Button(mortgageStock.gameObject, "BtnCancel", mortgageStock.Cancel);
 
 			PanelMortgageHintMessage mortgageHint = ManilaPanel<PanelMortgageHintMessage>(canvas, "PanelMortgageHintMessage");
 			mortgageHint.panelMortgageStock = mortgageStock;
-			ManilaButton(mortgageHint.gameObject, "BtnConfirm", mortgageHint.Confirm);
-			ManilaButton(mortgageHint.gameObject, "BtnCancel", mortgageHint.Cancel);
+			Button(mortgageHint.gameObject, "BtnConfirm", mortgageHint.Confirm);
+			Button(mortgageHint.gameObject, "BtnCancel", mortgageHint.Cancel);
 
 			PanelUnableActionHintMessage unable = ManilaPanel<PanelUnableActionHintMessage>(canvas, "PanelUnableActionHintMessage");
-			ManilaButton(unable.gameObject, "BtnConfirm", unable.Confirm);
-			ManilaButton(unable.gameObject, "BtnCancel", unable.Cancel);
+			Button(unable.gameObject, "BtnConfirm", unable.Confirm);
+			Button(unable.gameObject, "BtnCancel", unable.Cancel);
 
 			PanelBidDirector bid = ManilaPanel<PanelBidDirector>(canvas, "PanelBidDirector");
 			bid.panelHintMessage = mortgageHint;
 			bid.panelUnableActionHintMessage = unable;
 			bid.textPrice = Ui<Text>(bid.gameObject, "TextPrice");
 			bid.textCurrentPrice = Ui<Text>(bid.gameObject, "TextCurrentPrice");
-			ManilaButton(bid.gameObject, "BtnInc", bid.OnClickInc);
-			ManilaButton(bid.gameObject, "BtnDec", bid.OnClickDec);
-			ManilaButton(bid.gameObject, "BtnConfirm", bid.Confirm);
-			ManilaButton(bid.gameObject, "BtnCancel", bid.Cancel);
+			Button(bid.gameObject, "BtnInc", bid.OnClickInc);
+			Button(bid.gameObject, "BtnDec", bid.OnClickDec);
+			Button(bid.gameObject, "BtnConfirm", bid.Confirm);
+			Button(bid.gameObject, "BtnCancel", bid.Cancel);
 
 			PanelBuyStock buy = ManilaPanel<PanelBuyStock>(canvas, "PanelBuyStock");
 			buy.panelHintMessage = mortgageHint;
@@ -284,10 +267,10 @@ namespace Player
 				buy.stocks[i] = Ui<Image>(item, "ImageSelected");
 				buy.nums[i] = Ui<Text>(item, "TextNum");
 				buy.prices[i] = Ui<Text>(item, "TextPrice");
-				ManilaButton(item, "Button", () => buy.Onclick(index));
+				Button(item, "Button", () => buy.Onclick(index));
 			}
-			ManilaButton(buy.gameObject, "BtnConfirm", buy.Confirm);
-			ManilaButton(buy.gameObject, "BtnCancel", buy.Cancel);
+			Button(buy.gameObject, "BtnConfirm", buy.Confirm);
+			Button(buy.gameObject, "BtnCancel", buy.Cancel);
 
 			PanelSelectStock select = ManilaPanel<PanelSelectStock>(canvas, "PanelSelectStock");
 			select.stockStatus = new Image[4];
@@ -298,24 +281,24 @@ namespace Player
 				GameObject item = Path(select.gameObject, "Goods" + i);
 				select.stockStatus[i] = Ui<Image>(item, "ImageStatus");
 				select.stockSelected[i] = Ui<Image>(item, "ImageSelected");
-				ManilaButton(item, "Button", () => select.Onclick(index));
+				Button(item, "Button", () => select.Onclick(index));
 			}
-			ManilaButton(select.gameObject, "BtnConfirm", select.Confirm);
+			Button(select.gameObject, "BtnConfirm", select.Confirm);
 
 			PanelShipSetPoint setPoint = ManilaPanel<PanelShipSetPoint>(canvas, "PanelShipSetPoint");
 			setPoint.textPoint = new Text[3];
 			setPoint.shipIcon = new Image[3];
-			setPoint.spriteShip = ManilaSprites("ship_", 4);
+			setPoint.spriteShip = Sprites("Manila/ship_", 4);
 			for (int i = 0; i < 3; i++)
 			{
 				int index = i;
 				GameObject item = Path(setPoint.gameObject, "Ship" + i);
 				setPoint.textPoint[i] = Ui<Text>(item, "TextPoint");
 				setPoint.shipIcon[i] = Ui<Image>(item, "ImageShip");
-				ManilaButton(item, "BtnInc", () => setPoint.OnClickInc(index));
-				ManilaButton(item, "BtnDec", () => setPoint.OnClickDec(index));
+				Button(item, "BtnInc", () => setPoint.OnClickInc(index));
+				Button(item, "BtnDec", () => setPoint.OnClickDec(index));
 			}
-			ManilaButton(setPoint.gameObject, "BtnConfirm", setPoint.Confirm);
+			Button(setPoint.gameObject, "BtnConfirm", setPoint.Confirm);
 
 			PanelNavigatorMoveShip navigator = ManilaPanel<PanelNavigatorMoveShip>(canvas, "PanelNavigatorMoveShip");
 			navigator.textPoint = new Text[3];
@@ -323,8 +306,8 @@ namespace Player
 			navigator.objectTextArrivePort = new GameObject[3];
 			navigator.objectPoint = new GameObject[3];
 			navigator.shipIcon = new Image[3];
-			navigator.spriteShip = ManilaSprites("ship_", 4);
-			navigator.spriteTitle = ManilaSprites("navigator_title_", 2);
+			navigator.spriteShip = Sprites("Manila/ship_", 4);
+			navigator.spriteTitle = Sprites("Manila/navigator_title_", 2);
 			navigator.iamgeTitle = Ui<Image>(navigator.gameObject, "ImageTitle");
 			navigator.TextHint = Ui<Text>(navigator.gameObject, "TextHint");
 			for (int i = 0; i < 3; i++)
@@ -333,13 +316,13 @@ namespace Player
 				GameObject item = Path(navigator.gameObject, "Ship" + i);
 				navigator.objectPoint[i] = Path(item, "Point");
 				navigator.textPoint[i] = Ui<Text>(navigator.objectPoint[i], "TextPoint");
-				ManilaButton(navigator.objectPoint[i], "BtnInc", () => navigator.OnClickInc(index));
-				ManilaButton(navigator.objectPoint[i], "BtnDec", () => navigator.OnClickDec(index));
+				Button(navigator.objectPoint[i], "BtnInc", () => navigator.OnClickInc(index));
+				Button(navigator.objectPoint[i], "BtnDec", () => navigator.OnClickDec(index));
 				navigator.textCurrentPoint[i] = Ui<Text>(item, "TextCurrentPoint");
 				navigator.objectTextArrivePort[i] = Go("TextArrivePort", item, false);
 				navigator.shipIcon[i] = Ui<Image>(item, "ImageShip");
 			}
-			ManilaButton(navigator.gameObject, "BtnConfirm", navigator.Confirm);
+			Button(navigator.gameObject, "BtnConfirm", navigator.Confirm);
 
 			PanelPirateBoardAction pirateBoard = ManilaPanel<PanelPirateBoardAction>(canvas, "PanelPirateBoardAction");
 			pirateBoard.stockSelected = new Image[4];
@@ -351,20 +334,20 @@ namespace Player
 				pirateBoard.stockSelected[i] = Ui<Image>(item, "ImageSelected");
 				PirateBoardShip boardShip = Ui<PirateBoardShip>(item, "Ship");
 				boardShip.imagePosition = ManilaArray<Image>(boardShip.gameObject, "Position", 4, false);
-				boardShip.spritePartnerIcon = ManilaSprites("partner_", 5);
+				boardShip.spritePartnerIcon = Sprites("Manila/partner_", 5);
 				boardShip.gameObject.SetActive(false);
 				pirateBoard.pirateBoardShip[i] = boardShip;
-				ManilaButton(boardShip.gameObject, "Button", () => pirateBoard.Onclick(index));     // shown only for the ships that can be boarded
+				Button(boardShip.gameObject, "Button", () => pirateBoard.Onclick(index));     // shown only for the ships that can be boarded
 			}
-			ManilaButton(pirateBoard.gameObject, "BtnConfirm", pirateBoard.Confirm);
-			ManilaButton(pirateBoard.gameObject, "BtnCancel", pirateBoard.Cancel);
+			Button(pirateBoard.gameObject, "BtnConfirm", pirateBoard.Confirm);
+			Button(pirateBoard.gameObject, "BtnCancel", pirateBoard.Cancel);
 
 			PanelPirateRobberyAction robbery = ManilaPanel<PanelPirateRobberyAction>(canvas, "PanelPirateRobberyAction");
 			robbery.imageSeaport = new Image[3];
 			robbery.imageWreck = new Image[3];
 			robbery.gameObjectShip = new GameObject[3];
 			robbery.shipIcon = new Image[3];
-			robbery.spriteShip = ManilaSprites("ship_", 4);
+			robbery.spriteShip = Sprites("Manila/ship_", 4);
 			for (int i = 0; i < 3; i++)
 			{
 				int index = i;
@@ -373,49 +356,49 @@ namespace Player
 				robbery.imageSeaport[i] = Ui<Image>(item, "ImageSeaport");
 				robbery.imageWreck[i] = Ui<Image>(item, "ImageWreck");
 				robbery.shipIcon[i] = Ui<Image>(item, "ImageShip");
-				ManilaButton(item, "Button", () => robbery.OnClick(index));
+				Button(item, "Button", () => robbery.OnClick(index));
 			}
-			ManilaButton(robbery.gameObject, "BtnConfirm", robbery.Confirm);
+			Button(robbery.gameObject, "BtnConfirm", robbery.Confirm);
 
 			PanelPutPartnerToShip putToShip = ManilaPanel<PanelPutPartnerToShip>(canvas, "PanelPutPartnerToShip");
 			putToShip.imagePosition = ManilaArray<Image>(putToShip.gameObject, "Position", 4, false);
-			putToShip.spritePartnerIcon = ManilaSprites("partner_", 5);
-			putToShip.spriteShipIcon = ManilaSprites("ship_", 4);
+			putToShip.spritePartnerIcon = Sprites("Manila/partner_", 5);
+			putToShip.spriteShipIcon = Sprites("Manila/ship_", 4);
 			putToShip.imageShip = Ui<Image>(putToShip.gameObject, "ImageShip");
 			putToShip.textCostHint = Ui<Text>(putToShip.gameObject, "TextCostHint");
-			ManilaButton(putToShip.gameObject, "BtnConfirm", putToShip.Confirm);
-			ManilaButton(putToShip.gameObject, "BtnCancel", putToShip.Cancel);
+			Button(putToShip.gameObject, "BtnConfirm", putToShip.Confirm);
+			Button(putToShip.gameObject, "BtnCancel", putToShip.Cancel);
 
 			PanelPayCoinHint payCoin = ManilaPanel<PanelPayCoinHint>(canvas, "PanelPayCoinHint");
 			payCoin.textCostNum = Ui<Text>(payCoin.gameObject, "TextCostNum");
 			payCoin.textPositionName = Ui<Text>(payCoin.gameObject, "TextPositionName");
-			ManilaButton(payCoin.gameObject, "BtnConfirm", payCoin.Confirm);
-			ManilaButton(payCoin.gameObject, "BtnCancel", payCoin.Cancel);
+			Button(payCoin.gameObject, "BtnConfirm", payCoin.Confirm);
+			Button(payCoin.gameObject, "BtnCancel", payCoin.Cancel);
 
 			PanelSkipPutPartner skip = ManilaPanel<PanelSkipPutPartner>(canvas, "PanelSkipPutPartner");
-			ManilaButton(skip.gameObject, "BtnSkip", skip.Skip);
+			Button(skip.gameObject, "BtnSkip", skip.Skip);
 
 			PanelGoods panelGoods = Ui<PanelGoods>(canvas, "PanelGoods");
 			panelGoods.goodsObjects = new GameObject[4];
 			for (int i = 0; i < 4; i++)
 				panelGoods.goodsObjects[i] = Go("Goods" + i, panelGoods.gameObject);
-			ManilaButton(canvas, "ButtonChat", panelGoods.OnClick_Chat);
+			Button(canvas, "ButtonChat", panelGoods.OnClick_Chat);
 
 			PanelGameOver gameOver = ManilaPanel<PanelGameOver>(canvas, "PanelGameOver");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Gold/TextGold");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Exp/TextEXP");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Power/TextPower");
 			Ui<Button>(gameOver.gameObject, "Content/BunttonShared");
-			ManilaButton(gameOver.gameObject, "Content/BtnContinue", gameOver.BtnGameContinue);
-			ManilaButton(gameOver.gameObject, "Content/BtnClose", gameOver.Dismiss);
+			Button(gameOver.gameObject, "Content/BtnContinue", gameOver.BtnGameContinue);
+			Button(gameOver.gameObject, "Content/BtnClose", gameOver.Dismiss);
 			gameOver.playerRankInfo = new PanelPlayerRankInfo[5];
 			for (int i = 0; i < 5; i++)
 			{
 				PanelPlayerRankInfo rank = Ui<PanelPlayerRankInfo>(gameOver.gameObject, "Content/Rank" + i);
 				Add<AsyncImageDownload>(rank.gameObject);
 				rank.imageSelected = Ui<Image>(rank.gameObject, "ImageSelected");
-				rank.spriteNum = ManilaSprites("rank_", 5);
-				rank.spriteCircle = ManilaSprites("circle_", 5);
+				rank.spriteNum = Sprites("Manila/rank_", 5);
+				rank.spriteCircle = Sprites("Manila/circle_", 5);
 				Ui<Image>(rank.gameObject, "ImageRankNum");
 				Ui<Image>(rank.gameObject, "ImageOutCircle");
 				Ui<Text>(rank.gameObject, "TextGoldNum");
@@ -427,15 +410,15 @@ namespace Player
 			// replay controls (History only: the Switch's completeAction finds the active ReplayDlg and starts it)
 			GameObject replay = Go("Replay", canvas, MNL_MainGame.mode == GameMode.History);
 			ReplayDlg rd = Add<ReplayDlg>(replay);
-			Set(rd, "play", ManilaButton(replay, "Play", rd.OnClick_Play).gameObject);
-			Set(rd, "pause", ManilaButton(replay, "Pause", rd.OnClick_Pause).gameObject);
-			Set(rd, "next", ManilaButton(replay, "Next", rd.OnClick_PlayNext));
+			Set(rd, "play", Button(replay, "Play", rd.OnClick_Play).gameObject);
+			Set(rd, "pause", Button(replay, "Pause", rd.OnClick_Pause).gameObject);
+			Set(rd, "next", Button(replay, "Next", rd.OnClick_PlayNext));
 			Set(rd, "num", Ui<Text>(replay, "Num"));
 			Set(rd, "progress", Ui<Image>(replay, "Progress"));
 			Set(rd, "progressHandle", Go("ProgressHandle", replay));
 			Set(rd, "countDown", Ui<Image>(replay, "CountDown"));
-			ManilaButton(replay, "Return", rd.OnClick_Return);
-			ManilaButton(replay, "Restart", rd.OnClick_Restart);
+			Button(replay, "Return", rd.OnClick_Return);
+			Button(replay, "Restart", rd.OnClick_Restart);
 
 			// ---------- MNL_MainGame's inspector fields ----------
 			mg.panelBidDirector = bid;

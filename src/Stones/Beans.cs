@@ -158,4 +158,12 @@ namespace Stones
 		public int countor;			//轮数
 		public List<PlayerBean> playerlist;
 	}
+
+	//开局数据（201）
+	public class StartGameBean
+	{
+		public int firstSeat;
+		public List<int> cards;
+		public List<int> nobles;
+	}
 }

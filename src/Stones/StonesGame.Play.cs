@@ -1431,12 +1431,4 @@ namespace Stones
 
 		#endregion
 	}
-
-	//开局数据（201）
-	public class StartGameBean
-	{
-		public int firstSeat;
-		public List<int> cards;
-		public List<int> nobles;
-	}
 }
