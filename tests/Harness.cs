@@ -120,7 +120,7 @@ namespace Tests
 		// The client's own room messages with that code, as parsed bodies.
 		public List<JsonData> Sent(int code)
 		{
-			return Server.RoomLog(Room).Select(m => JsonMapper.ToObject(m)).Where(m => !(bool)m["fromserver"] && (int)m["code"] == code)
+			return Server.RoomLog(Room).Select(m => JsonMapper.ToObject(m)).Where(m => !(m.ContainsKey("fromserver") && (bool)m["fromserver"]) && (int)m["code"] == code)
 				.Select(m => JsonMapper.ToObject((string)m["body"])).ToList();
 		}
 

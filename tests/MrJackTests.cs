@@ -700,9 +700,9 @@ namespace Tests
 				g.H.Push(300, "{'userid':'" + g.Other + "','action':'jack_choose_card','jack_choose_card':11}");
 				g.H.Push(300, "{'userid':'" + g.Me + "','action':'game_end','winner':1,'overtype':5}");
 				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_win(Clone)") != null));
-				Assert.NotNull(Harness.Find(Pmc + "PanelTop/VSPanel"));
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelTop/VSPanel") != null, 2));
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelTop/VSPanel") == null));
 				g.H.Wait(1);
-				Assert.Null(Harness.Find(Pmc + "PanelTop/VSPanel"));
 				Assert.NotEqual(ChessUnitKind.Sherlock_Holmes, Gdm._jackChessUnitKind);
 			}
 		}

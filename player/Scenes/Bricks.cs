@@ -120,14 +120,6 @@ namespace Player
 			return list;
 		}
 
-		static Button BricksButton(GameObject parent, string path, UnityEngine.Events.UnityAction action)
-		{
-			Button b = Ui<Button>(parent, path);
-			Add<Image>(b.gameObject);
-			b.onClick.AddListener(action);
-			return b;
-		}
-
 		static void BuildBricks()
 		{
 			GameMode mode = GameSettingControl.Instance().mode;
@@ -233,15 +225,15 @@ namespace Player
 			}
 			gc.choosedNum = Go("ChoosedNum", gc.view_showBoard, false);
 			Ui<Image>(gc.choosedNum, "Num");
-			gc.btn_submit = BricksButton(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure).gameObject;
-			BricksButton(gc.view_showBoard, "ButtonWaste", gc.Btn_waste_click);
-			BricksButton(gc.panel_choose, "ButtonCancel", gc.Btn_click_cancel);
+			gc.btn_submit = Button(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure).gameObject;
+			Button(gc.view_showBoard, "ButtonWaste", gc.Btn_waste_click);
+			Button(gc.panel_choose, "ButtonCancel", gc.Btn_click_cancel);
 
 			// buttons of the table
-			gc.btn_speak = BricksButton(canvas, "ButtonSpeak", gc.Btn_begSpeak_click).gameObject;
-			gc.btn_chat = BricksButton(canvas, "ButtonChat", gc.OnClick_Chat).gameObject;
+			gc.btn_speak = Button(canvas, "ButtonSpeak", gc.Btn_begSpeak_click).gameObject;
+			gc.btn_chat = Button(canvas, "ButtonChat", gc.OnClick_Chat).gameObject;
 			Go("ImageNotification", gc.btn_chat, false);
-			gc.btn_exit = BricksButton(canvas, "ButtonExit", gc.Btn_exit).gameObject;
+			gc.btn_exit = Button(canvas, "ButtonExit", gc.Btn_exit).gameObject;
 			gc.view_sendGift = Go("SendGift", canvas, false);
 			Add<GiftDlg>(gc.view_sendGift);
 			Go("Panel", gc.view_sendGift);
@@ -265,9 +257,9 @@ namespace Player
 				Ui<Text>(p, "Score");
 				gc.playerInfos.Add(p);
 			}
-			BricksButton(gc.panel_gameOver, "ButtonRestart", gc.Btn_click_Restart);
-			BricksButton(gc.panel_gameOver, "ButtonShare", gc.Btn_share_click);
-			BricksButton(gc.panel_gameOver, "ButtonExit", gc.Btn_exit);
+			Button(gc.panel_gameOver, "ButtonRestart", gc.Btn_click_Restart);
+			Button(gc.panel_gameOver, "ButtonShare", gc.Btn_share_click);
+			Button(gc.panel_gameOver, "ButtonExit", gc.Btn_exit);
 
 			// the guide: stage 0 (hints 0 with 2 texts, 1, 2 with 3 parts) and stage 1 (hints 0 with 2 texts, 1 with 2 parts)
 			gc.guideView = Go("Guide", canvas, false);
@@ -287,19 +279,19 @@ namespace Player
 			GameObject hint11 = Go("Hint1", stage1, false);
 			Go("Part0", hint11);
 			Go("Part1", hint11);
-			BricksButton(gc.guideView, "ButtonContinue", gc.Btn_guideContinue_click);
+			Button(gc.guideView, "ButtonContinue", gc.Btn_guideContinue_click);
 
 			// replay controls (History only: ReplayDlg runs from its Start)
 			GameObject replay = Go("Replay", canvas, mode == GameMode.History);
 			ReplayDlg dlg = Add<ReplayDlg>(replay);
-			Set(dlg, "play", BricksButton(replay, "Play", () => dlg.OnClick_Play()).gameObject);
-			Set(dlg, "pause", BricksButton(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
-			Set(dlg, "next", BricksButton(replay, "Next", () => dlg.OnClick_PlayNext()));
+			Set(dlg, "play", Button(replay, "Play", () => dlg.OnClick_Play()).gameObject);
+			Set(dlg, "pause", Button(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
+			Set(dlg, "next", Button(replay, "Next", () => dlg.OnClick_PlayNext()));
 			Set(dlg, "num", Ui<Text>(replay, "Num"));
 			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
 			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
 			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
-			BricksButton(replay, "Return", () => dlg.OnClick_Return());
+			Button(replay, "Return", () => dlg.OnClick_Return());
 			gc.replayDlg = dlg;
 		}
 

@@ -49,14 +49,6 @@ namespace Player
 			}
 		}
 
-		static Button StonesButton(GameObject parent, string path, UnityEngine.Events.UnityAction action)
-		{
-			Button b = Ui<Button>(parent, path);
-			Add<Image>(b.gameObject);
-			b.onClick.AddListener(action);
-			return b;
-		}
-
 		static void BuildStones()
 		{
 			GameMode mode = GameRuleSetting.instance().mode;
@@ -104,7 +96,7 @@ namespace Player
 				Go("Cover", p, false);
 				sg.playerViews[i] = p;
 			}
-			Go("ImageNotification", StonesButton(sg.playersLayer, "ButtonChat", sg.OnClick_Chat).gameObject, false);
+			Go("ImageNotification", Button(sg.playersLayer, "ButtonChat", sg.OnClick_Chat).gameObject, false);
 			Add<ChatDlg>(Go("Chat", root, false));
 
 			sg.view_chooseNoble = Go("ChooseNoble", root, false);
@@ -112,9 +104,9 @@ namespace Player
 				Go("Slot" + i, sg.view_chooseNoble).transform.localPosition = new Vector3(-200f + i * 100f, 0f, 0f);
 
 			sg.view_cardOperate = Go("CardOperate", root, false);
-			StonesButton(sg.view_cardOperate, "ButtonBuy", sg.BuyCard);
-			StonesButton(sg.view_cardOperate, "ButtonWant", sg.WantCard);
-			StonesButton(sg.view_cardOperate, "ButtonCancel", sg.CloseCardOperate);
+			Button(sg.view_cardOperate, "ButtonBuy", sg.BuyCard);
+			Button(sg.view_cardOperate, "ButtonWant", sg.WantCard);
+			Button(sg.view_cardOperate, "ButtonCancel", sg.CloseCardOperate);
 			sg.view_wanted = Go("Wanted", root);
 
 			GameObject self = Go("SelfStones", root);
@@ -126,7 +118,7 @@ namespace Player
 				int color = c;
 				nums[c] = Go(names[c] + "Num", self, false);
 				Ui<Text>(nums[c], "Num");
-				StonesButton(nums[c], "Arrow", () => sg.ReturnStone(color)).gameObject.SetActive(false);
+				Button(nums[c], "Arrow", () => sg.ReturnStone(color)).gameObject.SetActive(false);
 			}
 			sg.gameObject_whiteNum = nums[0];
 			sg.gameObject_blueNum = nums[1];
@@ -134,10 +126,10 @@ namespace Player
 			sg.gameObject_redNum = nums[3];
 			sg.gameObject_brownNum = nums[4];
 			sg.gameObject_goldNum = nums[5];
-			sg.btn_sure = StonesButton(root, "ButtonSure", sg.ConfirmStones).gameObject;
+			sg.btn_sure = Button(root, "ButtonSure", sg.ConfirmStones).gameObject;
 			sg.btn_sure.SetActive(false);
-			StonesButton(root, "ButtonCancelStones", sg.CancelStones);
-			StonesButton(root, "ButtonExit", sg.exitGame);
+			Button(root, "ButtonCancelStones", sg.CancelStones);
+			Button(root, "ButtonExit", sg.exitGame);
 
 			sg.view_gameOver = Go("GameOver", root, false);
 			GameResult result = Add<GameResult>(sg.view_gameOver);
@@ -158,9 +150,9 @@ namespace Player
 				Ui<Text>(item, "Score");
 				result.items.Add(item);
 			}
-			StonesButton(panel, "ButtonContinue", sg.ContinueGame);
-			StonesButton(panel, "ButtonShare", sg.shareRecord);
-			StonesButton(panel, "ButtonExit", sg.exitGame);
+			Button(panel, "ButtonContinue", sg.ContinueGame);
+			Button(panel, "ButtonShare", sg.shareRecord);
+			Button(panel, "ButtonExit", sg.exitGame);
 
 			sg.view_sendGift = Go("SendGift", root, false);
 			Add<GiftDlg>(sg.view_sendGift);
@@ -177,14 +169,14 @@ namespace Player
 
 			GameObject replay = Go("Replay", root, mode == GameMode.History);
 			ReplayDlg dlg = Add<ReplayDlg>(replay);
-			Set(dlg, "play", StonesButton(replay, "Play", () => dlg.OnClick_Play()).gameObject);
-			Set(dlg, "pause", StonesButton(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
-			Set(dlg, "next", StonesButton(replay, "Next", () => dlg.OnClick_PlayNext()));
+			Set(dlg, "play", Button(replay, "Play", () => dlg.OnClick_Play()).gameObject);
+			Set(dlg, "pause", Button(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
+			Set(dlg, "next", Button(replay, "Next", () => dlg.OnClick_PlayNext()));
 			Set(dlg, "num", Ui<Text>(replay, "Num"));
 			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
 			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
 			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
-			StonesButton(replay, "Return", () => dlg.OnClick_Return());
+			Button(replay, "Return", () => dlg.OnClick_Return());
 			sg.replayDlg = dlg;
 		}
 	}
