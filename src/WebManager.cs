@@ -1055,7 +1055,7 @@ public class WebManager
 
     private static ChargeInfoDlg FindChargeInfoDlg()
     {
-        ChargeInfoDlg dlg = FindComponent<ChargeInfoDlg>("Canvas/Shop", "Canvas/Personal");
+        ChargeInfoDlg dlg = FindComponent<ChargeInfoDlg>("Canvas/Shop/ImageCharge", "Canvas/Personal/ImageCharge");
         if (dlg == null)
         {
             dlg = FindPopWindow<ChargeInfoDlg>("ImageCharge");

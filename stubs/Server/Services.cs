@@ -84,6 +84,9 @@ namespace StandIn.Server
 					case "RegisterService":
 					{
 						string account = S(p, "username");
+						// a QQ / WeChat account that LoginService made on its first login gets its nickname here
+						User third = users.Values.FirstOrDefault(x => x.account == account && x.logintype != 1 && x.nickname == "");
+						if (third != null) { third.nickname = S(p, "nickname"); return Ok(UserJson(third)); }
 						if (account == "" || users.Values.Any(x => x.account == account)) return Reply(1, "账号已存在");
 						if (users.Values.Any(x => x.nickname == S(p, "nickname"))) return Reply(2, "昵称已存在");
 						User nu = NewUser(account, S(p, "password").ToLowerInvariant(), S(p, "nickname"), I(p, "logintype", 1));
@@ -388,7 +391,7 @@ namespace StandIn.Server
 						return Ok(new JsonArray(u.honors.OrderBy(x => x).Select(id => (JsonNode)new JsonObject { ["title"] = Titles[id], ["id"] = id }).ToArray()));
 					case "ActiveUserHonor":
 					{
-						int id = I(p, "honorid");
+						int id = Math.Max(0, I(p, "honorid"));   // -1: no title
 						if (id != 0 && !u.honors.Contains(id)) return Reply(1, "未获得该头衔");
 						u.title = Titles[id];
 						return Ok(new JsonObject { ["title"] = u.title, ["id"] = id });
@@ -519,7 +522,7 @@ namespace StandIn.Server
 			o["domain"] = "standin";
 			o["nickName"] = "user_" + u.userid;
 			o["chatService"] = "conference.standin";
-			o["rtmpServer"] = "";
+			o["rtmpServer"] = "rtmp://" + Host + "/live";   // nothing listens there: voice is not supported on PC
 			return o;
 		}
 
