@@ -44,29 +44,16 @@ public class AchievementDlg : MonoBehaviour
     public void Refresh()
     {
         List<AchievementItemData> list = NetManager.Instance().userData.achievementItemDataList;
-        Transform content = transform.Find("ImageBg/ScrollRect/Viewport/Content");
-        Transform template = content.Find("AchievementTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
+        Transform template = transform.Find("ImageBg/ScrollRect/Viewport/Content/AchievementTemplate");
+        CommonFunc.FillList(template, list.Count, (item, index) =>
         {
-            Transform child = content.GetChild(i);
-            if (child != template)
-            {
-                child.SetParent(null);
-                Destroy(child.gameObject);
-            }
-        }
-        for (int i = 0; i < list.Count; ++i)
-        {
-            AchievementItemData data = list[i];
-            GameObject item = Instantiate(template.gameObject, content);
+            AchievementItemData data = list[index];
             item.name = "Achievement" + data.achievementid;
-            item.SetActive(true);
             item.transform.Find("TextName").GetComponent<Text>().text = data.name;
             item.transform.Find("TextDesc").GetComponent<Text>().text = data.description;
             item.transform.Find("TextProgress").GetComponent<Text>().text = string.Format("{0}/{1}", data.nownum, data.asknum);
             item.transform.Find("ButtonAward/Text").GetComponent<Text>().text = data.isaward ? "已领取" : (data.isfinished ? "领取" : "未完成");
-            int index = i;
             item.transform.Find("ButtonAward").GetComponent<Button>().onClick.AddListener(() => OnClick_Award(index));
-        }
+        });
     }
 }

@@ -359,6 +359,31 @@ public static class CommonFunc
         return Screen.height >= Screen.width;
     }
     #endregion
+
+    #region 列表
+    /// <summary>
+    /// 按模板行重建列表：清掉模板以外的行，复制出 count 行（已激活），逐行交给 fill(行, 序号) 填写
+    /// </summary>
+    public static void FillList(Transform template, int count, Action<GameObject, int> fill)
+    {
+        Transform content = template.parent;
+        for (int i = content.childCount - 1; i >= 0; --i)
+        {
+            Transform child = content.GetChild(i);
+            if (child != template)
+            {
+                child.SetParent(null);
+                UnityEngine.Object.Destroy(child.gameObject);
+            }
+        }
+        for (int i = 0; i < count; ++i)
+        {
+            GameObject item = UnityEngine.Object.Instantiate(template.gameObject, content);
+            item.SetActive(true);
+            fill(item, i);
+        }
+    }
+    #endregion
 }
 
 /// <summary>

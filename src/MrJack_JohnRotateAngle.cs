@@ -58,7 +58,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
             {
                 // Alpha 0 hides the highlight while keeping its tint, and the same tint is
                 // restored with alpha 0.5 below.
-                mImgTrans.GetComponent<Image>().color = new Color(255, 182, 182, 0);
+                mImgTrans.GetComponent<Image>().color = new Color(1f, 182 / 255f, 182 / 255f, 0);
             }
 
             Debug.Log(mapUnitSc.mapUnitXYZ);
@@ -87,7 +87,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
                 Transform mImgTrans = mapUnit.Find("highlight_img");
                 if (mImgTrans != null)
                 {
-                    mImgTrans.GetComponent<Image>().color = new Color(255, 182, 182, 0.5f);
+                    mImgTrans.GetComponent<Image>().color = new Color(1f, 182 / 255f, 182 / 255f, 0.5f);
                 }
 
                 Debug.Log(mapUnitSc.mapUnitXYZ);
@@ -111,7 +111,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
             MrJack_MapUnit mapUnitSc = mapUnit.GetComponent<MrJack_MapUnit>();
 
             Transform mImgTrans = mapUnit.Find("highlight_img");
-            mImgTrans.GetComponent<Image>().color = new Color(255, 182, 182, 0);
+            mImgTrans.GetComponent<Image>().color = new Color(1f, 182 / 255f, 182 / 255f, 0);
 
             Debug.Log(mapUnitSc.mapUnitXYZ);
         }
@@ -131,7 +131,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
             MrJack_MapUnit mapUnitSc = mapUnit.GetComponent<MrJack_MapUnit>();
 
             Transform mImgTrans = mapUnit.Find("highlight_img");
-            mImgTrans.GetComponent<Image>().color = new Color(255, 182, 182, 0.5f);
+            mImgTrans.GetComponent<Image>().color = new Color(1f, 182 / 255f, 182 / 255f, 0.5f);
             Debug.Log(mapUnitSc.mapUnitXYZ);
         }
     }

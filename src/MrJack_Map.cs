@@ -1536,7 +1536,7 @@ public class MrJack_Map : MonoBehaviour {
                 foreach (Transform item in MrJack_GameDefaultManager.Instance._John_H_WastonExposeList)
                 {
                     MrJack_MapUnit item_MapUnit = item.GetComponent<MrJack_MapUnit>();
-                    item.Find("highlight_img").GetComponent<Image>().color = new Color(255, 182, 182, 0.5f);
+                    item.Find("highlight_img").GetComponent<Image>().color = new Color(1f, 182 / 255f, 182 / 255f, 0.5f);
                     UnityEngine.Debug.Log(item_MapUnit.mapUnitXYZ);
                 }
 

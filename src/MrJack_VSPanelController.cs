@@ -63,7 +63,7 @@ public class MrJack_VSPanelController : MonoBehaviour {
         m_Sequence.Append(_leftPlayerPanel.DOLocalMoveX(-sizeLeft, 0.5f).SetEase(Ease.InCubic).SetUpdate(true))
             .Insert(0, _rightPlayerPanel.DOLocalMoveX(sizeRight, 0.5f).SetEase(Ease.InCubic).SetUpdate(true))
             .Append(_leftPlayerPanel.transform.DOShakePosition(0.5f, new Vector3(10, 0, 0), 20, 90, false, true))
-            .Insert(0.5f, _leftPlayerPanel.transform.DOShakePosition(0.5f, new Vector3(10, 0, 0), 20, 90, false, true))
+            .Insert(0.5f, _rightPlayerPanel.transform.DOShakePosition(0.5f, new Vector3(10, 0, 0), 20, 90, false, true))
             .Append(_vsPanel.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack))
             .Append(_vsPanel.DOScale(Vector3.one, 2))
             .Append(_leftPlayerPanel.DOScale(new Vector3(0.1f, 1, 1), 0.2f).SetUpdate(true))

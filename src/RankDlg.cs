@@ -55,25 +55,13 @@ public class RankDlg : MonoBehaviour
     public void Refresh()
     {
         List<RankItemData> list = GetList(curType);
-        Transform content = transform.Find("ScrollRect/Viewport/Content");
-        Transform template = content.Find("RankTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
+        Transform template = transform.Find("ScrollRect/Viewport/Content/RankTemplate");
+        CommonFunc.FillList(template, list.Count, (item, i) =>
         {
-            Transform child = content.GetChild(i);
-            if (child != template)
-            {
-                child.SetParent(null);
-                Destroy(child.gameObject);
-            }
-        }
-        for (int i = 0; i < list.Count; ++i)
-        {
-            GameObject item = Instantiate(template.gameObject, content);
             item.name = "Rank" + (i + 1);
-            item.SetActive(true);
             item.transform.Find("TextRank").GetComponent<Text>().text = (i + 1).ToString();
             item.transform.Find("TextName").GetComponent<Text>().text = list[i].nickname;
             item.transform.Find("TextValue").GetComponent<Text>().text = list[i].value.ToString();
-        }
+        });
     }
 }

@@ -56,23 +56,11 @@ public class RecordInfoDlg : MonoBehaviour
         this.page = Math.Max(page, 1);
         this.totalPage = totalPage;
         List<RecordItemData> list = NetManager.Instance().userData.recordItemDataList;
-        Transform content = transform.Find("ImageBG/ScrollRect/Viewport/Content");
-        Transform template = content.Find("RecordTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
+        Transform template = transform.Find("ImageBG/ScrollRect/Viewport/Content/RecordTemplate");
+        CommonFunc.FillList(template, list.Count, (item, index) =>
         {
-            Transform child = content.GetChild(i);
-            if (child != template)
-            {
-                child.SetParent(null);
-                Destroy(child.gameObject);
-            }
-        }
-        for (int i = 0; i < list.Count; ++i)
-        {
-            RecordItemData record = list[i];
-            GameObject item = Instantiate(template.gameObject, content);
-            item.name = "Record" + i;
-            item.SetActive(true);
+            RecordItemData record = list[index];
+            item.name = "Record" + index;
             DateTime time = DateTimeOffset.FromUnixTimeMilliseconds(record.dateTime).LocalDateTime;
             item.transform.Find("TextDate").GetComponent<Text>().text = time.ToString("yyyy-MM-dd HH:mm");
             List<string> players = new List<string>();
@@ -81,8 +69,7 @@ public class RecordInfoDlg : MonoBehaviour
                 players.Add(string.Format("{0}{1} {2}分", player.nickname, player.iswin ? "(胜)" : string.Empty, player.score));
             }
             item.transform.Find("TextPlayers").GetComponent<Text>().text = string.Join("  ", players.ToArray());
-            int index = i;
             item.transform.Find("ButtonReplay").GetComponent<Button>().onClick.AddListener(() => OnClick_Replay(index));
-        }
+        });
     }
 }

@@ -62,26 +62,13 @@ public class SearchDlg : MonoBehaviour
 
     void ShowResult(List<string> names)
     {
-        Transform content = transform.Find("ScrollRect/Viewport/Content");
-        Transform template = content.Find("ResultTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
+        Transform template = transform.Find("ScrollRect/Viewport/Content/ResultTemplate");
+        CommonFunc.FillList(template, names.Count, (item, index) =>
         {
-            Transform child = content.GetChild(i);
-            if (child != template)
-            {
-                child.SetParent(null);
-                Destroy(child.gameObject);
-            }
-        }
-        for (int i = 0; i < names.Count; ++i)
-        {
-            GameObject item = Instantiate(template.gameObject, content);
-            item.name = "Result" + i;
-            item.SetActive(true);
-            item.transform.Find("Text").GetComponent<Text>().text = names[i];
-            int index = i;
+            item.name = "Result" + index;
+            item.transform.Find("Text").GetComponent<Text>().text = names[index];
             item.GetComponent<Button>().onClick.AddListener(() => OnClick_Result(index));
-        }
+        });
     }
 
     /// <summary>

@@ -33,26 +33,15 @@ public class SetTitleDlg : MonoBehaviour
             }
         }
 
-        Transform content = transform.Find("ImageBG/ScrollRect/Viewport/Content");
-        Transform template = content.Find("TitleTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
-        {
-            if (content.GetChild(i) != template)
-            {
-                Destroy(content.GetChild(i).gameObject);
-                content.GetChild(i).SetParent(null);
-            }
-        }
-        for (int i = 0; i < lstData.Count; ++i)
+        Transform template = transform.Find("ImageBG/ScrollRect/Viewport/Content/TitleTemplate");
+        CommonFunc.FillList(template, lstData.Count, (item, i) =>
         {
             TitleItemData data = lstData[i];
-            GameObject item = Instantiate(template.gameObject, content);
             item.name = "Title" + data.id;
-            item.SetActive(true);
             item.transform.Find("Text").GetComponent<Text>().text = data.id == -1 ? "无" : data.title;
             int itemId = data.id;
             item.GetComponent<Button>().onClick.AddListener(() => OnClick_Choose(itemId));
-        }
+        });
         RefreshChecks();
     }
 

@@ -96,28 +96,15 @@ public class ShopDlg : MonoBehaviour
         RefreshMoney();
         UserData userData = NetManager.Instance().userData;
         List<GoodsData> list = showMine ? userData.myGoodsDataList : userData.shopGoods;
-        Transform content = transform.Find("ScrollRect/Viewport/Content");
-        Transform template = content.Find("GoodsTemplate");
-        for (int i = content.childCount - 1; i >= 0; --i)
+        Transform template = transform.Find("ScrollRect/Viewport/Content/GoodsTemplate");
+        CommonFunc.FillList(template, list.Count, (item, index) =>
         {
-            Transform child = content.GetChild(i);
-            if (child != template)
-            {
-                child.SetParent(null);
-                Destroy(child.gameObject);
-            }
-        }
-        for (int i = 0; i < list.Count; ++i)
-        {
-            GoodsData goods = list[i];
-            GameObject item = Instantiate(template.gameObject, content);
-            item.name = "Goods" + i;
-            item.SetActive(true);
+            GoodsData goods = list[index];
+            item.name = "Goods" + index;
             item.transform.Find("TextName").GetComponent<Text>().text = goods.goodsname;
             string price = goods.diamondNum > 0 ? goods.diamondNum + "宝石" : goods.goldnum + "金币";
             item.transform.Find("TextPrice").GetComponent<Text>().text = showMine ? "x" + goods.goodsnum : price;
             item.transform.Find("Button/Text").GetComponent<Text>().text = showMine ? (goods.isweared ? "脱下" : "穿戴") : "购买";
-            int index = i;
             bool mine = showMine;
             item.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
             {
@@ -126,6 +113,6 @@ public class ShopDlg : MonoBehaviour
                 else
                     OnClick_Buy(index);
             });
-        }
+        });
     }
 }

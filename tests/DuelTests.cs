@@ -25,52 +25,38 @@ namespace Tests
 		{
 			public readonly Harness H;
 			public int Self, Oppo, Room;
-			int logStart;
 
 			public Online(bool ai = false)
 			{
 				H = new Harness();
-				Self = H.Server.AddUser("duel1", "pw", "玩家一");
-				Oppo = H.Server.AddUser("duel2", "pw", "玩家二");
-				WebSendMessage.Instance().SendLoginService("duel1", "pw", 1, 0);
-				Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
-				// the game's page: start (the guide was played already), the hall of Duel
-				PlayerPrefs.SetInt("DuelGuide", 1);
-				NetManager.Instance().userData.DescribeData.gameLaunchId = 6;
-				UIRootManager.Instance.NormalStart();
-				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+				PlayerPrefs.SetInt("DuelGuide", 1);                  // the guide was played already
 				if (ai)
-					H.Run("call Canvas/Hall HallDlg.OnClick_AIGame");
-				else
-					WebSendMessage.Instance().SendCreateRoomService("对决", 2, 45, "");
-				Assert.True(H.Until(() => (Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");
-				if (!ai)
 				{
-					H.Server.EnterRoom(Oppo, Room);
-					H.Server.Seat(Oppo, true);
-					H.Server.Ready(Oppo, true);
-					H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 2, 5);
-					WebSendMessage.Instance().SendReadyService(Room, true);
+					// the game's page: start, the hall of Duel, a game against the robot
+					Self = H.Server.AddUser("player0", "pw", "玩家0");
+					WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
+					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
+					NetManager.Instance().userData.DescribeData.gameLaunchId = 6;
+					UIRootManager.Instance.NormalStart();
+					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+					H.Run("call Canvas/Hall HallDlg.OnClick_AIGame");
+					Assert.True(H.Until(() => (H.Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(H.Room).Any(m => m.Contains("\"code\":101"))), "room");
 				}
+				else
+				{
+					int[] users = H.StartGame(6, "Duel", 2);
+					Self = users[0];
+					Oppo = users[1];
+				}
+				Room = H.Room;
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null && NetManager.Instance().netRecvMsg.duel != null
 					&& NetManager.Instance().netRecvMsg.duel.recvMessageCallback != null), "start");
 				Assert.True(H.Until(() => Sent(110).Count > 0), "in game");
 				H.Frames(3);
 			}
 
-			public void Push(int code, string body)
-			{
-				H.Server.Push(Room, code, body.Replace('\'', '"'));
-			}
-
-			// The client's own messages in the room since the last call, as parsed envelopes.
-			public List<JsonData> Sent(int code)
-			{
-				return H.Server.RoomLog(Room).Select(m => JsonMapper.ToObject(m))
-					.Where(m => m.Keys.Contains("fromserver") && !(bool)m["fromserver"] && (int)m["code"] == code)
-					.Select(m => JsonMapper.ToObject((string)m["body"])).ToList();
-			}
-
+			public void Push(int code, string body) { H.Push(code, body); }
+			public List<JsonData> Sent(int code) { return H.Sent(code); }
 			public bool Until(Func<bool> cond, double s = 10) { return H.Until(cond, s); }
 			public string Run(string cmd) { return H.Run(cmd); }
 			public void Dispose() { H.Dispose(); }
@@ -106,8 +92,8 @@ namespace Tests
 				Assert.Equal(Duel_RunMode.ONLINE, Duel_Game.runMode);
 				Assert.True(o.Until(() => o.Sent(110).Count > 0), "110 sent");
 				Assert.Equal(o.Self, Game.GetSelfPlayerInfo().playerId);
-				Assert.Equal("玩家二", Game.GetOppoPlayerInfo().nickname);
-				Assert.Equal("玩家一", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextName"));
+				Assert.Equal("玩家1", Game.GetOppoPlayerInfo().nickname);
+				Assert.Equal("玩家0", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextName"));
 				Assert.Equal("7", Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextGold"));
 				Assert.False(Active("Canvas/BtnBack"));
 				Assert.True(Active("Canvas/BtnDefeat") && Active("Canvas/BtnAbandon"));
@@ -287,7 +273,7 @@ namespace Tests
 				Assert.Equal(o.Oppo, (int)o.Sent(306)[0]["startPlayerId"]);
 				o.Push(206, "{'playerId':" + o.Oppo + "}");
 				Assert.True(o.Until(() => Active("Canvas/PanelGameActionHint")));
-				Assert.Equal("玩家二 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.Equal("玩家1 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
 				// in era 2 the two bottom cards are free, the six of the top row are not
 				Assert.True(Game.GetTableEraCard(220).EnableSelected());
 				Assert.False(Game.GetTableEraCard(201).EnableSelected());
@@ -415,11 +401,11 @@ namespace Tests
 			using (Online o = new Online())
 			{
 				LayEra1(o, o.Oppo);
-				Assert.Equal("玩家二 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.Equal("玩家1 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
 				Assert.True(Game.panelPlayerOpponentInfo.IsCountDown());
 				Assert.False(Game.GetTableEraCard(120).IsClickEnable());
-				o.H.Frames(24);
-				Assert.Equal("44", Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextCountDown"));
+				o.H.Frames(24);                                   // the room's turn is 30 s
+				Assert.Equal("29", Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextCountDown"));
 				o.Push(211, "{'playerId':" + o.Self + "}");
 				Assert.True(o.Until(() => Game.panelPlayerSelfInfo.IsCountDown() && !Game.panelPlayerOpponentInfo.IsCountDown()));
 				Assert.True(Game.GetTableEraCard(120).IsClickEnable());
@@ -446,7 +432,7 @@ namespace Tests
 				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
 				Assert.Equal(22, self.score);       // 7 gold / 3
 				Assert.Equal(17, oppo.score);       // military 5 and 7 gold / 3
-				Assert.Equal("玩家二", Text("Canvas/PanelGameOver/Row1/TextName"));
+				Assert.Equal("玩家1", Text("Canvas/PanelGameOver/Row1/TextName"));
 				Assert.StartsWith("10", Text("Canvas/PanelGameOver/TextGold"));
 				Assert.Equal("Sound_GameLose", Duel_AudioManager.Instance.lastSound);
 			}
@@ -465,7 +451,7 @@ namespace Tests
 				o.Push(213, "{'winner':" + o.Self + ",'winType':3,'playerlist':[]}");
 				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
 				Assert.False(Active("Canvas/AnimPanelCalculate"));
-				Assert.Equal("玩家一", Text("Canvas/PanelGameOver/Row1/TextName"));
+				Assert.Equal("玩家0", Text("Canvas/PanelGameOver/Row1/TextName"));
 				Assert.Equal("2", Text("Canvas/PanelGameOver/Row1/TextScience"));
 				Assert.True(Active("Canvas/PanelGameOver/Row1/ImageWinType"));
 				Assert.False(Active("Canvas/PanelGameOver/Row2/ImageWinType"));
@@ -512,7 +498,7 @@ namespace Tests
 				// restored while the opponent chooses who starts the next era
 				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Oppo + ",'resumeType':2,'data':{'turn':0,'earAge':1,'eraGameTable':[" + Ids(Era1)
 					+ "],'abandonEra':[],'develops':[401,402,403,405,406],'wonders':[1,3,9],'action':{'actionType':0},'players':" + players + "}}");
-				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "玩家二 正在选择先手玩家！" && Active("Canvas/PanelGameActionHint")));
+				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "玩家1 正在选择先手玩家！" && Active("Canvas/PanelGameActionHint")));
 				// restored in the wonder draft, self to pick
 				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Self + ",'resumeType':0,'data':{'turn':1,'earAge':0,"
 					+ "'wonders':[-1,2,-1,4,5,6,7,8],'develops':[401,402,403,405,406],'action':{'actionType':0},'players':" + players + "}}");
@@ -527,8 +513,8 @@ namespace Tests
 			using (Online o = new Online())
 			{
 				// the room's roster marks the opponent offline: the mark, and a shorter countdown
-				o.Push(101, "{'playerlist':[{'userid':" + o.Self + ",'nickname':'玩家一','iconurl':'','seatnum':0,'isready':true,'isonline':true},"
-					+ "{'userid':" + o.Oppo + ",'nickname':'玩家二','iconurl':'','seatnum':1,'isready':true,'isonline':false}]}");
+				o.Push(101, "{'playerlist':[{'userid':" + o.Self + ",'nickname':'玩家0','iconurl':'','seatnum':0,'isready':true,'isonline':true},"
+					+ "{'userid':" + o.Oppo + ",'nickname':'玩家1','iconurl':'','seatnum':1,'isready':true,'isonline':false}]}");
 				Assert.True(o.Until(() => Active("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/ImageOffline")));
 				Assert.False(Active("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/ImageOffline"));
 				Assert.Equal(Duel_Game.ACTION_TIMEOUT_OFFLINE, Game.GetPlayerActionTimeout(o.Oppo));

@@ -26,29 +26,36 @@ namespace Tests
 			public Table(bool seatHole = false)
 			{
 				H = new Harness();
-				Self = H.Server.AddUser("mnl1", "pw", "玩家一");
-				P1 = H.Server.AddUser("mnl2", "pw", "玩家二");
-				P2 = H.Server.AddUser("mnl3", "pw", "玩家三");
-				WebSendMessage.Instance().SendLoginService("mnl1", "pw", 1, 0);
-				Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
-				NetManager.Instance().userData.gameid = 2;
-				WebSendMessage.Instance().SendCreateRoomService("马尼拉", seatHole ? 4 : 3, 30, "");
-				Assert.True(H.Until(() => (Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");
 				if (seatHole)
 				{
-					Gone = H.Server.AddUser("mnl4", "pw", "玩家四");
-					H.Server.EnterRoom(Gone, Room);
-				}
-				foreach (int p in new[] { P1, P2 })
-				{
-					H.Server.EnterRoom(p, Room);
-					H.Server.Seat(p, true);
-					H.Server.Ready(p, true);
-				}
-				if (seatHole)
+					Self = H.Server.AddUser("player0", "pw", "玩家0");
+					P1 = H.Server.AddUser("player1", "pw", "玩家1");
+					P2 = H.Server.AddUser("player2", "pw", "玩家2");
+					WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
+					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
+					NetManager.Instance().userData.gameid = 2;
+					WebSendMessage.Instance().SendCreateRoomService("马尼拉", 4, 30, "");
+					Assert.True(H.Until(() => (H.Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(H.Room).Any(m => m.Contains("\"code\":101"))), "room");
+					Gone = H.Server.AddUser("player3", "pw", "玩家3");
+					H.Server.EnterRoom(Gone, H.Room);
+					foreach (int p in new[] { P1, P2 })
+					{
+						H.Server.EnterRoom(p, H.Room);
+						H.Server.Seat(p, true);
+						H.Server.Ready(p, true);
+					}
 					H.Server.LeaveRoom(Gone);                         // seats 0, 2, 3: the one on seat 1 left before the start
-				H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3, 5);
-				WebSendMessage.Instance().SendReadyService(Room, true);
+					H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3, 5);
+					WebSendMessage.Instance().SendReadyService(H.Room, true);
+				}
+				else
+				{
+					int[] users = H.StartGame(2, "Manila", 3);
+					Self = users[0];
+					P1 = users[1];
+					P2 = users[2];
+				}
+				Room = H.Room;
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && NetManager.Instance().netRecvMsg.manila != null
 					&& NetManager.Instance().netRecvMsg.manila.recvMessageCallback != null), "start");
 				// the game server starts the game once the players are in the scene (110)
@@ -56,17 +63,10 @@ namespace Tests
 				H.Frames(3);
 			}
 
-			public void Push(int code, string body)
-			{
-				H.Server.Push(Room, code, body.Replace('\'', '"'));
-			}
+			public void Push(int code, string body) { H.Push(code, body); }
 
 			// The client's own messages with that code, as parsed bodies.
-			public List<JsonData> Sent(int code)
-			{
-				return H.Server.RoomLog(Room).Select(m => JsonMapper.ToObject(m)).Where(m => !(bool)m["fromserver"] && (int)m["code"] == code)
-					.Select(m => JsonMapper.ToObject((string)m["body"])).ToList();
-			}
+			public List<JsonData> Sent(int code) { return H.Sent(code); }
 
 			public JsonData LastSent(int code)
 			{
@@ -160,7 +160,7 @@ namespace Tests
 				Assert.Equal(GameMode.Online, MNL_MainGame.mode);
 				Assert.Single(t.Sent(110));
 				Assert.Equal("房号:" + t.Room, Game.textRoomID.text);
-				Assert.Equal("马尼拉", Game.textRoomName.text);
+				Assert.Equal("房间", Game.textRoomName.text);
 				Assert.True(Active("Canvas/PlayerInfo/PanelPlayer2") && !Active("Canvas/PlayerInfo/PanelPlayer3"));
 				Assert.False(Active("Canvas/RoomTop/Content/BtnGameBack"));
 			}
@@ -198,7 +198,7 @@ namespace Tests
 				Assert.False(Active("Canvas/PlayerInfo/PanelPlayer1"));
 				t.Push(8, "{'seatnum':3,'price':0,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
-				Assert.Contains("玩家三", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.Contains("玩家2", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				// the next round starts from a reset table
 				t.Push(7, "{'playerlist':[{'userid':" + t.Self + ",'seatnum':0,'money':20,'partnernum':3,'stocks':[{'flag':0,'num':1,'loannum':0}],'initstocks':[0]},"
 					+ "{'userid':" + t.P1 + ",'seatnum':2,'money':21,'partnernum':3,'stocks':[{'flag':1,'num':1,'loannum':0}],'initstocks':[1]},"
@@ -218,7 +218,7 @@ namespace Tests
 				t.Init();
 				t.Push(8, "{'seatnum':1,'price':0,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
-				Assert.Contains("玩家二", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.Contains("玩家1", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				t.Push(9, "{'seatnum':1,'price':3}");
 				t.Push(8, "{'seatnum':0,'price':3,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelBidDirector")));
@@ -238,7 +238,7 @@ namespace Tests
 				t.Push(9, "{'seatnum':0,'price':5}");
 				t.Push(8, "{'seatnum':2,'price':5,'timeout':30}");
 				Assert.True(t.Until(() => Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint").Contains("竞价<color=#FBFF00FF>5</color>")));
-				Assert.Contains("玩家一", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.Contains("玩家0", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				t.Push(10, "{'seatnum':0,'price':5}");
 				Assert.True(t.Until(() => Money(0) == "25" && Active("Canvas/PlayerInfo/PanelPlayer0/ImageDirectorIcon")));
 				Assert.Equal("25", Text("Canvas/PanelUserInfo/TextGoldNum"));
@@ -650,12 +650,12 @@ namespace Tests
 				Assert.True(t.Until(() => Money(0) == "40" && Money(1) == "33", 30), Money(0) + " " + Money(1));
 				Assert.Equal("27", Money(2));
 				Assert.Contains("游戏正在结算", Text("Canvas/PanelGameActionHint/Hint/TextHint"));
-				t.Push(29, "{'list':[{'iscomplete':false,'userid':" + t.Self + ",'seatnum':0,'nickname':'玩家一','iconurl':'','money':40,'gold':50,'exp':20,'standings':25},"
-					+ "{'iscomplete':false,'userid':" + t.P1 + ",'seatnum':1,'nickname':'玩家二','iconurl':'','money':33,'gold':10,'exp':10,'standings':-10}]}");
+				t.Push(29, "{'list':[{'iscomplete':false,'userid':" + t.Self + ",'seatnum':0,'nickname':'玩家0','iconurl':'','money':40,'gold':50,'exp':20,'standings':25},"
+					+ "{'iscomplete':false,'userid':" + t.P1 + ",'seatnum':1,'nickname':'玩家1','iconurl':'','money':33,'gold':10,'exp':10,'standings':-10}]}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameOver")));
 				Assert.Equal("+50", Text("Canvas/PanelGameOver/Content/BottomText/Gold/TextGold"));
 				Assert.Equal("+25", Text("Canvas/PanelGameOver/Content/BottomText/Power/TextPower"));
-				Assert.Equal("玩家二", Text("Canvas/PanelGameOver/Content/Rank1/TextNickname"));
+				Assert.Equal("玩家1", Text("Canvas/PanelGameOver/Content/Rank1/TextNickname"));
 				Assert.Equal("33", Text("Canvas/PanelGameOver/Content/Rank1/TextGoldNum"));
 				Assert.False(Active("Canvas/PanelGameOver/Content/Rank2"));
 				t.Click("Canvas/PanelGameOver/Content/BtnContinue");
@@ -673,7 +673,7 @@ namespace Tests
 				t.Roll(5, 1, 1);
 				t.Roll(4, 1, 1);
 				Assert.True(t.Until(() => Price(0) == "30"));
-				t.Push(29, "{'list':[{'iscomplete':true,'userid':" + t.Self + ",'seatnum':0,'nickname':'玩家一','iconurl':'','money':95,'gold':50,'exp':20,'standings':25}]}");
+				t.Push(29, "{'list':[{'iscomplete':true,'userid':" + t.Self + ",'seatnum':0,'nickname':'玩家0','iconurl':'','money':95,'gold':50,'exp':20,'standings':25}]}");
 				t.H.Wait(0.5);
 				Assert.False(Active("Canvas/PanelGameOver"));
 				t.Push(28, "{'list':[]}");
@@ -752,12 +752,12 @@ namespace Tests
 			{
 				t.Init();
 				Assert.False(Active("Canvas/PlayerInfo/PanelPlayer1/IconOffline"));
-				t.Push(101, "{'speakuserid':-1,'playerlist':[{'userid':" + t.Self + ",'nickname':'玩家一','iconurl':'','seatnum':0,'isready':true,'isonline':true},"
-					+ "{'userid':" + t.P1 + ",'nickname':'玩家二','iconurl':'','seatnum':1,'isready':true,'isonline':false},"
-					+ "{'userid':" + t.P2 + ",'nickname':'玩家三','iconurl':'','seatnum':2,'isready':true,'isonline':true}]}");
+				t.Push(101, "{'speakuserid':-1,'playerlist':[{'userid':" + t.Self + ",'nickname':'玩家0','iconurl':'','seatnum':0,'isready':true,'isonline':true},"
+					+ "{'userid':" + t.P1 + ",'nickname':'玩家1','iconurl':'','seatnum':1,'isready':true,'isonline':false},"
+					+ "{'userid':" + t.P2 + ",'nickname':'玩家2','iconurl':'','seatnum':2,'isready':true,'isonline':true}]}");
 				Assert.True(t.Until(() => Active("Canvas/PlayerInfo/PanelPlayer1/IconOffline")));
 				Assert.Equal(MNL_MainGame.ACTION_TIMEOUT_OFFLINE, MNL_MainGame.GetPlayerActionTimeout(1));
-				t.H.Server.Say(t.P2, 120, "{\"username\":\"玩家三\",\"content\":\"你好\"}");
+				t.H.Server.Say(t.P2, 120, "{\"username\":\"玩家2\",\"content\":\"你好\"}");
 				Assert.True(t.Until(() => Active("Canvas/ButtonChat/ImageNotification")));
 				t.Click("Canvas/ButtonChat");
 				Assert.True(t.Until(() => Active("Canvas/Chat")));

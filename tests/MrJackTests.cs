@@ -122,7 +122,7 @@ namespace Tests
 		static bool Masked { get { return MrJack_PanelMainUIController.Instance.PanelMask.activeSelf; } }
 
 		[Fact]
-		public void J2_BoardAndBarsComeUp()
+		public void J1J2_OnlineStartBoardAndBars()
 		{
 			using (Game g = new Game())
 			{
@@ -543,6 +543,9 @@ namespace Tests
 			using (Game g = new Game())
 			{
 				Begin(g, true);
+				// the room's data sync (100) asks the room for the game's state
+				g.PushCode(100, "{'userid':'" + g.Me + "'}");
+				Assert.NotEmpty(g.Sent("request_gameinfo"));
 				MrJack_Map before = Gdm._mapScript;
 				JsonData locations = new JsonData();
 				locations.SetJsonType(JsonType.Array);
@@ -595,7 +598,9 @@ namespace Tests
 				Click(g, panel + "BackBtn");
 				Assert.Null(Harness.Find(Pmc + "PanelPopupWindow/GameOptionsPanel"));
 				Assert.False(Harness.Find(Pmc + "PanelPopupWindow").activeSelf);
-				// chat
+				// chat: a line while the chat is closed lights the red dot
+				g.PushCode(120, "{'username':'玩家1','content':'你好'}");
+				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupTip/ButtonChat/ImageNotification").activeSelf));
 				Assert.Equal("clicked", Click(g, Pmc + "PanelPopupTip/ButtonChat"));
 				Assert.True(Harness.Find(Pmc + "PanelPopupTip/Chat").activeSelf);
 				// gifts: the opponent's avatar opens the gift panel for him; a gift to me flies to my avatar
