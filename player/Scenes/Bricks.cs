@@ -281,8 +281,13 @@ namespace Player
 			Go("Part1", hint11);
 			Button(gc.guideView, "ButtonContinue", gc.Btn_guideContinue_click);
 
-			// replay controls (History only: ReplayDlg runs from its Start)
-			GameObject replay = Go("Replay", canvas, mode == GameMode.History);
+			gc.replayDlg = BricksReplay(canvas, mode == GameMode.History);
+		}
+
+		// the replay controls "Replay", shown in History only (ReplayDlg runs from its Start); Stones uses them too
+		static ReplayDlg BricksReplay(GameObject parent, bool history)
+		{
+			GameObject replay = Go("Replay", parent, history);
 			ReplayDlg dlg = Add<ReplayDlg>(replay);
 			Set(dlg, "play", Button(replay, "Play", () => dlg.OnClick_Play()).gameObject);
 			Set(dlg, "pause", Button(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
@@ -292,7 +297,7 @@ namespace Player
 			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
 			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
 			Button(replay, "Return", () => dlg.OnClick_Return());
-			gc.replayDlg = dlg;
+			return dlg;
 		}
 
 		static void BricksTrigger(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> action)

@@ -37,13 +37,6 @@ namespace Player
 			});
 		}
 
-		static T DuelPanel<T>(GameObject canvas, string name, bool active = false) where T : Component
-		{
-			T panel = Ui<T>(canvas, name);
-			panel.gameObject.SetActive(active);
-			return panel;
-		}
-
 		static void BuildDuel()
 		{
 			GameObject game = Go("Game");
@@ -73,7 +66,7 @@ namespace Player
 			Ui<Image>(canvas, "PanelPlayerSelfInfo/ButtonChat/ImageNotification").gameObject.SetActive(false);
 
 			// the wonder draft
-			Duel_PanelSelectWonderCard pw = DuelPanel<Duel_PanelSelectWonderCard>(canvas, "PanelSelectWonderCard");
+			Duel_PanelSelectWonderCard pw = Panel<Duel_PanelSelectWonderCard>(canvas, "PanelSelectWonderCard");
 			Ui<Text>(pw.gameObject, "Content/TextTitle");
 			Button(pw.gameObject, "Content/Button", pw.OnClicked_Confirm);
 			Ui<Text>(pw.gameObject, "Content/CardInfo/TextName");
@@ -88,18 +81,18 @@ namespace Player
 			dg.panelSelectWonderCard = pw;
 
 			// the military track and the progress tokens
-			Duel_PanelLeftConflict pc = DuelPanel<Duel_PanelLeftConflict>(canvas, "PanelLeftConflict", true);
+			Duel_PanelLeftConflict pc = Panel<Duel_PanelLeftConflict>(canvas, "PanelLeftConflict", true);
 			Ui<Image>(pc.gameObject, "Pawn");
 			Ui<Text>(pc.gameObject, "TextConflict");
 			dg.panelLeftConflict = pc;
-			Duel_PanelRightDevelop pr = DuelPanel<Duel_PanelRightDevelop>(canvas, "PanelRightDevelop", true);
+			Duel_PanelRightDevelop pr = Panel<Duel_PanelRightDevelop>(canvas, "PanelRightDevelop", true);
 			for (int i = 0; i < 5; i++)
 			{
 				int index = i;
 				Button(pr.gameObject, "Develop" + i, () => pr.OnClick_Develop(index));
 			}
 			dg.panelRightDevelop = pr;
-			Duel_PanelBuildDevelopCard pd = DuelPanel<Duel_PanelBuildDevelopCard>(canvas, "PanelBuildDevelopCard");
+			Duel_PanelBuildDevelopCard pd = Panel<Duel_PanelBuildDevelopCard>(canvas, "PanelBuildDevelopCard");
 			for (int i = 0; i < 5; i++)
 			{
 				int index = i;
@@ -110,19 +103,19 @@ namespace Player
 			Ui<Text>(pd.gameObject, "Content/TextDescription");
 			Button(pd.gameObject, "Content/BtnConfirm", pd.OnClick_Confirm);
 			dg.panelBuildDevelopCard = pd;
-			Duel_PanelSeeDevelopCard psd = DuelPanel<Duel_PanelSeeDevelopCard>(canvas, "PanelSeeDevelopCard");
+			Duel_PanelSeeDevelopCard psd = Panel<Duel_PanelSeeDevelopCard>(canvas, "PanelSeeDevelopCard");
 			Ui<Image>(psd.gameObject, "Content/Image");
 			Set(psd, "textDescription", Ui<Text>(psd.gameObject, "Content/TextDescription"));
 			Button(psd.gameObject, "Content/BtnClose", psd.OnClick_Close);
 
 			// who starts the next era
-			Duel_PanelSelectNewEraPlayerStart pn = DuelPanel<Duel_PanelSelectNewEraPlayerStart>(canvas, "PanelSelectNewEraPlayerStart");
+			Duel_PanelSelectNewEraPlayerStart pn = Panel<Duel_PanelSelectNewEraPlayerStart>(canvas, "PanelSelectNewEraPlayerStart");
 			Button(pn.gameObject, "Content/BtnSelf", pn.BtnSelectedPlayerSelfStart);
 			Button(pn.gameObject, "Content/BtnOppo", pn.BtnSelectedPlayerOppoStart);
 			dg.panelSelectNewEraPlayerStart = pn;
 
 			// the discard pile and the opponent's cards
-			Duel_PanelSeeOrBuildEraCards pe = DuelPanel<Duel_PanelSeeOrBuildEraCards>(canvas, "PanelSeeOrBuildEraCards");
+			Duel_PanelSeeOrBuildEraCards pe = Panel<Duel_PanelSeeOrBuildEraCards>(canvas, "PanelSeeOrBuildEraCards");
 			pe.textSort = Ui<Text>(pe.gameObject, "Content/TextSort");
 			pe.textTitle = Ui<Text>(pe.gameObject, "Content/TextTitle");
 			pe.btnBuild = Button(pe.gameObject, "Content/BtnBuild", pe.BuildEraCard);
@@ -135,7 +128,7 @@ namespace Player
 			dg.panelSeeOrBuildEraCards = pe;
 
 			// a wonder: see it or build it
-			Duel_PanelSeeOrBuildWonderCard pwc = DuelPanel<Duel_PanelSeeOrBuildWonderCard>(canvas, "PanelSeeOrBuildWonderCard");
+			Duel_PanelSeeOrBuildWonderCard pwc = Panel<Duel_PanelSeeOrBuildWonderCard>(canvas, "PanelSeeOrBuildWonderCard");
 			pwc.textName = Ui<Text>(pwc.gameObject, "Content/TextName");
 			pwc.textDescrible = Ui<Text>(pwc.gameObject, "Content/TextDescrible");
 			pwc.imageCard = Ui<Image>(pwc.gameObject, "Content/ImageCard");
@@ -144,14 +137,14 @@ namespace Player
 			Ui<Text>(pwc.gameObject, "Content/TextSpandNum");
 			Button(pwc.gameObject, "Content/BtnClose", pwc.OnClick_Close);
 			dg.panelSeeOrBuildWonderCard = pwc;
-			Duel_PanelConfirmWonderFoundation pf = DuelPanel<Duel_PanelConfirmWonderFoundation>(canvas, "PanelConfirmWonderFoundation");
+			Duel_PanelConfirmWonderFoundation pf = Panel<Duel_PanelConfirmWonderFoundation>(canvas, "PanelConfirmWonderFoundation");
 			Ui<Text>(pf.gameObject, "Content/TextHint");
 			Button(pf.gameObject, "Content/BtnConfirm", pf.OnClick_Confirm);
 			Button(pf.gameObject, "Content/BtnCancel", pf.OnClick_Cancel);
 			Go("BgBuildFoundationAction", canvas, false);
 
 			// a table card: build or sell
-			Duel_PanelBuildEraCard pb = DuelPanel<Duel_PanelBuildEraCard>(canvas, "PanelBuildEraCard");
+			Duel_PanelBuildEraCard pb = Panel<Duel_PanelBuildEraCard>(canvas, "PanelBuildEraCard");
 			Ui<Image>(pb.gameObject, "Content/ImageCard");
 			Ui<Text>(pb.gameObject, "Content/TextName");
 			Ui<Text>(pb.gameObject, "Content/TextCost");
@@ -161,21 +154,21 @@ namespace Player
 			Button(pb.gameObject, "Content/BtnClose", pb.OnClick_Close);
 			dg.panelBuildEraCard = pb;
 
-			Duel_PanelGameActionHint ph = DuelPanel<Duel_PanelGameActionHint>(canvas, "PanelGameActionHint");
+			Duel_PanelGameActionHint ph = Panel<Duel_PanelGameActionHint>(canvas, "PanelGameActionHint");
 			Ui<Text>(ph.gameObject, "Text");
 			dg.panelGameActionHint = ph;
 
-			Duel_PanelAdmitGameDefeat pa = DuelPanel<Duel_PanelAdmitGameDefeat>(canvas, "PanelAdmitGameDefeat");
+			Duel_PanelAdmitGameDefeat pa = Panel<Duel_PanelAdmitGameDefeat>(canvas, "PanelAdmitGameDefeat");
 			Button(pa.gameObject, "Content/BtnConfirm", pa.OnClick_Confirm);
 			Button(pa.gameObject, "Content/BtnCancel", pa.OnClick_Cancel);
 			dg.panelAdmitGameDefeat = pa;
 
 			// animations
-			Duel_AnimPanelCalculate ac = DuelPanel<Duel_AnimPanelCalculate>(canvas, "AnimPanelCalculate");
+			Duel_AnimPanelCalculate ac = Panel<Duel_AnimPanelCalculate>(canvas, "AnimPanelCalculate");
 			Ui<Text>(ac.gameObject, "Content/TextScoreSelf");
 			Ui<Text>(ac.gameObject, "Content/TextScoreOppo");
 			dg.animPanelCalculate = ac;
-			Duel_AnimPanelBuildWonderFinish aw = DuelPanel<Duel_AnimPanelBuildWonderFinish>(canvas, "AnimPanelBuildWonderFinish");
+			Duel_AnimPanelBuildWonderFinish aw = Panel<Duel_AnimPanelBuildWonderFinish>(canvas, "AnimPanelBuildWonderFinish");
 			Ui<Image>(aw.gameObject, "ImageWonder");
 			dg.animPanelBuildWonderFinish = aw;
 			GameObject science = Go("AnimPanelGainScience", canvas, false);
@@ -186,7 +179,7 @@ namespace Player
 			}
 
 			// game over
-			Duel_PanelGameOver po = DuelPanel<Duel_PanelGameOver>(canvas, "PanelGameOver");
+			Duel_PanelGameOver po = Panel<Duel_PanelGameOver>(canvas, "PanelGameOver");
 			Add<AsyncImageDownload>(po.gameObject);
 			GameObject row = po.gameObject;
 			for (int r = 1; r <= 2; r++)

@@ -61,13 +61,6 @@ namespace Player
 			return items;
 		}
 
-		static T ManilaPanel<T>(GameObject canvas, string name, bool active = false) where T : Component
-		{
-			T panel = Ui<T>(canvas, name);
-			panel.gameObject.SetActive(active);
-			return panel;
-		}
-
 		static void BuildManila()
 		{
 			// ---------- the board ----------
@@ -186,7 +179,7 @@ namespace Player
 				panelPlayers[i] = p;
 			}
 
-			PanelUserInfo self = ManilaPanel<PanelUserInfo>(canvas, "PanelUserInfo");
+			PanelUserInfo self = Panel<PanelUserInfo>(canvas, "PanelUserInfo");
 			Add<AsyncImageDownload>(self.gameObject);
 			Ui<CircleImage>(self.gameObject, "ImagePlayerAvatar");
 			self.textGoldNum = Ui<Text>(self.gameObject, "TextGoldNum");
@@ -200,7 +193,7 @@ namespace Player
 			self.imageSeatnum = Ui<Image>(self.gameObject, "ImageSeatnum");
 			self.imagePartner = Ui<Image>(self.gameObject, "ImagePartner");
 
-			PanelSpeaker speaker = ManilaPanel<PanelSpeaker>(canvas, "PanelSpeaker");
+			PanelSpeaker speaker = Panel<PanelSpeaker>(canvas, "PanelSpeaker");
 			Add<Image>(speaker.gameObject);
 			Add<Button>(speaker.gameObject).onClick.AddListener(speaker.OnClick_Speak);
 
@@ -219,7 +212,7 @@ namespace Player
 			Ui<Text>(hint.gameObjectBidDirectorHint, "TextBidDirectorHint");
 
 			// action dialogs
-			PanelMortgageStock mortgageStock = ManilaPanel<PanelMortgageStock>(canvas, "PanelMortgageStock");
+			PanelMortgageStock mortgageStock = Panel<PanelMortgageStock>(canvas, "PanelMortgageStock");
 			mortgageStock.textStockHoldNum = new Text[4];
 			mortgageStock.textStockMortgageNum = new Text[4];
 			mortgageStock.imagStatus = new Image[4];
@@ -235,16 +228,16 @@ namespace Player
 			Button(mortgageStock.gameObject, "BtnConfirm", mortgageStock.Confirm);
 			Button(mortgageStock.gameObject, "BtnCancel", mortgageStock.Cancel);
 
-			PanelMortgageHintMessage mortgageHint = ManilaPanel<PanelMortgageHintMessage>(canvas, "PanelMortgageHintMessage");
+			PanelMortgageHintMessage mortgageHint = Panel<PanelMortgageHintMessage>(canvas, "PanelMortgageHintMessage");
 			mortgageHint.panelMortgageStock = mortgageStock;
 			Button(mortgageHint.gameObject, "BtnConfirm", mortgageHint.Confirm);
 			Button(mortgageHint.gameObject, "BtnCancel", mortgageHint.Cancel);
 
-			PanelUnableActionHintMessage unable = ManilaPanel<PanelUnableActionHintMessage>(canvas, "PanelUnableActionHintMessage");
+			PanelUnableActionHintMessage unable = Panel<PanelUnableActionHintMessage>(canvas, "PanelUnableActionHintMessage");
 			Button(unable.gameObject, "BtnConfirm", unable.Confirm);
 			Button(unable.gameObject, "BtnCancel", unable.Cancel);
 
-			PanelBidDirector bid = ManilaPanel<PanelBidDirector>(canvas, "PanelBidDirector");
+			PanelBidDirector bid = Panel<PanelBidDirector>(canvas, "PanelBidDirector");
 			bid.panelHintMessage = mortgageHint;
 			bid.panelUnableActionHintMessage = unable;
 			bid.textPrice = Ui<Text>(bid.gameObject, "TextPrice");
@@ -254,7 +247,7 @@ namespace Player
 			Button(bid.gameObject, "BtnConfirm", bid.Confirm);
 			Button(bid.gameObject, "BtnCancel", bid.Cancel);
 
-			PanelBuyStock buy = ManilaPanel<PanelBuyStock>(canvas, "PanelBuyStock");
+			PanelBuyStock buy = Panel<PanelBuyStock>(canvas, "PanelBuyStock");
 			buy.panelHintMessage = mortgageHint;
 			buy.panelUnableActionHintMessage = unable;
 			buy.stocks = new Image[4];
@@ -272,7 +265,7 @@ namespace Player
 			Button(buy.gameObject, "BtnConfirm", buy.Confirm);
 			Button(buy.gameObject, "BtnCancel", buy.Cancel);
 
-			PanelSelectStock select = ManilaPanel<PanelSelectStock>(canvas, "PanelSelectStock");
+			PanelSelectStock select = Panel<PanelSelectStock>(canvas, "PanelSelectStock");
 			select.stockStatus = new Image[4];
 			select.stockSelected = new Image[4];
 			for (int i = 0; i < 4; i++)
@@ -285,7 +278,7 @@ namespace Player
 			}
 			Button(select.gameObject, "BtnConfirm", select.Confirm);
 
-			PanelShipSetPoint setPoint = ManilaPanel<PanelShipSetPoint>(canvas, "PanelShipSetPoint");
+			PanelShipSetPoint setPoint = Panel<PanelShipSetPoint>(canvas, "PanelShipSetPoint");
 			setPoint.textPoint = new Text[3];
 			setPoint.shipIcon = new Image[3];
 			setPoint.spriteShip = Sprites("Manila/ship_", 4);
@@ -300,7 +293,7 @@ namespace Player
 			}
 			Button(setPoint.gameObject, "BtnConfirm", setPoint.Confirm);
 
-			PanelNavigatorMoveShip navigator = ManilaPanel<PanelNavigatorMoveShip>(canvas, "PanelNavigatorMoveShip");
+			PanelNavigatorMoveShip navigator = Panel<PanelNavigatorMoveShip>(canvas, "PanelNavigatorMoveShip");
 			navigator.textPoint = new Text[3];
 			navigator.textCurrentPoint = new Text[3];
 			navigator.objectTextArrivePort = new GameObject[3];
@@ -324,7 +317,7 @@ namespace Player
 			}
 			Button(navigator.gameObject, "BtnConfirm", navigator.Confirm);
 
-			PanelPirateBoardAction pirateBoard = ManilaPanel<PanelPirateBoardAction>(canvas, "PanelPirateBoardAction");
+			PanelPirateBoardAction pirateBoard = Panel<PanelPirateBoardAction>(canvas, "PanelPirateBoardAction");
 			pirateBoard.stockSelected = new Image[4];
 			pirateBoard.pirateBoardShip = new PirateBoardShip[4];
 			for (int i = 0; i < 4; i++)
@@ -342,7 +335,7 @@ namespace Player
 			Button(pirateBoard.gameObject, "BtnConfirm", pirateBoard.Confirm);
 			Button(pirateBoard.gameObject, "BtnCancel", pirateBoard.Cancel);
 
-			PanelPirateRobberyAction robbery = ManilaPanel<PanelPirateRobberyAction>(canvas, "PanelPirateRobberyAction");
+			PanelPirateRobberyAction robbery = Panel<PanelPirateRobberyAction>(canvas, "PanelPirateRobberyAction");
 			robbery.imageSeaport = new Image[3];
 			robbery.imageWreck = new Image[3];
 			robbery.gameObjectShip = new GameObject[3];
@@ -360,7 +353,7 @@ namespace Player
 			}
 			Button(robbery.gameObject, "BtnConfirm", robbery.Confirm);
 
-			PanelPutPartnerToShip putToShip = ManilaPanel<PanelPutPartnerToShip>(canvas, "PanelPutPartnerToShip");
+			PanelPutPartnerToShip putToShip = Panel<PanelPutPartnerToShip>(canvas, "PanelPutPartnerToShip");
 			putToShip.imagePosition = ManilaArray<Image>(putToShip.gameObject, "Position", 4, false);
 			putToShip.spritePartnerIcon = Sprites("Manila/partner_", 5);
 			putToShip.spriteShipIcon = Sprites("Manila/ship_", 4);
@@ -369,13 +362,13 @@ namespace Player
 			Button(putToShip.gameObject, "BtnConfirm", putToShip.Confirm);
 			Button(putToShip.gameObject, "BtnCancel", putToShip.Cancel);
 
-			PanelPayCoinHint payCoin = ManilaPanel<PanelPayCoinHint>(canvas, "PanelPayCoinHint");
+			PanelPayCoinHint payCoin = Panel<PanelPayCoinHint>(canvas, "PanelPayCoinHint");
 			payCoin.textCostNum = Ui<Text>(payCoin.gameObject, "TextCostNum");
 			payCoin.textPositionName = Ui<Text>(payCoin.gameObject, "TextPositionName");
 			Button(payCoin.gameObject, "BtnConfirm", payCoin.Confirm);
 			Button(payCoin.gameObject, "BtnCancel", payCoin.Cancel);
 
-			PanelSkipPutPartner skip = ManilaPanel<PanelSkipPutPartner>(canvas, "PanelSkipPutPartner");
+			PanelSkipPutPartner skip = Panel<PanelSkipPutPartner>(canvas, "PanelSkipPutPartner");
 			Button(skip.gameObject, "BtnSkip", skip.Skip);
 
 			PanelGoods panelGoods = Ui<PanelGoods>(canvas, "PanelGoods");
@@ -384,7 +377,7 @@ namespace Player
 				panelGoods.goodsObjects[i] = Go("Goods" + i, panelGoods.gameObject);
 			Button(canvas, "ButtonChat", panelGoods.OnClick_Chat);
 
-			PanelGameOver gameOver = ManilaPanel<PanelGameOver>(canvas, "PanelGameOver");
+			PanelGameOver gameOver = Panel<PanelGameOver>(canvas, "PanelGameOver");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Gold/TextGold");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Exp/TextEXP");
 			Ui<Text>(gameOver.gameObject, "Content/BottomText/Power/TextPower");

@@ -46,27 +46,33 @@ namespace Player
 			Build.Add<UnityEngine.EventSystems.EventSystem>(Build.Go("EventSystem"));
 			GameObject shop = CorePath(canvas, "Shop");
 			ShopDlg shopDlg = Build.Add<ShopDlg>(shop);
-			// the diamond list (ChargeInfoDlg, hidden when paid) and beside it the pay-kind tip
-			GameObject chargeGo = CorePath(shop, "ImageCharge");
-			ChargeInfoDlg charge = Build.Add<ChargeInfoDlg>(chargeGo);
+			HallCharge(shop, false);
 			CoreButton(shop, "Top/ButtonReturn", "返回", shopDlg.OnClick_Return);
 			CoreText(shop, "Top/TextGold", "0");
 			CoreText(shop, "Top/TextDiamond", "0");
 			CoreButton(shop, "ButtonGoods", "商品", shopDlg.OnClick_Goods);
 			CoreButton(shop, "ButtonMyGoods", "我的物品", shopDlg.OnClick_MyGoods);
-			CoreButton(shop, "ButtonCharge", "充值", () => { chargeGo.SetActive(true); WebSendMessage.Instance().SendGetChargeInfoService(); });
 			GameObject goods = HallTemplate(HallScroll(shop, "ScrollRect"), "GoodsTemplate", "TextName", "TextPrice");
 			CoreButton(goods, "Button", "购买", null);
+		}
+
+		// the diamond list "ImageCharge" (ChargeInfoDlg, hidden when paid), the "ButtonCharge" that opens it and beside it
+		// the pay-kind tip "ImageTip": on the shop, or with the hall's handlers on the hall's personal page
+		static void HallCharge(GameObject page, bool hall)
+		{
+			GameObject chargeGo = CorePath(page, "ImageCharge");
+			ChargeInfoDlg charge = Build.Add<ChargeInfoDlg>(chargeGo);
+			CoreButton(page, "ButtonCharge", "充值", () => { chargeGo.SetActive(true); WebSendMessage.Instance().SendGetChargeInfoService(); });
 			for (int i = 0; i < 4; i++)
 			{
 				GameObject item = CorePath(chargeGo, "Image/ChargeItems/" + i);
 				CoreText(item, "TextDiamond");
-				HallArgButton(item, "Button", "", charge, "OnClick_Tip", i);
+				HallArgButton(item, "Button", "", charge, hall ? "OnClick_HallTip" : "OnClick_Tip", i);
 				item.SetActive(false);
 			}
-			GameObject tip = CorePath(shop, "ImageTip");
-			CoreButton(tip, "ButtonZhifubao", "支付宝", charge.OnClick_Zhifubao);
-			CoreButton(tip, "ButtonWechat", "微信", charge.OnClick_Wechat);
+			GameObject tip = CorePath(page, "ImageTip");
+			CoreButton(tip, "ButtonZhifubao", "支付宝", hall ? (UnityEngine.Events.UnityAction)charge.OnClick_HallZhifubao : charge.OnClick_Zhifubao);
+			CoreButton(tip, "ButtonWechat", "微信", hall ? (UnityEngine.Events.UnityAction)charge.OnClick_HallWechat : charge.OnClick_Wechat);
 			CoreButton(tip, "ButtonClose", "关闭", () => tip.SetActive(false));
 			tip.SetActive(false);
 		}

@@ -167,17 +167,7 @@ namespace Player
 			for (int c = 0; c < 6; c++)
 				sg.Prefab_stones[c] = Resources.Load<GameObject>("Stones/Stone" + c);
 
-			GameObject replay = Go("Replay", root, mode == GameMode.History);
-			ReplayDlg dlg = Add<ReplayDlg>(replay);
-			Set(dlg, "play", Button(replay, "Play", () => dlg.OnClick_Play()).gameObject);
-			Set(dlg, "pause", Button(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
-			Set(dlg, "next", Button(replay, "Next", () => dlg.OnClick_PlayNext()));
-			Set(dlg, "num", Ui<Text>(replay, "Num"));
-			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
-			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
-			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
-			Button(replay, "Return", () => dlg.OnClick_Return());
-			sg.replayDlg = dlg;
+			sg.replayDlg = BricksReplay(root, mode == GameMode.History);
 		}
 	}
 }

@@ -26,12 +26,14 @@ namespace StandIn.Server
 			Console.WriteLine("xmpp " + ServerHost.Host + ":" + host.XmppPort);
 			Console.WriteLine(Help);
 			string line;
-			while ((line = Console.ReadLine()) != null)
+			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 			{
-				if (line.Trim() == "quit") break;
 				try { string answer = host.Command(line); if (answer != "") Console.WriteLine(answer); }
 				catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 			}
+			// started without a console (in the background): it serves until it is stopped
+			if (line == null)
+				System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 			host.Stop();
 		}
 	}
