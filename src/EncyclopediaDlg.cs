@@ -59,104 +59,95 @@ public class EncyclopediaDlg : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// isClear：下拉刷新，从第 1 页重新取；否则加载下一页。翻到底后只有刷新才会再请求。
+    /// </summary>
     public virtual void SendFreshGameList(bool isClear)
     {
         if (isClear)
         {
             page = 1;
             canBeLoadMore = true;
-            mIsWaittingRefreshData = true;
-            mIsWaitLoadingMoreData = false;
         }
-        else
-        {
-            mIsWaitLoadingMoreData = true;
-            mIsWaittingRefreshData = false;
-        }
-
+        mIsWaittingRefreshData = isClear;
+        mIsWaitLoadingMoreData = !isClear;
         if (!canBeLoadMore)
         {
-            mIsWaittingRefreshData = false;
             OnDataSourceLoadMoreFinished();
             CommonFunc.ShowMessage("没有更多游戏了", 0, null);
             return;
         }
 
+        // 每页 15 个，gameType 1：全部桌游；未登录（-1）不带 userId
         WWWForm form = new WWWForm();
         form.AddField("version", Application.version);
         form.AddField("page", page);
         form.AddField("limit", 15);
-        // gameType 1：全部桌游
         form.AddField("gameType", 1);
         int uid = NetManager.Instance().userData.userid;
         if (uid != -1)
             form.AddField("userId", uid);
-
         GameObject canvas = GameObject.Find("Canvas");
-        if (canvas != null && canvas.GetComponent<CanvasController>() != null)
+        CanvasController controller = canvas != null ? canvas.GetComponent<CanvasController>() : null;
+        if (controller != null)
         {
-            canvas.GetComponent<CanvasController>().SendBoardWebRequest(form, "encyclopaedia/GetBoardGamesInfo", "Encyclopedia");
+            controller.SendBoardWebRequest(form, "encyclopaedia/GetBoardGamesInfo", "Encyclopedia");
         }
     }
 
+    /// <summary>
+    /// 显示 userData.encyclopediaList（data 只用来看这一页是否为空：空页表示到底了，页码不再前进）
+    /// </summary>
     public virtual void ShowGameList(JsonData data)
     {
         m_list = NetManager.Instance().userData.encyclopediaList;
         if (m_list.Count == 0)
         {
             mLoadingTipStatus = LoadingTipStatus.None;
-            if (m_view.mListViewInited)
-            {
-                m_view.SetListItemCount(m_list.Count + 2, false);
-                m_view.RefreshAllShownItem();
-            }
-            else
-            {
-                m_view.InitListView(m_list.Count + 2, OnGetItemByIndex);
-            }
-            return;
-        }
-        if (emptyBg != null)
-        {
-            emptyBg.SetActive(false);
-        }
-
-        if (page == 1)
-        {
-            canBeLoadMore = true;
-        }
-
-        if (data["data"]["content"].Count == 0)
-        {
-            canBeLoadMore = false;
-            mIsWaittingRefreshData = false;
-            OnDataSourceLoadMoreFinished();
-            return;
-        }
-
-        page++;
-        if (m_view.mListViewInited)
-        {
-            if (mIsWaittingRefreshData)
-            {
-                mIsWaittingRefreshData = false;
-                OnDataSourceRefreshFinished();
-            }
-            else if (mIsWaitLoadingMoreData)
-            {
-                mIsWaitLoadingMoreData = false;
-                OnDataSourceLoadMoreFinished();
-            }
-            else
-            {
-                m_view.SetListItemCount(m_list.Count + 2, true);
-                m_view.RefreshAllShownItem();
-                m_view.MovePanelToItemIndex(0, 0);
-            }
         }
         else
         {
+            if (emptyBg != null)
+            {
+                emptyBg.SetActive(false);
+            }
+            if (page == 1)
+            {
+                canBeLoadMore = true;
+            }
+            if (data["data"]["content"].Count == 0)
+            {
+                canBeLoadMore = false;
+                mIsWaittingRefreshData = false;
+                OnDataSourceLoadMoreFinished();
+                return;
+            }
+            page++;
+        }
+
+        if (!m_view.mListViewInited)
+        {
             m_view.InitListView(m_list.Count + 2, OnGetItemByIndex);
+        }
+        else if (m_list.Count > 0 && mIsWaittingRefreshData)
+        {
+            mIsWaittingRefreshData = false;
+            OnDataSourceRefreshFinished();
+        }
+        else if (m_list.Count > 0 && mIsWaitLoadingMoreData)
+        {
+            mIsWaitLoadingMoreData = false;
+            OnDataSourceLoadMoreFinished();
+        }
+        else
+        {
+            // 空列表只留两行提示；否则回到顶部
+            m_view.SetListItemCount(m_list.Count + 2, m_list.Count > 0);
+            m_view.RefreshAllShownItem();
+            if (m_list.Count > 0)
+            {
+                m_view.MovePanelToItemIndex(0, 0);
+            }
         }
     }
 

@@ -34,17 +34,8 @@ public class FindPwdDlg : VerificationCodeDlg
             return;
         }
 
-        string pwd = transform.Find("ImageBG/InputField/InputFieldPwd").GetComponent<InputField>().text;
-        string confirmPwd = transform.Find("ImageBG/InputField/InputFieldPwdAg").GetComponent<InputField>().text;
-        if (pwd ==  string.Empty|| confirmPwd == string.Empty )
+        if (!CheckPwd())
         {
-            CommonFunc.ShowMessage("密码不能为空", 0, null);
-            return;
-        }
-
-        if (pwd != confirmPwd)
-        {
-            CommonFunc.ShowMessage("密码不一致", 0, null);
             return;
         }
 

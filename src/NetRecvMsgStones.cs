@@ -13,15 +13,10 @@ public class NetRecvMsgStones
     /// </summary>
     public void RecvMsgInGame(string message)
     {
-        GameObject gameRoot = GameObject.Find("Canvas/Root");
-        if (gameRoot == null) {
-            return;
+        Stones.StonesGame stonesGame = FindGame();
+        if (stonesGame != null) {
+            stonesGame.ReceiveMessage(message);
         }
-        Stones.StonesGame stonesGame = gameRoot.GetComponent<Stones.StonesGame>();
-        if (stonesGame == null) {
-            return;
-        }
-        stonesGame.ReceiveMessage(message);
     }
 
     /// <summary>
@@ -30,14 +25,15 @@ public class NetRecvMsgStones
     /// </summary>
     public void RecvFlushPlayersStatu()
     {
+        Stones.StonesGame stonesGame = FindGame();
+        if (stonesGame != null) {
+            stonesGame.RefreshOnlineGamePlayers();
+        }
+    }
+
+    static Stones.StonesGame FindGame()
+    {
         GameObject gameRoot = GameObject.Find("Canvas/Root");
-        if (gameRoot == null) {
-            return;
-        }
-        Stones.StonesGame stonesGame = gameRoot.GetComponent<Stones.StonesGame>();
-        if (stonesGame == null) {
-            return;
-        }
-        stonesGame.RefreshOnlineGamePlayers();
+        return gameRoot == null ? null : gameRoot.GetComponent<Stones.StonesGame>();
     }
 }

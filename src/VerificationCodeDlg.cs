@@ -200,4 +200,24 @@ public abstract class VerificationCodeDlg : MonoBehaviour
         bPassTheCode = false;
         TODOOnDisable();
     }
+
+    /// <summary>
+    /// 两次输入的密码：不能为空且要一致，否则提示并返回 false
+    /// </summary>
+    protected bool CheckPwd()
+    {
+        string pwd = transform.Find("ImageBG/InputField/InputFieldPwd").GetComponent<InputField>().text;
+        string confirmPwd = transform.Find("ImageBG/InputField/InputFieldPwdAg").GetComponent<InputField>().text;
+        if (pwd == string.Empty || confirmPwd == string.Empty)
+        {
+            CommonFunc.ShowMessage("密码不能为空", 0, null);
+            return false;
+        }
+        if (pwd != confirmPwd)
+        {
+            CommonFunc.ShowMessage("密码不一致", 0, null);
+            return false;
+        }
+        return true;
+    }
 }

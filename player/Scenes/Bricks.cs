@@ -281,23 +281,7 @@ namespace Player
 			Go("Part1", hint11);
 			Button(gc.guideView, "ButtonContinue", gc.Btn_guideContinue_click);
 
-			gc.replayDlg = BricksReplay(canvas, mode == GameMode.History);
-		}
-
-		// the replay controls "Replay", shown in History only (ReplayDlg runs from its Start); Stones uses them too
-		static ReplayDlg BricksReplay(GameObject parent, bool history)
-		{
-			GameObject replay = Go("Replay", parent, history);
-			ReplayDlg dlg = Add<ReplayDlg>(replay);
-			Set(dlg, "play", Button(replay, "Play", () => dlg.OnClick_Play()).gameObject);
-			Set(dlg, "pause", Button(replay, "Pause", () => dlg.OnClick_Pause()).gameObject);
-			Set(dlg, "next", Button(replay, "Next", () => dlg.OnClick_PlayNext()));
-			Set(dlg, "num", Ui<Text>(replay, "Num"));
-			Set(dlg, "progress", Ui<Image>(replay, "Progress"));
-			Set(dlg, "progressHandle", Go("ProgressHandle", replay));
-			Set(dlg, "countDown", Ui<Image>(replay, "CountDown"));
-			Button(replay, "Return", () => dlg.OnClick_Return());
-			return dlg;
+			gc.replayDlg = Replay(canvas, mode == GameMode.History);      // History only: ReplayDlg runs from its Start
 		}
 
 		static void BricksTrigger(EventTrigger trigger, EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> action)

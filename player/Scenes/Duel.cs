@@ -218,17 +218,8 @@ namespace Player
 			HallGiftDlg(gift);
 
 			// replay controls (PLAY_VEDIO only: the Switch's completeAction finds the active ReplayDlg and starts it)
-			GameObject replay = Go("Replay", canvas, Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO);
-			ReplayDlg rd = Add<ReplayDlg>(replay);
-			Set(rd, "play", Button(replay, "Play", rd.OnClick_Play).gameObject);
-			Set(rd, "pause", Button(replay, "Pause", rd.OnClick_Pause).gameObject);
-			Set(rd, "next", Button(replay, "Next", rd.OnClick_PlayNext));
-			Set(rd, "num", Ui<Text>(replay, "Num"));
-			Set(rd, "progress", Ui<Image>(replay, "Progress"));
-			Set(rd, "progressHandle", Go("ProgressHandle", replay));
-			Set(rd, "countDown", Ui<Image>(replay, "CountDown"));
-			Button(replay, "Return", rd.OnClick_Return);
-			Button(replay, "Restart", rd.OnClick_Restart);
+			ReplayDlg rd = Replay(canvas, Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO);
+			Button(rd.gameObject, "Restart", rd.OnClick_Restart);
 		}
 
 		// The player's panel: avatar, name, gold, score, countdown, resources, the four wonders.

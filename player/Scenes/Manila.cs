@@ -401,17 +401,8 @@ namespace Player
 			}
 
 			// replay controls (History only: the Switch's completeAction finds the active ReplayDlg and starts it)
-			GameObject replay = Go("Replay", canvas, MNL_MainGame.mode == GameMode.History);
-			ReplayDlg rd = Add<ReplayDlg>(replay);
-			Set(rd, "play", Button(replay, "Play", rd.OnClick_Play).gameObject);
-			Set(rd, "pause", Button(replay, "Pause", rd.OnClick_Pause).gameObject);
-			Set(rd, "next", Button(replay, "Next", rd.OnClick_PlayNext));
-			Set(rd, "num", Ui<Text>(replay, "Num"));
-			Set(rd, "progress", Ui<Image>(replay, "Progress"));
-			Set(rd, "progressHandle", Go("ProgressHandle", replay));
-			Set(rd, "countDown", Ui<Image>(replay, "CountDown"));
-			Button(replay, "Return", rd.OnClick_Return);
-			Button(replay, "Restart", rd.OnClick_Restart);
+			ReplayDlg rd = Replay(canvas, MNL_MainGame.mode == GameMode.History);
+			Button(rd.gameObject, "Restart", rd.OnClick_Restart);
 
 			// ---------- MNL_MainGame's inspector fields ----------
 			mg.panelBidDirector = bid;

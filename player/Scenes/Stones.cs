@@ -167,7 +167,7 @@ namespace Player
 			for (int c = 0; c < 6; c++)
 				sg.Prefab_stones[c] = Resources.Load<GameObject>("Stones/Stone" + c);
 
-			sg.replayDlg = BricksReplay(root, mode == GameMode.History);
+			sg.replayDlg = Replay(root, mode == GameMode.History);
 		}
 	}
 }

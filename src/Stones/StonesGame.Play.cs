@@ -473,6 +473,18 @@ namespace Stones
 			return pile;
 		}
 
+		//这一轮拿之前的公共宝石堆：堆上的加上已放进选择框的
+		private StonesBean PileBeforePull()
+		{
+			StonesBean before = PileCounts();
+			StonesBean pulled = PulledStones();
+			for (int c = 0; c < 6; c++)
+			{
+				before.Add(c, pulled.Get(c));
+			}
+			return before;
+		}
+
 		private void AddToPile(int color, int n)
 		{
 			for (int i = 0; i < n; i++)
@@ -538,13 +550,7 @@ namespace Stones
 			{
 				StonesBean take = PulledStones();
 				take.Add(stone.color, 1);
-				StonesBean before = PileCounts();
-				StonesBean pulled = PulledStones();
-				for (int c = 0; c < 6; c++)
-				{
-					before.Add(c, pulled.Get(c));
-				}
-				if (!CanTakeStones(before, take, false))
+				if (!CanTakeStones(PileBeforePull(), take, false))
 				{
 					ShowToast("不能这样拿宝石");
 					return;
@@ -570,12 +576,7 @@ namespace Stones
 				return;
 			}
 			StonesBean take = PulledStones();
-			StonesBean before = PileCounts();
-			for (int c = 0; c < 6; c++)
-			{
-				before.Add(c, take.Get(c));
-			}
-			if (!CanTakeStones(before, take, true))
+			if (!CanTakeStones(PileBeforePull(), take, true))
 			{
 				ShowToast("请拿3个不同颜色的宝石，或2个同色的宝石");
 				return;
