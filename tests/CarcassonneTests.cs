@@ -4,6 +4,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// Carcassonne (GameType 1): the jobs of issue 6 through the program; the game server's part is pushed into the room.
@@ -11,17 +13,6 @@ namespace Tests
 	{
 		static CCS_TilesMgr Mgr { get { return Harness.Find("TileRoot").GetComponent<CCS_TilesMgr>(); } }
 		static CCS_Data Data { get { return CCS_Data.Instance(); } }
-
-		static string TextOf(string path)
-		{
-			return Harness.Find(path).GetComponent<Text>().text;
-		}
-
-		static bool Active(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go != null && go.activeInHierarchy;
-		}
 
 		// a two-player online game: me (Blue) and the other player (Purple)
 		static int[] Start(Harness h)

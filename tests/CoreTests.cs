@@ -7,6 +7,8 @@ using UnityEngine.UI;
 using XMPP;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// The platform core through the start: Login, announcements, hall, rooms, chat, game start, reconnect, idle warning.
@@ -34,17 +36,6 @@ namespace Tests
 		{
 			return SceneObjects().Any(t => t.name == "MessageTip" && t.gameObject.activeInHierarchy
 				&& t.GetComponentInChildren<Text>() != null && t.GetComponentInChildren<Text>().text == text);
-		}
-
-		static string TextOf(string path)
-		{
-			return Harness.Find(path).GetComponent<Text>().text;
-		}
-
-		static bool Active(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go != null && go.activeInHierarchy;
 		}
 
 		static bool SceneIs(string name)

@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// Duel (GameType 6): the jobs of issue 11 through the program and the servers' stand-in (the tester plays the game
@@ -62,18 +64,6 @@ namespace Tests
 			public void Dispose() { H.Dispose(); }
 		}
 
-		static string Text(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go == null ? null : go.GetComponent<Text>().text;
-		}
-
-		static bool Active(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go != null && go.activeInHierarchy;
-		}
-
 		static string Ids(int[] ids) { return string.Join(",", ids); }
 
 		// Era 1 laid out, player 'first' to play.
@@ -93,8 +83,8 @@ namespace Tests
 				Assert.True(o.Until(() => o.Sent(110).Count > 0), "110 sent");
 				Assert.Equal(o.Self, Game.GetSelfPlayerInfo().playerId);
 				Assert.Equal("玩家1", Game.GetOppoPlayerInfo().nickname);
-				Assert.Equal("玩家0", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextName"));
-				Assert.Equal("7", Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextGold"));
+				Assert.Equal("玩家0", TextOf("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextName"));
+				Assert.Equal("7", TextOf("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextGold"));
 				Assert.False(Active("Canvas/BtnBack"));
 				Assert.True(Active("Canvas/BtnDefeat") && Active("Canvas/BtnAbandon"));
 			}
@@ -124,7 +114,7 @@ namespace Tests
 				Assert.Equal(2, robot.rGold);
 				// the robot chooses who starts the next era: the hint shows
 				o.Push(204, "{'playerId':0,'eraAge':2,'startType':1,'cards':[" + Ids(Era2) + "]}");
-				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "机器人 正在选择先手玩家！"));
+				Assert.True(o.Until(() => TextOf("Canvas/PanelGameActionHint/Text") == "机器人 正在选择先手玩家！"));
 				Assert.True(Game.panelPlayerOpponentInfo.IsCountDown());
 			}
 		}
@@ -151,7 +141,7 @@ namespace Tests
 				Assert.False(Active("Canvas/BtnAbandon"));
 				// the recorded draft is played again; the viewer cannot act
 				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard"), 30), "replayed");
-				Assert.Equal("请选择1张奇观卡", Text("Canvas/PanelSelectWonderCard/Content/TextTitle"));
+				Assert.Equal("请选择1张奇观卡", TextOf("Canvas/PanelSelectWonderCard/Content/TextTitle"));
 				Assert.True(Active("Canvas/PanelRightDevelop/Develop4"));
 				o.Run("click Canvas/PanelSelectWonderCard/Content/WonderCards/Pos0/Card0/ImageCard");
 				o.Run("click Canvas/PanelSelectWonderCard/Content/Button");
@@ -189,7 +179,7 @@ namespace Tests
 				Assert.False(Active("Canvas/BtnDefeat") || Active("Canvas/BtnAbandon"));
 				h.Server.Push(room, 203, "{\"playerId\":" + c + ",\"eraAge\":1,\"conflictIndicator\":0,\"eraData\":[" + Ids(Era1) + "]}");
 				Assert.True(h.Until(() => Active("Canvas/PanelGameActionHint")));
-				Assert.Equal("丙 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.Equal("丙 正在选择卡牌！", TextOf("Canvas/PanelGameActionHint/Text"));
 				Assert.False(Game.GetTableEraCard(120).IsClickEnable());
 			}
 		}
@@ -226,9 +216,9 @@ namespace Tests
 			{
 				o.Push(201, "{'playerId':" + o.Self + ",'wonders':[1,2,3,4,5,6,7,8],'develops':[401,402,403,404,405],'turn':0}");
 				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard")));
-				Assert.Equal("请选择1张奇观卡", Text("Canvas/PanelSelectWonderCard/Content/TextTitle"));
+				Assert.Equal("请选择1张奇观卡", TextOf("Canvas/PanelSelectWonderCard/Content/TextTitle"));
 				o.Run("click Canvas/PanelSelectWonderCard/Content/WonderCards/Pos2/Card2/ImageCard");
-				Assert.Equal("罗德岛巨像", Text("Canvas/PanelSelectWonderCard/Content/CardInfo/TextName"));
+				Assert.Equal("罗德岛巨像", TextOf("Canvas/PanelSelectWonderCard/Content/CardInfo/TextName"));
 				o.Run("click Canvas/PanelSelectWonderCard/Content/Button");
 				Assert.True(o.Until(() => o.Sent(301).Count == 1));
 				Assert.Equal(3, (int)o.Sent(301)[0]["cardNo"][0]);
@@ -236,7 +226,7 @@ namespace Tests
 				// the opponent takes two, self gets the last one of the half by itself
 				o.Push(202, "{'playerId':" + o.Oppo + ",'turn':1,'confirmId':" + o.Self + ",'cardNo':[3]}");
 				Assert.True(o.Until(() => Game.GetSelfPlayerInfo().wonders.ContainsKey(3)));
-				Assert.Contains("正在选择奇观卡", Text("Canvas/PanelSelectWonderCard/Content/TextTitle"));
+				Assert.Contains("正在选择奇观卡", TextOf("Canvas/PanelSelectWonderCard/Content/TextTitle"));
 				o.Push(202, "{'playerId':" + o.Self + ",'turn':2,'confirmId':" + o.Oppo + ",'cardNo':[1,4]}");
 				Assert.True(o.Until(() => o.Sent(301).Count == 2));
 				Assert.Equal(2, (int)o.Sent(301)[1]["cardNo"][0]);
@@ -247,7 +237,7 @@ namespace Tests
 				// a progress token of the board: its description
 				o.Run("click Canvas/PanelRightDevelop/Develop0");
 				Assert.True(Active("Canvas/PanelSeeDevelopCard"));
-				Assert.Equal("立即获得6金币，游戏结束时获得4分", Text("Canvas/PanelSeeDevelopCard/Content/TextDescription"));
+				Assert.Equal("立即获得6金币，游戏结束时获得4分", TextOf("Canvas/PanelSeeDevelopCard/Content/TextDescription"));
 				o.Run("click Canvas/PanelSeeDevelopCard/Content/BtnClose");
 				Assert.False(Active("Canvas/PanelSeeDevelopCard"));
 			}
@@ -273,7 +263,7 @@ namespace Tests
 				Assert.Equal(o.Oppo, (int)o.Sent(306)[0]["startPlayerId"]);
 				o.Push(206, "{'playerId':" + o.Oppo + "}");
 				Assert.True(o.Until(() => Active("Canvas/PanelGameActionHint")));
-				Assert.Equal("玩家1 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.Equal("玩家1 正在选择卡牌！", TextOf("Canvas/PanelGameActionHint/Text"));
 				// in era 2 the two bottom cards are free, the six of the top row are not
 				Assert.True(Game.GetTableEraCard(220).EnableSelected());
 				Assert.False(Game.GetTableEraCard(201).EnableSelected());
@@ -291,7 +281,7 @@ namespace Tests
 				// build the workshop (papyrus bought at 2)
 				Assert.Equal("clicked", o.Run("click Game/TableEraCard_1/Card_16"));
 				Assert.True(Active("Canvas/PanelBuildEraCard"));
-				Assert.Equal("-2金", Text("Canvas/PanelBuildEraCard/Content/TextCost"));
+				Assert.Equal("-2金", TextOf("Canvas/PanelBuildEraCard/Content/TextCost"));
 				o.Run("click Canvas/PanelBuildEraCard/Content/BtnBuild");
 				Assert.True(o.Until(() => o.Sent(302).Count == 1));
 				Assert.Equal(117, (int)o.Sent(302)[0]["eraCard"]);
@@ -303,7 +293,7 @@ namespace Tests
 				Assert.Equal(5, self.rGold);
 				Assert.Equal(1, self.score);
 				Assert.Equal(1, self.ownScience[5]);
-				Assert.Equal("5", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextGold"));
+				Assert.Equal("5", TextOf("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextGold"));
 				// the opponent sells the theater: +2
 				o.Push(210, "{'playerId':" + o.Oppo + ",'eraCard':118,'wonderCard':0,'actionType':1,'action':{'actionType':0}}");
 				Assert.True(o.Until(() => Game.GetOppoPlayerInfo().rGold == 9));
@@ -313,10 +303,10 @@ namespace Tests
 				// a wonder: open it, build, pick the foundation, confirm
 				o.Run("click Canvas/PanelPlayerSelfInfo/Wonders/Wonder0");
 				Assert.True(Active("Canvas/PanelSeeOrBuildWonderCard/Content/BtnBuild"));
-				Assert.Equal("无法建造", Text("Canvas/PanelSeeOrBuildWonderCard/Content/TextSpandNum"));   // CCCG = 8 > 5
+				Assert.Equal("无法建造", TextOf("Canvas/PanelSeeOrBuildWonderCard/Content/TextSpandNum"));   // CCCG = 8 > 5
 				self.rGold = 8;
 				Game.panelSeeOrBuildWonderCard.Show(3, true);
-				Assert.Equal("-8金", Text("Canvas/PanelSeeOrBuildWonderCard/Content/TextSpandNum"));
+				Assert.Equal("-8金", TextOf("Canvas/PanelSeeOrBuildWonderCard/Content/TextSpandNum"));
 				o.Run("click Canvas/PanelSeeOrBuildWonderCard/Content/BtnBuild");
 				Assert.True(Active("Canvas/BgBuildFoundationAction"));
 				o.Run("click Game/TableEraCard_1/Card_19");
@@ -350,7 +340,7 @@ namespace Tests
 				Assert.Equal(0, oppo.militaryGoldPunishment[1]);
 				// a progress token: the panel, the choice, the answer
 				o.Push(210, "{'playerId':" + o.Oppo + ",'eraCard':119,'wonderCard':0,'actionType':1,'action':{'actionType':2,'develop':[401,402,403,404,405],'from':1}}");
-				Assert.True(o.Until(() => o.Sent(302).Count == 0 && Active("Canvas/PanelGameActionHint") && Text("Canvas/PanelGameActionHint/Text").Contains("成就卡")));
+				Assert.True(o.Until(() => o.Sent(302).Count == 0 && Active("Canvas/PanelGameActionHint") && TextOf("Canvas/PanelGameActionHint/Text").Contains("成就卡")));
 				o.Push(205, "{'playerId':" + o.Oppo + ",'develop':404}");
 				Assert.True(o.Until(() => oppo.HasDevelopCard(404) && !Active("Canvas/PanelRightDevelop/Develop3")));
 				Assert.Equal(1, oppo.ownScience[0]);
@@ -368,7 +358,7 @@ namespace Tests
 				oppo.AddResources(Duel_ResourceBean.Parse("S"), self.resource);
 				o.Push(210, "{'playerId':" + o.Self + ",'eraCard':115,'wonderCard':0,'actionType':1,'action':{'actionType':1,'rivalId':" + o.Oppo + ",'rivalCards':[105],'abandonType':1}}");
 				Assert.True(o.Until(() => Active("Canvas/PanelSeeOrBuildEraCards/Content/BtnAbandon")));
-				Assert.Equal("(1/1)", Text("Canvas/PanelSeeOrBuildEraCards/Content/TextSort"));
+				Assert.Equal("(1/1)", TextOf("Canvas/PanelSeeOrBuildEraCards/Content/TextSort"));
 				o.Run("click Canvas/PanelSeeOrBuildEraCards/Content/BtnAbandon");
 				Assert.True(o.Until(() => o.Sent(304).Count == 1));
 				Assert.Equal(105, (int)o.Sent(304)[0]["cardNo"]);
@@ -401,11 +391,11 @@ namespace Tests
 			using (Online o = new Online())
 			{
 				LayEra1(o, o.Oppo);
-				Assert.Equal("玩家1 正在选择卡牌！", Text("Canvas/PanelGameActionHint/Text"));
+				Assert.Equal("玩家1 正在选择卡牌！", TextOf("Canvas/PanelGameActionHint/Text"));
 				Assert.True(Game.panelPlayerOpponentInfo.IsCountDown());
 				Assert.False(Game.GetTableEraCard(120).IsClickEnable());
 				o.H.Frames(24);                                   // the room's turn is 30 s
-				Assert.Equal("29", Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextCountDown"));
+				Assert.Equal("29", TextOf("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextCountDown"));
 				o.Push(211, "{'playerId':" + o.Self + "}");
 				Assert.True(o.Until(() => Game.panelPlayerSelfInfo.IsCountDown() && !Game.panelPlayerOpponentInfo.IsCountDown()));
 				Assert.True(Game.GetTableEraCard(120).IsClickEnable());
@@ -432,8 +422,8 @@ namespace Tests
 				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
 				Assert.Equal(22, self.score);       // 7 gold / 3
 				Assert.Equal(17, oppo.score);       // military 5 and 7 gold / 3
-				Assert.Equal("玩家1", Text("Canvas/PanelGameOver/Row1/TextName"));
-				Assert.StartsWith("10", Text("Canvas/PanelGameOver/TextGold"));
+				Assert.Equal("玩家1", TextOf("Canvas/PanelGameOver/Row1/TextName"));
+				Assert.StartsWith("10", TextOf("Canvas/PanelGameOver/TextGold"));
 				Assert.Equal("Sound_GameLose", Duel_AudioManager.Instance.lastSound);
 			}
 		}
@@ -451,8 +441,8 @@ namespace Tests
 				o.Push(213, "{'winner':" + o.Self + ",'winType':3,'playerlist':[]}");
 				Assert.True(o.Until(() => Active("Canvas/PanelGameOver")));
 				Assert.False(Active("Canvas/AnimPanelCalculate"));
-				Assert.Equal("玩家0", Text("Canvas/PanelGameOver/Row1/TextName"));
-				Assert.Equal("2", Text("Canvas/PanelGameOver/Row1/TextScience"));
+				Assert.Equal("玩家0", TextOf("Canvas/PanelGameOver/Row1/TextName"));
+				Assert.Equal("2", TextOf("Canvas/PanelGameOver/Row1/TextScience"));
 				Assert.True(Active("Canvas/PanelGameOver/Row1/ImageWinType"));
 				Assert.False(Active("Canvas/PanelGameOver/Row2/ImageWinType"));
 				Assert.Equal(12, self.score);      // military 10, 7 gold / 3
@@ -494,15 +484,15 @@ namespace Tests
 				Assert.Equal(Duel_TableEraCard.UseType.Abandon, Game.GetTableEraCard(102).GetUseType());
 				Assert.Contains(102, Game.tableGameData.abandonEra);
 				Assert.True(Active("Canvas/PanelPlayerSelfInfo/Wonders/Wonder0/Built"));
-				Assert.Equal("12", Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextGold"));
+				Assert.Equal("12", TextOf("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextGold"));
 				// restored while the opponent chooses who starts the next era
 				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Oppo + ",'resumeType':2,'data':{'turn':0,'earAge':1,'eraGameTable':[" + Ids(Era1)
 					+ "],'abandonEra':[],'develops':[401,402,403,405,406],'wonders':[1,3,9],'action':{'actionType':0},'players':" + players + "}}");
-				Assert.True(o.Until(() => Text("Canvas/PanelGameActionHint/Text") == "玩家1 正在选择先手玩家！" && Active("Canvas/PanelGameActionHint")));
+				Assert.True(o.Until(() => TextOf("Canvas/PanelGameActionHint/Text") == "玩家1 正在选择先手玩家！" && Active("Canvas/PanelGameActionHint")));
 				// restored in the wonder draft, self to pick
 				o.Push(100, "{'playerId':" + o.Self + ",'currentPlayerId':" + o.Self + ",'resumeType':0,'data':{'turn':1,'earAge':0,"
 					+ "'wonders':[-1,2,-1,4,5,6,7,8],'develops':[401,402,403,405,406],'action':{'actionType':0},'players':" + players + "}}");
-				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard") && Text("Canvas/PanelSelectWonderCard/Content/TextTitle") == "请选择2张奇观卡"));
+				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard") && TextOf("Canvas/PanelSelectWonderCard/Content/TextTitle") == "请选择2张奇观卡"));
 				Assert.Equal(2, Game.GetSelfPlayerInfo().wonders.Count);
 			}
 		}

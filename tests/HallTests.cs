@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// The platform screens of issues 4 (account and personal page) and 5 (game list, details, hall screens), through the
@@ -20,8 +22,6 @@ namespace Tests
 		static UserData User { get { return NetManager.Instance().userData; } }
 
 		static GameObject Find(string path) { return Harness.Find(path); }
-
-		static string TextOf(string path) { return Find(path).GetComponent<Text>().text; }
 
 		// a toast of CommonFunc.ShowMessage is on screen
 		static bool Tip(string msg)

@@ -129,6 +129,19 @@ namespace Tests
 			return Player.Commands.Find(path);
 		}
 
+		// the text of the Text at path, null when there is no object
+		public static string TextOf(string path)
+		{
+			GameObject go = Find(path);
+			return go == null ? null : go.GetComponent<UnityEngine.UI.Text>().text;
+		}
+
+		public static bool Active(string path)
+		{
+			GameObject go = Find(path);
+			return go != null && go.activeInHierarchy;
+		}
+
 		public void Dispose()
 		{
 			EngineHost.Reset();

@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// Manila (GameType 2): the jobs of issue 7 through the program and the servers' stand-in (the tester plays the game
@@ -100,7 +102,7 @@ namespace Tests
 				}
 				int[] p = prices.Split(',').Select(int.Parse).ToArray();
 				Push(7, "{'playerlist':[" + string.Join(",", list) + "],'stocks':[" + string.Join(",", Enumerable.Range(0, 4).Select(f => "{'flag':" + f + ",'price':" + p[f] + "}")) + "]}");
-				Assert.True(Until(() => MNL_MainGame.GetPlayer() != null && Text("Canvas/PanelUserInfo/TextGoldNum") == money.ToString()), "init");
+				Assert.True(Until(() => MNL_MainGame.GetPlayer() != null && TextOf("Canvas/PanelUserInfo/TextGoldNum") == money.ToString()), "init");
 			}
 
 			// Cargo 0,1,2 on ships 0,1,2 and their start steps.
@@ -132,21 +134,9 @@ namespace Tests
 			public void Dispose() { H.Dispose(); }
 		}
 
-		static string Text(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go == null ? null : go.GetComponent<Text>().text;
-		}
+		static string Money(int seat) { return TextOf("Canvas/PlayerInfo/PanelPlayer" + seat + "/TextGoldNum"); }
 
-		static bool Active(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go != null && go.activeInHierarchy;
-		}
-
-		static string Money(int seat) { return Text("Canvas/PlayerInfo/PanelPlayer" + seat + "/TextGoldNum"); }
-
-		static string Price(int flag) { return Text("Canvas/PanelMarketStockPrice/StocksPrice/Price" + (flag + 1) + "/TextPriceStock" + (flag + 1)); }
+		static string Price(int flag) { return TextOf("Canvas/PanelMarketStockPrice/StocksPrice/Price" + (flag + 1) + "/TextPriceStock" + (flag + 1)); }
 
 		static bool Tip(Table t, string message) { return t.Until(() => t.H.Run("tree Canvas").Contains(message), 3); }
 
@@ -174,7 +164,7 @@ namespace Tests
 				t.Init(30, "1,1,0,0", "0,5,10,20");
 				Assert.Equal(0, MNL_MainGame.GetUserselfSeatnum());
 				Assert.Equal("30", Money(1));
-				Assert.Equal("3", Text("Canvas/PlayerInfo/PanelPlayer0/TextPartnerNum"));
+				Assert.Equal("3", TextOf("Canvas/PlayerInfo/PanelPlayer0/TextPartnerNum"));
 				Assert.Equal(new[] { "0", "5", "10", "20" }, Enumerable.Range(0, 4).Select(Price).ToArray());
 				Assert.Equal(new[] { 0, 5, 10, 20 }, Game.panelMarketStockPrice.GetStockPrice());
 				Assert.Equal(2, MNL_MainGame.GetPlayer().GetPlayerInfo().stocknum);
@@ -198,7 +188,7 @@ namespace Tests
 				Assert.False(Active("Canvas/PlayerInfo/PanelPlayer1"));
 				t.Push(8, "{'seatnum':3,'price':0,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
-				Assert.Contains("玩家2", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.Contains("玩家2", TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				// the next round starts from a reset table
 				t.Push(7, "{'playerlist':[{'userid':" + t.Self + ",'seatnum':0,'money':20,'partnernum':3,'stocks':[{'flag':0,'num':1,'loannum':0}],'initstocks':[0]},"
 					+ "{'userid':" + t.P1 + ",'seatnum':2,'money':21,'partnernum':3,'stocks':[{'flag':1,'num':1,'loannum':0}],'initstocks':[1]},"
@@ -218,18 +208,18 @@ namespace Tests
 				t.Init();
 				t.Push(8, "{'seatnum':1,'price':0,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
-				Assert.Contains("玩家1", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.Contains("玩家1", TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				t.Push(9, "{'seatnum':1,'price':3}");
 				t.Push(8, "{'seatnum':0,'price':3,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelBidDirector")));
-				Assert.Equal("3", Text("Canvas/PanelBidDirector/TextCurrentPrice"));
-				Assert.Equal("4", Text("Canvas/PanelBidDirector/TextPrice"));
+				Assert.Equal("3", TextOf("Canvas/PanelBidDirector/TextCurrentPrice"));
+				Assert.Equal("4", TextOf("Canvas/PanelBidDirector/TextPrice"));
 				t.Click("Canvas/PanelBidDirector/BtnDec");          // the offer stays above the current bid
-				Assert.Equal("4", Text("Canvas/PanelBidDirector/TextPrice"));
+				Assert.Equal("4", TextOf("Canvas/PanelBidDirector/TextPrice"));
 				t.Click("Canvas/PanelBidDirector/BtnInc");
 				t.Click("Canvas/PanelBidDirector/BtnInc");
 				t.Click("Canvas/PanelBidDirector/BtnDec");
-				Assert.Equal("5", Text("Canvas/PanelBidDirector/TextPrice"));
+				Assert.Equal("5", TextOf("Canvas/PanelBidDirector/TextPrice"));
 				t.Click("Canvas/PanelBidDirector/BtnConfirm");
 				JsonData bid = t.LastSent(9);
 				Assert.Equal(5, (int)bid["price"]);
@@ -237,11 +227,11 @@ namespace Tests
 				Assert.False(Active("Canvas/PanelBidDirector"));
 				t.Push(9, "{'seatnum':0,'price':5}");
 				t.Push(8, "{'seatnum':2,'price':5,'timeout':30}");
-				Assert.True(t.Until(() => Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint").Contains("竞价<color=#FBFF00FF>5</color>")));
-				Assert.Contains("玩家0", Text("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				Assert.True(t.Until(() => TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint").Contains("竞价<color=#FBFF00FF>5</color>")));
+				Assert.Contains("玩家0", TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
 				t.Push(10, "{'seatnum':0,'price':5}");
 				Assert.True(t.Until(() => Money(0) == "25" && Active("Canvas/PlayerInfo/PanelPlayer0/ImageDirectorIcon")));
-				Assert.Equal("25", Text("Canvas/PanelUserInfo/TextGoldNum"));
+				Assert.Equal("25", TextOf("Canvas/PanelUserInfo/TextGoldNum"));
 				Assert.True(Active("Canvas/PanelUserInfo/ImageDirectorIcon"));
 			}
 		}
@@ -254,7 +244,7 @@ namespace Tests
 				t.Init();
 				t.Push(8, "{'seatnum':0,'price':-1,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelBidDirector")));
-				Assert.Equal("1", Text("Canvas/PanelBidDirector/TextPrice"));
+				Assert.Equal("1", TextOf("Canvas/PanelBidDirector/TextPrice"));
 				t.Click("Canvas/PanelBidDirector/BtnCancel");
 				Assert.True((bool)t.LastSent(9)["isskip"]);
 			}
@@ -270,8 +260,8 @@ namespace Tests
 				t.Init(30, "1,1,0,0", "0,10,0,0");
 				t.Push(11, "{'seatnum':0,'timeout':30,'stocks':[{'flag':0,'price':0,'num':0},{'flag':1,'price':10,'num':2},{'flag':2,'price':0,'num':3},{'flag':3,'price':0,'num':3}]}");
 				Assert.True(t.Until(() => Active("Canvas/PanelBuyStock")));
-				Assert.Equal("5金", Text("Canvas/PanelBuyStock/Stock0/TextPrice"));
-				Assert.Equal("10金", Text("Canvas/PanelBuyStock/Stock1/TextPrice"));
+				Assert.Equal("5金", TextOf("Canvas/PanelBuyStock/Stock0/TextPrice"));
+				Assert.Equal("10金", TextOf("Canvas/PanelBuyStock/Stock1/TextPrice"));
 				t.Click("Canvas/PanelBuyStock/Stock0/Button");
 				t.Click("Canvas/PanelBuyStock/BtnConfirm");
 				Assert.True(Tip(t, "此股票已经买完，请重新选择股票种类"));
@@ -345,12 +335,12 @@ namespace Tests
 				Assert.True(t.Until(() => Active("Canvas/PanelShipSetPoint")));
 				for (int i = 0; i < 6; i++)
 					t.Click("Canvas/PanelShipSetPoint/Ship0/BtnInc");
-				Assert.Equal("5", Text("Canvas/PanelShipSetPoint/Ship0/TextPoint"));
+				Assert.Equal("5", TextOf("Canvas/PanelShipSetPoint/Ship0/TextPoint"));
 				t.Click("Canvas/PanelShipSetPoint/BtnConfirm");
 				Assert.True(Tip(t, "请合理分配船只起始位置"));
 				for (int i = 0; i < 5; i++)
 					t.Click("Canvas/PanelShipSetPoint/Ship1/BtnInc");
-				Assert.Equal("4", Text("Canvas/PanelShipSetPoint/Ship1/TextPoint"));
+				Assert.Equal("4", TextOf("Canvas/PanelShipSetPoint/Ship1/TextPoint"));
 				t.Click("Canvas/PanelShipSetPoint/Ship1/BtnDec");
 				t.Click("Canvas/PanelShipSetPoint/Ship2/BtnInc");
 				t.Click("Canvas/PanelShipSetPoint/BtnConfirm");
@@ -375,8 +365,8 @@ namespace Tests
 				// harbour A: pay 4
 				t.Click("Game/Board/Place4");
 				Assert.True(Active("Canvas/PanelPayCoinHint"));
-				Assert.Equal("码头A", Text("Canvas/PanelPayCoinHint/TextPositionName"));
-				Assert.Equal("4", Text("Canvas/PanelPayCoinHint/TextCostNum"));
+				Assert.Equal("码头A", TextOf("Canvas/PanelPayCoinHint/TextPositionName"));
+				Assert.Equal("4", TextOf("Canvas/PanelPayCoinHint/TextCostNum"));
 				t.Click("Canvas/PanelPayCoinHint/BtnConfirm");
 				JsonData put = t.LastSent(18);
 				Assert.Equal(4, (int)put["positionflag"]);
@@ -384,7 +374,7 @@ namespace Tests
 				Assert.False((bool)put["isskip"]);
 				t.Put(0, 4, 4);
 				Assert.True(t.Until(() => Money(0) == "26"));
-				Assert.Equal("2", Text("Canvas/PlayerInfo/PanelPlayer0/TextPartnerNum"));
+				Assert.Equal("2", TextOf("Canvas/PlayerInfo/PanelPlayer0/TextPartnerNum"));
 				Assert.Equal(0, Game.redCostButtons[4].GetPartner().playerSeatnum);
 				// a taken place can't be chosen again
 				t.Push(17, "{'seatnum':0,'timeout':30}");
@@ -394,7 +384,7 @@ namespace Tests
 				// a ship: the first free seat of its cargo, cancel then confirm
 				t.Click("Game/Board/Ship1");
 				Assert.True(Active("Canvas/PanelPutPartnerToShip"));
-				Assert.Equal("您需要为此支付2金币", Text("Canvas/PanelPutPartnerToShip/TextCostHint"));
+				Assert.Equal("您需要为此支付2金币", TextOf("Canvas/PanelPutPartnerToShip/TextCostHint"));
 				t.Click("Canvas/PanelPutPartnerToShip/BtnCancel");
 				Assert.False(Active("Canvas/PanelPutPartnerToShip"));
 				t.Click("Game/Board/Ship1");
@@ -406,11 +396,11 @@ namespace Tests
 				t.Push(17, "{'seatnum':0,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelSkipPutPartner")));
 				t.Click("Game/Board/Ship1");
-				Assert.Equal("您需要为此支付3金币", Text("Canvas/PanelPutPartnerToShip/TextCostHint"));
+				Assert.Equal("您需要为此支付3金币", TextOf("Canvas/PanelPutPartnerToShip/TextCostHint"));
 				t.Click("Canvas/PanelPutPartnerToShip/BtnCancel");
 				// the pirate ship: the captain first
 				t.Click("Game/Board/Pirates");
-				Assert.Equal("海盗船长", Text("Canvas/PanelPayCoinHint/TextPositionName"));
+				Assert.Equal("海盗船长", TextOf("Canvas/PanelPayCoinHint/TextPositionName"));
 				t.Click("Canvas/PanelPayCoinHint/BtnCancel");
 				// skip
 				t.Click("Canvas/PanelSkipPutPartner/BtnSkip");
@@ -419,7 +409,7 @@ namespace Tests
 				// another player's turn: placing is off for this user
 				t.Push(17, "{'seatnum':1,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/Hint")));
-				Assert.Contains("正在放置仆从", Text("Canvas/PanelGameActionHint/Hint/TextHint"));
+				Assert.Contains("正在放置仆从", TextOf("Canvas/PanelGameActionHint/Hint/TextHint"));
 				t.Click("Game/Board/Place5");
 				Assert.False(Active("Canvas/PanelPayCoinHint"));
 				// the insurance pays 10 at once
@@ -444,13 +434,13 @@ namespace Tests
 				Assert.Empty(t.Sent(18));
 				t.Click("Canvas/PanelMortgageHintMessage/BtnConfirm");
 				Assert.True(Active("Canvas/PanelMortgageStock"));
-				Assert.Equal("2", Text("Canvas/PanelMortgageStock/Stock0/TextHoldNum"));
+				Assert.Equal("2", TextOf("Canvas/PanelMortgageStock/Stock0/TextHoldNum"));
 				t.Click("Canvas/PanelMortgageStock/BtnConfirm");
 				Assert.True(Tip(t, "请选择需要抵押的股票。"));
 				t.Click("Canvas/PanelMortgageStock/Stock0/Button");
 				t.Click("Canvas/PanelMortgageStock/Stock0/Button");
 				t.Click("Canvas/PanelMortgageStock/Stock0/Button");    // only two held
-				Assert.Equal("2", Text("Canvas/PanelMortgageStock/Stock0/TextMortgageNum"));
+				Assert.Equal("2", TextOf("Canvas/PanelMortgageStock/Stock0/TextMortgageNum"));
 				t.Click("Canvas/PanelMortgageStock/BtnConfirm");
 				JsonData loan = t.LastSent(20);
 				Assert.Equal(1, loan["stocks"].Count);                  // one entry per share type
@@ -537,8 +527,8 @@ namespace Tests
 				t.Ships("3,3,3");
 				t.Push(22, "{'seatnum':0,'position':1,'timeout':30}");
 				Assert.True(t.Until(() => Active("Canvas/PanelNavigatorMoveShip")));
-				Assert.Equal("请选择一支船只将其推进或后退两步", Text("Canvas/PanelNavigatorMoveShip/TextHint"));
-				Assert.Equal("3", Text("Canvas/PanelNavigatorMoveShip/Ship0/TextCurrentPoint"));
+				Assert.Equal("请选择一支船只将其推进或后退两步", TextOf("Canvas/PanelNavigatorMoveShip/TextHint"));
+				Assert.Equal("3", TextOf("Canvas/PanelNavigatorMoveShip/Ship0/TextCurrentPoint"));
 				t.Click("Canvas/PanelNavigatorMoveShip/Ship0/Point/BtnInc");
 				t.Click("Canvas/PanelNavigatorMoveShip/Ship2/Point/BtnDec");
 				t.Click("Canvas/PanelNavigatorMoveShip/Ship1/Point/BtnInc");
@@ -551,7 +541,7 @@ namespace Tests
 				Assert.True(t.Until(() => Game.ships[0].GetCurrentChannel() == 4 && Game.ships[2].GetCurrentChannel() == 2));
 				// the small navigator: one step
 				t.Push(22, "{'seatnum':0,'position':0,'timeout':30}");
-				Assert.True(t.Until(() => Text("Canvas/PanelNavigatorMoveShip/TextHint") == "请选择一支船只将其推进或后退一步"));
+				Assert.True(t.Until(() => TextOf("Canvas/PanelNavigatorMoveShip/TextHint") == "请选择一支船只将其推进或后退一步"));
 				t.Click("Canvas/PanelNavigatorMoveShip/Ship1/Point/BtnDec");
 				t.Click("Canvas/PanelNavigatorMoveShip/Ship1/Point/BtnDec");
 				Assert.True(Tip(t, "不能超过1步"));
@@ -649,14 +639,14 @@ namespace Tests
 				// 25 + 9 + 6; 38 + 9 - (6 + 8); 27
 				Assert.True(t.Until(() => Money(0) == "40" && Money(1) == "33", 30), Money(0) + " " + Money(1));
 				Assert.Equal("27", Money(2));
-				Assert.Contains("游戏正在结算", Text("Canvas/PanelGameActionHint/Hint/TextHint"));
+				Assert.Contains("游戏正在结算", TextOf("Canvas/PanelGameActionHint/Hint/TextHint"));
 				t.Push(29, "{'list':[{'iscomplete':false,'userid':" + t.Self + ",'seatnum':0,'nickname':'玩家0','iconurl':'','money':40,'gold':50,'exp':20,'standings':25},"
 					+ "{'iscomplete':false,'userid':" + t.P1 + ",'seatnum':1,'nickname':'玩家1','iconurl':'','money':33,'gold':10,'exp':10,'standings':-10}]}");
 				Assert.True(t.Until(() => Active("Canvas/PanelGameOver")));
-				Assert.Equal("+50", Text("Canvas/PanelGameOver/Content/BottomText/Gold/TextGold"));
-				Assert.Equal("+25", Text("Canvas/PanelGameOver/Content/BottomText/Power/TextPower"));
-				Assert.Equal("玩家1", Text("Canvas/PanelGameOver/Content/Rank1/TextNickname"));
-				Assert.Equal("33", Text("Canvas/PanelGameOver/Content/Rank1/TextGoldNum"));
+				Assert.Equal("+50", TextOf("Canvas/PanelGameOver/Content/BottomText/Gold/TextGold"));
+				Assert.Equal("+25", TextOf("Canvas/PanelGameOver/Content/BottomText/Power/TextPower"));
+				Assert.Equal("玩家1", TextOf("Canvas/PanelGameOver/Content/Rank1/TextNickname"));
+				Assert.Equal("33", TextOf("Canvas/PanelGameOver/Content/Rank1/TextGoldNum"));
 				Assert.False(Active("Canvas/PanelGameOver/Content/Rank2"));
 				t.Click("Canvas/PanelGameOver/Content/BtnContinue");
 				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall"));
@@ -739,7 +729,7 @@ namespace Tests
 				Assert.True(Active("Canvas/PlayerInfo/PanelPlayer1/ImageDirectorIcon"));
 				// the restored turn plays on: a pawn on ship 1 takes its second seat
 				t.Click("Game/Board/Ship1");
-				Assert.Equal("您需要为此支付3金币", Text("Canvas/PanelPutPartnerToShip/TextCostHint"));
+				Assert.Equal("您需要为此支付3金币", TextOf("Canvas/PanelPutPartnerToShip/TextCostHint"));
 			}
 		}
 
@@ -914,7 +904,7 @@ namespace Tests
 				t.Push(12, "{'seatnum':0,'timeout':0}");
 				t.Push(18, "{'seatnum':0,'timeout':0}");
 				t.Push(28, "{}");
-				Assert.True(t.Until(() => Text("Canvas/PanelGameActionHint/Hint/TextHint") == "游戏正在结算，请稍侯..."));
+				Assert.True(t.Until(() => TextOf("Canvas/PanelGameActionHint/Hint/TextHint") == "游戏正在结算，请稍侯..."));
 				Assert.Equal("30", Money(0));
 				Assert.Equal(2, MNL_MainGame.GetPlayer().GetPlayerInfo().stocknum);
 				Assert.False(Game.redCostButtons.Any(b => b.HasPartnerStayOn()));

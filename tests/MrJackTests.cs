@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Harness;
+
 namespace Tests
 {
 	// Mr. Jack (GameType 5): the jobs of issue 10 through the program, the tester pushing the server's and the opponent's part
@@ -84,12 +86,6 @@ namespace Tests
 			public void Dispose() { H.Dispose(); }
 		}
 
-		static string Text(string path)
-		{
-			GameObject go = Harness.Find(path);
-			return go == null ? null : go.GetComponent<Text>().text;
-		}
-
 		// a toast (CommonFunc.ShowMessage) with that text is up
 		static bool Toast(string msg)
 		{
@@ -127,10 +123,10 @@ namespace Tests
 			using (Game g = new Game())
 			{
 				Assert.True(g.H.Until(() => g.H.Sent(110).Count > 0));
-				Assert.Equal("玩家1", Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
-				Assert.Equal("玩家0", Text(Map + "Right_bar/UserInfoRight/nickname/RivalNameTxt"));
-				Assert.Equal("基础版伦敦", Text(Map + "bg_border/RoomInfo/RoomDetail"));
-				Assert.Equal("房间号：" + g.H.Room, Text(Map + "bg_border/RoomInfo/RoomId"));
+				Assert.Equal("玩家1", TextOf(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
+				Assert.Equal("玩家0", TextOf(Map + "Right_bar/UserInfoRight/nickname/RivalNameTxt"));
+				Assert.Equal("基础版伦敦", TextOf(Map + "bg_border/RoomInfo/RoomDetail"));
+				Assert.Equal("房间号：" + g.H.Room, TextOf(Map + "bg_border/RoomInfo/RoomId"));
 				Assert.NotNull(Harness.Find(Pmc + "PanelBottom/UIGamePanel"));
 				Assert.True(Masked);
 			}
@@ -205,7 +201,7 @@ namespace Tests
 				EndTurn(g, g.Other, 1, 2, 0);
 				Assert.Equal(CMD.jack_choose_firstcard, Gdm.Player_CMD);
 				Assert.False(Masked);
-				Assert.Equal("杰克选择第一张角色牌", Text(Cards + "RoleCardList/Title"));
+				Assert.Equal("杰克选择第一张角色牌", TextOf(Cards + "RoleCardList/Title"));
 				Assert.Same(MrJack_GameDefaultManager.Instance._mapScript._iconJackGreen, Harness.Find(Map + "Right_bar/RoundDetail/Round/1").GetComponent<Image>().sprite);
 				Assert.Equal("clicked", g.H.Run("click " + Cards + "RoleCardList/CardList/Sherlock_Holmes/front"));
 				Assert.True(g.H.Until(() => Harness.Find(Pmc + "PanelPopupWindow/MessageBox") != null));
@@ -411,7 +407,7 @@ namespace Tests
 				Assert.True(g.H.Until(() => Gdm.Player_CMD == CMD.holmes_choose_innocent));
 				Assert.True(g.Idle());
 				Assert.Equal(Vector3.zero, Harness.Find(Cards + "InnocentCardList").transform.localPosition);
-				Assert.Equal("夏洛克抽取一张无辜者牌", Text(Cards + "InnocentCardList/Title"));
+				Assert.Equal("夏洛克抽取一张无辜者牌", TextOf(Cards + "InnocentCardList/Title"));
 				Assert.Equal("clicked", Click(g, Cards + "InnocentCardList/CardList/John_Smith/back"));
 				Assert.Equal(14, (int)g.Sent("holmes_choose_innocent").Single()["holmes_choose_innocent"]);
 				Assert.True(g.H.Until(() => Harness.Find(Cards + "InnocentCardList/CardList/John_Smith/front").activeSelf));
@@ -479,7 +475,7 @@ namespace Tests
 		{
 			using (Game g = new Game(true))
 			{
-				Assert.Equal("機器人J", Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
+				Assert.Equal("機器人J", TextOf(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
 				Assert.False(Harness.Find(Map + "Left_bar/UserInfoLeft").GetComponent<Button>().interactable);
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonChat").activeSelf);
 				// the robot's moves come from the push, as Jack (userid 0)
@@ -498,11 +494,11 @@ namespace Tests
 			{
 				g.Push(g.Me, "'action':'roomtimer','timenum':3");
 				Assert.True(g.H.Until(() => Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf));
-				Assert.True(g.H.Until(() => Text(Map + "Right_bar/Timerbg/Timer/Text") == "2"));
-				Assert.True(g.H.Until(() => Text(Map + "Right_bar/Timerbg/Timer/Text") == "1"));
+				Assert.True(g.H.Until(() => TextOf(Map + "Right_bar/Timerbg/Timer/Text") == "2"));
+				Assert.True(g.H.Until(() => TextOf(Map + "Right_bar/Timerbg/Timer/Text") == "1"));
 				Assert.True(Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf);
 				Assert.True(g.H.Until(() => !Harness.Find(Map + "Right_bar/Timerbg/Timer").activeSelf));
-				Assert.Equal("0", Text(Map + "Right_bar/Timerbg/Timer/Text"));
+				Assert.Equal("0", TextOf(Map + "Right_bar/Timerbg/Timer/Text"));
 			}
 		}
 
@@ -524,9 +520,9 @@ namespace Tests
 				g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
 				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose") + "(Clone)";
 				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
-				Assert.Equal("+20", Text(panel + "/Award/TextExp/Text"));
-				Assert.Equal("-3", Text(panel + "/Award/TextStanding/Text"));
-				Assert.Equal(text ?? "", Text(panel + "/EndText(Clone)"));
+				Assert.Equal("+20", TextOf(panel + "/Award/TextExp/Text"));
+				Assert.Equal("-3", TextOf(panel + "/Award/TextStanding/Text"));
+				Assert.Equal(text ?? "", TextOf(panel + "/EndText(Clone)"));
 				string shown = Harness.Find(panel).transform.Cast<Transform>().Select(t => t.name).FirstOrDefault(n => n.Contains("img_jack"));
 				Assert.Equal(picture, shown == null ? null : shown.Split('/').Last().Replace("(Clone)", ""));
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
@@ -611,7 +607,7 @@ namespace Tests
 				// 101 in the game redraws the opponent
 				Harness.Find(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt").GetComponent<Text>().text = "?";
 				g.H.Server.EnterRoom(g.H.Server.AddUser("player2", "pw", "玩家2"), g.H.Room);
-				Assert.True(g.H.Until(() => Text(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt") == "玩家1"));
+				Assert.True(g.H.Until(() => TextOf(Map + "Left_bar/UserInfoLeft/nickname/RivalNameTxt") == "玩家1"));
 			}
 		}
 	
