@@ -35,12 +35,8 @@ namespace Tests
 				if (ai)
 				{
 					// the game's page: start, the hall of Duel, a game against the robot
-					Self = H.Server.AddUser("player0", "pw", "玩家0");
-					WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
-					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
-					NetManager.Instance().userData.DescribeData.gameLaunchId = 6;
-					UIRootManager.Instance.NormalStart();
-					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+					Self = H.LogIn("player0", "玩家0");
+					H.EnterHall(6);
 					H.Run("call Canvas/Hall HallDlg.OnClick_AIGame");
 					Assert.True(H.Until(() => (H.Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(H.Room).Any(m => m.Contains("\"code\":101"))), "room");
 				}
@@ -164,9 +160,7 @@ namespace Tests
 				WebSendMessage.Instance().SendLoginService("watcher", "pw", 1, 0);
 				Assert.True(h.Until(() => NetManager.Instance().userData.userid == self), "login");
 				PlayerPrefs.SetInt("DuelGuide", 1);
-				NetManager.Instance().userData.DescribeData.gameLaunchId = 6;
-				UIRootManager.Instance.NormalStart();
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+				h.EnterHall(6);
 				WebSendMessage.Instance().SendJoinRoomService(room, "");
 				Assert.True(h.Until(() => h.Server.RoomIdOf(self) == room && NetManager.Instance().userData.roomMemberDataList.Count == 2), "looker");
 				h.Server.Ready(c, true);

@@ -84,15 +84,31 @@ namespace Tests
 			return Console.Run(command);
 		}
 
+		// A new user (password "pw"), logged in through the web service: its userid.
+		public int LogIn(string account, string nickname)
+		{
+			int userid = Server.AddUser(account, "pw", nickname);
+			WebSendMessage.Instance().SendLoginService(account, "pw", 1, 0);
+			Assert.True(Until(() => NetManager.Instance().userData.userid == userid), "login");
+			return userid;
+		}
+
+		// The start button of a game's details: that game's hall.
+		public void EnterHall(int gameid)
+		{
+			NetManager.Instance().userData.DescribeData.gameLaunchId = gameid;
+			UIRootManager.Instance.NormalStart();
+			Assert.True(Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/Hall") != null), "hall");
+		}
+
 		// Logs in as a new user, opens a room of the game with the others seated and ready, gets ready: the server starts
 		// the game (105) and the client loads its scene. Returns the userids, the own one first.
 		public int[] StartGame(int gameid, string scene, int players)
 		{
 			int[] users = new int[players];
-			for (int i = 0; i < players; i++)
+			users[0] = LogIn("player0", "玩家0");
+			for (int i = 1; i < players; i++)
 				users[i] = Server.AddUser("player" + i, "pw", "玩家" + i);
-			WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
-			Assert.True(Until(() => NetManager.Instance().userData.userid == users[0]), "login");
 			NetManager.Instance().userData.gameid = gameid;
 			WebSendMessage.Instance().SendCreateRoomService("房间", players, 30, "");
 			Assert.True(Until(() => (Room = Server.RoomIdOf(users[0])) > 0 && Server.RoomLog(Room).Any(m => m.Contains("\"code\":101"))), "room");

@@ -30,11 +30,9 @@ namespace Tests
 				H = new Harness();
 				if (seatHole)
 				{
-					Self = H.Server.AddUser("player0", "pw", "玩家0");
+					Self = H.LogIn("player0", "玩家0");
 					P1 = H.Server.AddUser("player1", "pw", "玩家1");
 					P2 = H.Server.AddUser("player2", "pw", "玩家2");
-					WebSendMessage.Instance().SendLoginService("player0", "pw", 1, 0);
-					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Self), "login");
 					NetManager.Instance().userData.gameid = 2;
 					WebSendMessage.Instance().SendCreateRoomService("马尼拉", 4, 30, "");
 					Assert.True(H.Until(() => (H.Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(H.Room).Any(m => m.Contains("\"code\":101"))), "room");

@@ -35,12 +35,8 @@ namespace Tests
 				if (robot)
 				{
 					// the hall's robot game: a room of one, ready with isbot, the server starts it
-					Me = H.Server.AddUser("jack1", "pw", "玩家0");
-					WebSendMessage.Instance().SendLoginService("jack1", "pw", 1, 0);
-					Assert.True(H.Until(() => NetManager.Instance().userData.userid == Me), "login");
-					NetManager.Instance().userData.DescribeData.gameLaunchId = 5;
-					UIRootManager.Instance.NormalStart();
-					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/Hall") != null), "hall");
+					Me = H.LogIn("jack1", "玩家0");
+					H.EnterHall(5);
 					H.Run("call Canvas/Hall HallDlg.OnClick_AIGame");
 					Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "MrJack"), "start");
 					H.Room = H.Server.RoomIdOf(Me);
