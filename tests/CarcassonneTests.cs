@@ -180,16 +180,16 @@ namespace Tests
 				h.Run("click Canvas/Hall/ButtonAI");
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne" && Harness.Find("TileRoot") != null && Data.playerList.Count == 2));
 				Assert.Equal(CCS_RunMode.AI, Data.runMode);
-				for (int turn = 0; turn < 300 && !Active("Canvas/GameEnd"); turn++)
+				// one step a pass: draw a tile, or confirm the tile or the flag; clicks while the scoring animation turns the camera off are ignored
+				for (int turn = 0; turn < 600 && !Active("Canvas/GameEnd"); turn++)
 				{
 					h.Frames(10);
-					if (!Data.netControllClickable || Mgr.NewTile != null || Mgr.GetBackTileList().Count == 0)
+					if (!Data.netControllClickable || !CCS_CameraController.bCameraIsON)
 						continue;
-					h.Run("click TileRoot/" + Mgr.GetBackTileList()[0].name);
-					h.Run("click Canvas/GameBottom/ButtonOK");
-					h.Frames(8);
-					if (Active("Canvas/GameBottom/ButtonCancel"))
+					if (Active("Canvas/GameBottom/ButtonOK"))
 						h.Run("click Canvas/GameBottom/ButtonOK");
+					else if (Mgr.NewTile == null && Mgr.GetBackTileList().Count > 0)
+						h.Run("click TileRoot/" + Mgr.GetBackTileList()[0].name);
 				}
 				Assert.True(Active("Canvas/GameEnd"));
 				Assert.True(Mgr.GetAllTileCount() > 60);
