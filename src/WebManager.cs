@@ -38,8 +38,44 @@ public class WebManager
     #region 请求
     public IEnumerator SendWebRequest(string jsonBody, string serviceName)
     {
+        return Post(UnityWebRequest.Post(url + "/" + serviceName, jsonBody, "application/json"), serviceName, text =>
+        {
+            HallData hallData = ParseHallData(text);
+            if (hallData == null)
+            {
+                OnNetError(serviceName);
+                return;
+            }
+            HandleWebReply(serviceName, JsonMapper.ToObject(jsonBody), hallData);
+        });
+    }
+
+    public IEnumerator SendBoardWebRequest(WWWForm form, string path, string tag)
+    {
+        return Post(UnityWebRequest.Post(url + "/" + path, form), path, text =>
+        {
+            HallData hallData = ParseHallData(text);
+            if (hallData == null)
+            {
+                OnNetError(path);
+                return;
+            }
+            HandleBoardReply(path, tag, hallData, JsonMapper.ToObject(text));
+        });
+    }
+
+    public IEnumerator SendCodeRequest(WWWForm form, string codeService)
+    {
+        return Post(UnityWebRequest.Post(url + "/" + codeService, form), codeService, text => HandleCodeReply(codeService, ParseHallData(text)));
+    }
+
+    /// <summary>
+    /// 发出请求，把返回的文本交给 onReply（失败时为 null）
+    /// </summary>
+    private IEnumerator Post(UnityWebRequest request, string serviceName, System.Action<string> onReply)
+    {
         string text = null;
-        using (UnityWebRequest request = UnityWebRequest.Post(url + "/" + serviceName, jsonBody, "application/json"))
+        using (request)
         {
             yield return request.SendWebRequest();
             if (request.result == UnityWebRequest.Result.Success)
@@ -51,58 +87,11 @@ public class WebManager
                 Debug.LogWarning(serviceName + " error: " + request.error);
             }
         }
-
-        HallData hallData = ParseHallData(text);
-        if (hallData == null)
-        {
-            OnNetError(serviceName);
-            yield break;
-        }
-        HandleWebReply(serviceName, JsonMapper.ToObject(jsonBody), hallData);
+        onReply(text);
     }
 
-    public IEnumerator SendBoardWebRequest(WWWForm form, string path, string tag)
+    private void HandleCodeReply(string codeService, HallData hallData)
     {
-        string text = null;
-        using (UnityWebRequest request = UnityWebRequest.Post(url + "/" + path, form))
-        {
-            yield return request.SendWebRequest();
-            if (request.result == UnityWebRequest.Result.Success)
-            {
-                text = request.downloadHandler.text;
-            }
-            else
-            {
-                Debug.LogWarning(path + " error: " + request.error);
-            }
-        }
-
-        HallData hallData = ParseHallData(text);
-        if (hallData == null)
-        {
-            OnNetError(path);
-            yield break;
-        }
-        HandleBoardReply(path, tag, hallData, JsonMapper.ToObject(text));
-    }
-
-    public IEnumerator SendCodeRequest(WWWForm form, string codeService)
-    {
-        string text = null;
-        using (UnityWebRequest request = UnityWebRequest.Post(url + "/" + codeService, form))
-        {
-            yield return request.SendWebRequest();
-            if (request.result == UnityWebRequest.Result.Success)
-            {
-                text = request.downloadHandler.text;
-            }
-            else
-            {
-                Debug.LogWarning(codeService + " error: " + request.error);
-            }
-        }
-
-        HallData hallData = ParseHallData(text);
         bool bSuccess = hallData != null && hallData.result == 0;
         if (hallData == null)
         {
@@ -116,7 +105,7 @@ public class WebManager
         VerificationCodeDlg dlg = FindVerificationCodeDlg();
         if (dlg == null)
         {
-            yield break;
+            return;
         }
         if (codeService == "CheckCode")
         {
