@@ -74,17 +74,7 @@ public class FindPwdDlg : VerificationCodeDlg
     /// </summary>
     public override void TODOOnDisable()
     {
-        Transform pwdTransform = transform.Find("ImageBG/InputField/InputFieldPwd");
-        if (pwdTransform)
-        {
-            pwdTransform.GetComponent<InputField>().text = string.Empty;
-        }
-        
-        Transform confirmPwdTransform = transform.Find("ImageBG/InputField/InputFieldPwdAg");
-        if (confirmPwdTransform)
-        {
-            confirmPwdTransform.GetComponent<InputField>().text = string.Empty;
-        }
+        ClearPwd();
     }
 
     public override void CommitCodeSeccuess()

@@ -67,16 +67,7 @@ public class RegisterDlg : VerificationCodeDlg
 
     public override void TODOOnDisable()
     {
-        Transform pwdTransform = transform.Find("ImageBG/InputField/InputFieldPwd");
-        if (pwdTransform)
-        {
-            pwdTransform.GetComponent<InputField>().text = string.Empty;
-        }
-        Transform confirmPwdTransform = transform.Find("ImageBG/InputField/InputFieldPwdAg");
-        if (confirmPwdTransform)
-        {
-            confirmPwdTransform.GetComponent<InputField>().text = string.Empty;
-        }
+        ClearPwd();
     }
 
     /// <summary>

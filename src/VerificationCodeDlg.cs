@@ -220,4 +220,21 @@ public abstract class VerificationCodeDlg : MonoBehaviour
         }
         return true;
     }
+
+    /// <summary>
+    /// 只清空两个密码框
+    /// </summary>
+    protected void ClearPwd()
+    {
+        Transform pwdTransform = transform.Find("ImageBG/InputField/InputFieldPwd");
+        if (pwdTransform)
+        {
+            pwdTransform.GetComponent<InputField>().text = string.Empty;
+        }
+        Transform confirmPwdTransform = transform.Find("ImageBG/InputField/InputFieldPwdAg");
+        if (confirmPwdTransform)
+        {
+            confirmPwdTransform.GetComponent<InputField>().text = string.Empty;
+        }
+    }
 }
