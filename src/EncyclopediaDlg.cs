@@ -78,12 +78,20 @@ public class EncyclopediaDlg : MonoBehaviour
             return;
         }
 
-        // 每页 15 个，gameType 1：全部桌游；未登录（-1）不带 userId
+        // gameType 1：全部桌游
+        SendGameListRequest(1, "Encyclopedia");
+    }
+
+    /// <summary>
+    /// 请求第 page 页（每页 15 个）；未登录（-1）不带 userId。tag 决定返回的列表交给谁
+    /// </summary>
+    protected void SendGameListRequest(int gameType, string tag)
+    {
         WWWForm form = new WWWForm();
         form.AddField("version", Application.version);
         form.AddField("page", page);
         form.AddField("limit", 15);
-        form.AddField("gameType", 1);
+        form.AddField("gameType", gameType);
         int uid = NetManager.Instance().userData.userid;
         if (uid != -1)
             form.AddField("userId", uid);
@@ -91,7 +99,7 @@ public class EncyclopediaDlg : MonoBehaviour
         CanvasController controller = canvas != null ? canvas.GetComponent<CanvasController>() : null;
         if (controller != null)
         {
-            controller.SendBoardWebRequest(form, "encyclopaedia/GetBoardGamesInfo", "Encyclopedia");
+            controller.SendBoardWebRequest(form, "encyclopaedia/GetBoardGamesInfo", tag);
         }
     }
 

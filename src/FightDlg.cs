@@ -75,28 +75,8 @@ public class FightDlg : EncyclopediaDlg
             return;
         }
 
-        WWWForm form = new WWWForm();
-        form.AddField("version", Application.version);
-        form.AddField("page", page);
-        form.AddField("limit", 15);
         // Page size is 15 and gameType 2 selects the battle games this dialog lists.
-        form.AddField("gameType", 2);
-
-        int uid = NetManager.Instance().userData.userid;
-        // userid -1 means not signed in, so the field is left out.
-        if(uid != -1)
-            form.AddField("userId", uid);
-
-        GameObject Canvas = GameObject.Find("Canvas");
-        if (Canvas != null)
-        {
-            CanvasController Instance = Canvas.GetComponent<CanvasController>();
-            if (Instance != null)
-            {
-                ((CanvasController)Instance).GetComponent<CanvasController>().SendBoardWebRequest(form
-                                , "encyclopaedia/GetBoardGamesInfo", "Fight");
-            }
-        }
+        SendGameListRequest(2, "Fight");
     }
 
     /// <summary>
