@@ -83,10 +83,11 @@ namespace StandIn.Server
 			public IEnumerable<Member> Seated() { return members.Where(m => m.seat >= 0).OrderBy(m => m.seat); }
 		}
 
+		// A port of 0 is picked when the server starts.
 		public ServerHost(int webPort = 0, int xmppPort = 0)
 		{
-			WebPort = webPort > 0 ? webPort : FreePort();
-			XmppPort = xmppPort > 0 ? xmppPort : FreePort();
+			WebPort = webPort;
+			XmppPort = xmppPort;
 		}
 
 		private static int FreePort()
@@ -103,10 +104,26 @@ namespace StandIn.Server
 			running = true;
 			xmpp = new TcpListener(IPAddress.Loopback, XmppPort);
 			xmpp.Start();
+			XmppPort = ((IPEndPoint)xmpp.LocalEndpoint).Port;
 			Background(AcceptXmpp);
-			http = new HttpListener();
-			http.Prefixes.Add(WebUrl + "/");
-			http.Start();
+			bool pick = WebPort == 0;
+			while (true)
+			{
+				// a port found free can be taken (by a client's own end of a link) before HttpListener binds it: then another is picked
+				if (pick)
+					WebPort = FreePort();
+				http = new HttpListener();
+				http.Prefixes.Add(WebUrl + "/");
+				try
+				{
+					http.Start();
+					break;
+				}
+				catch (HttpListenerException) when (pick)
+				{
+					http.Close();
+				}
+			}
 			Background(AcceptWeb);
 		}
 
