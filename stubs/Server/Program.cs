@@ -10,7 +10,7 @@ namespace StandIn.Server
 	public static class Program
 	{
 		internal const string Help = "commands: push ROOMID CODE BODYJSON | rooms | users | adduser ACCOUNT PASSWORD NICKNAME | enter USERID ROOMID | leave USERID"
-			+ " | ready USERID [false] | say USERID CODE BODYJSON | louder TEXT | drop USERID | kick ROOMID USERID | end ROOMID [WINNERID...] | log ROOMID | quit";
+			+ " | ready USERID [false] | say USERID CODE BODYJSON | louder TEXT | drop USERID | kick ROOMID USERID | end ROOMID [WINNERID...] [USERID:SCORE...] | log ROOMID | quit";
 
 		public static void Main(string[] args)
 		{
@@ -56,7 +56,14 @@ namespace StandIn.Server
 				case "louder": Announce("系统", line.Trim().Substring(6).Trim()); return "ok";
 				case "drop": Drop(int.Parse(w[1])); return "ok";
 				case "kick": Kick(int.Parse(w[1]), int.Parse(w[2])); return "ok";
-				case "end": EndGame(int.Parse(w[1]), line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(2).Select(int.Parse).ToArray()); return "ok";
+				case "end":
+				{
+					// winners USERID, scores USERID:SCORE
+					string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(2).ToArray();
+					EndGame(int.Parse(w[1]), a.Where(x => x.Contains(':')).ToDictionary(x => int.Parse(x.Split(':')[0]), x => int.Parse(x.Split(':')[1])),
+						a.Where(x => !x.Contains(':')).Select(int.Parse).ToArray());
+					return "ok";
+				}
 				case "log": return string.Join("\n", RoomLog(int.Parse(w[1])));
 				case "rooms":
 					lock (gate)

@@ -25,6 +25,9 @@ namespace StandIn.Server
 		private static readonly System.Text.Json.JsonSerializerOptions Json =
 			new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
+		// a 1x1 white PNG: the placeholder of every picture
+		private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
+
 		public int WebPort { get; private set; }
 		public int XmppPort { get; private set; }
 		public string WebUrl { get { return "http://" + Host + ":" + WebPort; } }
@@ -268,22 +271,37 @@ namespace StandIn.Server
 		}
 
 		/// <summary>Ends the running game of a room: stats, a record (its replay = the messages since the start), ready flags cleared.</summary>
-		public void EndGame(int roomid, params int[] winners)
+		public void EndGame(int roomid, params int[] winners) { EndGame(roomid, new Dictionary<int, int>(), winners); }
+
+		/// <summary>As above; the scores (userid -> score) and winners of the arguments count where the game reported no result
+		/// in the room (Reported). With scores and no winner named, the best score wins.</summary>
+		public void EndGame(int roomid, Dictionary<int, int> scores, params int[] winners)
 		{
 			lock (gate)
 			{
 				Room r;
 				if (!rooms.TryGetValue(roomid, out r) || r.status != 1) return;
 				r.status = 0;
+				int[] named;
+				Dictionary<int, JsonObject> result = Reported(r, out named);
+				if (result != null)
+				{
+					scores = result.ToDictionary(x => x.Key, x => I(x.Value, "score", I(x.Value, "money")));
+					winners = named;
+				}
+				if (winners.Length == 0 && scores.Count > 0)
+					winners = scores.Where(x => x.Value == scores.Values.Max()).Select(x => x.Key).ToArray();
 				JsonArray players = new JsonArray();
 				int sort = 1;
-				foreach (Member m in r.Seated().OrderBy(m => winners.Contains(m.user.userid) ? 0 : 1))
+				foreach (Member m in r.Seated().OrderBy(m => winners.Contains(m.user.userid) ? 0 : 1).ThenByDescending(m => scores.GetValueOrDefault(m.user.userid)))
 				{
 					bool win = winners.Contains(m.user.userid);
 					JsonObject s = Stat(m.user, r.gameid);
 					s["totalbout"] = (int)s["totalbout"] + 1;
 					s[win ? "winbout" : "losebout"] = (int)s[win ? "winbout" : "losebout"] + 1;
-					int score = win ? 10 : 0, gold = win ? 50 : 10, exp = win ? 20 : 10;
+					JsonObject mine = result != null ? result.GetValueOrDefault(m.user.userid) : null;
+					int score = scores.GetValueOrDefault(m.user.userid), gold = mine != null ? I(mine, "gold", win ? 50 : 10) : win ? 50 : 10,
+						exp = mine != null ? I(mine, "exp", win ? 20 : 10) : win ? 20 : 10;
 					s["score"] = (int)s["score"] + score;
 					s["exp"] = (int)s["exp"] + exp;
 					s["level"] = 1 + (int)s["exp"] / 100;
@@ -300,6 +318,38 @@ namespace StandIn.Server
 				records.Add(new Record { id = id, gameid = r.gameid, time = Now(), players = players, replay = r.log.Skip(r.logStart).ToList() });
 				Roster(r);
 			}
+		}
+
+		// the final result that a game reports in its room, by gameid: the codes of its messages, the server's first. Carcassonne
+		// 214 SHOW_SCORE (else the client's 204 GAME_END), Manila 29 CODE_GAME_OVER, Stones 208; the others report no scores.
+		private static readonly Dictionary<int, int[]> ResultCodes = new Dictionary<int, int[]> { [1] = new[] { 214, 204 }, [2] = new[] { 29 }, [3] = new[] { 208 } };
+
+		// the running game's last result message: its players by userid (score or money, gold, exp) and the winners it names
+		private Dictionary<int, JsonObject> Reported(Room r, out int[] winners)
+		{
+			winners = new int[0];
+			int[] codes;
+			if (!ResultCodes.TryGetValue(r.gameid, out codes)) return null;
+			List<JsonObject> log = r.log.Skip(r.logStart).Select(x => Parse(x) as JsonObject).Where(x => x != null).ToList();
+			foreach (int code in codes)
+			{
+				JsonObject env = log.LastOrDefault(x => I(x, "code") == code);
+				if (env == null) continue;
+				JsonNode body = Parse(S(env, "body"));
+				// the players: the body itself, or its data (Carcassonne), list (Manila) or playerlist (Stones)
+				JsonArray list = body as JsonArray ?? (body as JsonObject)?["data"] as JsonArray ?? (body as JsonObject)?["list"] as JsonArray ?? (body as JsonObject)?["playerlist"] as JsonArray;
+				if (list == null) continue;
+				Dictionary<int, JsonObject> result = list.OfType<JsonObject>().GroupBy(x => I(x, "userid")).ToDictionary(g => g.Key, g => g.Last());
+				// Carcassonne's server names the winners ("uid,uid")
+				winners = (body is JsonObject o ? S(o, "winner") : "").Split(',').Select(x => int.TryParse(x.Trim(), out int id) ? id : 0).Where(result.ContainsKey).ToArray();
+				return result;
+			}
+			return null;
+		}
+
+		private static JsonNode Parse(string text)
+		{
+			try { return JsonNode.Parse(text); } catch (Exception) { return null; }
 		}
 
 		#endregion
@@ -499,7 +549,17 @@ namespace StandIn.Server
 			string reply;
 			if (ctx.Request.HttpMethod != "POST")
 			{
-				ctx.Response.StatusCode = 404;   // no files (rule pictures, icons) are served
+				// files: every picture (rules, goods) is a blank placeholder; a game's video is a page that names it
+				string path = ctx.Request.Url.AbsolutePath;
+				byte[] file = path.EndsWith(".png") ? Png : path.StartsWith("/video/") ? Encoding.UTF8.GetBytes("<html><body>" + WebUtility.HtmlEncode(path) + "</body></html>") : null;
+				if (file == null)
+					ctx.Response.StatusCode = 404;
+				else
+				{
+					ctx.Response.ContentType = path.EndsWith(".png") ? "image/png" : "text/html; charset=utf-8";
+					ctx.Response.ContentLength64 = file.Length;
+					ctx.Response.OutputStream.Write(file, 0, file.Length);
+				}
 				ctx.Response.Close();
 				return;
 			}

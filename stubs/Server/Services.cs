@@ -29,17 +29,19 @@ namespace StandIn.Server
 
 		private readonly List<Record> records = new List<Record>();
 		private readonly Dictionary<string, string> smsCodes = new Dictionary<string, string>();
+		private readonly HashSet<string> checkedPhones = new HashSet<string>();   // phones whose code CheckCode passed
 		private readonly Dictionary<int, JsonObject> orders = new Dictionary<int, JsonObject>();
 		private readonly Dictionary<int, JsonObject> invites = new Dictionary<int, JsonObject>();
 		private readonly Dictionary<int, Dictionary<int, int>> votes = new Dictionary<int, Dictionary<int, int>>();
 		private readonly Random random = new Random();
 
-		// the platform's catalogue: games (min, optimum, max players), gifts, goods, charge items, titles, achievements
+		// the platform's catalogue: games (min, optimum, max players, unlock price in gold and diamonds: 0 = free), gifts, goods,
+		// charge items, titles, achievements
 		private static readonly (int id, string ch, string en, int min, int best, int max, int diff, int gold, int stone)[] Games =
 		{
-			(1, "卡卡颂", "Carcassonne", 2, 4, 5, 1, 500, 50), (2, "马尼拉", "Manila", 3, 4, 5, 2, 500, 50),
-			(3, "石头计划", "Stones", 2, 3, 4, 2, 500, 50), (4, "开罗", "Bricks", 2, 3, 4, 1, 500, 50),
-			(5, "杰克先生", "MrJack", 2, 2, 2, 3, 800, 80), (6, "璇玑城", "Duel", 2, 2, 2, 3, 800, 80),
+			(1, "卡卡颂", "Carcassonne", 2, 4, 5, 1, 0, 0), (2, "马尼拉", "Manila", 3, 4, 5, 2, 0, 0),
+			(3, "石头计划", "Stones", 2, 3, 4, 2, 0, 0), (4, "开罗", "Bricks", 2, 3, 4, 1, 0, 0),
+			(5, "杰克先生", "MrJack", 2, 2, 2, 3, 800, 80), (6, "璇玑城", "Duel", 2, 2, 2, 3, 0, 0),
 		};
 		private static readonly (int id, string title, int meili, int diamond, int gold)[] Gifts =
 			{ (1, "鲜花", 1, 0, 10), (2, "蛋糕", 5, 0, 50), (3, "钻戒", 20, 10, 0), (4, "跑车", 100, 50, 0) };
@@ -50,7 +52,7 @@ namespace StandIn.Server
 		private static readonly string[] Titles = { "", "新手玩家", "桌游达人", "百战老兵" };
 		private static readonly (int id, string name, string desc, int ask, int gold, int honor)[] Achievements =
 			{ (1, "初来乍到", "注册成为玩家", 1, 100, 2), (2, "身经百战", "完成10局游戏", 10, 500, 3) };
-		private const int StoneExGoldRate = 10, SendTrumpetCost = 10, KickUserCost = 10, ChangeNickNameCost = 0, ChangeIconCost = 0,
+		private const int StoneExGoldRate = 10, SendTrumpetCost = 10, KickUserCost = 10, ChangeNickNameCost = 60, ChangeIconCost = 0,
 			CreateRoomNoPwdCost = 0, CreateRoomPwdCost = 10, ShareRewardGold = 20, BuyRecordDiamondCost = 1, InviteCoolDown = 60;
 
 		private JsonObject Serve(string service, JsonObject p)
@@ -79,7 +81,14 @@ namespace StandIn.Server
 						if (found == null && logintype != 1) found = NewUser(account, S(p, "password").ToLowerInvariant(), "", logintype);
 						if (found == null) return Reply(1, "账号不存在");
 						if (logintype == 1 && !string.Equals(found.password, S(p, "password"), StringComparison.OrdinalIgnoreCase)) return Reply(2, "密码错误");
-						return Ok(UserJson(found));
+						JsonObject login = UserJson(found);
+						// the first invitation not yet answered comes with the login (the client's pushData)
+						JsonObject inv = invites.Values.Where(x => (int)x["toid"] == found.userid && (int)x["invitestate"] == 0).OrderBy(x => (int)x["inviteid"]).FirstOrDefault();
+						if (inv != null)
+							login["pushData"] = new JsonObject { ["pushtype"] = "1", ["inviteid"] = S(inv, "inviteid"), ["fromid"] = S(inv, "fromid"), ["fromnick"] = S(inv, "fromnick"),
+								["gameid"] = S(inv, "gameid"), ["gamename"] = S(inv, "gamename"), ["roomid"] = S(inv, "roomid"), ["roomname"] = S(inv, "roomname"),
+								["password"] = S(inv, "password"), ["invitetype"] = S(inv, "invitetype") };
+						return Ok(login);
 					}
 					case "RegisterService":
 					{
@@ -91,6 +100,8 @@ namespace StandIn.Server
 						if (users.Values.Any(x => x.nickname == S(p, "nickname"))) return Reply(2, "昵称已存在");
 						User nu = NewUser(account, S(p, "password").ToLowerInvariant(), S(p, "nickname"), I(p, "logintype", 1));
 						nu.sex = I(p, "sex");
+						// the account is the phone number whose SMS code was checked: it is bound (the password can be found by it)
+						if (checkedPhones.Remove(account) && !users.Values.Any(x => x.phonenum == account)) nu.phonenum = account;
 						return Ok(UserJson(nu));
 					}
 					case "SendCode": case "SendForgetCode": case "SendBindPhone":
@@ -105,7 +116,9 @@ namespace StandIn.Server
 						return Ok();
 					}
 					case "CheckCode":
-						return CodeOk(S(p, "phonenum"), S(p, "code")) ? Ok() : Reply(1, "验证码错误");
+						if (!CodeOk(S(p, "phonenum"), S(p, "code"))) return Reply(1, "验证码错误");
+						checkedPhones.Add(S(p, "phonenum"));
+						return Ok();
 					case "ForgetPwdService":
 					{
 						User pu = users.Values.FirstOrDefault(x => x.phonenum == S(p, "phonenum") && x.phonenum != "");
@@ -149,7 +162,7 @@ namespace StandIn.Server
 					}
 					case "ModifyNicknameService":
 						if (users.Values.Any(x => x.nickname == S(p, "nickname") && x != u)) return Reply(1, "昵称已存在");
-						if (!Pay(u, ChangeNickNameCost, 0)) return Reply(4, "金币不足");
+						if (!Pay(u, 0, ChangeNickNameCost)) return Reply(4, "钻石不足");
 						u.nickname = S(p, "nickname");
 						return Ok(UserJson(u));
 					case "ModifyIconService":
@@ -165,7 +178,7 @@ namespace StandIn.Server
 						u.phonenum = S(p, "phonenum");
 						return Ok(UserJson(u));
 					case "SendLouderService":
-						if (!Pay(u, SendTrumpetCost, 0)) return Reply(4, "金币不足");
+						if (!Pay(u, 0, SendTrumpetCost)) return Reply(4, "钻石不足");
 						Announce(u.nickname, S(p, "message"));
 						return Ok(UserJson(u));
 					case "ChangeActiveService":
@@ -283,7 +296,9 @@ namespace StandIn.Server
 						foreach (int t in targets.Where(users.ContainsKey).ToList())
 						{
 							int id = nextInviteId++;
-							invites[id] = new JsonObject { ["inviteid"] = id, ["fromid"] = u.userid, ["toid"] = t, ["roomid"] = I(p, "roomid"), ["invitestate"] = 0 };
+							invites[id] = new JsonObject { ["inviteid"] = id, ["fromid"] = u.userid, ["fromnick"] = u.nickname, ["toid"] = t, ["roomid"] = I(p, "roomid"),
+								["gameid"] = room != null ? room.gameid : gameid, ["gamename"] = Game(room != null ? room.gameid : gameid).ch, ["roomname"] = room != null ? room.title : S(p, "roomname"),
+								["password"] = S(p, "password"), ["invitetype"] = I(p, "invitetype", 1), ["invitestate"] = 0 };
 							ids.Add(id);
 						}
 						return Ok(new JsonObject { ["inviteids"] = ids, ["cooldown"] = InviteCoolDown });
@@ -471,7 +486,10 @@ namespace StandIn.Server
 
 		private int Progress(int achievement, User u) { return achievement == 1 ? 1 : u.games; }
 
-		private List<string> WornUrls(User u) { return u.worn.Select(id => "goods/" + id).ToList(); }
+		private List<string> WornUrls(User u) { return u.worn.Select(id => GoodsUrl(id)).ToList(); }
+
+		// a goods' picture (or its icon) on this server's web URL: a blank placeholder is served there
+		private string GoodsUrl(int id, string kind = "") { return WebUrl + "/goods/" + kind + id + ".png"; }
 
 		#endregion
 
@@ -483,16 +501,10 @@ namespace StandIn.Server
 			if (!u.stats.TryGetValue(gameid, out s))
 			{
 				s = new JsonObject { ["gameid"] = gameid, ["userid"] = u.userid, ["gamename"] = Game(gameid).ch, ["gameiconurl"] = "", ["score"] = 0, ["exp"] = 0,
-					["level"] = 1, ["totalbout"] = 0, ["winbout"] = 0, ["losebout"] = 0, ["escapebout"] = 0, ["standings"] = 1000, ["unlocked"] = true };
+					["level"] = 1, ["totalbout"] = 0, ["winbout"] = 0, ["losebout"] = 0, ["escapebout"] = 0, ["standings"] = 1000, ["unlocked"] = Game(gameid).gold == 0 };
 				u.stats[gameid] = s;
 			}
 			return s;
-		}
-
-		/// <summary>Test helper: locks or unlocks a game for a user (BuyGameService unlocks it).</summary>
-		public void SetUnlocked(int userid, int gameid, bool unlocked)
-		{
-			lock (gate) { Stat(users[userid], gameid)["unlocked"] = unlocked; }
 		}
 
 		private JsonObject UserJson(User u)
@@ -532,7 +544,7 @@ namespace StandIn.Server
 			Dictionary<int, int> v = votes.TryGetValue(id, out v) ? v : new Dictionary<int, int>();
 			int mine = u != null && v.ContainsKey(u.userid) ? v[u.userid] : 0;
 			return new JsonObject { ["gameRanking"] = g.id, ["recommendStatus"] = mine, ["recommendNum"] = v.Values.Count(x => x == 1), ["unRecommendNum"] = v.Values.Count(x => x == 2),
-				["gameNameEn"] = g.en, ["gameDescription"] = g.ch, ["gameVideoUrl"] = "", ["gameRuleUrl"] = WebUrl + "/rules/" + g.en + ".png", ["id"] = g.id,
+				["gameNameEn"] = g.en, ["gameDescription"] = g.ch, ["gameVideoUrl"] = WebUrl + "/video/" + g.en + ".html?landscape=1", ["gameRuleUrl"] = WebUrl + "/rules/" + g.en + ".png", ["id"] = g.id,
 				["gameLaunchId"] = g.id, ["gameNameCh"] = g.ch, ["gameMinPlayer"] = g.min, ["gameOptimumPlayer"] = g.best, ["gameMaxPlayer"] = g.max,
 				["gameMinDuration"] = 20, ["gameMaxDuration"] = 60, ["gameGrade"] = 8.0, ["gameDifficultyIndex"] = g.diff, ["commentNum"] = 0, ["gameIcon"] = "",
 				["gameCover"] = "", ["gameIntro"] = g.ch, ["gameOnlineNum"] = conns.Count(c => c.rooms.Any(r => r.gameid == id)), ["gameBelongType"] = 2,
@@ -542,7 +554,7 @@ namespace StandIn.Server
 		private JsonObject GoodsJson(int id, User u, bool mine)
 		{
 			var g = Goods.First(x => x.id == id);
-			return new JsonObject { ["id"] = g.id, ["classid"] = 1, ["goodsname"] = g.name, ["goodsdec"] = g.name, ["goodstype"] = 1, ["iconurl"] = "", ["userurl"] = "goods/" + g.id,
+			return new JsonObject { ["id"] = g.id, ["classid"] = 1, ["goodsname"] = g.name, ["goodsdec"] = g.name, ["goodstype"] = 1, ["iconurl"] = GoodsUrl(g.id, "icon"), ["userurl"] = GoodsUrl(g.id),
 				["gameurl"] = "", ["goldnum"] = g.gold, ["diamondNum"] = g.diamond, ["sex"] = 0, ["canbuy"] = true, ["issingle"] = true, ["keepdays"] = 0,
 				["goodsnum"] = mine && u.goods.ContainsKey(id) ? u.goods[id] : 0, ["isweared"] = u.worn.Contains(id) };
 		}
