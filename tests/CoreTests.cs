@@ -185,14 +185,14 @@ namespace Tests
 			using (Harness h = new Harness())
 			{
 				Login(h, "alice", "Alice");
-				int goldBefore = NM.userData.gold;
+				int diamondBefore = NM.userData.diamond;
 				h.Run("click Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/NavigationBar/ButtonTrumpet");
 				h.Frames(2);
 				h.Run("type Canvas/UIRoot/PopWindow/NotificationDlg/InputField 大家好");
 				h.Run("click Canvas/UIRoot/PopWindow/NotificationDlg/ButtonSend");
 				Assert.True(h.Until(() => NM.netLouder.louderRecords.Contains("[Alice]大家好")));
 				Assert.True(h.Until(() => NotificationAnimation.strShow == "[Alice]大家好"));
-				Assert.Equal(goldBefore - NM.systemConfigData.sendTrumpetCost, NM.userData.gold);
+				Assert.Equal(diamondBefore - NM.systemConfigData.sendTrumpetCost, NM.userData.diamond);
 				NotificationAnimation banner = Harness.Find("Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/NavigationBar/Notification").GetComponent<NotificationAnimation>();
 				Assert.True(h.Until(() => banner.GetComponentInChildren<Text>().text == "[Alice]大家好"));
 				// the tween's end frees the banner again and the system announcement follows

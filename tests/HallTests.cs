@@ -44,25 +44,41 @@ namespace Tests
 		static int LogIn(Harness h, string account = "alice", string nickname = "爱丽丝")
 		{
 			int uid = h.Server.AddUser(account, "secret", nickname);
-			Assert.True(h.Until(() => NetManager.Instance().systemConfigData.trumpetPort > 0), "sysconfig");
-			Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
-			Do(h, "type " + Login + "LoginPanel/AccountLine/Account " + account);
-			Do(h, "type " + Login + "LoginPanel/PasswordLine/Password secret");
-			Do(h, "click " + Login + "LoginPanel/ButtonLogin");
-			Assert.True(h.Until(() => User.userid == uid && NetManager.Instance().IsNotificationClientConnected()), "login");
-			h.Frames(5);
+			SignIn(h, account, "secret");
+			Assert.Equal(uid, User.userid);
 			return uid;
 		}
 
-		// uid and other play one game of game 1 on the server's side (a record, and each other's recent players), then leave
-		static int PlayOneGame(Harness h, int uid, int other, int winner, int gameid = 1)
+		static void SignIn(Harness h, string account, string password)
+		{
+			Assert.True(h.Until(() => NetManager.Instance().systemConfigData.trumpetPort > 0), "sysconfig");
+			Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+			Do(h, "type " + Login + "LoginPanel/AccountLine/Account " + account);
+			Do(h, "type " + Login + "LoginPanel/PasswordLine/Password " + password);
+			Do(h, "click " + Login + "LoginPanel/ButtonLogin");
+			Assert.True(h.Until(() => User.userid > 0 && NetManager.Instance().IsNotificationClientConnected()), "login");
+			h.Frames(5);
+		}
+
+		// the settings' logout: a guest on the main page again
+		static void LogOut(Harness h)
+		{
+			Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+			Do(h, "click " + Personal + "NavigationBar/ButtonSetting");
+			Do(h, "click " + Root + "ReUseUI/Setup/ImageBG/ButtonLogout");
+			Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Login" && UIRootManager.Instance != null && User.userid == -1), "logout");
+			h.Frames(3);
+		}
+
+		// uid and other play one game on the server's side (a record: uid 30, other 20; each other's recent players), then leave
+		static int PlayOneGame(Harness h, int uid, int other, int gameid = 1)
 		{
 			int roomid = (int)LitJson.JsonMapper.ToObject(h.Server.Call(uid, "CreateRoomService", "{\"gameid\":" + gameid + ",\"title\":\"r\",\"maxnum\":2,\"timeout\":30,\"password\":\"\"}"))["data"]["roomid"];
 			h.Server.EnterRoom(other, roomid);
 			h.Server.Seat(other, true);
 			h.Server.Ready(other, true);
 			h.Server.Call(uid, "ReadyService", "{\"isready\":true}");
-			h.Server.EndGame(roomid, winner);
+			h.Server.Command("end " + roomid + " " + uid + ":30 " + other + ":20");
 			h.Server.LeaveRoom(other);
 			h.Server.LeaveRoom(uid);
 			return roomid;
@@ -89,6 +105,23 @@ namespace Tests
 				Do(h, "click " + reg + "ButtonConfirm");
 				Assert.True(h.Until(() => User.userid > 0 && User.nickname == "新玩家" && NetManager.Instance().IsNotificationClientConnected()));
 				Assert.True(h.Until(() => Find(Root + "ReUseUI/Register") == null));
+				int uid = User.userid;
+
+				// the phone is bound: the password is found by it, and the new one logs in
+				LogOut(h);
+				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
+				Do(h, "click " + Login + "LoginPanel/ButtonForgetPassword");
+				string f = Pop + "FindPwd/ImageBG/";
+				Do(h, "type " + f + "InputField/InputFieldMobileNum 13800000001");
+				Do(h, "click " + f + "ButtonGetCode");
+				See(h, "验证码已发送，请注意查收");
+				Do(h, "type " + f + "InputField/VerificationCode " + h.Server.SmsCode("13800000001"));
+				Do(h, "type " + f + "InputField/InputFieldPwd new456");
+				Do(h, "type " + f + "InputField/InputFieldPwdAg new456");
+				Do(h, "click " + f + "ButtonConfirm");
+				See(h, "密码重置成功，请重新登录");
+				SignIn(h, "13800000001", "new456");
+				Assert.Equal(uid, User.userid);
 			}
 		}
 
@@ -190,6 +223,8 @@ namespace Tests
 				Assert.Equal(3, imageBg.childCount);
 				Assert.True(imageBg.GetChild(2).gameObject.activeSelf);
 				Assert.Equal(User.wearedUrlList[0], imageBg.GetChild(2).GetComponent<AsyncImageDownload>().url);
+				// its picture is downloaded from the server
+				Assert.True(h.Until(() => imageBg.GetChild(2).GetComponent<Image>().sprite?.name == User.wearedUrlList[0]), "picture");
 				h.Server.Call(uid, "UpdateGoodsUseService", "{\"goodsid\":1,\"isused\":false}");
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonEncyclopedia");
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
@@ -204,23 +239,21 @@ namespace Tests
 			{
 				LogIn(h);
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonPersonal");
-				NetManager.Instance().systemConfigData.changeNickNameCost = 500;
 				Do(h, "click " + UserInfo + "TextName/Button");
-				Assert.Equal("500", TextOf(Pop + "NicknameChange/ImageBG/diamondCost/Text"));
+				Assert.Equal("60", TextOf(Pop + "NicknameChange/ImageBG/diamondCost/Text"));
 				Do(h, "click " + Pop + "NicknameChange/ImageBG/ButtonGo");
 				See(h, "昵称不能为空");
-				Do(h, "type " + Pop + "NicknameChange/ImageBG/InputField 新名字");
-				Do(h, "click " + Pop + "NicknameChange/ImageBG/ButtonGo");
-				See(h, "宝石不足");
-				Do(h, "click " + Pop + "NicknameChange/ImageBG/ButtonClose");
-				h.Frames(1);
-				NetManager.Instance().systemConfigData.changeNickNameCost = 0;
-				Do(h, "click " + UserInfo + "TextName/Button");
 				Do(h, "type " + Pop + "NicknameChange/ImageBG/InputField 新名字");
 				Do(h, "click " + Pop + "NicknameChange/ImageBG/ButtonGo");
 				See(h, "修改成功！");
 				Assert.Equal("新名字", User.nickname);
 				Assert.Equal("新名字", TextOf(UserInfo + "TextName"));
+				Assert.Equal(40, User.diamond);
+				// 40 diamonds left: a second change is refused
+				Do(h, "click " + UserInfo + "TextName/Button");
+				Do(h, "type " + Pop + "NicknameChange/ImageBG/InputField 又一个名字");
+				Do(h, "click " + Pop + "NicknameChange/ImageBG/ButtonGo");
+				See(h, "宝石不足");
 			}
 		}
 
@@ -284,7 +317,7 @@ namespace Tests
 			using (Harness h = new Harness())
 			{
 				int uid = LogIn(h);
-				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), uid);
+				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"));
 
 				User.gameid = 1;
 				SceneManager.LoadScene("Hall");
@@ -293,7 +326,7 @@ namespace Tests
 				Do(h, "click Canvas/HallBottom/ButtonPersonal");
 				Do(h, "click Canvas/Personal/ButtonRecord");
 				Assert.True(h.Until(() => Find("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0") != null));
-				Assert.Contains("爱丽丝(胜)", TextOf("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/TextPlayers"));
+				Assert.Equal("爱丽丝(胜) 30分  卡罗 20分", TextOf("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/TextPlayers"));
 				Do(h, "click Canvas/RecordInfo/ImageBG/ButtonReturn");
 				Assert.True(Find("Canvas/Personal").activeSelf);
 				Do(h, "click Canvas/Personal/Top/ButtonReturn");
@@ -371,7 +404,7 @@ namespace Tests
 		{
 			int uid = LogIn(h);
 			if (playedWith != null)
-				PlayOneGame(h, uid, h.Server.AddUser(playedWith, "pw", "戴夫"), uid);
+				PlayOneGame(h, uid, h.Server.AddUser(playedWith, "pw", "戴夫"));
 			other = h.Server.AddUser("carol", "pw", "卡罗");
 			User.gameid = 1;
 			SceneManager.LoadScene("Hall");
@@ -439,10 +472,10 @@ namespace Tests
 				Assert.False(Find(Details.TrimEnd('/')).activeSelf);
 				Do(h, "click " + web + "/ButtonReturn");
 				Assert.True(h.Until(() => Find(web) == null && Find(Details.TrimEnd('/')).activeSelf));
-				User.DescribeData.gameVideoUrl = h.Server.WebUrl + "/video/1.mp4?landscape=1";
 				Do(h, "click " + Details + "DescribeView/ButtonVideo");
 				Assert.True(h.Until(() => Find(web) != null));
 				Assert.Equal("视 频 介 绍", Find(web).GetComponent<WebViewDlg_New>().Title);
+				Assert.StartsWith(h.Server.WebUrl + "/video/Carcassonne", Find(web).GetComponent<WebViewDlg_New>().Url);
 				Assert.True(WebViewDlg_New.isForceLandscape);
 				Do(h, "click " + web + "/ButtonReturn");
 				Assert.False(WebViewDlg_New.isForceLandscape);
@@ -477,25 +510,27 @@ namespace Tests
 				int uid = LogIn(h);
 				Do(h, "click " + Root + "MainPanel/BottomPanel/ButtonFight");
 				Assert.True(h.Until(() => Rows(Fight).childCount == 8));
-				User.fightList[4].unLocked = false;
+				// a new user has game 5 locked
 				Rows(Fight).GetChild(5).GetComponent<Button>().onClick.Invoke();
 				Assert.True(h.Until(() => Find(Details) != null));
 				Assert.Equal("解锁", TextOf(Details + "ButtonStart/Text"));
 				Do(h, "click " + Details + "ButtonStart");
 				Assert.True(h.Until(() => Find(Pop + "UnlockGameDlg") != null));
 				Assert.Equal("800", TextOf(Pop + "UnlockGameDlg/ImageBG/TextGold"));
+				int gold = User.gold;
 				Do(h, "click " + Pop + "UnlockGameDlg/ImageBG/ButtonGold");
 				Assert.True(h.Until(() => Find(Pop + "UnlockGameDlg") == null && TextOf(Details + "ButtonStart/Text") == "启动"));
 				Assert.True(User.DescribeData.unLocked);
+				Assert.Equal(gold - 800, User.gold);
 
-				// in a room of game 1, starting game 5 asks what to do
+				// in a room of game 1, starting game 5 asks what to do: leaving that room starts game 5
 				h.Server.Call(uid, "CreateRoomService", "{\"gameid\":1,\"title\":\"r\",\"maxnum\":2,\"timeout\":30,\"password\":\"\"}");
 				Do(h, "click " + Details + "ButtonStart");
 				Assert.True(h.Until(() => Find(Pop + "CheckInOtherGameDlg") != null));
 				Assert.Contains("卡卡颂", TextOf(Pop + "CheckInOtherGameDlg/ImageBG/TextContent"));
-				Do(h, "click " + Pop + "CheckInOtherGameDlg/ImageBG/ButtonReturn");
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/Room") != null && Find("Canvas/Room").activeSelf));
-				Assert.Equal(1, User.gameid);
+				Do(h, "click " + Pop + "CheckInOtherGameDlg/ImageBG/ButtonLeave");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/Hall") != null && Find("Canvas/Hall").activeSelf));
+				Assert.Equal(5, User.gameid);
 			}
 		}
 
@@ -520,21 +555,21 @@ namespace Tests
 				Do(h, "click Canvas/Room/Invite/ButtonInvite");
 				See(h, "邀请已发送");
 
-				// an invitation received: accept jumps into the room
+				// dave, called and invited by alice (carol stays in her room), gets each invitation with a login: refused, then accepted
 				Do(h, "click Canvas/Room/ImageTop/ButtonReturn");
 				NetManager.Instance().RequestLeaveRoom();
 				SceneManager.LoadScene("Login");
 				Assert.True(h.Until(() => UIRootManager.Instance != null));
-				// the invitation arrives as push data (SplashCtrl.HandlePushData, as after a login that carries it): refused, then accepted
-				PushData push = new PushData { pushtype = "1", fromnick = "卡罗", password = "", gameid = "1", roomid = roomid.ToString(), inviteid = "1" };
-				SplashCtrl.HandlePushData(push);
-				h.Frames(2);
+				LogOut(h);
+				SignIn(h, "dave", "pw");
+				Assert.True(h.Until(() => Find(Pop + "ReceiveInviteDlg") != null));
+				Assert.Equal("爱丽丝", TextOf(Pop + "ReceiveInviteDlg/ImageBG/TextName"));
 				Do(h, "click " + Pop + "ReceiveInviteDlg/ImageBG/ButtonCancel");
 				Assert.True(h.Until(() => Find(Pop + "ReceiveInviteDlg") == null));
-				Assert.Equal("Login", SceneManager.GetActiveScene().name);
-				SplashCtrl.HandlePushData(push);
-				Assert.Equal("卡罗", TextOf(Pop + "ReceiveInviteDlg/ImageBG/TextName"));
-				h.Frames(2);
+				LogOut(h);
+				SignIn(h, "dave", "pw");
+				Assert.True(h.Until(() => Find(Pop + "ReceiveInviteDlg") != null));
+				Assert.Equal("爱丽丝", TextOf(Pop + "ReceiveInviteDlg/ImageBG/TextName"));
 				Do(h, "click " + Pop + "ReceiveInviteDlg/ImageBG/ButtonGo");
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/Room") != null && Find("Canvas/Room").activeSelf && User.curRoomData.roomid == roomid));
 			}
@@ -619,7 +654,7 @@ namespace Tests
 			using (Harness h = new Harness())
 			{
 				int uid = LogIn(h);
-				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), uid, 6);
+				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), 6);
 				User.gameid = 6;
 				SceneManager.LoadScene("Hall");
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/HallBottom") != null));
