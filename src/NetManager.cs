@@ -850,6 +850,8 @@ public class NetManager
 
     public void ResetAllClient()
     {
+        // The room is left first: a shared client clears client below, which would skip it.
+        RequestLeaveRoom();
         if (notificationClient != null)
         {
             ClearClientCallback(notificationClient);
@@ -865,7 +867,6 @@ public class NetManager
         }
         if (client != null)
         {
-            RequestLeaveRoom();
             ClearClientCallback(client);
             client.disConnect();
             client = null;

@@ -52,6 +52,13 @@ namespace Tests
 		static int Login(Harness h, string account, string nickname)
 		{
 			int uid = h.Server.AddUser(account, "pw123", nickname);
+			LogInAs(h, account);
+			Assert.Equal(uid, NM.userData.userid);
+			return uid;
+		}
+
+		static void LogInAs(Harness h, string account)
+		{
 			Assert.True(h.Until(() => NM.systemConfigData.trumpetPort == h.Server.XmppPort));
 			h.Run("click Canvas/UIRoot/MainPanel/BottomPanel/ButtonPersonal");
 			Assert.True(Active(LoginPath));
@@ -59,8 +66,6 @@ namespace Tests
 			h.Run("type " + LoginPath + "/LoginPanel/PasswordLine/Password pw123");
 			h.Run("click " + LoginPath + "/LoginPanel/ButtonLogin");
 			Assert.True(h.Until(() => NM.notificationClient != null && NM.notificationClient.connectType == XMPPClient.ConnectType.Connected));
-			Assert.Equal(uid, NM.userData.userid);
-			return uid;
 		}
 
 		// the start button of a game's details: CheckUserInRoomService -> NormalStart -> "Hall"
@@ -428,11 +433,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ConflictLoginShowsTheOnlyEnsureDialog()
+		public void ConflictInARoomShowsTheOnlyEnsureDialogThenANewLoginJoinsARoom()
 		{
 			using (Harness h = new Harness())
 			{
 				int alice = Login(h, "alice", "Alice");
+				EnterHall(h, 1);
+				QuickJoin(h);
 				XMPPClient other = new XMPPClient(new XMPPClient.Config { host = NM.systemConfigData.trumpetServer, port = NM.systemConfigData.trumpetPort,
 					username = "user_" + alice, password = "YOUR_XMPP_PASSWORD", resource = "unity" });
 				other.connect();
@@ -441,6 +448,11 @@ namespace Tests
 				Assert.True(h.Until(() => SceneIs("Login") && NM.userData.userid == -1));
 				other.disConnect();
 				h.Wait(0.5);
+
+				// the room was left with the shared client: after a new login a quick join enters a room
+				LogInAs(h, "alice");
+				EnterHall(h, 1);
+				QuickJoin(h);
 			}
 		}
 
