@@ -51,20 +51,19 @@ public class SwitchScene : MonoBehaviour
         }
 
         operation = SceneManager.LoadSceneAsync(nextSceneName);
-        while (!operation.isDone)
-        {
-            yield return null;
-        }
-        // 等游戏场景的对象初始化完
-        yield return null;
+        // 加载完成时（游戏场景的 Awake/OnEnable 之后、Start 之前）
+        operation.completed += LoadComplete;
+    }
 
+    void LoadComplete(AsyncOperation op)
+    {
         NetManager.Instance().InitGameNetHandler();
 
         System.Action<AsyncOperation> complete = completeAction;
         completeAction = null;
         if (complete != null)
         {
-            complete(operation);
+            complete(op);
         }
         Destroy(gameObject);
     }
@@ -75,6 +74,10 @@ public class SwitchScene : MonoBehaviour
     public void Abort()
     {
         StopAllCoroutines();
+        if (operation != null)
+        {
+            operation.completed -= LoadComplete;
+        }
         beforeLoadAction = null;
         completeAction = null;
         Destroy(gameObject);

@@ -218,6 +218,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LookerInTheRoomAtTheStart_WatchesWithoutVoiceAndChat()
+		{
+			using (Harness h = new Harness())
+			{
+				h.LogIn("looker", "观众");
+				h.EnterHall(1);
+				h.Run("click Canvas/Hall/ButtonQuick");
+				Assert.True(h.Until(() => Active("Canvas/Room") && NetManager.Instance().userData.roomMemberDataList.Count == 1));
+				h.Room = NetManager.Instance().userData.curRoomData.roomid;
+				h.Run("click Canvas/Room/ImageBottomBg/ButtonSeat");
+				Assert.True(h.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 0));
+				foreach (string p in new[] { "a", "b" })
+				{
+					int u = h.Server.AddUser(p, "pw", p);
+					h.Server.EnterRoom(u, h.Room);
+					h.Server.Ready(u, true);
+				}
+				// the run mode is set when the load completes, before the scene's Start hides the looker's buttons
+				Assert.True(h.Until(() => Active("Canvas/GameBottom/TileLeftCount")));
+				Assert.Equal(CCS_RunMode.Watch, Data.runMode);
+				Assert.False(Active("Canvas/GameBottom/ButtonVoice"));
+				Assert.False(Active("Canvas/GameBottom/ButtonChat"));
+			}
+		}
+
+		[Fact]
 		public void Recovery_RebuildsTheBoard_OutOfOrderTileResyncs()
 		{
 			using (Harness h = new Harness())
