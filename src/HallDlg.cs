@@ -269,6 +269,7 @@ public class HallDlg : MonoBehaviour {
 
         if (roomItemData.password == inputPwd)
         {
+            NetManager.Instance().watchMode = roomItemData.status != 0;
             SendCanJoinService(clickedRoomID, inputPwd);
         }
         else

@@ -1148,11 +1148,13 @@ public class NetRecvMessage
     //某个游戏开始前调用----重置
     public void ResetBeforeLoadGameScene()
     {
-        // Carcassonne and MrJack keep no static settings that need resetting before load.
+        // MrJack keeps no static settings that need resetting before load; Carcassonne's run mode
+        // follows watchMode, so a watcher's scene starts in Watch mode.
         switch ((GameType)NetManager.Instance().userData.gameid)
         {
             //卡卡颂
             case GameType.Carcassonne:
+                CCS_Data.Instance().runMode = NetManager.Instance().watchMode ? CCS_RunMode.Watch : CCS_RunMode.Net;
                 break;
 
             // 马尼拉

@@ -45,6 +45,8 @@ public class NetSendMessage
         }
 
         NetManager.Instance().InitRecoverRequest(Send_RequestRecover);
+        // 观战者请求的也是自己的游戏数据：不是玩家的，按观众恢复
+        NetManager.Instance().InitWatchRequest(Send_RequestRecover);
     }
 
     /// <summary>

@@ -46,7 +46,8 @@ public class RoomItem : MonoBehaviour
         }
         else
         {
-
+            // A room that has started is entered as a watcher.
+            NetManager.Instance().watchMode = data.status != 0;
             hallDlg.SendCanJoinService(roomID, string.Empty);
         }
     }

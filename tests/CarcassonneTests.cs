@@ -200,20 +200,47 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WatcherFollowsWithoutActing()
+		public void WatcherEntersAStartedRoomFromTheHallList_FollowsWithoutActing_ReturnsToTheHall()
 		{
 			using (Harness h = new Harness())
 			{
-				int[] u = Start(h);
-				NetManager.Instance().userData.roomMemberDataList.RemoveAt(0);
-				NetManager.Instance().netRecvMsg.ccs.NetGameStart(false);
+				// two others play: a started room in the hall's list
+				int a = h.Server.AddUser("a", "pw", "甲"), b = h.Server.AddUser("b", "pw", "乙");
+				h.Server.Call(a, "CreateRoomService", "{\"gameid\":1,\"title\":\"对局\",\"maxnum\":2,\"timeout\":30,\"password\":\"\"}");
+				h.Room = h.Server.RoomIdOf(a);
+				h.Server.EnterRoom(a, h.Room);
+				h.Server.EnterRoom(b, h.Room);
+				h.Server.Ready(a, true);
+				h.Server.Ready(b, true);
+				int me = h.LogIn("watcher", "观众");
+				h.EnterHall(1);
+				Assert.True(h.Until(() => TextOf("Canvas/Hall/ScrollView/Content/RoomItem/TextStatus") == "<color=#db2e4bff>已开始</color>"));
+				h.Frames(60);
+				h.Run("click Canvas/Hall/ScrollView/Content/RoomItem");
+
+				// the game loads in Watch mode, asks the room's state (112 -> 113) and then its own data (100)
+				Assert.True(h.Until(() => h.Sent(100).Any(m => (int)m["userid"] == me)), "watch request");
+				Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
+				Assert.False(Active("Canvas/GameBottom/ButtonVoice"));
+				Assert.False(Active("Canvas/GameBottom/ButtonChat"));
+				h.Push(212, "{'userid':" + me + ",'roundCard':'" + a + ",1,20','data':'" + b + ",0,-1,0,1,1'}");
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 2 && Data.playerList.Count == 2));
 				Assert.Equal(CCS_RunMode.Watch, Data.runMode);
-				Place(h, 1, u[1], 0, -1, 0, 1, 1);
-				h.Push(221, "{'roundCard':'" + u[1] + ",1,4'}");
-				Assert.True(h.Until(() => Mgr.GetBackTile(0, 1) != null));
-				h.Run("click TileRoot/Back_0_1");
+
+				// the players' next placements; the watcher's clicks do nothing
+				Assert.Equal("clicked", h.Run("click TileRoot/Back_1_0"));
 				Assert.Null(Mgr.NewTile);
+				h.Push(220, "{'gameRound':2,'cardover':false,'roundData':'" + a + ",20,1,0,1,-1'}");
+				Assert.True(h.Until(() => Mgr.GetTile(1, 0) != null));
+				Place(h, 3, b, 4, 0, 1, 2, 0);
+				Assert.True(h.Until(() => Data.playerList[1].score == 4));
 				Assert.False(Data.netControllClickable);
+
+				h.Push(214, "{'count':2,'winner':'" + b + "','data':[{'userid':" + b + ",'score':4,'gold':5,'exp':3,'standing':2},{'userid':" + a + ",'score':0,'gold':1,'exp':1,'standing':-1}]}");
+				Assert.True(h.Until(() => Active("Canvas/GameEnd")));
+				h.Run("click Canvas/GameEnd/ButtonReturn");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Active("Canvas/Hall")));
+				Assert.False(NetManager.Instance().watchMode);
 			}
 		}
 
