@@ -244,24 +244,30 @@ namespace Tests
 			}
 		}
 
+		// a looker in a waiting room of the game (stood up from its seat) when two others get ready: the room starts (105)
+		internal static void LookerAtTheStart(Harness h, int gameid)
+		{
+			h.LogIn("looker", "观众");
+			h.EnterHall(gameid);
+			h.Run("click Canvas/Hall/ButtonQuick");
+			Assert.True(h.Until(() => Active("Canvas/Room") && NetManager.Instance().userData.roomMemberDataList.Count == 1));
+			h.Room = NetManager.Instance().userData.curRoomData.roomid;
+			h.Run("click Canvas/Room/ImageBottomBg/ButtonSeat");
+			Assert.True(h.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 0));
+			foreach (string p in new[] { "a", "b" })
+			{
+				int u = h.Server.AddUser(p, "pw", p);
+				h.Server.EnterRoom(u, h.Room);
+				h.Server.Ready(u, true);
+			}
+		}
+
 		[Fact]
 		public void LookerInTheRoomAtTheStart_WatchesWithoutVoiceAndChat()
 		{
 			using (Harness h = new Harness())
 			{
-				h.LogIn("looker", "观众");
-				h.EnterHall(1);
-				h.Run("click Canvas/Hall/ButtonQuick");
-				Assert.True(h.Until(() => Active("Canvas/Room") && NetManager.Instance().userData.roomMemberDataList.Count == 1));
-				h.Room = NetManager.Instance().userData.curRoomData.roomid;
-				h.Run("click Canvas/Room/ImageBottomBg/ButtonSeat");
-				Assert.True(h.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 0));
-				foreach (string p in new[] { "a", "b" })
-				{
-					int u = h.Server.AddUser(p, "pw", p);
-					h.Server.EnterRoom(u, h.Room);
-					h.Server.Ready(u, true);
-				}
+				LookerAtTheStart(h, 1);
 				// the run mode is set when the load completes, before the scene's Start hides the looker's buttons
 				Assert.True(h.Until(() => Active("Canvas/GameBottom/TileLeftCount")));
 				Assert.Equal(CCS_RunMode.Watch, Data.runMode);

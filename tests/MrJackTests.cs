@@ -457,12 +457,12 @@ namespace Tests
 		[Fact]
 		public void J1_ANonMemberIsSentBackToTheHall()
 		{
-			using (Game g = new Game())
+			using (Harness h = new Harness())
 			{
-				NetManager.Instance().userData.roomMemberDataList.RemoveAll(m => m.userid == g.Me);
-				g.PushCode(105, "{}");
+				CarcassonneTests.LookerAtTheStart(h, 5);
 				// (its toast "杰克先生暂不支持观战，已退回到大厅" goes with the scene it was shown in)
-				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				Assert.True(h.Until(() => Active("Canvas/Hall") && NetManager.Instance().userData.curRoomData.roomid == -1));
+				Assert.False(Active("Canvas/Room"));
 			}
 		}
 
