@@ -239,7 +239,7 @@ namespace Tests
 				h.Push(214, "{'count':2,'winner':'" + b + "','data':[{'userid':" + b + ",'score':4,'gold':5,'exp':3,'standing':2},{'userid':" + a + ",'score':0,'gold':1,'exp':1,'standing':-1}]}");
 				Assert.True(h.Until(() => Active("Canvas/GameEnd")));
 				h.Run("click Canvas/GameEnd/ButtonReturn");
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Active("Canvas/Hall")));
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Active("Canvas/Hall") && h.Server.RoomIdOf(me) == -1));
 				Assert.False(NetManager.Instance().watchMode);
 			}
 		}

@@ -425,10 +425,10 @@ namespace StandIn.Server
 			else AfterChange(room);
 		}
 
-		// a member without a link: a waiting (or robot) room forgets it, a running game keeps it offline
+		// a member without a link: a waiting (or robot) room forgets it, a running game keeps a player offline and forgets a looker
 		private void Gone(Room room, Member m)
 		{
-			if (room.status == 0 || room.maxNum == 1) room.members.Remove(m);
+			if (room.status == 0 || room.maxNum == 1 || m.seat < 0) room.members.Remove(m);
 			Notice(room, m.user.nickname + (room.status == 0 ? "离开了房间" : "掉线了"));
 			AfterChange(room);
 		}
