@@ -206,6 +206,40 @@ namespace Tests
 			}
 		}
 
+		// the rows of a NotificationDlg's history
+		static string[] Rows(string dlg)
+		{
+			return Harness.Find(dlg + "/ScrollRect/Viewport/Content").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+		}
+
+		[Fact]
+		public void AnnouncementHistoryInTheMenuTheHallAndTheRoom()
+		{
+			using (Harness h = new Harness())
+			{
+				Login(h, "alice", "Alice");
+				int bob = h.Server.AddUser("bob", "x", "Bob");
+				string menu = "Canvas/UIRoot/PopWindow/NotificationDlg";
+				h.Run("click Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/NavigationBar/ButtonTrumpet");
+				h.Server.Announce("系统", "今晚维护");                              // the console's louder
+				h.Server.Call(bob, "SendLouderService", "{\"message\":\"开黑吗\"}");   // another user's trumpet
+				Assert.True(h.Until(() => Rows(menu).SequenceEqual(new[] { "[系统]今晚维护", "[Bob]开黑吗" })));
+
+				// the hall's trumpet opens the hall's dialog with the history; one more comes in while it is open
+				EnterHall(h, 1);
+				Assert.Equal("clicked", h.Run("click Canvas/Hall/Top/ImageBG/ImageTrump"));
+				Assert.True(h.Until(() => Active("Canvas/NotificationDlg") && Rows("Canvas/NotificationDlg").Length == 2));
+				h.Server.Call(bob, "SendLouderService", "{\"message\":\"来了\"}");
+				Assert.True(h.Until(() => Rows("Canvas/NotificationDlg").SequenceEqual(new[] { "[系统]今晚维护", "[Bob]开黑吗", "[Bob]来了" })));
+				h.Run("click Canvas/NotificationDlg/ButtonClose");
+				Assert.False(Active("Canvas/NotificationDlg"));
+				// and so does the room's
+				QuickJoin(h);
+				Assert.Equal("clicked", h.Run("click Canvas/Room/ImageTop/ImageTrump"));
+				Assert.True(Active("Canvas/NotificationDlg"));
+			}
+		}
+
 		[Fact]
 		public void HallRoomListPages()
 		{

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace Player
 {
 	// Scene "Hall": one game's lobby. Canvas/Hall (room list), Canvas/HallBottom, Canvas/Room (members, ready, chat),
-	// Canvas/CreateRoom. The hall helper adds its screens through AddHallScreens.
+	// Canvas/CreateRoom, Canvas/NotificationDlg. The hall helper adds its screens through AddHallScreens.
 	public static partial class Scenes
 	{
 		static partial void AddHallScreens(GameObject canvas);
@@ -34,6 +34,10 @@ namespace Player
 
 			BuildRoom(canvas);
 			BuildCreateRoom(canvas);
+			// the trumpet's dialog of the hall and the room, kept and hidden between uses
+			GameObject notification = BuildNotificationDlg();
+			notification.transform.SetParent(canvas.transform, false);
+			notification.SetActive(false);
 
 			AddHallScreens(canvas);
 		}

@@ -123,7 +123,7 @@ namespace Player
 			GameObject row = HallRoot("NotificationItem");
 			Build.Add<LoopListViewItem2>(row);
 			Build.Add<NotificationItem>(row);
-			CoreText(row, "Text");
+			Build.Add<Text>(row);        // the dialog sets the row's own Text
 			Build.Add<ContentSizeFitter>(row);
 			return row;
 		}
