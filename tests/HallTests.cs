@@ -407,6 +407,7 @@ namespace Tests
 				Rows(Fight).GetChild(2).GetComponent<Button>().onClick.Invoke();
 				Assert.True(h.Until(() => Find(Details) != null));
 				Assert.Equal("马尼拉", TextOf(Details + "DescribeView/textTitle"));
+				Assert.Equal("马尼拉/Manila", TextOf(Details + "DescribeView/textName"));   // whole, not cut short
 				Assert.False(Find(Root + "MainPanel").activeSelf);
 				Do(h, "click " + Details + "NavigationBar/ButtonReturn");
 				Assert.True(h.Until(() => Find(Details) == null && Find(Root + "MainPanel").activeSelf));

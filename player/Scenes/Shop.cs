@@ -168,6 +168,7 @@ namespace Player
 			Build.Set(dlg, "notRecommendImage", new[] { Resources.Load<Sprite>("UI/Details/notRecommend0"), Resources.Load<Sprite>("UI/Details/notRecommend1") });
 			foreach (string text in new[] { "textTitle", "textName", "textRank", "textScore", "textNum", "textTime", "textDifficulty", "textDescribe" })
 				Build.Set(dlg, text, CoreText(go, "DescribeView/" + text));
+			CorePath(go, "DescribeView/textName").GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 40f);   // the six games' "中文/English" names fit
 			Build.Set(dlg, "textRecommend", CoreText(go, "DescribeView/ButtonRecommend/textRecommend", "推荐"));
 			Build.Set(dlg, "numRecommend", CoreText(go, "DescribeView/ButtonRecommend/numRecommend", "0"));
 			Build.Set(dlg, "textNotRecommend", CoreText(go, "DescribeView/ButtonNotRecommend/textNotRecommend", "不推荐"));
