@@ -382,7 +382,7 @@ public class WebManager
                     {
                         userData.UpdateGiftItemData(gifts[i]);
                     }
-                    GiftDlg giftDlg = FindComponent<GiftDlg>("Canvas/Room/ImageGift", "Canvas/ImageGift");
+                    GiftDlg giftDlg = UnityEngine.Object.FindObjectOfType<GiftDlg>();
                     if (giftDlg != null)
                     {
                         giftDlg.Refresh();

@@ -598,6 +598,8 @@ namespace Tests
 				// gifts: the opponent's avatar opens the gift panel for him; a gift to me flies to my avatar
 				Assert.Equal("clicked", Click(g, Map + "Left_bar/UserInfoLeft"));
 				Assert.True(Harness.Find(Pmc + "PanelPopupTip/ImageGift/BoomGiftInfo").activeSelf);
+				string gift0 = Pmc + "PanelPopupTip/ImageGift/BoomGiftInfo/ImageGiftInfos/Gift0";   // the list comes with the first opening
+				Assert.True(g.H.Until(() => Active(gift0) && TextOf(gift0 + "/TextName") == "鲜花"));
 				g.PushCode(107, "{'userid':" + g.Other + ",'targetuserid':" + g.Me + ",'giftid':1}");
 				Assert.True(g.H.Until(() => Harness.Find("UIMain/Camera/Canvas/GiftAnim") != null));
 				// 101 in the game redraws the opponent
