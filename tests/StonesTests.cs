@@ -364,10 +364,8 @@ namespace Tests
 				Push(h, 101, RoomPlayersOtherOffline());
 				Assert.True(h.Until(() => !Bean(other).isonline, 5));
 				Assert.True(Bean(Me(sg)).isonline);
-				Push(h, 120, "{\"username\":\"玩家1\",\"content\":\"你好\"}");
-				Assert.True(h.Until(() => Harness.Find("Canvas/Root/PlayersLayer/ButtonChat/ImageNotification").activeSelf, 5));
-				other.GetComponent<Stones.Player>().OnPointerClick(null);
-				Assert.True(sg.view_sendGift.activeSelf);
+				ChatAndGift(h, "Canvas/Root/PlayersLayer/ButtonChat", "Canvas/Root/Chat", "Canvas/Root/SendGift", "Canvas/Root/PlayersLayer/" + other.name);
+				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount == 0, 5));
 				Push(h, 107, Ids("{\"userid\":{OTHER},\"targetuserid\":{ME},\"giftid\":1}"));
 				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount > 0, 5));
 				sg.shareRecord();

@@ -234,10 +234,9 @@ namespace Player
 			gc.btn_chat = Button(canvas, "ButtonChat", gc.OnClick_Chat).gameObject;
 			Go("ImageNotification", gc.btn_chat, false);
 			gc.btn_exit = Button(canvas, "ButtonExit", gc.Btn_exit).gameObject;
-			gc.view_sendGift = Go("SendGift", canvas, false);
-			Add<GiftDlg>(gc.view_sendGift);
-			Go("Panel", gc.view_sendGift);
-			Add<ChatDlg>(Go("Chat", canvas, false));
+			gc.view_sendGift = CorePath(canvas, "SendGift");
+			HallGiftDlg(gc.view_sendGift);
+			CoreChat(canvas);
 
 			// the game-over panel
 			gc.panel_gameOver = Go("PanelGameOver", canvas, false);

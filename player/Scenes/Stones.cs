@@ -97,7 +97,7 @@ namespace Player
 				sg.playerViews[i] = p;
 			}
 			Go("ImageNotification", Button(sg.playersLayer, "ButtonChat", sg.OnClick_Chat).gameObject, false);
-			Add<ChatDlg>(Go("Chat", root, false));
+			CoreChat(root);
 
 			sg.view_chooseNoble = Go("ChooseNoble", root, false);
 			for (int i = 0; i < 5; i++)
@@ -154,9 +154,8 @@ namespace Player
 			Button(panel, "ButtonShare", sg.shareRecord);
 			Button(panel, "ButtonExit", sg.exitGame);
 
-			sg.view_sendGift = Go("SendGift", root, false);
-			Add<GiftDlg>(sg.view_sendGift);
-			Go("Panel", sg.view_sendGift);
+			sg.view_sendGift = CorePath(root, "SendGift");
+			HallGiftDlg(sg.view_sendGift);
 			sg.guideView = Go("Guide", root, false);
 			Ui<Text>(sg.guideView, "Text").text = "点击高亮的卡，购买它";
 
