@@ -225,7 +225,9 @@ namespace Player
 			}
 			gc.choosedNum = Go("ChoosedNum", gc.view_showBoard, false);
 			Ui<Image>(gc.choosedNum, "Num");
-			gc.btn_submit = Button(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure).gameObject;
+			Button sure = Button(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure);
+			sure.interactable = false;        // enabled once a line is chosen
+			gc.btn_submit = sure.gameObject;
 			Button(gc.view_showBoard, "ButtonWaste", gc.Btn_waste_click);
 			Button(gc.panel_choose, "ButtonCancel", gc.Btn_click_cancel);
 
