@@ -382,8 +382,14 @@ namespace Tests
 				Assert.Equal(Stones.GameState.SelfTurn, State(sg));
 				Card card = Shown(sg)[0].GetComponent<Card>();
 				Assert.True(card.transform.GetChild(5).gameObject.activeSelf);   // the card to buy is lit
+				// only the scripted step: another payable card and the stones are not taken
+				Shown(sg)[1].GetComponent<Card>().OnPointerClick(null);
+				Assert.False(sg.view_cardOperate.activeSelf);
+				int whites = Pile(sg, Piles[0]).Count;
+				TakeTop(sg, 0);
+				Assert.Equal(whites, Pile(sg, Piles[0]).Count);
 				card.OnPointerClick(null);
-				sg.BuyCard();
+				Assert.Equal("clicked", h.Run("click Canvas/Root/CardOperate/ButtonBuy"));
 				Assert.True(h.Until(() => sg.view_gameOver.activeSelf, 10));
 				Assert.Equal(15, Bean(Me(sg)).score);
 			}

@@ -529,7 +529,7 @@ namespace Stones
 		//点击宝石：场上的宝石拿到选择框，选择框里的放回
 		private void ClickStone(Stone stone)
 		{
-			if (state != GameState.SelfTurn || me == null)
+			if (state != GameState.SelfTurn || me == null || mode == GameMode.Guide)
 			{
 				return;
 			}
@@ -738,7 +738,8 @@ namespace Stones
 		//点击卡：场上的卡可以购买或预定，自己预定的卡可以购买
 		private void ClickCard(Card card)
 		{
-			if (state != GameState.SelfTurn || me == null)
+			//新手指导只走脚本的一步：买第一张展示卡（宝石也不能拿）
+			if (state != GameState.SelfTurn || me == null || (mode == GameMode.Guide && card.gameObject != showCards[0]))
 			{
 				return;
 			}
