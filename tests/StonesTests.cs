@@ -364,10 +364,8 @@ namespace Tests
 				Push(h, 101, RoomPlayersOtherOffline());
 				Assert.True(h.Until(() => !Bean(other).isonline, 5));
 				Assert.True(Bean(Me(sg)).isonline);
-				Push(h, 120, "{\"username\":\"玩家1\",\"content\":\"你好\"}");
-				Assert.True(h.Until(() => Harness.Find("Canvas/Root/PlayersLayer/ButtonChat/ImageNotification").activeSelf, 5));
-				other.GetComponent<Stones.Player>().OnPointerClick(null);
-				Assert.True(sg.view_sendGift.activeSelf);
+				ChatAndGift(h, "Canvas/Root/PlayersLayer/ButtonChat", "Canvas/Root/Chat", "Canvas/Root/SendGift", "Canvas/Root/PlayersLayer/" + other.name);
+				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount == 0, 5));
 				Push(h, 107, Ids("{\"userid\":{OTHER},\"targetuserid\":{ME},\"giftid\":1}"));
 				Assert.True(h.Until(() => GiftAnimUtil.Instance().PlayingCount > 0, 5));
 				sg.shareRecord();
@@ -384,8 +382,14 @@ namespace Tests
 				Assert.Equal(Stones.GameState.SelfTurn, State(sg));
 				Card card = Shown(sg)[0].GetComponent<Card>();
 				Assert.True(card.transform.GetChild(5).gameObject.activeSelf);   // the card to buy is lit
+				// only the scripted step: another payable card and the stones are not taken
+				Shown(sg)[1].GetComponent<Card>().OnPointerClick(null);
+				Assert.False(sg.view_cardOperate.activeSelf);
+				int whites = Pile(sg, Piles[0]).Count;
+				TakeTop(sg, 0);
+				Assert.Equal(whites, Pile(sg, Piles[0]).Count);
 				card.OnPointerClick(null);
-				sg.BuyCard();
+				Assert.Equal("clicked", h.Run("click Canvas/Root/CardOperate/ButtonBuy"));
 				Assert.True(h.Until(() => sg.view_gameOver.activeSelf, 10));
 				Assert.Equal(15, Bean(Me(sg)).score);
 			}

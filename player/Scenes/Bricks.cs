@@ -225,7 +225,9 @@ namespace Player
 			}
 			gc.choosedNum = Go("ChoosedNum", gc.view_showBoard, false);
 			Ui<Image>(gc.choosedNum, "Num");
-			gc.btn_submit = Button(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure).gameObject;
+			Button sure = Button(gc.view_showBoard, "ButtonSure", gc.Btn_click_sure);
+			sure.interactable = false;        // enabled once a line is chosen
+			gc.btn_submit = sure.gameObject;
 			Button(gc.view_showBoard, "ButtonWaste", gc.Btn_waste_click);
 			Button(gc.panel_choose, "ButtonCancel", gc.Btn_click_cancel);
 
@@ -234,10 +236,9 @@ namespace Player
 			gc.btn_chat = Button(canvas, "ButtonChat", gc.OnClick_Chat).gameObject;
 			Go("ImageNotification", gc.btn_chat, false);
 			gc.btn_exit = Button(canvas, "ButtonExit", gc.Btn_exit).gameObject;
-			gc.view_sendGift = Go("SendGift", canvas, false);
-			Add<GiftDlg>(gc.view_sendGift);
-			Go("Panel", gc.view_sendGift);
-			Add<ChatDlg>(Go("Chat", canvas, false));
+			gc.view_sendGift = CorePath(canvas, "SendGift");
+			HallGiftDlg(gc.view_sendGift);
+			CoreChat(canvas);
 
 			// the game-over panel
 			gc.panel_gameOver = Go("PanelGameOver", canvas, false);
