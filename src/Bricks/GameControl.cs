@@ -150,7 +150,10 @@ namespace Bricks
 		private void Start()
 		{
 			mode = GameSettingControl.Instance ().mode;
-			if (mode == GameMode.Guide) GameSettingControl.Instance ().playerNum = 2;	//新手指导为两人
+			if (mode == GameMode.Guide)
+			{
+				GameSettingControl.Instance ().playerNum = 2;	//新手指导为两人
+			}
 			
 			FitMainCameraFieldViewToScreen(750,1334,5.431135f);
 			InitGame();
@@ -1422,7 +1425,9 @@ namespace Bricks
 								ShowToast("等待"+(turnSeat + 1)+"号玩家执行");
 							}
 							if(GameSettingControl.Instance().mode != GameMode.Online || state != GameState.PlayerTurn)
-							InvokeCompleteMessage();
+							{
+								InvokeCompleteMessage();
+							}
 							break;
 						}
 					}
