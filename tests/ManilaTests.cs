@@ -25,10 +25,11 @@ namespace Tests
 			public readonly Harness H;
 			public int Self, P1, P2, Room, Gone;
 
-			public Table(bool seatHole = false)
+			// seatHole: seats 0, 2, 3 taken; standing: the user stands up from seat 0 and watches seats 1-3
+			public Table(bool seatHole = false, bool standing = false)
 			{
 				H = new Harness();
-				if (seatHole)
+				if (seatHole || standing)
 				{
 					Self = H.LogIn("player0", "玩家0");
 					P1 = H.Server.AddUser("player1", "pw", "玩家1");
@@ -38,15 +39,27 @@ namespace Tests
 					Assert.True(H.Until(() => (H.Room = H.Server.RoomIdOf(Self)) > 0 && H.Server.RoomLog(H.Room).Any(m => m.Contains("\"code\":101"))), "room");
 					Gone = H.Server.AddUser("player3", "pw", "玩家3");
 					H.Server.EnterRoom(Gone, H.Room);
+					if (standing)
+						H.Server.Seat(Gone, true);
 					foreach (int p in new[] { P1, P2 })
 					{
 						H.Server.EnterRoom(p, H.Room);
 						H.Server.Seat(p, true);
 						H.Server.Ready(p, true);
 					}
-					H.Server.LeaveRoom(Gone);                         // seats 0, 2, 3: the one on seat 1 left before the start
-					H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3, 5);
-					WebSendMessage.Instance().SendReadyService(H.Room, true);
+					H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == (standing ? 4 : 3), 5);
+					if (standing)
+					{
+						WebSendMessage.Instance().SendSeatService(H.Room, false);
+						Assert.True(H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3), "stood up");
+						H.Server.Ready(Gone, true);
+					}
+					else
+					{
+						H.Server.LeaveRoom(Gone);                         // seats 0, 2, 3: the one on seat 1 left before the start
+						H.Until(() => NetManager.Instance().userData.roomMemberDataList.Count == 3, 5);
+						WebSendMessage.Instance().SendReadyService(H.Room, true);
+					}
 				}
 				else
 				{
@@ -59,7 +72,7 @@ namespace Tests
 				Assert.True(H.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && NetManager.Instance().netRecvMsg.manila != null
 					&& NetManager.Instance().netRecvMsg.manila.recvMessageCallback != null), "start");
 				// the game server starts the game once the players are in the scene (110)
-				Assert.True(H.Until(() => Sent(110).Count > 0), "110 sent");
+				Assert.True(standing || H.Until(() => Sent(110).Count > 0), "110 sent");
 				H.Frames(3);
 			}
 
@@ -197,6 +210,27 @@ namespace Tests
 		}
 
 		// ---------- J3 harbour master ----------
+
+		[Fact]
+		public void J3_BidWithSeatZeroEmpty()
+		{
+			using (Table t = new Table(standing: true))
+			{
+				string[] players = Enumerable.Range(1, 3).Select(s => "{'userid':" + new[] { t.Gone, t.P1, t.P2 }[s - 1] + ",'seatnum':" + s
+					+ ",'money':30,'partnernum':3,'stocks':[{'flag':0,'num':1,'loannum':0}],'initstocks':[0]}").ToArray();
+				t.Push(7, "{'playerlist':[" + string.Join(",", players) + "],'stocks':[{'flag':0,'price':0},{'flag':1,'price':0},{'flag':2,'price':0},{'flag':3,'price':0}]}");
+				Assert.True(t.Until(() => Money(3) == "30"), "init");
+				Assert.Equal(-1, MNL_MainGame.GetUserselfSeatnum());
+				t.Push(8, "{'seatnum':1,'price':0,'timeout':30}");
+				Assert.True(t.Until(() => Active("Canvas/PanelGameActionHint/BidDirectorHint")));
+				Assert.Contains("玩家3", TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint"));
+				t.Push(9, "{'seatnum':1,'price':3}");
+				t.Push(8, "{'seatnum':2,'price':3,'timeout':30}");
+				Assert.True(t.Until(() => TextOf("Canvas/PanelGameActionHint/BidDirectorHint/TextBidDirectorHint").Contains("竞价<color=#FBFF00FF>3</color>")));
+				t.Push(10, "{'seatnum':1,'price':3}");
+				Assert.True(t.Until(() => Money(1) == "27" && Active("Canvas/PlayerInfo/PanelPlayer1/ImageDirectorIcon")));
+			}
+		}
 
 		[Fact]
 		public void J3_BidRaisesPassesAndTheWinnerPays()

@@ -342,7 +342,7 @@ namespace Manila
             else
             {
                 //显示动作提示
-                panelGameActionHint.ShowBidDirector(players[bidDirector_seatnum].nickname, bidDirector_price, players[seatnum].nickname, timeout);
+                panelGameActionHint.ShowBidDirector(bidDirector_price > 0 ? players[bidDirector_seatnum].nickname : string.Empty, bidDirector_price, players[seatnum].nickname, timeout);
                 panelBidDirector.Dismiss();
             }
 
