@@ -71,7 +71,7 @@ public class ReplayDlg : MonoBehaviour
         PlayMsgInside();
     }
 
-    List<string> list;//服务器发送的所有游戏协议记录
+    List<string> list = new List<string>();//服务器发送的所有游戏协议记录
     int nLoopMsgCount;//需要循环播放的消息数量
     public void StartPlay()
     {
