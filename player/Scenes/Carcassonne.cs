@@ -66,6 +66,9 @@ namespace Player
 			hint.SetActive(false);
 			CcsTileLibrary(canvas);
 			CoreChat(canvas);
+			// replay controls, active while a bought record is loaded: the Switch's completeAction finds the ReplayDlg and starts it
+			ReplayDlg rd = Build.Replay(canvas, NetManager.Instance().userData.replayNetMsgList.Count > 0);
+			Build.Button(rd.gameObject, "Restart", rd.OnClick_Restart);
 
 			GameObject root = Build.Go("TileRoot");
 			CCS_TilesMgr mgr = root.AddComponent<CCS_TilesMgr>();
