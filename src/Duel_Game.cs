@@ -146,7 +146,8 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
 
         if (selfIsPlayingMember)
         {
-            switch (runMode)
+            // 人机对局的录像：房间里只有自己，对手是机器人
+            switch (runMode == Duel_RunMode.PLAY_VEDIO && NetManager.Instance().userData.roomMemberDataList.Count == 1 ? Duel_RunMode.AI : runMode)
             {
                 case Duel_RunMode.AI:
                     {

@@ -474,6 +474,8 @@ public class WebManager
                 {
                     userData.replayNetMsgList.Clear();
                     userData.replayNetMsgList.AddRange(ReadList<string>(data));
+                    // 录像的第一条是开局前的房间玩家（101）：回放里的玩家由它重建
+                    NetManager.Instance().netRecvMsg.RecvMessageInGame(userData.replayNetMsgList[0]);
                     userData.diamond -= userData.buyRecordDiamondCost;
                     ReplayDlg.bGoBackLogin = SceneManager.GetActiveScene().name == "Login";
                     CommonFunc.ReplayStart();

@@ -218,6 +218,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ReplayOfAPlayedGame_PlacesItsTilesOneByOne()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);
+				Place(h, 2, u[0], 20, 1, 0, 1, -1);
+				h.Server.EndGame(h.Room, u[0]);
+				h.Push(214, "{'count':2,'winner':'" + u[0] + "','data':[{'userid':" + u[0] + ",'score':0,'gold':5,'exp':3,'standing':2},{'userid':" + u[1] + ",'score':0,'gold':1,'exp':1,'standing':-1}]}");
+				Assert.True(h.Until(() => Active("Canvas/GameEnd")));
+				h.Run("click Canvas/GameEnd/ButtonReturn");
+				h.ReplayLastRecord();
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne" && Active("Canvas/Replay") && Data.runMode == CCS_RunMode.Watch, 20), "replay scene");
+				Assert.Equal("玩家1", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextName"));
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 2, 20), "first tile");
+				Assert.Equal(6, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 3 && TextOf("Canvas/Replay/Num") == "4/4", 20), "last tile");
+				Assert.Empty(UnityEngine.EngineHost.Exceptions);
+				h.Run("click Canvas/Replay/Return");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+			}
+		}
+
+		[Fact]
 		public void Recovery_RebuildsTheBoard_OutOfOrderTileResyncs()
 		{
 			using (Harness h = new Harness())

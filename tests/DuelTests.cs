@@ -115,33 +115,36 @@ namespace Tests
 			}
 		}
 
-		[Fact]
-		public void J1_ReplayOfARecordedGame()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void J1_ReplayOfARecordedGame(bool ai)
 		{
-			using (Online o = new Online())
+			using (Online o = new Online(ai))
 			{
+				int oppo = ai ? 0 : o.Oppo;
 				o.Push(201, "{'playerId':" + o.Self + ",'wonders':[1,2,3,4,5,6,7,8],'develops':[401,402,403,404,405],'turn':0}");
-				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard")));
+				o.Push(202, "{'playerId':" + oppo + ",'turn':1,'confirmId':" + o.Self + ",'cardNo':[3]}");
+				LayEra1(o, oppo);
+				o.Push(210, "{'playerId':" + oppo + ",'eraCard':118,'wonderCard':0,'actionType':1,'action':{'actionType':0}}");
+				Assert.True(o.Until(() => Game.GetOppoPlayerInfo().rGold == 9));
 				o.H.Server.EndGame(o.Room, o.Self);
 				o.Run("call Game Duel_Game.Btn_BackRoom");
-				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/HallBottom") != null));
-				o.H.Frames(3);
-				o.Run("click Canvas/HallBottom/ButtonPersonal");
-				o.Run("click Canvas/Personal/ButtonRecord");
-				string rec = "Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/";
-				Assert.True(o.Until(() => Harness.Find(rec) != null));
-				o.Run("click " + rec + "ButtonReplay");
+				o.H.ReplayLastRecord();
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Duel" && Game != null, 20), "replay scene");
 				Assert.Equal(Duel_RunMode.PLAY_VEDIO, Duel_Game.runMode);
 				Assert.True(Active("Canvas/Replay") && Active("Canvas/BtnBack") && Active("Canvas/BtnDefeat"));
 				Assert.False(Active("Canvas/BtnAbandon"));
-				// the recorded draft is played again; the viewer cannot act
+				Assert.Equal("玩家0", TextOf("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/TextName"));
+				Assert.Equal(ai ? "机器人" : "玩家1", TextOf("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/TextName"));
+				// the recorded draft and moves are played again to the last; the viewer cannot act
 				Assert.True(o.Until(() => Active("Canvas/PanelSelectWonderCard"), 30), "replayed");
-				Assert.Equal("请选择1张奇观卡", TextOf("Canvas/PanelSelectWonderCard/Content/TextTitle"));
-				Assert.True(Active("Canvas/PanelRightDevelop/Develop4"));
 				o.Run("click Canvas/PanelSelectWonderCard/Content/WonderCards/Pos0/Card0/ImageCard");
 				o.Run("click Canvas/PanelSelectWonderCard/Content/Button");
 				Assert.True(Active("Canvas/PanelSelectWonderCard/Content/Button"));
+				Assert.True(o.Until(() => Game.GetOppoPlayerInfo().rGold == 9 && TextOf("Canvas/Replay/Num") == "4/4", 60), "last message");
+				Assert.True(Game.GetSelfPlayerInfo().wonders.ContainsKey(3));
+				Assert.Empty(UnityEngine.EngineHost.Exceptions);
 				o.Run("click Canvas/Replay/Return");
 				Assert.True(o.Until(() => SceneManager.GetActiveScene().name == "Hall"));
 				o.H.Wait(0.5);   // the hall's requests answered before the server stops

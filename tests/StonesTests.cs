@@ -392,24 +392,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Replay_PlaysTheRecordedMoves()
+		public void Replay_PlaysTheRecordedMovesWithBothPlayers()
 		{
 			using (Harness h = new Harness())
 			{
-				SeatOnline(3, 2);
-				List<string> list = NetManager.Instance().userData.replayNetMsgList;
-				list.Clear();
-				list.Add("{\"code\":105,\"body\":\"{}\",\"fromserver\":true,\"timestamp\":1}");
-				list.Add("{\"code\":105,\"body\":\"{}\",\"fromserver\":true,\"timestamp\":1}");
-				list.Add("{\"code\":201,\"body\":\"{\\\"firstSeat\\\":0,\\\"cards\\\":[0,1,2,3,40,41,42,43,70,71,72,73],\\\"nobles\\\":[0,1,2]}\",\"fromserver\":true,\"timestamp\":2}");
-				list.Add("{\"code\":213,\"body\":\"{\\\"userid\\\":2}\",\"fromserver\":true,\"timestamp\":3}");
-				list.Add("{\"code\":203,\"body\":\"{\\\"action\\\":1,\\\"userid\\\":2,\\\"stones\\\":{\\\"red\\\":1,\\\"blue\\\":1,\\\"green\\\":1}}\",\"fromserver\":true,\"timestamp\":4}");
-				NetManager.Instance().userData.gameid = 3;
-				CommonFunc.ReplayStart();                  // Switch, then the scene in History mode, then the replayer starts
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 10));
+				StartRoomGame(h, 3, "Stones");
 				StonesGame sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
+				Send(h, sg, 201, "{\"firstSeat\":0,\"cards\":[0,1,2,3,40,41,42,43,70,71,72,73],\"nobles\":[0,1,2]}");
+				Send(h, sg, 213, Ids("{\"userid\":{OTHER}}"));
+				Send(h, sg, 203, Ids("{\"action\":1,\"userid\":{OTHER},\"stones\":{\"red\":1,\"blue\":1,\"green\":1}}"));
+				h.Server.EndGame(h.Room, ME);
+				h.Run("call Canvas/Root StonesGame.exitGame");
+				h.ReplayLastRecord();                      // Switch, then the scene in History mode, then the replayer starts
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Stones" && Harness.Find("Canvas/Root") != null, 20));
+				sg = Harness.Find("Canvas/Root").GetComponent<StonesGame>();
 				Assert.Equal(GameMode.History, GameRuleSetting.instance().mode);
-				Assert.True(h.Until(() => Bean(Players(sg)[1]).stones.Total() == 3, 30));
+				Assert.Equal(new[] { "玩家0", "玩家1" }, Players(sg).Take(2).Select(p => Bean(p).nickname).ToArray());
+				Assert.True(h.Until(() => Bean(Players(sg)[1]).stones.Total() == 3 && Harness.TextOf("Canvas/Root/Replay/Num") == "3/3", 30));
 			}
 		}
 

@@ -267,7 +267,8 @@ namespace StandIn.Server
 			}
 		}
 
-		/// <summary>Ends the running game of a room: stats, a record (its replay = the messages since the start), ready flags cleared.</summary>
+		/// <summary>Ends the running game of a room: stats, a record (its replay = the roster that preceded the start, then the server's
+		/// messages since the start), ready flags cleared.</summary>
 		public void EndGame(int roomid, params int[] winners)
 		{
 			lock (gate)
@@ -297,7 +298,9 @@ namespace StandIn.Server
 						["score"] = score, ["standings"] = (int)s["standings"], ["isescape"] = false, ["iswin"] = win });
 				}
 				int id = nextRecordId++;
-				records.Add(new Record { id = id, gameid = r.gameid, time = Now(), players = players, replay = r.log.Skip(r.logStart).ToList() });
+				List<string> replay = r.log.Take(r.logStart).Where(m => m.Contains("\"code\":101")).TakeLast(1)
+					.Concat(r.log.Skip(r.logStart).Where(m => m.Contains("\"fromserver\":true"))).ToList();
+				records.Add(new Record { id = id, gameid = r.gameid, time = Now(), players = players, replay = replay });
 				Roster(r);
 			}
 		}
