@@ -71,14 +71,23 @@ public class CCS_Data
         tileIndexList = list.ToArray();
     }
 
+    /// <summary>
+    /// 场景里的断线恢复：地图上已有的图块不再重算（PlayRecordData 跳过它们），其得分留在同一玩家身上
+    /// </summary>
     public void InitPlayersFromNet()
     {
+        List<CCS_Player> oldList = new List<CCS_Player>(playerList);
         playerList.Clear();
         curPlayer = null;
         List<RoomMemberData> members = NetManager.Instance().userData.roomMemberDataList;
         for (int i = 0; i < members.Count; i++)
         {
             CCS_Player player = NewPlayer(members[i].userid, (FlagColor)i, members[i].nickName, members[i].iconUrl);
+            CCS_Player oldPlayer = oldList.Find(p => p.userid == player.userid);
+            if (oldPlayer != null)
+            {
+                player.score = oldPlayer.score;
+            }
             if (player.userid == NetManager.Instance().userData.userid)
             {
                 curPlayer = player;

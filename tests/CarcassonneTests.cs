@@ -259,6 +259,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RecoveryOnABoardWithTiles_ScoresAndFollowersOfTheRecords()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);          // Purple on the road
+				Place(h, 2, u[0], 20, 1, 0, 1, -1);
+				Place(h, 3, u[1], 0, 2, 0, 3, -1);          // the road closed: Purple +4
+				ScoringDone(h);
+				// the records hold those three and Blue's city above the start tile (+4, its follower back), then Purple's turn
+				h.Push(212, "{'userid':" + u[0] + ",'roundCard':'" + u[1] + ",4,20','data':'" + u[1] + ",0,-1,0,1,1;" + u[0] + ",20,1,0,1,-1;"
+					+ u[1] + ",0,2,0,3,-1;" + u[0] + ",4,0,1,2,0'}");
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 5 && Mgr.GetBackTileList().Count > 0));
+				Assert.Equal(new[] { 4, 4 }, Data.playerList.Select(p => p.score).ToArray());
+				Assert.Equal("4", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextScore"));
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Blue));
+			}
+		}
+
+		[Fact]
 		public void TileLibrary_CountsWhatIsLeft()
 		{
 			using (Harness h = new Harness())
