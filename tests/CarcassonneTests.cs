@@ -231,6 +231,7 @@ namespace Tests
 				h.Run("click Canvas/GameEnd/ButtonReturn");
 				h.ReplayLastRecord();
 				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne" && Active("Canvas/Replay") && Data.runMode == CCS_RunMode.Watch, 20), "replay scene");
+				Assert.Equal("玩家0", TextOf("Canvas/GameTop/ImageBg/Player/Player0/TextName"));
 				Assert.Equal("玩家1", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextName"));
 				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 2, 20), "first tile");
 				Assert.Equal(6, Mgr.GetRemainFlagCount(FlagColor.Purple));
