@@ -286,6 +286,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ReplayOfAPlayedGame_PlacesItsTilesOneByOne()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);
+				Place(h, 2, u[0], 20, 1, 0, 1, -1);
+				h.Server.EndGame(h.Room, u[0]);
+				h.Push(214, "{'count':2,'winner':'" + u[0] + "','data':[{'userid':" + u[0] + ",'score':0,'gold':5,'exp':3,'standing':2},{'userid':" + u[1] + ",'score':0,'gold':1,'exp':1,'standing':-1}]}");
+				Assert.True(h.Until(() => Active("Canvas/GameEnd")));
+				h.Run("click Canvas/GameEnd/ButtonReturn");
+				h.ReplayLastRecord();
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Carcassonne" && Active("Canvas/Replay") && Data.runMode == CCS_RunMode.Watch, 20), "replay scene");
+				Assert.Equal("玩家0", TextOf("Canvas/GameTop/ImageBg/Player/Player0/TextName"));
+				Assert.Equal("玩家1", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextName"));
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 2, 20), "first tile");
+				Assert.Equal(6, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 3 && TextOf("Canvas/Replay/Num") == "4/4", 20), "last tile");
+				Assert.Empty(UnityEngine.EngineHost.Exceptions);
+				h.Run("click Canvas/Replay/Return");
+				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+			}
+		}
+
+		[Fact]
 		public void Recovery_RebuildsTheBoard_OutOfOrderTileResyncs()
 		{
 			using (Harness h = new Harness())
@@ -299,6 +324,27 @@ namespace Tests
 				// a tile out of order: the client asks again through the Switch scene (112)
 				h.Push(221, "{'roundCard':'" + u[1] + ",9,5'}");
 				Assert.True(h.Until(() => h.Sent(112).Count > 0));
+			}
+		}
+
+		[Fact]
+		public void RecoveryOnABoardWithTiles_ScoresAndFollowersOfTheRecords()
+		{
+			using (Harness h = new Harness())
+			{
+				int[] u = Start(h);
+				Place(h, 1, u[1], 0, -1, 0, 1, 1);          // Purple on the road
+				Place(h, 2, u[0], 20, 1, 0, 1, -1);
+				Place(h, 3, u[1], 0, 2, 0, 3, -1);          // the road closed: Purple +4
+				ScoringDone(h);
+				// the records hold those three and Blue's city above the start tile (+4, its follower back), then Purple's turn
+				h.Push(212, "{'userid':" + u[0] + ",'roundCard':'" + u[1] + ",4,20','data':'" + u[1] + ",0,-1,0,1,1;" + u[0] + ",20,1,0,1,-1;"
+					+ u[1] + ",0,2,0,3,-1;" + u[0] + ",4,0,1,2,0'}");
+				Assert.True(h.Until(() => Mgr.GetAllTileCount() == 5 && Mgr.GetBackTileList().Count > 0));
+				Assert.Equal(new[] { 4, 4 }, Data.playerList.Select(p => p.score).ToArray());
+				Assert.Equal("4", TextOf("Canvas/GameTop/ImageBg/Player/Player1/TextScore"));
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Purple));
+				Assert.Equal(7, Mgr.GetRemainFlagCount(FlagColor.Blue));
 			}
 		}
 
