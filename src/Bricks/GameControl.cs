@@ -2215,7 +2215,10 @@ namespace Bricks
 			{
 				for (int i = 0; i < meControl.actionBean.dish.transform.GetChild(0).childCount; i++)
 				{
-					if(meControl.actionBean.dish.transform.GetChild(0).GetChild(i).childCount == 0) continue;
+					if(meControl.actionBean.dish.transform.GetChild(0).GetChild(i).childCount == 0)
+					{
+						continue;
+					}
 					Transform brakeTrans = meControl.actionBean.dish.transform.GetChild(0).GetChild(i).GetChild(0);
 					if(brakeTrans.GetComponent<BrakeControl>().brakeBean.tiling == theColor)
 					{
@@ -2554,7 +2557,10 @@ namespace Bricks
 		//显示游戏结束界面
 		private void ShowGameOver()
 		{
-			if(gameResoultBean == null && (GameSettingControl.Instance().mode == GameMode.Online || GameSettingControl.Instance().mode == GameMode.History)) return;
+			if(gameResoultBean == null && (GameSettingControl.Instance().mode == GameMode.Online || GameSettingControl.Instance().mode == GameMode.History))
+			{
+				return;
+			}
 			panel_gameOver.SetActive(true);
 			string description = null;
 
