@@ -167,14 +167,7 @@ namespace Tests
 				// the game's record keeps the scores of the server's result
 				h.Server.Command("end " + h.Room);
 				h.Run("click Canvas/GameEnd/ButtonReturn");
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/HallBottom") != null));
-				h.Frames(3);
-				h.Run("click Canvas/Room/ImageTop/ButtonReturn");
-				Assert.True(h.Until(() => Active("Canvas/HallBottom")));
-				h.Run("click Canvas/HallBottom/ButtonPersonal");
-				h.Run("click Canvas/Personal/ButtonRecord");
-				Assert.True(h.Until(() => Harness.Find("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0") != null));
-				Assert.Equal("玩家1(胜) 12分  玩家0 7分", TextOf("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/TextPlayers"));
+				Assert.Equal("玩家1(胜) 12分  玩家0 7分", TextOf(h.OpenRecords() + "TextPlayers"));
 			}
 		}
 

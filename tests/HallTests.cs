@@ -321,12 +321,7 @@ namespace Tests
 
 				User.gameid = 1;
 				SceneManager.LoadScene("Hall");
-				Assert.True(h.Until(() => Find("Canvas/HallBottom") != null && SceneManager.GetActiveScene().name == "Hall"));
-				h.Frames(3);
-				Do(h, "click Canvas/HallBottom/ButtonPersonal");
-				Do(h, "click Canvas/Personal/ButtonRecord");
-				Assert.True(h.Until(() => Find("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0") != null));
-				Assert.Equal("爱丽丝(胜) 30分  卡罗 20分", TextOf("Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/TextPlayers"));
+				Assert.Equal("爱丽丝(胜) 30分  卡罗 20分", TextOf(h.OpenRecords() + "TextPlayers"));
 				Do(h, "click Canvas/RecordInfo/ImageBG/ButtonReturn");
 				Assert.True(Find("Canvas/Personal").activeSelf);
 				Do(h, "click Canvas/Personal/Top/ButtonReturn");
@@ -658,12 +653,7 @@ namespace Tests
 				PlayOneGame(h, uid, h.Server.AddUser("carol", "pw", "卡罗"), 6);
 				User.gameid = 6;
 				SceneManager.LoadScene("Hall");
-				Assert.True(h.Until(() => SceneManager.GetActiveScene().name == "Hall" && Find("Canvas/HallBottom") != null));
-				h.Frames(3);
-				Do(h, "click Canvas/HallBottom/ButtonPersonal");
-				Do(h, "click Canvas/Personal/ButtonRecord");
-				string rec = "Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/";
-				Assert.True(h.Until(() => Find(rec) != null));
+				string rec = h.OpenRecords();
 				int diamond = User.diamond;
 				Do(h, "click " + rec + "ButtonReplay");
 				Assert.True(h.Until(() => User.replayNetMsgList.Count > 0 && User.diamond == diamond - 1));

@@ -158,18 +158,24 @@ namespace Tests
 			return go != null && go.activeInHierarchy;
 		}
 
-		// Back in the hall after a game, as a user: leaves the room, then Personal -> records -> the newest record's replay.
-		public void ReplayLastRecord()
+		// In the hall, as a user: leaves the room, then Personal -> records. Gives the path of the newest record's cell.
+		public string OpenRecords()
 		{
 			Assert.True(Until(() => SceneManager.GetActiveScene().name == "Hall" && (Active("Canvas/HallBottom") || Active("Canvas/Room"))), "hall");
 			Frames(3);
 			if (Active("Canvas/Room"))
-				Run("click Canvas/Room/ImageTop/ButtonReturn");
-			Run("click Canvas/HallBottom/ButtonPersonal");
-			Run("click Canvas/Personal/ButtonRecord");
+				Assert.Equal("clicked", Run("click Canvas/Room/ImageTop/ButtonReturn"));
+			Assert.Equal("clicked", Run("click Canvas/HallBottom/ButtonPersonal"));
+			Assert.Equal("clicked", Run("click Canvas/Personal/ButtonRecord"));
 			string rec = "Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/";
 			Assert.True(Until(() => Find(rec) != null), "records");
-			Run("click " + rec + "ButtonReplay");
+			return rec;
+		}
+
+		// Back in the hall after a game: the newest record's replay.
+		public void ReplayLastRecord()
+		{
+			Assert.Equal("clicked", Run("click " + OpenRecords() + "ButtonReplay"));
 		}
 
 		public void Dispose()

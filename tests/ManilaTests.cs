@@ -812,13 +812,7 @@ namespace Tests
 				Assert.True(t.Until(() => Money(1) == "25"));
 				t.H.Server.EndGame(t.Room, t.P1);
 				t.H.Run("call Game MNL_MainGame.Btn_BackGame");
-				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Hall" && Harness.Find("Canvas/HallBottom") != null));
-				t.H.Frames(3);
-				t.H.Run("click Canvas/HallBottom/ButtonPersonal");
-				t.H.Run("click Canvas/Personal/ButtonRecord");
-				string rec = "Canvas/RecordInfo/ImageBG/ScrollRect/Viewport/Content/Record0/";
-				Assert.True(t.Until(() => Harness.Find(rec) != null));
-				t.H.Run("click " + rec + "ButtonReplay");
+				t.H.ReplayLastRecord();
 				Assert.True(t.Until(() => SceneManager.GetActiveScene().name == "Manila" && Game != null && Active("Canvas/Replay"), 20), "replay scene");
 				Assert.Equal(GameMode.History, MNL_MainGame.mode);
 				// the recorded messages are played again, paced by GetReplayMessageDelayTime; the viewer has no own panel
