@@ -63,6 +63,11 @@ namespace UnityEngine
 			s_PrefabAssets.Remove(path);
 		}
 		public static void Post(Action action) { if (action != null) s_Posted.Enqueue(action); }
+		/// <summary>The application goes to the background (true) or comes back (false): OnApplicationPause to every active component, as Unity sends it.</summary>
+		public static void ApplicationPause(bool pause)
+		{
+			foreach (var mb in Snapshot()) if (mb.m_Awoken && mb.isActiveAndEnabled) Messages.SendTo(mb, "OnApplicationPause", pause);
+		}
 
 		public static List<GameObject> SceneRoots() { return s_Objects.Where(g => g.m_Transform.m_Parent == null).ToList(); }
 
