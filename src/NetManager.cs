@@ -812,13 +812,7 @@ public class NetManager
                 return;
             }
 
-            //在本身就是游戏client的情况下不处理
-            if (notificationClient == client)
-            {
-                return;
-            }
-
-            //非游戏client的情况下重连
+            //未连接时重连，与游戏共用的client也在这里重连（CheckClient不处理它）
             Debug.Log("<color=#00ff00ff>[Net]>>> CheckNotificationClient/!client.isconnected <<<</color>");
             notificationClient.connect();
         }
@@ -897,6 +891,10 @@ public class NetManager
                 client.disConnect();
             }
         }
+        // On resume CheckNotificationClient and CheckClient reconnect these same clients, so their first-connect
+        // handlers go back on to set up the announcement and game handlers again once the link is up.
+        if (notificationClient != null) notificationClient.connectCallback += NotificationConnectCallback;
+        if (client != null) client.connectCallback += ClientConnectAgainCallback;
     }
     
     public bool IsNotificationClientConnected()

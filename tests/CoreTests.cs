@@ -451,7 +451,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void DroppedLinkRejoinsTheRoomAndRecoversTheGame()
+		public void DroppedLinkOrAPauseRejoinsTheRoomAndRecoversTheGame()
 		{
 			using (Harness h = new Harness())
 			{
@@ -463,6 +463,17 @@ namespace Tests
 				// rejoined: the game scene is loaded again and the room status asked (112 -> 113 roomstatus 1 -> 100 request)
 				Assert.True(h.Until(() => h.Server.RoomLog(roomid).Count(m => m.Contains("\"code\":112,")) > checks, 20));
 				Assert.True(h.Until(() => SceneIs("Stones") && NM.isInRecoverStatus && Sent(h, roomid, 100), 20));
+
+				// the app goes to the background and comes back: the link is up again, the room rejoined, the game recovered
+				// (the server's 113 reaches the client, which sends 100) and announcements arrive
+				h.Wait(0.5);
+				int requests = h.Server.RoomLog(roomid).Count(m => m.Contains("\"code\":100,") && m.Contains("\"fromserver\":false"));
+				EngineHost.ApplicationPause(true);
+				h.Wait(0.5);
+				EngineHost.ApplicationPause(false);
+				Assert.True(h.Until(() => SceneIs("Stones") && h.Server.RoomLog(roomid).Count(m => m.Contains("\"code\":100,") && m.Contains("\"fromserver\":false")) > requests, 20));
+				h.Server.Announce("Bob", "还在吗");
+				Assert.True(h.Until(() => NM.netLouder.louderRecords.Contains("[Bob]还在吗")));
 			}
 		}
 
