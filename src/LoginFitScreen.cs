@@ -47,7 +47,7 @@ public class LoginFitScreen
         transformLg4444.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
        
         Transform transformLg8888 = transformLg.Find("LoginPanel");
-        transformLg8888.GetComponent<RectTransform>().offsetMax = new Vector2(transform4444444.GetComponent<RectTransform>().offsetMax.x, -158);
+        transformLg8888.GetComponent<RectTransform>().offsetMax = new Vector2(transformLg8888.GetComponent<RectTransform>().offsetMax.x, -158);
         
     }
 
