@@ -8,10 +8,14 @@ public class AndroidTool: MonoBehaviour
 	//获取平台标识
 	public static String GetChannel()
 	{
-		AndroidJavaClass jcUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject joActivity = jcUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		String channel = joActivity.Call<String>("getAppMetaData", "BoardGame_channel");
-		return channel;
+		using(AndroidJavaClass jcUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		{
+			using(AndroidJavaObject joActivity = jcUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+			{
+				String channel = joActivity.Call<String>("getAppMetaData", "BoardGame_channel");
+				return channel;
+			}
+		}
 	}
 
     /*
