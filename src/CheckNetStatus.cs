@@ -66,11 +66,14 @@ public class CheckNetStatus : MonoBehaviour
             // count as a success.
             if (pingResServer.isDone && pingResServer.time > 0)
             {
+                // Only the first success calls back: a later ping still in flight (Check called again within 2 seconds)
+                // finds PingOK already set.
+                bool first = m_PingResServerState != PingState.PingOK;
                 m_PingResServerState = PingState.PingOK;
 
 
                 // Runs inside the ping coroutine, before the loop notices PingOK on its next pass.
-                if (_netConnectedCallback != null)
+                if (first && _netConnectedCallback != null)
                 {
                     _netConnectedCallback();
                 }
@@ -79,6 +82,7 @@ public class CheckNetStatus : MonoBehaviour
             {
                 m_PingResServerState = PingState.CanNotConnectServer;
             }
+            pingResServer.DestroyPing();
         }
     }
 }
