@@ -290,8 +290,8 @@ public class GameDetailsDlg : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clicking an active vote sends 0 to withdraw it. requestType is set even when the login
-    /// dialog opens instead.
+    /// Clicking an active vote sends 0 to withdraw it. requestType is set only when a request is
+    /// sent, not when the login dialog opens instead.
     /// </summary>
     public void Onclick_ButtonRecommend()
     {
@@ -312,9 +312,9 @@ public class GameDetailsDlg : MonoBehaviour {
             {
                 SendRecommendRequest(1);
             }
-        }
 
-        requestType = 1;
+            requestType = 1;
+        }
     }
 
     public void Onclick_ButtonNotRecommend()
@@ -334,9 +334,9 @@ public class GameDetailsDlg : MonoBehaviour {
             {
                 SendRecommendRequest(2);
             }
-        }
 
-        requestType = 2;
+            requestType = 2;
+        }
     }
 
     internal int requestType;
