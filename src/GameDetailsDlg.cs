@@ -426,6 +426,9 @@ public class GameDetailsDlg : MonoBehaviour {
                 break;
             default:                break;
         }
+        // OnEnable shows the counts from data again, e.g. on the way back from the rules
+        data.recommendNum = int.Parse(numRecommend.text);
+        data.unRecommendNum = int.Parse(numNotRecommend.text);
     }
 
     public void MinusCount(Text commend)

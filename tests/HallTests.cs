@@ -468,6 +468,8 @@ namespace Tests
 				Assert.False(Find(Details.TrimEnd('/')).activeSelf);
 				Do(h, "click " + web + "/ButtonReturn");
 				Assert.True(h.Until(() => Find(web) == null && Find(Details.TrimEnd('/')).activeSelf));
+				// shown again, the page keeps the vote's count
+				Assert.Equal("1", TextOf(Details + "DescribeView/ButtonRecommend/numRecommend"));
 				Do(h, "click " + Details + "DescribeView/ButtonVideo");
 				Assert.True(h.Until(() => Find(web) != null));
 				Assert.Equal("视 频 介 绍", Find(web).GetComponent<WebViewDlg_New>().Title);
