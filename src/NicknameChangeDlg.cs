@@ -76,12 +76,11 @@ public class NicknameChangeDlg : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Reads the input field again, so the saved name is whatever the field holds when the
-		/// reply arrives.
+		/// Takes the name the request sent, which the server accepted, not the field's text at
+		/// the reply's arrival.
 		/// </summary>
-		internal void ModifyNickName()
+		internal void ModifyNickName(string strNickname)
 		{
-				string strNickname = inputField.text;
 				NetManager.Instance().userData.nickname = strNickname;
 				var transPersonal = UIRootManager.Instance.transMainPanel.Find("UpPanel/Personal");
 				if (transPersonal)

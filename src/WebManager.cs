@@ -323,7 +323,7 @@ public class WebManager
                     NicknameChangeDlg nicknameChangeDlg = FindPopWindow<NicknameChangeDlg>("NicknameChange");
                     if (nicknameChangeDlg != null)
                     {
-                        nicknameChangeDlg.ModifyNickName();
+                        nicknameChangeDlg.ModifyNickName(Str(request, "nickname"));
                     }
                     else
                     {
