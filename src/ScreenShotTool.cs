@@ -4,6 +4,9 @@ using UnityEngine.UI;
 
 public class ScreenShotTool : MonoBehaviour
 {
+    // The capture the image shows: released when the next capture replaces it, and at destroy.
+    Texture2D shot;
+
     void Start()
     {
 
@@ -23,6 +26,11 @@ public class ScreenShotTool : MonoBehaviour
         // This takes a 200x200 region at (200,200), so the capture must be at least 400 pixels on
         // each side.
         image.sprite = Sprite.Create(texture, new Rect(200, 200, 200, 200), new Vector2(0.5f, 0.5f));
-        Destroy(texture);
+        Destroy(shot);
+        shot = texture;
+    }
+    void OnDestroy()
+    {
+        Destroy(shot);
     }
 }
