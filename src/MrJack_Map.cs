@@ -1223,7 +1223,7 @@ public class MrJack_Map : MonoBehaviour {
                 ChangeChessPic(item);
             }
         }
-        SendSuspectListString(ReturnSuspectListString(clearNameList), jackExposeFlag);
+        SendSuspectListString(ReturnSuspectListString(suspectList), jackExposeFlag);
     }
 
     /// <summary>

@@ -440,7 +440,7 @@ namespace Tests
 				Assert.True(g.Idle(20));
 				JsonData suspects = g.Sent("suspect_list").Single();
 				Assert.Equal(0, (int)suspects["jack_expose"]);
-				Assert.Equal(7, ((string)suspects["suspect_list"]).Split(',').Length);
+				Assert.Equal("11", (string)suspects["suspect_list"]);   // the one suspect that remains (Holmes), not the seven struck off
 				Transform list = Harness.Find(Map + "Left_bar/Suspect/SuspectList").transform;
 				Assert.Equal("Sherlock_Holmes", list.GetChild(0).name + (list.childCount == 1 ? "" : "+"));
 				Assert.True(Piece(ChessUnitKind.John_H_Watson)._isExclude);
