@@ -46,11 +46,13 @@ public class MrJack_UIEndGamePanel : MonoBehaviour
     public void ShowEndGamePanel(bool win_flag, string[] awards,EndMode endmode)
     {
         Debug.Log("ShowEndGamePanel");
-        // Listeners are added on every call. Calling this twice on the same instance makes one
-        // click fire the handler twice.
+        // Listeners are removed before they are added, so a second call on the same instance
+        // still fires each handler once per click.
         confirmButton = transform.Find("ConfirmButton").GetComponent<Button>();
+        confirmButton.onClick.RemoveListener(OnClick_Confirm);
         confirmButton.onClick.AddListener(OnClick_Confirm);
         _shareButton = transform.Find("ShareButton").GetComponent<Button>();
+        _shareButton.onClick.RemoveListener(OnClick_Share);
         _shareButton.onClick.AddListener(OnClick_Share);
         transform.localScale = Vector3.zero;
 

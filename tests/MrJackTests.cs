@@ -513,17 +513,26 @@ namespace Tests
 			{
 				g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
 				Assert.True(g.H.Until(() => Gdm._roleKind != RoleKind.Undefine));
-				g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
+				// the end message comes twice: the panel is shown twice
+				for (int i = 0; i < 2; i++)
+					g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
 				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose") + "(Clone)";
-				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
+				Assert.True(g.H.Until(() => Harness.Find(panel) != null && Harness.Find(panel).transform.parent.Cast<Transform>().Count(t => t.name.StartsWith("bg_game_")) == 2, 20));
 				Assert.Equal("+20", TextOf(panel + "/Award/TextExp/Text"));
 				Assert.Equal("-3", TextOf(panel + "/Award/TextStanding/Text"));
 				Assert.Equal(text ?? "", TextOf(panel + "/EndText(Clone)"));
 				string shown = Harness.Find(panel).transform.Cast<Transform>().Select(t => t.name).FirstOrDefault(n => n.Contains("img_jack"));
 				Assert.Equal(picture, shown == null ? null : shown.Split('/').Last().Replace("(Clone)", ""));
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
+				// one click leaves once
+				int halls = 0;
+				UnityEngine.Events.UnityAction<Scene, LoadSceneMode> loaded = (s, m) => { if (s.name == "Hall") halls++; };
+				SceneManager.sceneLoaded += loaded;
 				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/UIEndGamePanel/ConfirmButton"));
 				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				g.H.Frames(2);
+				SceneManager.sceneLoaded -= loaded;
+				Assert.Equal(1, halls);
 			}
 		}
 	
