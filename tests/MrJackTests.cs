@@ -160,6 +160,11 @@ namespace Tests
 				Assert.Null(Harness.Find(Cards + "ShowJackObj"));
 				Assert.Equal(1, Gdm.CurrentDay);
 				Assert.Equal(1, Gdm.CurrentRound);
+				// the choice comes again (day 1, round 1 already): it is passed over and the queue goes on
+				g.Push(g.Me, "'action':'jack_choose_card','jack_choose_card':16");
+				g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':14");
+				Assert.True(g.Idle());
+				Assert.Equal("John_Smith", Slot(0));
 			}
 		}
 	
