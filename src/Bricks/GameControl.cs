@@ -309,7 +309,7 @@ namespace Bricks
 							guideView.transform.GetChild(1).GetChild(1).gameObject.SetActive(true);
 							textPosition = MainCamera.WorldToScreenPoint(dishs[4].transform.position);
 							textPosition.y += 80;
-							guideView.transform.GetChild(1).GetChild(0).GetChild(0).transform.position = textPosition;
+							guideView.transform.GetChild(1).GetChild(1).GetChild(0).transform.position = textPosition;
 							textPosition = MainCamera.WorldToScreenPoint(meControl.playerBean.playerData.collectData.brakeObjects[1,2].transform.position);
 							guideView.transform.GetChild(1).GetChild(1).GetChild(1).transform.position = textPosition;
 							guideStep = 3;
