@@ -51,6 +51,7 @@ public class Duel_AnimAbandonEraCard
         rectTransform.offsetMax = new Vector2(-119, rectTransform.offsetMin.y);
         rectTransform.anchoredPosition3D = new Vector3(rectTransform.anchoredPosition3D.x, 0, 0);
         rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, 587);
+        rectTransform.localScale = new Vector3(1, 1, 1);
 
         // ---------------------------------------------------------
         yield return new WaitForSeconds(1f);
