@@ -27,7 +27,7 @@ public class Duel_AnimDestroyCard
     IEnumerator AnimStart(int cardNo, Vector3 fromPos)
     {
         GameObject cardRectObject = MonoBehaviour.Instantiate(Resources.Load<GameObject>("Prefabs/Duel/PrefabAbandonEraCard"));
-        cardRectObject.transform.SetParent(GameObject.Find("/Canvas").transform);
+        cardRectObject.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         cardRectObject.transform.position = fromPos;
         Transform eraCard = cardRectObject.transform.Find("EraCard");
         if (eraCard != null && eraCard.GetComponent<Image>() != null)

@@ -39,7 +39,7 @@ public class Duel_AnimaWonderCard
         {
             images[i] = new GameObject("AnimWonderCard");
             if (canvas != null)
-                images[i].transform.SetParent(canvas.transform);
+                images[i].transform.SetParent(canvas.transform, false);
             images[i].AddComponent<Image>().sprite = Duel_Game.Instance().GetSpriteManager().GetSpriteWonderCard(wonderNos[i]);
             images[i].transform.position = from[i];
             images[i].transform.DOMove(to[i], moveTime);
