@@ -41,10 +41,11 @@ public class CCS_GainScoreDlg : MonoBehaviour
         }
         CanvasGroup cg = transform.GetComponent<CanvasGroup>();
         cg.alpha = 0;
-        // Kills a running sequence without completing it, so a quick repeat restarts the slide
-        // instead of stacking tweens.
+        // Kills a running sequence without completing it and goes back to the origin, so a quick
+        // repeat restarts the slide instead of stacking tweens.
         if (seq != null) {
             seq.Kill(false);
+            OnComplete();
         }
         float stayTime = 1.3f;
 
