@@ -160,10 +160,9 @@ public class MrJack_UIControllerConst
 	public const string Liantong_phone_num = @"^[1]{1}(([3]{1}[0-2]{1})|([4]{1}[5]{1})|([5]{1}[56]{1})|([6]{1}[6]{1})|([7]{1}[6]{1})|([8]{1}[56]{1}))[0-9]{8}$";
 	public const string Dianxin_phone_num = @"^[1]{1}(([3]{1}[3]{1})|([5]{1}[3]{1})|([7]{1}[7]{1})|([8]{1}[019]{1}))[0-9]{8}$";
 	/// <summary>
-	/// Only anchored at the start, so any string beginning with 1 and ten digits matches, including
-	/// longer strings.
+	/// Anchored at both ends: a 1 and ten more digits, 11 in all.
 	/// </summary>
-	public const string Phone_num = @"^[1]{1}[0-9]{10}";
+	public const string Phone_num = @"^[1]{1}[0-9]{10}$";
 
 	/// <summary>
 	/// Key names for locally saved login and version settings; changing them loses previously
