@@ -160,6 +160,11 @@ namespace Tests
 				Assert.Null(Harness.Find(Cards + "ShowJackObj"));
 				Assert.Equal(1, Gdm.CurrentDay);
 				Assert.Equal(1, Gdm.CurrentRound);
+				// the choice comes again (day 1, round 1 already): it is passed over and the queue goes on
+				g.Push(g.Me, "'action':'jack_choose_card','jack_choose_card':16");
+				g.Push(g.Other, "'action':'player_choosed_card','player_choosed_card':14");
+				Assert.True(g.Idle());
+				Assert.Equal("John_Smith", Slot(0));
 			}
 		}
 	
@@ -440,7 +445,7 @@ namespace Tests
 				Assert.True(g.Idle(20));
 				JsonData suspects = g.Sent("suspect_list").Single();
 				Assert.Equal(0, (int)suspects["jack_expose"]);
-				Assert.Equal(7, ((string)suspects["suspect_list"]).Split(',').Length);
+				Assert.Equal("11", (string)suspects["suspect_list"]);   // the one suspect that remains (Holmes), not the seven struck off
 				Transform list = Harness.Find(Map + "Left_bar/Suspect/SuspectList").transform;
 				Assert.Equal("Sherlock_Holmes", list.GetChild(0).name + (list.childCount == 1 ? "" : "+"));
 				Assert.True(Piece(ChessUnitKind.John_H_Watson)._isExclude);
@@ -513,17 +518,26 @@ namespace Tests
 			{
 				g.Push(meJack ? g.Me : g.Other, "'action':'allocation_role','jack_cards':'" + All + "'");
 				Assert.True(g.H.Until(() => Gdm._roleKind != RoleKind.Undefine));
-				g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
+				// the end message comes twice: the panel is shown twice
+				for (int i = 0; i < 2; i++)
+					g.Push(g.Me, "'action':'game_end','winner':" + winner + ",'overtype':" + overtype + ",'exp_" + g.Me + "':20,'gold_" + g.Me + "':5,'stand_" + g.Me + "':-3");
 				string panel = Pmc + "PanelPopupWindow/UIEndGamePanel/bg_game_" + (win ? "win" : "lose") + "(Clone)";
-				Assert.True(g.H.Until(() => Harness.Find(panel) != null, 20));
+				Assert.True(g.H.Until(() => Harness.Find(panel) != null && Harness.Find(panel).transform.parent.Cast<Transform>().Count(t => t.name.StartsWith("bg_game_")) == 2, 20));
 				Assert.Equal("+20", TextOf(panel + "/Award/TextExp/Text"));
 				Assert.Equal("-3", TextOf(panel + "/Award/TextStanding/Text"));
 				Assert.Equal(text ?? "", TextOf(panel + "/EndText(Clone)"));
 				string shown = Harness.Find(panel).transform.Cast<Transform>().Select(t => t.name).FirstOrDefault(n => n.Contains("img_jack"));
 				Assert.Equal(picture, shown == null ? null : shown.Split('/').Last().Replace("(Clone)", ""));
 				Assert.False(Harness.Find(Pmc + "PanelPopupTip/ButtonSpeak").activeSelf);
+				// one click leaves once
+				int halls = 0;
+				UnityEngine.Events.UnityAction<Scene, LoadSceneMode> loaded = (s, m) => { if (s.name == "Hall") halls++; };
+				SceneManager.sceneLoaded += loaded;
 				Assert.Equal("clicked", g.H.Run("click " + Pmc + "PanelPopupWindow/UIEndGamePanel/ConfirmButton"));
 				Assert.True(g.H.Until(() => SceneManager.GetActiveScene().name == "Hall"));
+				g.H.Frames(2);
+				SceneManager.sceneLoaded -= loaded;
+				Assert.Equal(1, halls);
 			}
 		}
 	
