@@ -24,6 +24,7 @@ public class PanelPirateBoardAction : MonoBehaviour
             return;
 
         currentPosition = position;
+        selectedIndex = -1;
         list.Clear();
         list.AddRange(ships);
 

@@ -626,6 +626,22 @@ namespace Tests
 				Assert.True(t.Until(() => Game.ships[0].isShipPirateRobbery()));
 				Assert.Same(Game.ships[0], Game.ports[3].GetArrivedShip());
 				Assert.Equal("0", Price(0));
+				// the next round: the panel opens again with no ship picked, and Confirm boards none
+				t.Init();
+				t.Ships("5,5,3");
+				t.Put(0, 2, 5);
+				t.Roll(6, 2, 2);
+				t.Roll(2, 3, 1);
+				t.Push(24, "{'seatnum':0,'position':2,'timeout':30}");
+				Assert.True(t.Until(() => Active("Canvas/PanelPirateBoardAction")));
+				t.Click("Canvas/PanelPirateBoardAction/BtnConfirm");
+				Assert.True(Tip(t, "请选择登陆船只"));
+				t.H.Wait(0.5);
+				Assert.Single(t.Sent(25));
+				Assert.True(Active("Canvas/PanelPirateBoardAction"));
+				t.Click("Canvas/PanelPirateBoardAction/Goods0/Ship/Button");
+				t.Click("Canvas/PanelPirateBoardAction/BtnConfirm");
+				Assert.Equal(11, (int)t.Nth(25, 2)["toposition"]);
 			}
 		}
 
