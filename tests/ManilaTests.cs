@@ -313,6 +313,15 @@ namespace Tests
 				t.Push(12, "{'seatnum':2,'stockflag':-1,'isskip':true}");
 				t.H.Wait(0.5);
 				Assert.Equal("30", Money(2));
+				// the next round: the panel opens again with no share picked, and Confirm buys nothing
+				t.Init();
+				t.Push(11, "{'seatnum':0,'timeout':30,'stocks':[{'flag':0,'price':0,'num':3},{'flag':1,'price':10,'num':1},{'flag':2,'price':0,'num':3},{'flag':3,'price':0,'num':3}]}");
+				Assert.True(t.Until(() => Active("Canvas/PanelBuyStock")));
+				Assert.False(Active("Canvas/PanelBuyStock/Stock1/ImageSelected"));
+				t.Click("Canvas/PanelBuyStock/BtnConfirm");
+				t.H.Wait(0.5);
+				Assert.Single(t.Sent(12));
+				Assert.True(Active("Canvas/PanelBuyStock"));
 			}
 		}
 
