@@ -53,8 +53,8 @@ public class PanelPutPartnerToShip : MonoBehaviour {
             item.gameObject.SetActive(false);
         }
 
-        // Subscribes each time Show runs, so repeated opens add repeated Dismiss handlers.
-        PanelSkipPutPartner.eventSkipPutpartner += Dismiss;
+        // The skip closes this dialog; assignment replaces the handler set by the last open.
+        PanelSkipPutPartner.eventSkipPutpartner = Dismiss;
 
         imageShip.sprite = spriteShipIcon[ship.GetGoods().id];
         RedCostButton[] buttons = ship.GetGoods().GetRedCostButtons();
