@@ -72,6 +72,7 @@ public class PanelGameActionHint : MonoBehaviour {
 
     public void ResetAllDismiss()
     {
+        CancelInvoke("Dismiss");
         gameObjectHint.SetActive(false);
         gameObjectBidDirectorHint.SetActive(false);
     }
