@@ -313,6 +313,15 @@ namespace Tests
 				t.Push(12, "{'seatnum':2,'stockflag':-1,'isskip':true}");
 				t.H.Wait(0.5);
 				Assert.Equal("30", Money(2));
+				// the next round: the panel opens again with no share picked, and Confirm buys nothing
+				t.Init();
+				t.Push(11, "{'seatnum':0,'timeout':30,'stocks':[{'flag':0,'price':0,'num':3},{'flag':1,'price':10,'num':1},{'flag':2,'price':0,'num':3},{'flag':3,'price':0,'num':3}]}");
+				Assert.True(t.Until(() => Active("Canvas/PanelBuyStock")));
+				Assert.False(Active("Canvas/PanelBuyStock/Stock1/ImageSelected"));
+				t.Click("Canvas/PanelBuyStock/BtnConfirm");
+				t.H.Wait(0.5);
+				Assert.Single(t.Sent(12));
+				Assert.True(Active("Canvas/PanelBuyStock"));
 			}
 		}
 
@@ -626,6 +635,22 @@ namespace Tests
 				Assert.True(t.Until(() => Game.ships[0].isShipPirateRobbery()));
 				Assert.Same(Game.ships[0], Game.ports[3].GetArrivedShip());
 				Assert.Equal("0", Price(0));
+				// the next round: the panel opens again with no ship picked, and Confirm boards none
+				t.Init();
+				t.Ships("5,5,3");
+				t.Put(0, 2, 5);
+				t.Roll(6, 2, 2);
+				t.Roll(2, 3, 1);
+				t.Push(24, "{'seatnum':0,'position':2,'timeout':30}");
+				Assert.True(t.Until(() => Active("Canvas/PanelPirateBoardAction")));
+				t.Click("Canvas/PanelPirateBoardAction/BtnConfirm");
+				Assert.True(Tip(t, "请选择登陆船只"));
+				t.H.Wait(0.5);
+				Assert.Single(t.Sent(25));
+				Assert.True(Active("Canvas/PanelPirateBoardAction"));
+				t.Click("Canvas/PanelPirateBoardAction/Goods0/Ship/Button");
+				t.Click("Canvas/PanelPirateBoardAction/BtnConfirm");
+				Assert.Equal(11, (int)t.Nth(25, 2)["toposition"]);
 			}
 		}
 
