@@ -1,4 +1,3 @@
-using Ether;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using LitJson;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ether;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using LitJson;
