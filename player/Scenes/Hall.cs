@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace Player
 {
 	// Scene "Hall": one game's lobby. Canvas/Hall (room list), Canvas/HallBottom, Canvas/Room (members, ready, chat),
-	// Canvas/CreateRoom, Canvas/NotificationDlg. The hall helper adds its screens through AddHallScreens.
+	// Canvas/CreateRoom, Canvas/NotificationDlg. LoginHallScreens.cs adds the other screens through AddHallScreens.
 	public static partial class Scenes
 	{
 		static partial void AddHallScreens(GameObject canvas);

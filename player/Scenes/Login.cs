@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Player
 {
 	// Scene "Login": the platform's main menu (UIRoot with the main panel, the reused login dialog and the pop-up layer),
-	// the persistent GlobalListener and WebSendMessage objects. The hall helper adds its screens through AddLoginScreens.
+	// the persistent GlobalListener and WebSendMessage objects. LoginHallScreens.cs adds the other screens through AddLoginScreens.
 	public static partial class Scenes
 	{
 		static partial void AddLoginScreens(GameObject canvas);

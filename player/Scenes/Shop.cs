@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 namespace Player
 {
-	// Scene "Shop" (ShopDlg with the goods list and the diamond charge), and the prefabs of the hall helper's screens
-	// (LoginHallScreens.cs uses them). Buttons of a prefab are wired to its own components, so that a clone calls its own.
+	// Scene "Shop" (ShopDlg with the goods list and the diamond charge), and the prefabs of the screens in
+	// LoginHallScreens.cs. Buttons of a prefab are wired to its own components, so that a clone calls its own.
 	public static partial class Scenes
 	{
 		static partial void RegisterShop()
