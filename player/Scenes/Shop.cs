@@ -71,8 +71,8 @@ namespace Player
 				item.SetActive(false);
 			}
 			GameObject tip = CorePath(page, "ImageTip");
-			CoreButton(tip, "ButtonZhifubao", "支付宝", hall ? (UnityEngine.Events.UnityAction)charge.OnClick_HallZhifubao : charge.OnClick_Zhifubao);
-			CoreButton(tip, "ButtonWechat", "微信", hall ? (UnityEngine.Events.UnityAction)charge.OnClick_HallWechat : charge.OnClick_Wechat);
+			CoreButton(tip, "ButtonZhifubao", "支付宝", hall ? charge.OnClick_HallZhifubao : charge.OnClick_Zhifubao);
+			CoreButton(tip, "ButtonWechat", "微信", hall ? charge.OnClick_HallWechat : charge.OnClick_Wechat);
 			CoreButton(tip, "ButtonClose", "关闭", () => tip.SetActive(false));
 			tip.SetActive(false);
 		}

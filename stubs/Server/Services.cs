@@ -398,7 +398,7 @@ namespace StandIn.Server
 					case "GetGameSortedListService":
 					{
 						int sort = I(p, "sorttype");
-						Func<User, int> value = sort == 1 ? (Func<User, int>)(x => x.meili) : sort == 2 ? x => (int)Stat(x, gameid)["score"] : x => (int)Stat(x, gameid)["standings"];
+						Func<User, int> value = sort == 1 ? x => x.meili : sort == 2 ? x => (int)Stat(x, gameid)["score"] : x => (int)Stat(x, gameid)["standings"];
 						return Ok(new JsonArray(users.Values.OrderByDescending(value).ThenBy(x => x.userid).Take(50).Select(x => (JsonNode)new JsonObject {
 							["userid"] = x.userid, ["nickname"] = x.nickname, ["iconUrl"] = x.iconurl, ["value"] = value(x) }).ToArray()));
 					}

@@ -131,7 +131,6 @@ namespace SuperScrollView
 			foreach (LoopListViewItem2 item in mItemList)
 				Recycle(item);
 			mItemList.Clear();
-			Transform container = ContainerTrans;
 			for (int i = 0; i < mItemTotalCount; i++)
 			{
 				LoopListViewItem2 item = mOnGetItemByIndex(this, i);

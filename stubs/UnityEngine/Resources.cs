@@ -45,7 +45,7 @@ namespace UnityEngine
 			else if (t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture))
 			{
 				var tex = new Texture2D(100, 100) { name = name };
-				o = t == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) : tex;
+				o = t == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) : tex;
 			}
 			else if (t == typeof(AudioClip)) o = AudioClip.Create(name, 44100, 1, 44100, false);
 			else if (t == typeof(TextAsset)) o = new TextAsset("");
