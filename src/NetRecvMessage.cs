@@ -41,14 +41,14 @@ public class NetRecvMessage
 
         //非服务器发送且非聊天消息且当前游戏不是杰克先生的，都不处理，不用提示
         if (!msg.fromserver
-            && msg.code != 120
+            && msg.code != MsgCode.CHAT_IN_ROOM
             && NetManager.Instance().userData.gameid != (int)GameType.MrJack)
         {
             return;
         }
 
         //解散游戏
-        if (msg.code == 104)
+        if (msg.code == MsgCode.DESTROY)
         {
             // Codes 104 and 109 are checked before the body test because they carry no usable
             // body. Both return at once, so they never fall through to the game handlers.
@@ -56,7 +56,7 @@ public class NetRecvMessage
             return;
         }
         //取消游戏
-        else if (msg.code == 109)
+        else if (msg.code == MsgCode.CANCEL_GAME)
         {
             Recv_CancelGame();
             return;
@@ -71,7 +71,7 @@ public class NetRecvMessage
             JsonData jsonData = JsonMapper.ToObject(msg.body);
             switch (msg.code)
             {
-                case 100://断线重连
+                case MsgCode.DATA_SYNC://断线重连
                     {
                         Recv_DataSync(message, msg, jsonData);
                     }
@@ -79,47 +79,47 @@ public class NetRecvMessage
                     // not listed leaves the switch and continues down to the game-start check and
                     // the game handlers.
                     return;
-                case 101://刷新房间内玩家
+                case MsgCode.FLUSH_PLAYER://刷新房间内玩家
                     {
                         Recv_FlushRoomPlayers(jsonData);
                     }
                     return;
-                case 102:
+                case MsgCode.READY:
                     {
                         Recv_ReadyService(jsonData);
                     }
                     return;
-                case 103://踢人
+                case MsgCode.KICK://踢人
                     {
                         Recv_Kick(jsonData);
                     }
                     return;
-                case 106://是否听新人说话开关
+                case MsgCode.PUBLISH://是否听新人说话开关
                     {
                         Recv_Publish(jsonData);
                     }
                     return;
-                case 107://收到礼物
+                case MsgCode.SEND_GIFT://收到礼物
                     {
                         Recv_SendGift(jsonData);
                     }
                     return;
-                case 108://返回服务端提示信息
+                case MsgCode.SHOW_SERVERMSG://返回服务端提示信息
                     {
                         Recv_ShowServerMsg(jsonData);
                     }
                     return;
                 // "Already in room" is consumed without any action. Returning keeps it from being
                 // forwarded to the game handler.
-                case 110://返回已在房间
+                case MsgCode.ALREADY_IN_GAME://返回已在房间
 
                     return;
-                case 113://从棋盘返回系统时，服务端主动给的信息，服务端告诉用户此房间已解散或者END
+                case MsgCode.CHECK_ROOM_STATUS_SERVER://从棋盘返回系统时，服务端主动给的信息，服务端告诉用户此房间已解散或者END
                     {
                         Recv_CheckRoomStatus(jsonData);
                     }
                     return;
-                case 120:
+                case MsgCode.CHAT_IN_ROOM:
                     {
                         Recv_ChatInRoom(jsonData);
                     }
@@ -128,7 +128,7 @@ public class NetRecvMessage
          } // end of if (!string.IsNullOrEmpty(msg.body)
 
         //开始游戏
-        if (msg.code == 105)
+        if (msg.code == MsgCode.GAME_START)
         {
             // Voice publishing is stopped before any scene switch, because the "Canvas" object
             // holding the VoiceController belongs to the current scene.
