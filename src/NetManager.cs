@@ -498,14 +498,14 @@ public class NetManager
 
     private void HandleRoomJoinGameProcedure()
     {
-        // Robot rooms for game id 5 and AI duels for game id 6 only send a ready request and skip
+        // MrJack robot rooms and AI duels only send a ready request and skip
         // the hall and scene handling below.
-        if(Instance().userData.gameid == 5 && MrJack_GameDefaultManager.Instance.isRobotRoom) {
+        if(Instance().userData.gameid == (int)GameType.MrJack && MrJack_GameDefaultManager.Instance.isRobotRoom) {
             WebSendMessage.Instance().SendReadyService(Instance().userData.curRoomData.roomid);
             return;
         }
 
-        if(Instance().userData.gameid == 6 && Duel_Game.runMode == Duel_RunMode.AI) {
+        if(Instance().userData.gameid == (int)GameType.Duel && Duel_Game.runMode == Duel_RunMode.AI) {
             WebSendMessage.Instance().SendReadyService(Instance().userData.curRoomData.roomid);
             return;
         }
