@@ -64,7 +64,7 @@ public class WebSendMessage : MonoBehaviour {
 				return;
 			}
 			var loadFab =  Resources.Load<GameObject> ("Prefabs/UI/CheckUserSuspend");
-			GameObject window = GameObject.Instantiate (loadFab) as GameObject;
+			GameObject window = GameObject.Instantiate (loadFab);
 			window.name = "CheckUserSuspend";
 			window.transform.SetParent (traCanvas, false);
 		}
@@ -433,7 +433,7 @@ public class WebSendMessage : MonoBehaviour {
 	{
 		if (NetManager.Instance ().userData.userid > 0) {
 			JsonData jsonData = new JsonData ();
-			jsonData ["actived"] = bPause ? (int)1 : (int)0;
+			jsonData ["actived"] = bPause ? 1 : 0;
 			string strData = GenBaseRequestData (jsonData);
 			StartCoroutine (WebManager.Instance ().SendWebRequest (strData, "ChangeActiveService"));
 		}
