@@ -12,8 +12,7 @@ public class AndroidTool: MonoBehaviour
 		{
 			using(AndroidJavaObject joActivity = jcUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-				String channel = joActivity.Call<String>("getAppMetaData", "BoardGame_channel");
-				return channel;
+				return joActivity.Call<String>("getAppMetaData", "BoardGame_channel");
 			}
 		}
 	}

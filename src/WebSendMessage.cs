@@ -80,8 +80,7 @@ public class WebSendMessage : MonoBehaviour {
 		jsonData["gameid"] = NetManager.Instance().userData.gameid;
 		jsonData["udid"] = SystemInfo.deviceUniqueIdentifier;
 		jsonData["channel"] = CommonFunc.GetChannel ();
-		string strJsonData = LitJson.JsonMapper.ToJson(jsonData);
-		return strJsonData;
+		return LitJson.JsonMapper.ToJson(jsonData);
 	}
 
 	public void SendLoginService(string userAccount, string userPassword, int logintype, int sex)
