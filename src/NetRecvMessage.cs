@@ -280,13 +280,13 @@ public class NetRecvMessage
                     manila = new NetRecvMsgManila();
                 }
 
-                GameObject mane = GameObject.Find("Game");
-                if (mane != null)
+                GameObject manilaGo = GameObject.Find("Game");
+                if (manilaGo != null)
                 {
-                    Manila.MNL_MainGame mneMNLMainGame = mane.GetComponent<Manila.MNL_MainGame>();
-                    if (mneMNLMainGame != null)
+                    Manila.MNL_MainGame mainGame = manilaGo.GetComponent<Manila.MNL_MainGame>();
+                    if (mainGame != null)
                     {
-                        manila.setNetRecvMessageCallback(mneMNLMainGame);
+                        manila.setNetRecvMessageCallback(mainGame);
                     }
                 }
 
@@ -315,13 +315,13 @@ public class NetRecvMessage
                     duel = new NetRecvMsgDuel();
                 }
 
-                GameObject bne = GameObject.Find("Game");
-                if (bne != null)
+                GameObject duelGo = GameObject.Find("Game");
+                if (duelGo != null)
                 {
-                    Duel_Game ddlg = bne.GetComponent<Duel_Game>();
-                    if (ddlg != null)
+                    Duel_Game duelGame = duelGo.GetComponent<Duel_Game>();
+                    if (duelGame != null)
                     {
-                        duel.setNetRecvMessageCallback(ddlg);
+                        duel.setNetRecvMessageCallback(duelGame);
                     }
                 }
                 break;
@@ -1019,10 +1019,10 @@ public class NetRecvMessage
     {
         if (receiveGiftData == null) { return; }
 
-        GameObject ore = GameObject.Find("Canvas/Root");
-        if (ore != null)
+        GameObject rootGo = GameObject.Find("Canvas/Root");
+        if (rootGo != null)
         {
-            Stones.StonesGame rootDlg = ore.GetComponent<Stones.StonesGame>();
+            Stones.StonesGame rootDlg = rootGo.GetComponent<Stones.StonesGame>();
             if (rootDlg != null)
             {
                 if (receiveGiftData.userid == NetManager.Instance().userData.userid)
@@ -1071,11 +1071,11 @@ public class NetRecvMessage
         }
         else
         {
-            GameObject mneGameObject = GameObject.Find("Game");
+            GameObject duelGo = GameObject.Find("Game");
 
-            if (mneGameObject != null)
+            if (duelGo != null)
             {
-                Duel_Game duelGame = mneGameObject.GetComponent<Duel_Game>();
+                Duel_Game duelGame = duelGo.GetComponent<Duel_Game>();
                 if (duelGame != null)
                 {
                     duelGame.PlayDuelGiftAnim(receiveGiftData);
@@ -1088,10 +1088,10 @@ public class NetRecvMessage
     {
         if (receiveGiftData == null) { return; }
 
-        GameObject brd = GameObject.Find("Root");
-        if (brd != null)
+        GameObject rootGo = GameObject.Find("Root");
+        if (rootGo != null)
         {
-            Bricks.GameControl brdGameControl = brd.GetComponent<Bricks.GameControl>();
+            Bricks.GameControl brdGameControl = rootGo.GetComponent<Bricks.GameControl>();
             if (brdGameControl != null)
             {
                 if (receiveGiftData.userid == NetManager.Instance().userData.userid)
