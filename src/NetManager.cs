@@ -532,8 +532,7 @@ public class NetManager
     {
         // The scene name is the GameType enum name of the game id, so each game scene must be
         // named after its enum member.
-        string nextSceneName = ((GameType)Instance().userData.gameid).ToString();
-        SwitchScene.nextSceneName = nextSceneName;
+        SwitchScene.nextSceneName = ((GameType)Instance().userData.gameid).ToString();
         // Scene loading goes through the Switch scene, which resets received-message state before
         // the game scene loads and asks the room status once it has loaded.
         SwitchScene.beforeLoadAction = Instance().netRecvMsg.ResetBeforeLoadGameScene;
@@ -680,8 +679,7 @@ public class NetManager
 
     public void RecoverWatchGame()
     {
-        string nextSceneName = ((GameType)Instance().userData.gameid).ToString();
-        SwitchScene.nextSceneName = nextSceneName;
+        SwitchScene.nextSceneName = ((GameType)Instance().userData.gameid).ToString();
         SwitchScene.beforeLoadAction = Instance().netRecvMsg.ResetBeforeLoadGameScene;
         SwitchScene.completeAction = Instance().netSendMsg.Send_CheckRoomStatus;
         SceneManager.LoadScene("Switch");
