@@ -498,14 +498,14 @@ public class NetManager
 
     private void HandleRoomJoinGameProcedure()
     {
-        // Robot rooms for game id 5 and AI duels for game id 6 only send a ready request and skip
+        // MrJack robot rooms and AI duels only send a ready request and skip
         // the hall and scene handling below.
-        if(Instance().userData.gameid == 5 && MrJack_GameDefaultManager.Instance.isRobotRoom) {
+        if(Instance().userData.gameid == (int)GameType.MrJack && MrJack_GameDefaultManager.Instance.isRobotRoom) {
             WebSendMessage.Instance().SendReadyService(Instance().userData.curRoomData.roomid);
             return;
         }
 
-        if(Instance().userData.gameid == 6 && Duel_Game.runMode == Duel_RunMode.AI) {
+        if(Instance().userData.gameid == (int)GameType.Duel && Duel_Game.runMode == Duel_RunMode.AI) {
             WebSendMessage.Instance().SendReadyService(Instance().userData.curRoomData.roomid);
             return;
         }
@@ -532,8 +532,7 @@ public class NetManager
     {
         // The scene name is the GameType enum name of the game id, so each game scene must be
         // named after its enum member.
-        string nextSceneName = ((GameType)Instance().userData.gameid).ToString();
-        SwitchScene.nextSceneName = nextSceneName;
+        SwitchScene.nextSceneName = ((GameType)Instance().userData.gameid).ToString();
         // Scene loading goes through the Switch scene, which resets received-message state before
         // the game scene loads and asks the room status once it has loaded.
         SwitchScene.beforeLoadAction = Instance().netRecvMsg.ResetBeforeLoadGameScene;
@@ -680,8 +679,7 @@ public class NetManager
 
     public void RecoverWatchGame()
     {
-        string nextSceneName = ((GameType)Instance().userData.gameid).ToString();
-        SwitchScene.nextSceneName = nextSceneName;
+        SwitchScene.nextSceneName = ((GameType)Instance().userData.gameid).ToString();
         SwitchScene.beforeLoadAction = Instance().netRecvMsg.ResetBeforeLoadGameScene;
         SwitchScene.completeAction = Instance().netSendMsg.Send_CheckRoomStatus;
         SceneManager.LoadScene("Switch");
