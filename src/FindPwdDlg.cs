@@ -72,7 +72,7 @@ public class FindPwdDlg : VerificationCodeDlg
     /// <summary>
     /// Only the two password fields are cleared; the number and code stay filled in.
     /// </summary>
-    public override void TODOOnDisable()
+    public override void ClearOwnFields()
     {
         ClearPwd();
     }

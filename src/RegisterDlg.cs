@@ -65,7 +65,7 @@ public class RegisterDlg : VerificationCodeDlg
         WebSendMessage.Instance().SendRegisterService(phoneNumber.text, pwd, nickname, 1, 0);
     }
 
-    public override void TODOOnDisable()
+    public override void ClearOwnFields()
     {
         ClearPwd();
     }

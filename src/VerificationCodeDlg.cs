@@ -23,7 +23,10 @@ public abstract class VerificationCodeDlg : MonoBehaviour
     /// 验证码是否验证通过
     /// </summary>
     protected bool bPassTheCode = false;
-    public abstract void TODOOnDisable();
+    /// <summary>
+    /// Called at the end of OnDisable, so each dialog clears its own fields.
+    /// </summary>
+    public abstract void ClearOwnFields();
     private int _waitTime;
     /// <summary>
     /// Setting WaitTime also redraws the countdown label, so 60 shows as "60s"; every decrement
@@ -198,7 +201,7 @@ public abstract class VerificationCodeDlg : MonoBehaviour
         phoneNumber.text = string.Empty;
         bRecvedVerificationCode = false;
         bPassTheCode = false;
-        TODOOnDisable();
+        ClearOwnFields();
     }
 
     /// <summary>
