@@ -9,45 +9,45 @@ public class LoginFitScreen
     public static void FitiPhoneX(Transform transform)
     {
         //上面严布局
-        Transform tempTransfrom = transform.Find("UIRoot/MainPanel/UpPanel");
-        tempTransfrom.GetComponent<RectTransform>().offsetMin = new Vector2(0,138);
+        Transform upPanel = transform.Find("UIRoot/MainPanel/UpPanel");
+        upPanel.GetComponent<RectTransform>().offsetMin = new Vector2(0,138);
         //下面栏布局
-        Transform tempTransfrom1= transform.Find("UIRoot/MainPanel/BottomPanel");
-        tempTransfrom1.GetComponent<RectTransform>().sizeDelta=new Vector2(0,138);
+        Transform bottomPanel= transform.Find("UIRoot/MainPanel/BottomPanel");
+        bottomPanel.GetComponent<RectTransform>().sizeDelta=new Vector2(0,138);
 
 
-        Transform tempUptransfrom= transform.Find("UIRoot/MainPanel/UpPanel/Encyclopedia");
-        Transform transform4444= tempUptransfrom.Find("NavigationBar");
-        transform4444.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
-        Transform transform7777 = tempUptransfrom.Find("SearchImage");
-        transform7777.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 390);
-        Transform transform8888 = tempUptransfrom.Find("ScrollRect");
-        transform8888.GetComponent<RectTransform>().offsetMax = new Vector2(transform8888.GetComponent<RectTransform>().offsetMax.x, -538);
-        transform8888.GetComponent<RectTransform>().offsetMin = new Vector2(transform8888.GetComponent<RectTransform>().offsetMin.x, -219);
+        Transform encyclopedia= transform.Find("UIRoot/MainPanel/UpPanel/Encyclopedia");
+        Transform encyclopediaNavigationBar= encyclopedia.Find("NavigationBar");
+        encyclopediaNavigationBar.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
+        Transform encyclopediaSearchImage = encyclopedia.Find("SearchImage");
+        encyclopediaSearchImage.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 390);
+        Transform encyclopediaScrollRect = encyclopedia.Find("ScrollRect");
+        encyclopediaScrollRect.GetComponent<RectTransform>().offsetMax = new Vector2(encyclopediaScrollRect.GetComponent<RectTransform>().offsetMax.x, -538);
+        encyclopediaScrollRect.GetComponent<RectTransform>().offsetMin = new Vector2(encyclopediaScrollRect.GetComponent<RectTransform>().offsetMin.x, -219);
 
-        Transform transform222= transform.Find("UIRoot/MainPanel/UpPanel/Info");
-        Transform transform333 = transform222.Find("NavigationBar");
-        transform333.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
-        Transform transform4444444 = transform222.Find("ScrollRect");
-        transform4444444.GetComponent<RectTransform>().offsetMax = new Vector2(transform4444444.GetComponent<RectTransform>().offsetMax.x, -158);
-        transform4444444.GetComponent<RectTransform>().offsetMin = new Vector2(transform4444444.GetComponent<RectTransform>().offsetMin.x, -20);
+        Transform info= transform.Find("UIRoot/MainPanel/UpPanel/Info");
+        Transform infoNavigationBar = info.Find("NavigationBar");
+        infoNavigationBar.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
+        Transform infoScrollRect = info.Find("ScrollRect");
+        infoScrollRect.GetComponent<RectTransform>().offsetMax = new Vector2(infoScrollRect.GetComponent<RectTransform>().offsetMax.x, -158);
+        infoScrollRect.GetComponent<RectTransform>().offsetMin = new Vector2(infoScrollRect.GetComponent<RectTransform>().offsetMin.x, -20);
         //天下会页面适配小刘海
-        Transform transformF = transform.Find("UIRoot/MainPanel/UpPanel/Fight");
-        Transform transformF333 = transformF.Find("NavigationBar");
-        transformF333.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
-        Transform transformF7777 = transformF.Find("SearchImage");
-        transformF7777.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 390);
-        Transform transformF8888 = transformF.Find("ScrollRect");
-        transformF8888.GetComponent<RectTransform>().offsetMax = new Vector2(transformF8888.GetComponent<RectTransform>().offsetMax.x, -452);
-        transformF8888.GetComponent<RectTransform>().offsetMin = new Vector2(transformF8888.GetComponent<RectTransform>().offsetMin.x, -189);
+        Transform fight = transform.Find("UIRoot/MainPanel/UpPanel/Fight");
+        Transform fightNavigationBar = fight.Find("NavigationBar");
+        fightNavigationBar.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
+        Transform fightSearchImage = fight.Find("SearchImage");
+        fightSearchImage.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 390);
+        Transform fightScrollRect = fight.Find("ScrollRect");
+        fightScrollRect.GetComponent<RectTransform>().offsetMax = new Vector2(fightScrollRect.GetComponent<RectTransform>().offsetMax.x, -452);
+        fightScrollRect.GetComponent<RectTransform>().offsetMin = new Vector2(fightScrollRect.GetComponent<RectTransform>().offsetMin.x, -189);
 
         //登录页面适配小刘海
-        Transform transformLg = transform.Find("UIRoot/ReUseUI/Login");
-        Transform transformLg4444 = transformLg.Find("NavigationBar");
-        transformLg4444.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
+        Transform login = transform.Find("UIRoot/ReUseUI/Login");
+        Transform loginNavigationBar = login.Find("NavigationBar");
+        loginNavigationBar.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 158);
        
-        Transform transformLg8888 = transformLg.Find("LoginPanel");
-        transformLg8888.GetComponent<RectTransform>().offsetMax = new Vector2(transformLg8888.GetComponent<RectTransform>().offsetMax.x, -158);
+        Transform loginPanel = login.Find("LoginPanel");
+        loginPanel.GetComponent<RectTransform>().offsetMax = new Vector2(loginPanel.GetComponent<RectTransform>().offsetMax.x, -158);
         
     }
 
