@@ -129,28 +129,28 @@ public class GameDetailsDlg : MonoBehaviour {
         if (starYellowRoot)
         {
             // The grade is on a 10-point scale and each star is 2 points. Stars are matched by
-            // their number names: every star above floor(grade/2) is hidden. Star number tmp then
+            // their number names: every star above floor(grade/2) is hidden. Star number fullStars then
             // goes by the remainder: under 0.5 hidden, 0.5 to 1.5 shown as a half star, above that
-            // shown full. For a grade of 7.2, tmp is 3, the remainder 1.2, so star 3 shows as a
-            // half star. At a grade of 10, tmp is 5 and no remainder star is touched.
+            // shown full. For a grade of 7.2, fullStars is 3, the remainder 1.2, so star 3 shows as a
+            // half star. At a grade of 10, fullStars is 5 and no remainder star is touched.
             float half = (float)data.gameGrade / 2.0f;
             if (Mathf.Approximately(-1f, (float)data.gameGrade)) half = 0;
 
-            int tmp = Mathf.FloorToInt(half);
+            int fullStars = Mathf.FloorToInt(half);
 
             foreach (Transform child in starYellowRoot)
             {
                 int index = int.Parse(child.gameObject.name);
-                if (index > tmp)
+                if (index > fullStars)
                 {
                     child.gameObject.SetActive(false);
                 }
             }
 
-            float decimalNum = (float)data.gameGrade - tmp * 2;
-            if ( tmp < 5)
+            float decimalNum = (float)data.gameGrade - fullStars * 2;
+            if ( fullStars < 5)
             {
-                Transform active = starYellowRoot.GetChild(tmp);
+                Transform active = starYellowRoot.GetChild(fullStars);
                 if (decimalNum < 0.5)
                 {
                     active.gameObject.SetActive(false);
