@@ -255,7 +255,7 @@ public class UIRootManager : MonoBehaviour
         // The guide flag is written and saved before loading, so the tutorial runs only the first
         // time even if the scene load is cut short. Game ids 3, 4 and 6 select the Stones, Bricks
         // and Duel guides.
-        if (NetManager.Instance().userData.gameid == 3 && PlayerPrefs.GetInt("StonesGuide", 0) == 0)
+        if (NetManager.Instance().userData.gameid == (int)GameType.Stones && PlayerPrefs.GetInt("StonesGuide", 0) == 0)
         {
             PlayerPrefs.SetInt("StonesGuide", 1);
             PlayerPrefs.Save();
@@ -264,7 +264,7 @@ public class UIRootManager : MonoBehaviour
             Stones.GameRuleSetting.instance().mode = GameMode.Guide;
             UnityEngine.SceneManagement.SceneManager.LoadScene("Switch");
         }
-        else if (NetManager.Instance().userData.gameid == 4 && PlayerPrefs.GetInt("BricksGuide", 0) == 0)
+        else if (NetManager.Instance().userData.gameid == (int)GameType.Bricks && PlayerPrefs.GetInt("BricksGuide", 0) == 0)
         {
             PlayerPrefs.SetInt("BricksGuide", 1);
             PlayerPrefs.Save();
@@ -272,7 +272,7 @@ public class UIRootManager : MonoBehaviour
             Bricks.GameSettingControl.Instance().mode = GameMode.Guide;
             UnityEngine.SceneManagement.SceneManager.LoadScene("Switch");
         }
-        else if (NetManager.Instance().userData.gameid == 6 && PlayerPrefs.GetInt("DuelGuide", 0) == 0)
+        else if (NetManager.Instance().userData.gameid == (int)GameType.Duel && PlayerPrefs.GetInt("DuelGuide", 0) == 0)
         {
             PlayerPrefs.SetInt("DuelGuide", 1);
             PlayerPrefs.Save();
