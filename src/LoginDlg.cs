@@ -397,7 +397,7 @@ public class LoginDlg : MonoBehaviour
 
 			MainPanelDlg mp = UIRootManager.Instance.transMainPanel.GetComponent<MainPanelDlg> ();
 			mp.ShowUpPanelChild(MainPanelDlg.shown);
-			mp.ShowBottomBtnByIndex (2);
+			mp.ShowBottomBtnByIndex ((int)MainPage.Fight);
 			break;
 		}
 		case "NotificationDlg":

@@ -123,13 +123,13 @@ public class MainPanelDlg : MonoBehaviour
             }
 
         }
-        if (index == 4 && NetManager.Instance().userData.userid == -1)
+        if (index == (int)MainPage.Personal && NetManager.Instance().userData.userid == -1)
         {
 
             SendRequest((MainPage)index);
             return;
         }
-            if (index == 3)
+            if (index == (int)MainPage.Gang)
             {
                 GangClick();
                 return;
