@@ -269,10 +269,10 @@ public class ReplayDlg : MonoBehaviour
                 int nCode = GetCode();
                 switch (nCode)
                 {
-                    case 221:
+                    case MsgCode_CCS.GAME_ROUND_CRAD:
                         interval = 3f;
                         break;
-                    case 220:
+                    case MsgCode_CCS.GAME_ROUND_END:
                         interval = 2.5f;
                         //如果旗子是从手中飞出的，那么需要额外延迟一段时间
                         GameObject obj = GameObject.Find("/TileRoot");
@@ -287,7 +287,7 @@ public class ReplayDlg : MonoBehaviour
                             }
                         }
                         break;
-                    case 214:
+                    case MsgCode_CCS.SHOW_SCORE:
                         interval = 1.5f;
                         break;
                     default:
