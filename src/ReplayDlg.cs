@@ -254,8 +254,7 @@ public class ReplayDlg : MonoBehaviour
         if (n > 8)
         {
             string strCode = list[index].Substring(8, n - 8);
-            int nCode = int.Parse(strCode);
-            return nCode;
+            return int.Parse(strCode);
         }
         return 0;
     }
