@@ -63,8 +63,7 @@ public class NotificationDlg : MonoBehaviour
 	{
 		// CutRecords runs before the copy, so the list shows the trimmed record set.
 		NetManager.Instance().netLouder.CutRecords();
-		var itemTemp = NetManager.Instance().netLouder.louderRecords.ToArray();
-		ShowGameList(itemTemp);
+		ShowNotificationList(NetManager.Instance().netLouder.louderRecords.ToArray());
 
 	}
 
@@ -102,7 +101,7 @@ public class NotificationDlg : MonoBehaviour
 		WebSendMessage.Instance().SendLouderService(inputField.text);
 	}
 
-	public void ShowGameList(string[] notificationItem)
+	public void ShowNotificationList(string[] notificationItem)
 	{
 		m_list = notificationItem;
 
