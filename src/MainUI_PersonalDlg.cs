@@ -249,8 +249,7 @@ public class MainUI_PersonalDlg : ChangeAvatar
 		}
 
 		LoopListViewItem2 item = null;
-		int prefabId = index;
-		UserGameData dataSource = m_list[prefabId];
+		UserGameData dataSource = m_list[index];
 		if (dataSource == null)
 		{
 			return null;

@@ -140,9 +140,7 @@ public class NotificationDlg : MonoBehaviour
 		}
 
 		LoopListViewItem2 item = null;
-		int prefabId = index;
-
-		string strItemData = m_list[prefabId];
+		string strItemData = m_list[index];
 		if (strItemData == null)
 		{
 			return null;
