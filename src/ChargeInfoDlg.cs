@@ -139,7 +139,7 @@ public class ChargeInfoDlg : MonoBehaviour {
 			Destroy (oldTra.gameObject);
 		}
 
-		GameObject windowTip = GameObject.Instantiate (LoginImageTipPrefab) as GameObject;
+		GameObject windowTip = GameObject.Instantiate (LoginImageTipPrefab);
 		windowTip.name = "ImageTip";
 		Button zhifubao = windowTip.transform.Find ("ButtonZhifubao").GetComponent<Button> ();
 		Button wechat = windowTip.transform.Find ("ButtonWechat").GetComponent<Button> ();
