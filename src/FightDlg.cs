@@ -6,8 +6,8 @@ public class FightDlg : EncyclopediaDlg
 {
     void OnEnable()
     {
-        // The intro sound plays only once both the English and Chinese voice clips report ready;
-        // if either is still loading, nothing plays on this enable.
+        // The louder plays only when both main-panel louder bars (Encyclopedia and Fight) are free;
+        // if either is still scrolling, nothing plays on this enable.
         if (NetManager.Instance().netLouder.EnLouderReady && NetManager.Instance().netLouder.FiLouderReady)
         {
             NetManager.Instance().netLouder.PlayLouder();
