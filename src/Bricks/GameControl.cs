@@ -1327,12 +1327,12 @@ namespace Bricks
 				return;
 			}
 			//在游戏还没准备好的时候，只接受准备数据、游戏结束数据、游戏套接数据
-			if(!isReady && receiveMessageBean.code != 201 && receiveMessageBean.code != 208 && receiveMessageBean.code != 100)
+			if(!isReady && receiveMessageBean.code != 201 && receiveMessageBean.code != 208 && receiveMessageBean.code != MsgCode.DATA_SYNC)
 			{
 				return;
 			}
 			//套接数据不再是自己的，则不处理如果是自己的数据直接播放
-			if(receiveMessageBean.code == 100)
+			if(receiveMessageBean.code == MsgCode.DATA_SYNC)
 			{
 				// A full-state sync (100) is per user. Syncs addressed to another player are
 				// dropped, so they cannot overwrite this client's board.
@@ -1345,7 +1345,7 @@ namespace Bricks
             }
 			// A sync or game-over supersedes everything queued, so held messages are discarded
 			// before this one is held.
-			if(receiveMessageBean.code == 100 || receiveMessageBean.code == 208)
+			if(receiveMessageBean.code == MsgCode.DATA_SYNC || receiveMessageBean.code == 208)
 			{
 				ResetMessagesHolder();
 			}
@@ -1494,7 +1494,7 @@ namespace Bricks
 					ShowGameOver();
 					break;
 
-				case 100:
+				case MsgCode.DATA_SYNC:
 					//接受到游戏套接数据
 					//适配来自服务器的游戏套接数据
 					SynDataBean synDataBean = JsonMapper.ToObject<SynDataBean>(receiveMessageBean.body);
