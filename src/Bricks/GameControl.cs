@@ -3058,25 +3058,25 @@ namespace Bricks
 					}
 
 					//获取该条线的游戏方块
-					GameObject playingGamePrefabB = null;
-					BrakeBean playingGamePrefabBB = null;
+					GameObject wallBrake = null;
+					BrakeBean wallBrakeBean = null;
 					for (int i = 0; i <theLine+1; i++)
 					{
 						// Every slot of a full line is cleared here. The tile at the last slot (i
-						// == theLine) is the one kept for the wall, so playingGamePrefabB and
-						// playingGamePrefabBB still refer to it after the loop.
-						playingGamePrefabB = playerBean.playerData.roundData.lineBrakes[index + i];
+						// == theLine) is the one kept for the wall, so wallBrake and
+						// wallBrakeBean still refer to it after the loop.
+						wallBrake = playerBean.playerData.roundData.lineBrakes[index + i];
 						playerBean.playerData.roundData.lineBrakes[index + i] = null;
-						playingGamePrefabBB = playingGamePrefabB.GetComponent<BrakeControl>().brakeBean;
+						wallBrakeBean = wallBrake.GetComponent<BrakeControl>().brakeBean;
 
 						//除了底部方块其他方块去废弃
 						if(i != theLine)
 						{
 							if(GameSettingControl.Instance().mode == GameMode.Single)
 							{
-								brakesData.Add(playingGamePrefabBB);	
+								brakesData.Add(wallBrakeBean);	
 							}
-							Destroy(playingGamePrefabB);
+							Destroy(wallBrake);
 						}
 					}
 					//清除玩家该行的数据（玩家主动摧毁的除外）
@@ -3084,7 +3084,7 @@ namespace Bricks
 					playerBean.playerData.roundData.linesNum[theLine].tiling = -1;
 
 					//确定游戏方块放置到墙上的具体位置
-					int wallColumn = playingGamePrefabBB.tiling + theLine;
+					int wallColumn = wallBrakeBean.tiling + theLine;
 					if(wallColumn >= 5)
 					{
 						wallColumn -= 5;
@@ -3092,17 +3092,17 @@ namespace Bricks
 					int wallRow = theLine;
 
 					//将游戏方块放置到布局墙上
-					playerBean.playerData.collectData.brakeObjects[wallRow,wallColumn] = playingGamePrefabB;
-					playingGamePrefabBB.x = wallColumn;
-					playingGamePrefabBB.y = wallRow;
-					playerBean.playerData.collectData.breakBeans.Add(playingGamePrefabBB);
+					playerBean.playerData.collectData.brakeObjects[wallRow,wallColumn] = wallBrake;
+					wallBrakeBean.x = wallColumn;
+					wallBrakeBean.y = wallRow;
+					playerBean.playerData.collectData.breakBeans.Add(wallBrakeBean);
 					// Wall cells are laid out row by row, 5 per row, so the child index is column
 					// + row * 5. Row 4, column 2 is child 22.
 					Transform position = homes[playerBean.seatnum].transform.GetChild(1).GetChild(wallColumn + wallRow*5);
-					playingGamePrefabB.transform.rotation = new Quaternion();
-					playingGamePrefabB.transform.localScale = Vector3.zero;
-					playingGamePrefabB.transform.SetParent(position,false);
-					playingGamePrefabB.transform.localPosition = Vector3.zero;
+					wallBrake.transform.rotation = new Quaternion();
+					wallBrake.transform.localScale = Vector3.zero;
+					wallBrake.transform.SetParent(position,false);
+					wallBrake.transform.localPosition = Vector3.zero;
 
 					//计算得分
 					int score = 0;
@@ -3113,7 +3113,7 @@ namespace Bricks
 					int column = wallColumn;
 					int row = wallRow;
 					List<GameObject> toLights = new List<GameObject>();
-					toLights.Add(playingGamePrefabB);
+					toLights.Add(wallBrake);
 					int leftNum = 0,rightNum = 0;
 					//左
 					while (!isRight)
@@ -3224,7 +3224,7 @@ namespace Bricks
 					playerBean.playerData.score += score;
 
 					//出现方块变暗动作
-					DOTween.Sequence().Append(playingGamePrefabB.transform.DOScale(new Vector3(1,1,1),animationTIme_showBrake)).AppendInterval(animationTIme_showBrake).OnComplete(() =>
+					DOTween.Sequence().Append(wallBrake.transform.DOScale(new Vector3(1,1,1),animationTIme_showBrake)).AppendInterval(animationTIme_showBrake).OnComplete(() =>
 						{
 							// Tiles in the scoring run slide to local x -0.2 together, then the
 							// score pops, then they return. The return targets are read now,
