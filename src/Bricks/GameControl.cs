@@ -3106,17 +3106,17 @@ namespace Bricks
 
 					//计算得分
 					int score = 0;
-					// Whatever the labels below say, rightNum counts the unbroken run of wall
-					// tiles above and below in the same column, and leftNum counts the run to
+					// Whatever the labels below say, verticalNum counts the unbroken run of wall
+					// tiles above and below in the same column, and horizontalNum counts the run to
 					// either side in the same row.
-					bool isRight = false;
+					bool isEnd = false;
 					int column = wallColumn;
 					int row = wallRow;
 					List<GameObject> toLights = new List<GameObject>();
 					toLights.Add(wallBrake);
-					int leftNum = 0,rightNum = 0;
+					int horizontalNum = 0,verticalNum = 0;
 					//左
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(row != 0)
 						{
@@ -3124,22 +3124,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								rightNum++;
+								verticalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//右
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(column != 0)
 						{
@@ -3147,22 +3147,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								leftNum++;
+								horizontalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//下
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(row != 4)
 						{
@@ -3170,22 +3170,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								rightNum++;
+								verticalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//上
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(column != 4)
 						{
@@ -3193,26 +3193,26 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								leftNum++;
+								horizontalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					// Each direction with neighbours scores its run length plus the new tile. Two
 					// tiles above and one to the left give (2+1) + (1+1) = 5.
-					if(leftNum > 0)
+					if(horizontalNum > 0)
 					{
-						score += leftNum + 1;
+						score += horizontalNum + 1;
 					}
-					if(rightNum > 0)
+					if(verticalNum > 0)
 					{
-						score += rightNum + 1;
+						score += verticalNum + 1;
 					}
 
 					// A tile with no neighbours in either direction still scores 1.
