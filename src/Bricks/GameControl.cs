@@ -2955,17 +2955,17 @@ namespace Bricks
 			playerControl.addScore += theScore;
 			audioPlayer.playSound(audioPlayer.sounds[5]);
 
-			GameObject brake = Instantiate(Prefab_Score);
-			brake.transform.SetParent(layer_activeShow.transform,false);
-			brake.transform.position = MainCamera.WorldToScreenPoint(thePlayer.transform.position);
-			brake.GetComponent<Text>().text = (theScore >=0 ? "+" : string.Empty) + theScore;
-			Vector3 targetPoint = brake.transform.position;
+			GameObject scoreLabel = Instantiate(Prefab_Score);
+			scoreLabel.transform.SetParent(layer_activeShow.transform,false);
+			scoreLabel.transform.position = MainCamera.WorldToScreenPoint(thePlayer.transform.position);
+			scoreLabel.GetComponent<Text>().text = (theScore >=0 ? "+" : string.Empty) + theScore;
+			Vector3 targetPoint = scoreLabel.transform.position;
 			targetPoint.y = targetPoint.y + 40;
-			DOTween.Sequence().Append(brake.transform.DOScale(1f,1f)).Join(brake.transform.DOMove(targetPoint,1f)).Join(brake.GetComponent<Text>().DOFade(0.7f,1f))
+			DOTween.Sequence().Append(scoreLabel.transform.DOScale(1f,1f)).Join(scoreLabel.transform.DOMove(targetPoint,1f)).Join(scoreLabel.GetComponent<Text>().DOFade(0.7f,1f))
 				.Join(thePlayer.GetComponent<PlayerControl>().nickName.transform.GetChild(0).GetComponent<Image>().DOColor(theScore>0? Color.red : Color.green, 1f))
 				.OnComplete(()=>{
 					thePlayer.GetComponent<PlayerControl>().nickName.transform.GetChild(0).GetComponent<Image>().color = Color.white;
-					Destroy(brake);
+					Destroy(scoreLabel);
 				});
 		}
 
@@ -3838,19 +3838,19 @@ namespace Bricks
 					// next scoring pass.
 					int score = playerControl.addScore;
 					audioPlayer.playSound(audioPlayer.sounds[6]);
-					GameObject brake = Instantiate(Prefab_Score);
-					brake.transform.SetParent(layer_activeShow.transform,false);
+					GameObject scoreLabel = Instantiate(Prefab_Score);
+					scoreLabel.transform.SetParent(layer_activeShow.transform,false);
 					Vector2 pos = info.transform.position;
 					pos.y += 30;
 					pos.x += 80;
-					brake.transform.position = pos;
-					brake.GetComponent<Text>().text = (score >= 0 ? "+" : string.Empty) + score;
+					scoreLabel.transform.position = pos;
+					scoreLabel.GetComponent<Text>().text = (score >= 0 ? "+" : string.Empty) + score;
 					playerControl.addScore = 0;
 					Vector2 targetPoint = pos;
 					targetPoint.y = targetPoint.y + 20;
-					DOTween.Sequence().Append(brake.transform.DOScale(1f,1f)).Join(brake.transform.DOMove(targetPoint,1f)).Join(brake.GetComponent<Text>().DOFade(0.7f,1f))
+					DOTween.Sequence().Append(scoreLabel.transform.DOScale(1f,1f)).Join(scoreLabel.transform.DOMove(targetPoint,1f)).Join(scoreLabel.GetComponent<Text>().DOFade(0.7f,1f))
 						.OnComplete(()=>{
-							Destroy(brake);
+							Destroy(scoreLabel);
 						});
 					if(bean.playerData.score > 99)
 					{
