@@ -3961,13 +3961,13 @@ namespace Bricks
 				dlg_gift.ShowDialogGift(playerScript.playerBean.userid);
 			}
 			//礼物面板从下方滑入
-			Transform tempTrans = view_sendGift.transform.GetChild(0);
-			Vector3 pos = tempTrans.transform.localPosition;
-			Vector3 r1 = pos;
+			Transform giftPanel = view_sendGift.transform.GetChild(0);
+			Vector3 pos = giftPanel.transform.localPosition;
+			Vector3 restPosition = pos;
 			// The gift panel starts 518 units below its resting place and slides up.
 			pos.y -= 518;
-			tempTrans.transform.localPosition = pos;
-			tempTrans.transform.DOLocalMove(r1, animationTIme_showBrake);
+			giftPanel.transform.localPosition = pos;
+			giftPanel.transform.DOLocalMove(restPosition, animationTIme_showBrake);
 		}
 
 		//获取接受礼物对象的位置-userId：玩家id
