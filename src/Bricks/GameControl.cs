@@ -2366,8 +2366,7 @@ namespace Bricks
 						UIBrakeControl uiBrakeScript = uiBrake.GetComponent<UIBrakeControl>();
 						uiBrakeScript.clickCallBack = ClickUIBrakeCallback;
 						uiBrakeScript.color = brakeControl.brakeBean.tiling;
-						Transform tempT = view_showDish.transform.GetChild(0).GetChild(i).GetChild(0);
-						uiBrake.transform.SetParent(tempT, false);
+						uiBrake.transform.SetParent(view_showDish.transform.GetChild(0).GetChild(i).GetChild(0), false);
 					}
 				}
 			}
