@@ -65,8 +65,7 @@ namespace Stones
 				res.action = 5;
 				res.userid = NetManager.Instance().userData.userid;
 				res.cardid = nobleScript.index;
-				string json = JsonMapper.ToJson(res);
-				msg.Add("body", json);
+				msg.Add("body", JsonMapper.ToJson(res));
 				// The choice is applied locally in every mode, but it is only sent to the room
 				// when playing online.
 				if (GameRuleSetting.instance ().mode == GameMode.Online) {
