@@ -118,7 +118,7 @@ namespace Stones
 				// Reaching 15 points sets oneReach, and nothing here sets it back, so the final
 				// round stays marked until ResetGame. Later nobles still enter the branch below
 				// even if their receiver is under 15.
-				if (score >= 15) {//触发其他人最后一轮
+				if (score >= GameRuleSetting.instance().gameRule.winScore) {//触发其他人最后一轮
 					oneReach = true;
 				}
 				if (oneReach) {
