@@ -1797,9 +1797,9 @@ namespace Bricks
 		{
 			foreach (SynPlayerDataBean p in playerDatas)
 			{
-				foreach (GameObject d in players)
+				foreach (GameObject playerObject in players)
 				{
-					PlayerBean playerBean = d.GetComponent<PlayerControl>().playerBean;
+					PlayerBean playerBean = playerObject.GetComponent<PlayerControl>().playerBean;
 					if(p.playerId == playerBean.userid)
 					{
 						//生成各家-布局线方块
@@ -1884,7 +1884,7 @@ namespace Bricks
 							{
 								//存在下一轮的先手玩家
 								nextStartSeat = playerBean.seatnum;
-								d.GetComponent<PlayerControl>().isNextStart = true;
+								playerObject.GetComponent<PlayerControl>().isNextStart = true;
 								nextStartFlag.SetActive(true);
 								nextStartFlag.transform.position = homes[playerBean.seatnum].transform.GetChild(2).GetChild(i).position;
 
