@@ -1327,12 +1327,12 @@ namespace Bricks
 				return;
 			}
 			//在游戏还没准备好的时候，只接受准备数据、游戏结束数据、游戏套接数据
-			if(!isReady && receiveMessageBean.code != 201 && receiveMessageBean.code != 208 && receiveMessageBean.code != 100)
+			if(!isReady && receiveMessageBean.code != 201 && receiveMessageBean.code != 208 && receiveMessageBean.code != MsgCode.DATA_SYNC)
 			{
 				return;
 			}
 			//套接数据不再是自己的，则不处理如果是自己的数据直接播放
-			if(receiveMessageBean.code == 100)
+			if(receiveMessageBean.code == MsgCode.DATA_SYNC)
 			{
 				// A full-state sync (100) is per user. Syncs addressed to another player are
 				// dropped, so they cannot overwrite this client's board.
@@ -1345,7 +1345,7 @@ namespace Bricks
             }
 			// A sync or game-over supersedes everything queued, so held messages are discarded
 			// before this one is held.
-			if(receiveMessageBean.code == 100 || receiveMessageBean.code == 208)
+			if(receiveMessageBean.code == MsgCode.DATA_SYNC || receiveMessageBean.code == 208)
 			{
 				ResetMessagesHolder();
 			}
@@ -1494,7 +1494,7 @@ namespace Bricks
 					ShowGameOver();
 					break;
 
-				case 100:
+				case MsgCode.DATA_SYNC:
 					//接受到游戏套接数据
 					//适配来自服务器的游戏套接数据
 					SynDataBean synDataBean = JsonMapper.ToObject<SynDataBean>(receiveMessageBean.body);
@@ -1797,9 +1797,9 @@ namespace Bricks
 		{
 			foreach (SynPlayerDataBean p in playerDatas)
 			{
-				foreach (GameObject d in players)
+				foreach (GameObject playerObject in players)
 				{
-					PlayerBean playerBean = d.GetComponent<PlayerControl>().playerBean;
+					PlayerBean playerBean = playerObject.GetComponent<PlayerControl>().playerBean;
 					if(p.playerId == playerBean.userid)
 					{
 						//生成各家-布局线方块
@@ -1884,7 +1884,7 @@ namespace Bricks
 							{
 								//存在下一轮的先手玩家
 								nextStartSeat = playerBean.seatnum;
-								d.GetComponent<PlayerControl>().isNextStart = true;
+								playerObject.GetComponent<PlayerControl>().isNextStart = true;
 								nextStartFlag.SetActive(true);
 								nextStartFlag.transform.position = homes[playerBean.seatnum].transform.GetChild(2).GetChild(i).position;
 
@@ -2366,8 +2366,7 @@ namespace Bricks
 						UIBrakeControl uiBrakeScript = uiBrake.GetComponent<UIBrakeControl>();
 						uiBrakeScript.clickCallBack = ClickUIBrakeCallback;
 						uiBrakeScript.color = brakeControl.brakeBean.tiling;
-						Transform tempT = view_showDish.transform.GetChild(0).GetChild(i).GetChild(0);
-						uiBrake.transform.SetParent(tempT, false);
+						uiBrake.transform.SetParent(view_showDish.transform.GetChild(0).GetChild(i).GetChild(0), false);
 					}
 				}
 			}
@@ -2955,17 +2954,17 @@ namespace Bricks
 			playerControl.addScore += theScore;
 			audioPlayer.playSound(audioPlayer.sounds[5]);
 
-			GameObject brake = Instantiate(Prefab_Score);
-			brake.transform.SetParent(layer_activeShow.transform,false);
-			brake.transform.position = MainCamera.WorldToScreenPoint(thePlayer.transform.position);
-			brake.GetComponent<Text>().text = (theScore >=0 ? "+" : string.Empty) + theScore;
-			Vector3 targetPoint = brake.transform.position;
+			GameObject scoreLabel = Instantiate(Prefab_Score);
+			scoreLabel.transform.SetParent(layer_activeShow.transform,false);
+			scoreLabel.transform.position = MainCamera.WorldToScreenPoint(thePlayer.transform.position);
+			scoreLabel.GetComponent<Text>().text = (theScore >=0 ? "+" : string.Empty) + theScore;
+			Vector3 targetPoint = scoreLabel.transform.position;
 			targetPoint.y = targetPoint.y + 40;
-			DOTween.Sequence().Append(brake.transform.DOScale(1f,1f)).Join(brake.transform.DOMove(targetPoint,1f)).Join(brake.GetComponent<Text>().DOFade(0.7f,1f))
+			DOTween.Sequence().Append(scoreLabel.transform.DOScale(1f,1f)).Join(scoreLabel.transform.DOMove(targetPoint,1f)).Join(scoreLabel.GetComponent<Text>().DOFade(0.7f,1f))
 				.Join(thePlayer.GetComponent<PlayerControl>().nickName.transform.GetChild(0).GetComponent<Image>().DOColor(theScore>0? Color.red : Color.green, 1f))
 				.OnComplete(()=>{
 					thePlayer.GetComponent<PlayerControl>().nickName.transform.GetChild(0).GetComponent<Image>().color = Color.white;
-					Destroy(brake);
+					Destroy(scoreLabel);
 				});
 		}
 
@@ -3058,25 +3057,25 @@ namespace Bricks
 					}
 
 					//获取该条线的游戏方块
-					GameObject playingGamePrefabB = null;
-					BrakeBean playingGamePrefabBB = null;
+					GameObject wallBrake = null;
+					BrakeBean wallBrakeBean = null;
 					for (int i = 0; i <theLine+1; i++)
 					{
 						// Every slot of a full line is cleared here. The tile at the last slot (i
-						// == theLine) is the one kept for the wall, so playingGamePrefabB and
-						// playingGamePrefabBB still refer to it after the loop.
-						playingGamePrefabB = playerBean.playerData.roundData.lineBrakes[index + i];
+						// == theLine) is the one kept for the wall, so wallBrake and
+						// wallBrakeBean still refer to it after the loop.
+						wallBrake = playerBean.playerData.roundData.lineBrakes[index + i];
 						playerBean.playerData.roundData.lineBrakes[index + i] = null;
-						playingGamePrefabBB = playingGamePrefabB.GetComponent<BrakeControl>().brakeBean;
+						wallBrakeBean = wallBrake.GetComponent<BrakeControl>().brakeBean;
 
 						//除了底部方块其他方块去废弃
 						if(i != theLine)
 						{
 							if(GameSettingControl.Instance().mode == GameMode.Single)
 							{
-								brakesData.Add(playingGamePrefabBB);	
+								brakesData.Add(wallBrakeBean);	
 							}
-							Destroy(playingGamePrefabB);
+							Destroy(wallBrake);
 						}
 					}
 					//清除玩家该行的数据（玩家主动摧毁的除外）
@@ -3084,7 +3083,7 @@ namespace Bricks
 					playerBean.playerData.roundData.linesNum[theLine].tiling = -1;
 
 					//确定游戏方块放置到墙上的具体位置
-					int wallColumn = playingGamePrefabBB.tiling + theLine;
+					int wallColumn = wallBrakeBean.tiling + theLine;
 					if(wallColumn >= 5)
 					{
 						wallColumn -= 5;
@@ -3092,31 +3091,31 @@ namespace Bricks
 					int wallRow = theLine;
 
 					//将游戏方块放置到布局墙上
-					playerBean.playerData.collectData.brakeObjects[wallRow,wallColumn] = playingGamePrefabB;
-					playingGamePrefabBB.x = wallColumn;
-					playingGamePrefabBB.y = wallRow;
-					playerBean.playerData.collectData.breakBeans.Add(playingGamePrefabBB);
+					playerBean.playerData.collectData.brakeObjects[wallRow,wallColumn] = wallBrake;
+					wallBrakeBean.x = wallColumn;
+					wallBrakeBean.y = wallRow;
+					playerBean.playerData.collectData.breakBeans.Add(wallBrakeBean);
 					// Wall cells are laid out row by row, 5 per row, so the child index is column
 					// + row * 5. Row 4, column 2 is child 22.
 					Transform position = homes[playerBean.seatnum].transform.GetChild(1).GetChild(wallColumn + wallRow*5);
-					playingGamePrefabB.transform.rotation = new Quaternion();
-					playingGamePrefabB.transform.localScale = Vector3.zero;
-					playingGamePrefabB.transform.SetParent(position,false);
-					playingGamePrefabB.transform.localPosition = Vector3.zero;
+					wallBrake.transform.rotation = new Quaternion();
+					wallBrake.transform.localScale = Vector3.zero;
+					wallBrake.transform.SetParent(position,false);
+					wallBrake.transform.localPosition = Vector3.zero;
 
 					//计算得分
 					int score = 0;
-					// Whatever the labels below say, rightNum counts the unbroken run of wall
-					// tiles above and below in the same column, and leftNum counts the run to
+					// Whatever the labels below say, verticalNum counts the unbroken run of wall
+					// tiles above and below in the same column, and horizontalNum counts the run to
 					// either side in the same row.
-					bool isRight = false;
+					bool isEnd = false;
 					int column = wallColumn;
 					int row = wallRow;
 					List<GameObject> toLights = new List<GameObject>();
-					toLights.Add(playingGamePrefabB);
-					int leftNum = 0,rightNum = 0;
+					toLights.Add(wallBrake);
+					int horizontalNum = 0,verticalNum = 0;
 					//左
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(row != 0)
 						{
@@ -3124,22 +3123,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								rightNum++;
+								verticalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//右
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(column != 0)
 						{
@@ -3147,22 +3146,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								leftNum++;
+								horizontalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//下
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(row != 4)
 						{
@@ -3170,22 +3169,22 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								rightNum++;
+								verticalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					//上
-					isRight = false;
+					isEnd = false;
 					column = wallColumn;
 					row = wallRow;
-					while (!isRight)
+					while (!isEnd)
 					{
 						if(column != 4)
 						{
@@ -3193,26 +3192,26 @@ namespace Bricks
 							if(playerBean.playerData.collectData.brakeObjects[row,column] != null)
 							{
 								toLights.Add(playerBean.playerData.collectData.brakeObjects[row,column]);
-								leftNum++;
+								horizontalNum++;
 							}else
 							{
-								isRight = true;
+								isEnd = true;
 							}
 						}else
 						{
-							isRight = true;
+							isEnd = true;
 						}
 					}
 
 					// Each direction with neighbours scores its run length plus the new tile. Two
 					// tiles above and one to the left give (2+1) + (1+1) = 5.
-					if(leftNum > 0)
+					if(horizontalNum > 0)
 					{
-						score += leftNum + 1;
+						score += horizontalNum + 1;
 					}
-					if(rightNum > 0)
+					if(verticalNum > 0)
 					{
-						score += rightNum + 1;
+						score += verticalNum + 1;
 					}
 
 					// A tile with no neighbours in either direction still scores 1.
@@ -3224,7 +3223,7 @@ namespace Bricks
 					playerBean.playerData.score += score;
 
 					//出现方块变暗动作
-					DOTween.Sequence().Append(playingGamePrefabB.transform.DOScale(new Vector3(1,1,1),animationTIme_showBrake)).AppendInterval(animationTIme_showBrake).OnComplete(() =>
+					DOTween.Sequence().Append(wallBrake.transform.DOScale(new Vector3(1,1,1),animationTIme_showBrake)).AppendInterval(animationTIme_showBrake).OnComplete(() =>
 						{
 							// Tiles in the scoring run slide to local x -0.2 together, then the
 							// score pops, then they return. The return targets are read now,
@@ -3838,19 +3837,19 @@ namespace Bricks
 					// next scoring pass.
 					int score = playerControl.addScore;
 					audioPlayer.playSound(audioPlayer.sounds[6]);
-					GameObject brake = Instantiate(Prefab_Score);
-					brake.transform.SetParent(layer_activeShow.transform,false);
+					GameObject scoreLabel = Instantiate(Prefab_Score);
+					scoreLabel.transform.SetParent(layer_activeShow.transform,false);
 					Vector2 pos = info.transform.position;
 					pos.y += 30;
 					pos.x += 80;
-					brake.transform.position = pos;
-					brake.GetComponent<Text>().text = (score >= 0 ? "+" : string.Empty) + score;
+					scoreLabel.transform.position = pos;
+					scoreLabel.GetComponent<Text>().text = (score >= 0 ? "+" : string.Empty) + score;
 					playerControl.addScore = 0;
 					Vector2 targetPoint = pos;
 					targetPoint.y = targetPoint.y + 20;
-					DOTween.Sequence().Append(brake.transform.DOScale(1f,1f)).Join(brake.transform.DOMove(targetPoint,1f)).Join(brake.GetComponent<Text>().DOFade(0.7f,1f))
+					DOTween.Sequence().Append(scoreLabel.transform.DOScale(1f,1f)).Join(scoreLabel.transform.DOMove(targetPoint,1f)).Join(scoreLabel.GetComponent<Text>().DOFade(0.7f,1f))
 						.OnComplete(()=>{
-							Destroy(brake);
+							Destroy(scoreLabel);
 						});
 					if(bean.playerData.score > 99)
 					{
@@ -3961,13 +3960,13 @@ namespace Bricks
 				dlg_gift.ShowDialogGift(playerScript.playerBean.userid);
 			}
 			//礼物面板从下方滑入
-			Transform tempTrans = view_sendGift.transform.GetChild(0);
-			Vector3 pos = tempTrans.transform.localPosition;
-			Vector3 r1 = pos;
+			Transform giftPanel = view_sendGift.transform.GetChild(0);
+			Vector3 pos = giftPanel.transform.localPosition;
+			Vector3 restPosition = pos;
 			// The gift panel starts 518 units below its resting place and slides up.
 			pos.y -= 518;
-			tempTrans.transform.localPosition = pos;
-			tempTrans.transform.DOLocalMove(r1, animationTIme_showBrake);
+			giftPanel.transform.localPosition = pos;
+			giftPanel.transform.DOLocalMove(restPosition, animationTIme_showBrake);
 		}
 
 		//获取接受礼物对象的位置-userId：玩家id

@@ -65,8 +65,7 @@ namespace Stones
 				res.action = 5;
 				res.userid = NetManager.Instance().userData.userid;
 				res.cardid = nobleScript.index;
-				string json = JsonMapper.ToJson(res);
-				msg.Add("body", json);
+				msg.Add("body", JsonMapper.ToJson(res));
 				// The choice is applied locally in every mode, but it is only sent to the room
 				// when playing online.
 				if (GameRuleSetting.instance ().mode == GameMode.Online) {
@@ -119,7 +118,7 @@ namespace Stones
 				// Reaching 15 points sets oneReach, and nothing here sets it back, so the final
 				// round stays marked until ResetGame. Later nobles still enter the branch below
 				// even if their receiver is under 15.
-				if (score >= 15) {//触发其他人最后一轮
+				if (score >= GameRuleSetting.instance().gameRule.winScore) {//触发其他人最后一轮
 					oneReach = true;
 				}
 				if (oneReach) {
