@@ -1768,7 +1768,7 @@ namespace Manila
                 // Before action 28 the market prices are rebuilt from the ships: each ship whose
                 // step is past 13 has already docked, so its goods price is raised once more on
                 // top of the stored stocks.
-                if(data.action < 28)
+                if(data.action < MsgCode_Manila.CODE_GAME_ROUND_OVER)
                 {
                     for(int i = 0; i < ships.Length; i++)
                     {
@@ -1855,12 +1855,12 @@ namespace Manila
                 // payload, and action 28 sends an empty object.
                 switch (data.action)
                 {
-                    case 7:
+                    case MsgCode_Manila.CODE_INIT_PLAYER_DATA:
                         js = JsonMapper.ToObject(JsonMapper.ToJson(new InitGameData { playerlist = data.playerlist, stocks = data.gameinfo.stocks }));
                         break;
-                    case 8:
-                    case 9:
-                    case 10:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_PLAYER_START:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_PLAYER_FINISH:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_COMPLETE:
                         if (data.gameinfo.harborMaster != null)
                         {
                             bidDirector_seatnum = data.gameinfo.harborMaster.seatnum;
@@ -1868,30 +1868,30 @@ namespace Manila
                             js["price"] = data.gameinfo.harborMaster.price;
                         }                        
                         break;
-                    case 11:
+                    case MsgCode_Manila.CODE_BUY_STOCK_START:
                         if (data.gameinfo.stocks != null)
                         {
                             js["stocks"] = JsonMapper.ToObject(JsonMapper.ToJson(data.gameinfo.stocks));
                         }
                         break;
-                    case 22:
-                    case 24:
-                    case 26:
+                    case MsgCode_Manila.CODE_FORWARD_START:
+                    case MsgCode_Manila.CODE_PIRATE_START_BOARD:
+                    case MsgCode_Manila.CODE_PIRATE_START_ROBBERY:
                         js["position"] = data.position;
                         break;
-                    case 28:
+                    case MsgCode_Manila.CODE_GAME_ROUND_OVER:
                         js = new JsonData();
                         break;
-                    case 23:
+                    case MsgCode_Manila.CODE_FORWARD_COMPLETE:
                         break;
-                    case 25:
+                    case MsgCode_Manila.CODE_PIRATE_BOARD_COMPLETE:
                         break;
-                    case 27:
+                    case MsgCode_Manila.CODE_PIRATE_ROBBERY_COMPLETE:
                         break;
                 }
 
                 //显示领航员标志
-                if(data.action > 10) {
+                if(data.action > MsgCode_Manila.CODE_BID_DIRECTOR_COMPLETE) {
                     panelPlayers[data.gameinfo.harborMaster.seatnum].ShowDirectorIcon(true);
                     //更新自己玩家的信息
                     if (MNL_MainGame.userself_seatnum == data.gameinfo.harborMaster.seatnum)
