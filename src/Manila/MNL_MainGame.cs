@@ -1061,7 +1061,7 @@ namespace Manila
                     // Only ships on channel 13 that still have a free place can be boarded; with
                     // none, the client reports a non-boarding after two seconds so the turn still
                     // ends.
-                    if (ship.GetCurrentChannel() == 13 && !ship.isPartnersFull())
+                    if (ship.GetCurrentChannel() == Ship.CHANNEL_PIRATE && !ship.isPartnersFull())
                     {
                         boardlist.Add(ship);
                     }
@@ -1214,7 +1214,7 @@ namespace Manila
                 {
                     // Robbery offers every ship on channel 13, full or not, unlike boarding, which
                     // also needs a free place.
-                    if (ship.GetCurrentChannel() == 13)
+                    if (ship.GetCurrentChannel() == Ship.CHANNEL_PIRATE)
                     {
                         boardlist.Add(ship);
                     }
@@ -1296,7 +1296,7 @@ namespace Manila
                 {
                     if (ships[i].isShipArrivedPort() == false)
                     {
-                        if (ships[i].GetCurrentChannel() == 13)
+                        if (ships[i].GetCurrentChannel() == Ship.CHANNEL_PIRATE)
                         {
                             ships[i].moveToPort();
                         }
@@ -1779,7 +1779,7 @@ namespace Manila
                                 if(data.gameinfo.ships[i] != null)
                                 {
                                     int step = data.gameinfo.ships[i].step;
-                                    if(step > 13)
+                                    if(step > Ship.CHANNEL_PIRATE)
                                     {
                                         panelMarketStockPrice.StockPriceRise(data.gameinfo.ships[i].goods.flag);
                                     }
