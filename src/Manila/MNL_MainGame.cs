@@ -908,7 +908,7 @@ namespace Manila
             if (MNL_MainGame.userself_seatnum == seatnum)
             {
                 int[] channels = new int[ships.Length];
-                int maxstep = 1;
+                int navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_SMALL;
                 for (int i = 0; i < ships.Length; i++)
                 {
                     channels[i] = ships[i].GetCurrentChannel();
@@ -917,14 +917,14 @@ namespace Manila
                 // Position 0 allows one step per ship; any other position allows up to two.
                 if (positionflag == 0)
                 {
-                    maxstep = 1;   // 全体玩家领航员提供的方式
+                    navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_SMALL;   // 全体玩家领航员提供的方式
                 }
                 else
                 {
-                    maxstep = 2;   // 领航员玩家提供的方式
+                    navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_BIG;   // 领航员玩家提供的方式
                 }
 
-                panelNavigatorMoveShip.Show(ships, channels, maxstep, timeout);
+                panelNavigatorMoveShip.Show(ships, channels, navigatorType, timeout);
             }
             else
             {
