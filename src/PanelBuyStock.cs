@@ -94,7 +94,7 @@ public class PanelBuyStock : MonoBehaviour
             MNL_MainGame.temp_loan_type = 2;
             if (MNL_MainGame.GetPlayer().CompareCoin(this.stockPrice[stock_index]))
             {
-                NetManager.Instance().netSendMsg.manila.Send_BuyStockComplete((int)stock_index, false);
+                NetManager.Instance().netSendMsg.manila.Send_BuyStockComplete(stock_index, false);
                 Dismiss();
             }
             else if (MNL_MainGame.GetPlayer().CompareLoanStock(this.stockPrice[stock_index]))

@@ -212,14 +212,14 @@ public class PanelPlayer : MonoBehaviour {
         }
 
         foreach (var item in clonelist) {
-            if (((StockData)item).num > 0) {
-                for (int i = 0; i < ((StockData)item).num; i++) {
+            if (item.num > 0) {
+                for (int i = 0; i < item.num; i++) {
                     Manila.PlayerPanelStockInfo panelStockInfo = new Manila.PlayerPanelStockInfo();
-                    panelStockInfo.flag = ((StockData)item).flag;
-                    if (((StockData)item).loannum > 0)
+                    panelStockInfo.flag = item.flag;
+                    if (item.loannum > 0)
                     {
                         panelStockInfo.isMortgage = true;
-                        ((StockData)item).loannum--;
+                        item.loannum--;
                     }
                     else {
                         panelStockInfo.isMortgage = false;
