@@ -173,12 +173,12 @@ public class PanelPlayer : MonoBehaviour {
     /// Builds one entry per share held: first one per initial share type in initstocks order, then
     /// the remaining ones.
     /// </summary>
-    private List<Manila.PlayerPanelStockInfo> UpdateStockList(List<StockData> list, List<int> currentList)
+    private List<Manila.PlayerPanelStockInfo> UpdateStockList(List<StockData> list, List<int> initStocks)
     {
         if (list == null || list.Count <= 0)
             return null;
 
-	 	if(currentList==null||currentList.Count<=0)
+	 	if(initStocks==null||initStocks.Count<=0)
 			return null;
 
         // Works on a deep copy because num and loannum are decremented as shares are used up.
@@ -188,23 +188,23 @@ public class PanelPlayer : MonoBehaviour {
 
         // Example: initstocks {2}, holding flag 2 with num 3 and loannum 1 gives one mortgaged
         // entry first, then two plain ones.
-        foreach (int item in currentList) {
-            foreach (StockData item1 in clonelist) {
-                if (item1.flag == item) {
+        foreach (int item in initStocks) {
+            foreach (StockData stock in clonelist) {
+                if (stock.flag == item) {
                     Manila.PlayerPanelStockInfo panelStockInfo = new Manila.PlayerPanelStockInfo();
                     panelStockInfo.flag = item;
                     // Mortgaged shares are handed out first, so loaned ones always come before
                     // unloaned ones of the same type.
-                    if (item1.loannum > 0)
+                    if (stock.loannum > 0)
                     {
                         panelStockInfo.isMortgage = true;
-                        item1.loannum = item1.loannum - 1;
+                        stock.loannum = stock.loannum - 1;
                     }
                     else {
                         panelStockInfo.isMortgage = false;
                     }
 
-                    item1.num = item1.num - 1;
+                    stock.num = stock.num - 1;
                     panelStockList.Add(panelStockInfo);
                     break;
                 }
