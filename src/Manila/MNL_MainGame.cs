@@ -1628,14 +1628,14 @@ namespace Manila
             int amount = 0;
             // The loan total is the sum of loannum over the stocks matched by flag, taken from the
             // server's data; money is then set directly from the server value.
-            foreach (StockData ss in players[infodata.seatnum].GetPlayerInfo().stocks)
+            foreach (StockData stock in players[infodata.seatnum].GetPlayerInfo().stocks)
             {
-                foreach (StockData tt in infodata.stocks)
+                foreach (StockData recvStock in infodata.stocks)
                 {
-                    if (ss.flag == tt.flag)
+                    if (stock.flag == recvStock.flag)
                     {
-                        ss.loannum = tt.loannum;
-                        amount += tt.loannum;
+                        stock.loannum = recvStock.loannum;
+                        amount += recvStock.loannum;
                         players[infodata.seatnum].GetPlayerInfo().loannum = amount;
                     }
                 }
