@@ -908,7 +908,7 @@ namespace Manila
             if (MNL_MainGame.userself_seatnum == seatnum)
             {
                 int[] channels = new int[ships.Length];
-                int maxstep = 1;
+                int navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_SMALL;
                 for (int i = 0; i < ships.Length; i++)
                 {
                     channels[i] = ships[i].GetCurrentChannel();
@@ -917,14 +917,14 @@ namespace Manila
                 // Position 0 allows one step per ship; any other position allows up to two.
                 if (positionflag == 0)
                 {
-                    maxstep = 1;   // 全体玩家领航员提供的方式
+                    navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_SMALL;   // 全体玩家领航员提供的方式
                 }
                 else
                 {
-                    maxstep = 2;   // 领航员玩家提供的方式
+                    navigatorType = PanelNavigatorMoveShip.TYPE_NAVIGATOR_BIG;   // 领航员玩家提供的方式
                 }
 
-                panelNavigatorMoveShip.Show(ships, channels, maxstep, timeout);
+                panelNavigatorMoveShip.Show(ships, channels, navigatorType, timeout);
             }
             else
             {
@@ -1061,7 +1061,7 @@ namespace Manila
                     // Only ships on channel 13 that still have a free place can be boarded; with
                     // none, the client reports a non-boarding after two seconds so the turn still
                     // ends.
-                    if (ship.GetCurrentChannel() == 13 && !ship.isPartnersFull())
+                    if (ship.GetCurrentChannel() == Ship.CHANNEL_PIRATE && !ship.isPartnersFull())
                     {
                         boardlist.Add(ship);
                     }
@@ -1214,7 +1214,7 @@ namespace Manila
                 {
                     // Robbery offers every ship on channel 13, full or not, unlike boarding, which
                     // also needs a free place.
-                    if (ship.GetCurrentChannel() == 13)
+                    if (ship.GetCurrentChannel() == Ship.CHANNEL_PIRATE)
                     {
                         boardlist.Add(ship);
                     }
@@ -1296,7 +1296,7 @@ namespace Manila
                 {
                     if (ships[i].isShipArrivedPort() == false)
                     {
-                        if (ships[i].GetCurrentChannel() == 13)
+                        if (ships[i].GetCurrentChannel() == Ship.CHANNEL_PIRATE)
                         {
                             ships[i].moveToPort();
                         }
@@ -1628,14 +1628,14 @@ namespace Manila
             int amount = 0;
             // The loan total is the sum of loannum over the stocks matched by flag, taken from the
             // server's data; money is then set directly from the server value.
-            foreach (StockData ss in players[infodata.seatnum].GetPlayerInfo().stocks)
+            foreach (StockData stock in players[infodata.seatnum].GetPlayerInfo().stocks)
             {
-                foreach (StockData tt in infodata.stocks)
+                foreach (StockData recvStock in infodata.stocks)
                 {
-                    if (ss.flag == tt.flag)
+                    if (stock.flag == recvStock.flag)
                     {
-                        ss.loannum = tt.loannum;
-                        amount += tt.loannum;
+                        stock.loannum = recvStock.loannum;
+                        amount += recvStock.loannum;
                         players[infodata.seatnum].GetPlayerInfo().loannum = amount;
                     }
                 }
@@ -1768,7 +1768,7 @@ namespace Manila
                 // Before action 28 the market prices are rebuilt from the ships: each ship whose
                 // step is past 13 has already docked, so its goods price is raised once more on
                 // top of the stored stocks.
-                if(data.action < 28)
+                if(data.action < MsgCode_Manila.CODE_GAME_ROUND_OVER)
                 {
                     for(int i = 0; i < ships.Length; i++)
                     {
@@ -1779,7 +1779,7 @@ namespace Manila
                                 if(data.gameinfo.ships[i] != null)
                                 {
                                     int step = data.gameinfo.ships[i].step;
-                                    if(step > 13)
+                                    if(step > Ship.CHANNEL_PIRATE)
                                     {
                                         panelMarketStockPrice.StockPriceRise(data.gameinfo.ships[i].goods.flag);
                                     }
@@ -1855,12 +1855,12 @@ namespace Manila
                 // payload, and action 28 sends an empty object.
                 switch (data.action)
                 {
-                    case 7:
+                    case MsgCode_Manila.CODE_INIT_PLAYER_DATA:
                         js = JsonMapper.ToObject(JsonMapper.ToJson(new InitGameData { playerlist = data.playerlist, stocks = data.gameinfo.stocks }));
                         break;
-                    case 8:
-                    case 9:
-                    case 10:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_PLAYER_START:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_PLAYER_FINISH:
+                    case MsgCode_Manila.CODE_BID_DIRECTOR_COMPLETE:
                         if (data.gameinfo.harborMaster != null)
                         {
                             bidDirector_seatnum = data.gameinfo.harborMaster.seatnum;
@@ -1868,30 +1868,30 @@ namespace Manila
                             js["price"] = data.gameinfo.harborMaster.price;
                         }                        
                         break;
-                    case 11:
+                    case MsgCode_Manila.CODE_BUY_STOCK_START:
                         if (data.gameinfo.stocks != null)
                         {
                             js["stocks"] = JsonMapper.ToObject(JsonMapper.ToJson(data.gameinfo.stocks));
                         }
                         break;
-                    case 22:
-                    case 24:
-                    case 26:
+                    case MsgCode_Manila.CODE_FORWARD_START:
+                    case MsgCode_Manila.CODE_PIRATE_START_BOARD:
+                    case MsgCode_Manila.CODE_PIRATE_START_ROBBERY:
                         js["position"] = data.position;
                         break;
-                    case 28:
+                    case MsgCode_Manila.CODE_GAME_ROUND_OVER:
                         js = new JsonData();
                         break;
-                    case 23:
+                    case MsgCode_Manila.CODE_FORWARD_COMPLETE:
                         break;
-                    case 25:
+                    case MsgCode_Manila.CODE_PIRATE_BOARD_COMPLETE:
                         break;
-                    case 27:
+                    case MsgCode_Manila.CODE_PIRATE_ROBBERY_COMPLETE:
                         break;
                 }
 
                 //显示领航员标志
-                if(data.action > 10) {
+                if(data.action > MsgCode_Manila.CODE_BID_DIRECTOR_COMPLETE) {
                     panelPlayers[data.gameinfo.harborMaster.seatnum].ShowDirectorIcon(true);
                     //更新自己玩家的信息
                     if (MNL_MainGame.userself_seatnum == data.gameinfo.harborMaster.seatnum)
