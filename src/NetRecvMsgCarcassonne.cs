@@ -35,7 +35,7 @@ public class NetRecvMsgCarcassonne
     public void RecvMessageInGame(MessageBaseBean msg)
     {
         if (NetManager.Instance().isInRecoverStatus) {
-            if (msg.code != 212) {
+            if (msg.code != MsgCode_CCS.RECOVER_DATA) {
                 return;
             }
         }
@@ -43,22 +43,22 @@ public class NetRecvMsgCarcassonne
         int iOpCode = msg.code;
         switch (iOpCode)
         {
-            case 210:
+            case MsgCode_CCS.MSG_ERROR:
                 Recv_ErrorMsg(msg.body);
                 break;
-            case 221:
+            case MsgCode_CCS.GAME_ROUND_CRAD:
                 Recv_GameRoundCard(data);
                 break;
-            case 220:
+            case MsgCode_CCS.GAME_ROUND_END:
                 Recv_GameRoundEnd(data);
                 break;
-            case 212:
+            case MsgCode_CCS.RECOVER_DATA:
                 Recv_RecoverData(data);
                 break;
-            case 214:
+            case MsgCode_CCS.SHOW_SCORE:
                 Recv_ShowScores(data);
                 break;
-            case 209:
+            case MsgCode_CCS.LAST_IS_WINNER:
                 Recv_LastIsWinner();
                 break;
         }
