@@ -40,8 +40,7 @@ public class NetRecvMsgCarcassonne
             }
         }
         JsonData data = JsonMapper.ToObject(msg.body);
-        int iOpCode = msg.code;
-        switch (iOpCode)
+        switch (msg.code)
         {
             case MsgCode_CCS.MSG_ERROR:
                 Recv_ErrorMsg(msg.body);
