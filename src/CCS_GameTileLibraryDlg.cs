@@ -15,7 +15,7 @@ public class CCS_GameTileLibraryDlg : MonoBehaviour
     {
         Vector2 sz = GetComponent<RectTransform>().rect.size;
         float width;
-        float spelth;//gap between grid;
+        float gap;//gap between grid;
         if (sz.x <= sz.y * 0.7) {
             width = sz.x;
         } else {
@@ -23,17 +23,17 @@ public class CCS_GameTileLibraryDlg : MonoBehaviour
         }
         // For example, width 500, 4 columns of 100: (400 - 400) / 3 = 0, so cells shrink to 90 and
         // the gap becomes 13.3.
-        spelth = (width*0.8f - cardContent.constraintCount * cardContent.cellSize.x) / (cardContent.constraintCount-1);
-        while (spelth < 5) {
+        gap = (width*0.8f - cardContent.constraintCount * cardContent.cellSize.x) / (cardContent.constraintCount-1);
+        while (gap < 5) {
             cardContent.cellSize = cardContent.cellSize * 0.9f;
-            spelth = (width * 0.8f - cardContent.constraintCount * cardContent.cellSize.x) / (cardContent.constraintCount - 1);
+            gap = (width * 0.8f - cardContent.constraintCount * cardContent.cellSize.x) / (cardContent.constraintCount - 1);
         }
 
         // Rows get a vertical gap only when ScreenScaler is 0.7 or less.
         if (CommonFunc.ScreenScaler > 0.7f) {
-            cardContent.spacing = new Vector2(spelth, 0);
+            cardContent.spacing = new Vector2(gap, 0);
         } else {
-            cardContent.spacing = new Vector2(spelth, spelth*0.7f); 
+            cardContent.spacing = new Vector2(gap, gap*0.7f); 
         }
     }
 
