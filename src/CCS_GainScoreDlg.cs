@@ -26,16 +26,16 @@ public class CCS_GainScoreDlg : MonoBehaviour
         }
         Text text = transform.Find("TextScore").GetComponent<Text>();
         switch (flagPosType) {
-            case 1:
+            case (int)FlagPosType.Temple:
                 text.text = string.Format("寺庙：+{0}分", score);
                 break;
-            case 2:
+            case (int)FlagPosType.Grass:
                 text.text = string.Format("土地：+{0}分", score);
                 break;
-            case 3:
+            case (int)FlagPosType.Road:
                 text.text = string.Format("道路：+{0}分", score);
                 break;
-            case 4:
+            case (int)FlagPosType.City:
                 text.text = string.Format("城堡：+{0}分", score);
                 break;
         }
