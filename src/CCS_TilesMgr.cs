@@ -154,7 +154,7 @@ public class CCS_TilesMgr : MonoBehaviour
         curArrangeImg.transform.localPosition = Vector3.zero;
     }
 
-    private bool AddBackTileInfo(int indexX, int indexY)
+    private bool HasBackTile(int indexX, int indexY)
     {
         for (int i = 0; i < backTileList.Count; i++)
         {
@@ -171,7 +171,7 @@ public class CCS_TilesMgr : MonoBehaviour
     {
         // Allows at most one back tile per cell. The first tile and edge that reach a cell decide
         // its relate info and edge list.
-        if (!AddBackTileInfo(indexX, indexY))
+        if (!HasBackTile(indexX, indexY))
         {
             // 1.36 is the world spacing between grid cells, so cell (2,-1) lands at (2.72, -1.36).
             float addX = indexX * 1.36f;
