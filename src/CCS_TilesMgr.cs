@@ -349,7 +349,7 @@ public class CCS_TilesMgr : MonoBehaviour
                 break;
         }
         int thisTileOrder = 0;
-        int existTileCount = 0;
+        int noEdgeCount = 0;
         for (int i = 0; i < 4; i++)
         {
             int indexx = thistileindexx;
@@ -399,12 +399,12 @@ public class CCS_TilesMgr : MonoBehaviour
             // 4 when no neighbour gave anything, not when all four tiles exist.
             if (t_TileEdgeList.Count == 0)
             {
-                existTileCount++;
+                noEdgeCount++;
             }
         }
         // No neighbour contributed any edge, so tileEdgeList stays empty and no back tile will be
         // offered here.
-        if (existTileCount == 4)
+        if (noEdgeCount == 4)
         {
             return;
         }
