@@ -602,7 +602,7 @@ public class CCS_TilesMgr : MonoBehaviour
             CCS_TileController ctile = GetTile(thisTileIndexx, thisTileIndexy);
             if (null != ctile) //neighbor tile is exist
             {
-                int noTileCount = 0;
+                int neighbourTileCount = 0;
                 for (int j = 0; j < 4; j++)
                 {
                     int indexx = thisTileIndexx;
@@ -624,15 +624,15 @@ public class CCS_TilesMgr : MonoBehaviour
                     }
                     if (tc.GetIndexX() == indexx && tc.GetIndexY() == indexy)
                     {
-                        noTileCount++;
+                        neighbourTileCount++;
                         continue;
                     }
                     if (IsExistTile(indexx, indexy))
                     {
-                        noTileCount++;
+                        neighbourTileCount++;
                     }
                 }
-                if (noTileCount == 4)
+                if (neighbourTileCount == 4)
                 {
                     // Walks backwards so RemoveAt does not skip entries. All matching entries are
                     // removed.
