@@ -86,12 +86,12 @@ public class CCS_GameBottomDlg : MonoBehaviour
     /// </summary>
     private void RefreshCountdown()
     {
-        int nInt = (int)fCountdown;
+        int nSeconds = (int)fCountdown;
         if (textCountdown != null)
-            textCountdown.text = string.Format("{0}s", nInt);
+            textCountdown.text = string.Format("{0}s", nSeconds);
         // Ticks match only by exact equality and in order, so a timeout under 15 such as 12 plays
         // nothing until 10 is reached.
-        if (playIndex < playCountdownTimeArray.Length && nInt == playCountdownTimeArray[playIndex]) {
+        if (playIndex < playCountdownTimeArray.Length && nSeconds == playCountdownTimeArray[playIndex]) {
             playIndex++;
             if (transEnd != null && transEnd.gameObject.activeSelf) {
                 return;
