@@ -324,7 +324,7 @@ public class CCS_TilesMgr : MonoBehaviour
     {
         tileEdgeList.Clear();
         List<bool> tileExitList = new List<bool>();
-        List<int> tileEdgeList0_center = new List<int>();
+        List<int> tileEdgeList0_left = new List<int>();
         List<int> tileEdgeList1_top = new List<int>();
         List<int> tileEdgeList2_right = new List<int>();
         List<int> tileEdgeList3_bottom = new List<int>();
@@ -355,7 +355,7 @@ public class CCS_TilesMgr : MonoBehaviour
             int indexx = thistileindexx;
             int indexy = thistileindexy;
             int neighborEdgeOrder = 0;
-            List<int> t_TileEdgeList = tileEdgeList0_center;
+            List<int> t_TileEdgeList = tileEdgeList0_left;
             switch (i)
             {
                 case 0:
@@ -363,7 +363,7 @@ public class CCS_TilesMgr : MonoBehaviour
                     // neighborEdgeOrder is the neighbour's edge that faces the target cell, which
                     // is the opposite side: 0↔2, 1↔3.
                     neighborEdgeOrder = 2;
-                    t_TileEdgeList = tileEdgeList0_center;
+                    t_TileEdgeList = tileEdgeList0_left;
                     break;
                 case 1:
                     indexy -= 1;
@@ -409,7 +409,7 @@ public class CCS_TilesMgr : MonoBehaviour
             return;
         }
         List<List<int>> tileEdgeList4 = new List<List<int>>();
-        tileEdgeList4.Add(tileEdgeList0_center);
+        tileEdgeList4.Add(tileEdgeList0_left);
         tileEdgeList4.Add(tileEdgeList1_top);
         tileEdgeList4.Add(tileEdgeList2_right);
         tileEdgeList4.Add(tileEdgeList3_bottom);
