@@ -154,7 +154,7 @@ public class CCS_TilesMgr : MonoBehaviour
         curArrangeImg.transform.localPosition = Vector3.zero;
     }
 
-    private bool AddBackTileInfo(int indexX, int indexY)
+    private bool HasBackTile(int indexX, int indexY)
     {
         for (int i = 0; i < backTileList.Count; i++)
         {
@@ -171,7 +171,7 @@ public class CCS_TilesMgr : MonoBehaviour
     {
         // Allows at most one back tile per cell. The first tile and edge that reach a cell decide
         // its relate info and edge list.
-        if (!AddBackTileInfo(indexX, indexY))
+        if (!HasBackTile(indexX, indexY))
         {
             // 1.36 is the world spacing between grid cells, so cell (2,-1) lands at (2.72, -1.36).
             float addX = indexX * 1.36f;
@@ -324,7 +324,7 @@ public class CCS_TilesMgr : MonoBehaviour
     {
         tileEdgeList.Clear();
         List<bool> tileExitList = new List<bool>();
-        List<int> tileEdgeList0_center = new List<int>();
+        List<int> tileEdgeList0_left = new List<int>();
         List<int> tileEdgeList1_top = new List<int>();
         List<int> tileEdgeList2_right = new List<int>();
         List<int> tileEdgeList3_bottom = new List<int>();
@@ -349,13 +349,13 @@ public class CCS_TilesMgr : MonoBehaviour
                 break;
         }
         int thisTileOrder = 0;
-        int existTileCount = 0;
+        int noEdgeCount = 0;
         for (int i = 0; i < 4; i++)
         {
             int indexx = thistileindexx;
             int indexy = thistileindexy;
             int neighborEdgeOrder = 0;
-            List<int> t_TileEdgeList = tileEdgeList0_center;
+            List<int> t_TileEdgeList = tileEdgeList0_left;
             switch (i)
             {
                 case 0:
@@ -363,7 +363,7 @@ public class CCS_TilesMgr : MonoBehaviour
                     // neighborEdgeOrder is the neighbour's edge that faces the target cell, which
                     // is the opposite side: 0↔2, 1↔3.
                     neighborEdgeOrder = 2;
-                    t_TileEdgeList = tileEdgeList0_center;
+                    t_TileEdgeList = tileEdgeList0_left;
                     break;
                 case 1:
                     indexy -= 1;
@@ -399,17 +399,17 @@ public class CCS_TilesMgr : MonoBehaviour
             // 4 when no neighbour gave anything, not when all four tiles exist.
             if (t_TileEdgeList.Count == 0)
             {
-                existTileCount++;
+                noEdgeCount++;
             }
         }
         // No neighbour contributed any edge, so tileEdgeList stays empty and no back tile will be
         // offered here.
-        if (existTileCount == 4)
+        if (noEdgeCount == 4)
         {
             return;
         }
         List<List<int>> tileEdgeList4 = new List<List<int>>();
-        tileEdgeList4.Add(tileEdgeList0_center);
+        tileEdgeList4.Add(tileEdgeList0_left);
         tileEdgeList4.Add(tileEdgeList1_top);
         tileEdgeList4.Add(tileEdgeList2_right);
         tileEdgeList4.Add(tileEdgeList3_bottom);
@@ -602,7 +602,7 @@ public class CCS_TilesMgr : MonoBehaviour
             CCS_TileController ctile = GetTile(thisTileIndexx, thisTileIndexy);
             if (null != ctile) //neighbor tile is exist
             {
-                int noTileCount = 0;
+                int neighbourTileCount = 0;
                 for (int j = 0; j < 4; j++)
                 {
                     int indexx = thisTileIndexx;
@@ -624,15 +624,15 @@ public class CCS_TilesMgr : MonoBehaviour
                     }
                     if (tc.GetIndexX() == indexx && tc.GetIndexY() == indexy)
                     {
-                        noTileCount++;
+                        neighbourTileCount++;
                         continue;
                     }
                     if (IsExistTile(indexx, indexy))
                     {
-                        noTileCount++;
+                        neighbourTileCount++;
                     }
                 }
-                if (noTileCount == 4)
+                if (neighbourTileCount == 4)
                 {
                     // Walks backwards so RemoveAt does not skip entries. All matching entries are
                     // removed.
