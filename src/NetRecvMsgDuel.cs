@@ -52,26 +52,26 @@ public class NetRecvMsgDuel {
     {
         if (!Duel_Game.gameScenceFine)
         {
-			if(msg.code != 100)
+			if(msg.code != MsgCode_Duel.CODE_DATA_SYN)
             return;
         }
 		JsonData data = null;
         int iOpCode = msg.code;
         switch (iOpCode)
         {
-            case 201:
+            case MsgCode_Duel.CODE_INIT_GAME_DATA:
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvInitGameData((int)data["playerId"], JsonMapper.ToObject<int[]>(data["wonders"].ToJson()),
                     JsonMapper.ToObject<int[]>(data["develops"].ToJson()), (int)data["turn"]);
                 break;
 
-            case 202:
+            case MsgCode_Duel.CODE_SELECT_WONDERCARD_COMPLETE:
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvSelectWonderCardComplete((int)data["playerId"], (int)data["turn"], (int)data["confirmId"],
                                                         JsonMapper.ToObject<int[]>(data["cardNo"].ToJson())); 
                 break;
 
-            case 203:
+            case MsgCode_Duel.CODE_GAME_START:
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvGameStart((int)data["playerId"], (int)data["eraAge"], (int)data["conflictIndicator"],
                                                     JsonMapper.ToObject<int[]>(data["eraData"].ToJson()));
@@ -79,7 +79,7 @@ public class NetRecvMsgDuel {
 
             // While an animation plays, the message is stored with its step and handled
             // afterwards, so the board does not jump ahead of the visuals.
-            case 204:
+            case MsgCode_Duel.CODE_NEWERA_GAME_START:
                 if (Duel_AnimationManager.Instance.IsPlaying())
                 {
                     Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepNewEra, msg);
@@ -90,19 +90,19 @@ public class NetRecvMsgDuel {
 							(int)data["startType"], JsonMapper.ToObject<int[]>(data["cards"].ToJson()));
                 break;
 
-            case 205:
+            case MsgCode_Duel.CODE_CONFIRM_DEVELOP_SELECTED:
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvSelectedDevelopCardComplete((int)data["playerId"], (int)data["develop"]);
                 break;
 
-			case 206: // new era start for the first action
+			case MsgCode_Duel.CODE_CONFIRM_NEWEAR_PLAYER_COMPLETE: // new era start for the first action
 				data = JsonMapper.ToObject(msg.body);
 				recvMessageCallback.OnRecvNewEraPlayerStartAction((int)data["playerId"]);
 				break;
 
             // The completion callback always runs at once; only the follow-up develop-card choice
             // waits for an animation.
-            case 208:
+            case MsgCode_Duel.CODE_BUILD_ABANDON_ERACARD_COMPLETE:
                 Duel_AnimationManager.Instance.StartToDelayMessage();
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvBuildAbandonCardComplete((int)data["playerId"], (int)data["eraCard"]);
@@ -122,7 +122,7 @@ public class NetRecvMsgDuel {
                 }
                 break;
 
-            case 209:
+            case MsgCode_Duel.CODE_ABANDON_OPPO_ERACARD_COMPLETE:
                 data = JsonMapper.ToObject(msg.body);
                 Duel_AnimationManager.Instance.StartToDelayMessage();
                 recvMessageCallback.OnRecvAbandonOppoHandCardComplete((int)data["playerId"], (int)data["rivalId"], (int)data["cardNo"], (int)data["abandonType"]);
@@ -131,7 +131,7 @@ public class NetRecvMsgDuel {
             // actionType decides what the player must do next: discard from the rival's hand, pick
             // a development, or pick a card to discard after building. Other values have no
             // follow-up.
-            case 210:
+            case MsgCode_Duel.CODE_SELECT_CARD_COMPLETE:
                 data = JsonMapper.ToObject(msg.body);
                 Duel_AnimationManager.Instance.StartToDelayMessage();
                 recvMessageCallback.OnRecvSelectedCardComplete((int)data["playerId"], (int)data["eraCard"], (int)data["wonderCard"],
@@ -173,7 +173,7 @@ public class NetRecvMsgDuel {
                 }
                 break;
 
-            case 211:
+            case MsgCode_Duel.CODE_TURN_PLAYER_ACTION:
                 if (Duel_AnimationManager.Instance.IsPlaying())
                 {
                     Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepGameTurn, msg);
@@ -183,7 +183,7 @@ public class NetRecvMsgDuel {
                 recvMessageCallback.OnRecvGameTurnPlayer((int)data["playerId"]);
                 break;
 
-            case 213:
+            case MsgCode_Duel.CODE_GAME_OVER:
                 if (Duel_AnimationManager.Instance.IsPlaying())
                 {
                     Duel_AnimationManager.Instance.SetNetStep(Duel_AnimationManager.DuelAnimationStep.StepGameOver, msg);
@@ -192,11 +192,11 @@ public class NetRecvMsgDuel {
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvGameOver(JsonMapper.ToObject<Duel_GameOverData>(data.ToJson()));
                 break;
-            case 100:
+            case MsgCode_Duel.CODE_DATA_SYN:
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvGameDataSyn(JsonMapper.ToObject<Duel_GameRestoreData>(data.ToJson()));
 			    break;
-			case 500:
+			case MsgCode_Duel.CODE_ERROR_MSG:
 				data = JsonMapper.ToObject(msg.body);
 				// An error without a playerId is ignored.
 				if (((IDictionary)data).Contains("playerId"))
@@ -232,39 +232,39 @@ public class NetRecvMsgDuel {
         int code = messageData.code;
         switch (code)
         {
-            case 201:
+            case MsgCode_Duel.CODE_INIT_GAME_DATA:
                 delay = 3.0f;
                 break;
 
-            case 202:
+            case MsgCode_Duel.CODE_SELECT_WONDERCARD_COMPLETE:
                 delay = 3.0f;
                 break;
 
-            case 203:
+            case MsgCode_Duel.CODE_GAME_START:
                 delay = 7.0f;
                 break;
 
-            case 204:
+            case MsgCode_Duel.CODE_NEWERA_GAME_START:
                 delay = 10.0f;
                 break;
 
-            case 205:
+            case MsgCode_Duel.CODE_CONFIRM_DEVELOP_SELECTED:
                 delay = 3.0f;
                 break;
 
-			case 206:
+			case MsgCode_Duel.CODE_CONFIRM_NEWEAR_PLAYER_COMPLETE:
 				delay = 3.0f;
 				break;
 
-            case 208:
+            case MsgCode_Duel.CODE_BUILD_ABANDON_ERACARD_COMPLETE:
                 delay = 4.0f;
                 break;
 
-            case 209:
+            case MsgCode_Duel.CODE_ABANDON_OPPO_ERACARD_COMPLETE:
                 delay = 3f;
                 break;
 
-            case 210:
+            case MsgCode_Duel.CODE_SELECT_CARD_COMPLETE:
                 switch ((int)data["action"]["actionType"])
                 {
                     case DuelData.DUEL_ACTION.DISCARD:
@@ -278,11 +278,11 @@ public class NetRecvMsgDuel {
                 }
                 break;
 
-            case 211:
+            case MsgCode_Duel.CODE_TURN_PLAYER_ACTION:
                 delay = 7.0f;
                 break;
 
-            case 213:
+            case MsgCode_Duel.CODE_GAME_OVER:
                 delay = 15.0f;
                 break;
         }
