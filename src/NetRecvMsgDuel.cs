@@ -106,8 +106,7 @@ public class NetRecvMsgDuel {
                 Duel_AnimationManager.Instance.StartToDelayMessage();
                 data = JsonMapper.ToObject(msg.body);
                 recvMessageCallback.OnRecvBuildAbandonCardComplete((int)data["playerId"], (int)data["eraCard"]);
-                int actionType2 = (int)data["action"]["actionType"];
-                if (actionType2 == DuelData.DUEL_ACTION.DEVELOP)
+                if ((int)data["action"]["actionType"] == DuelData.DUEL_ACTION.DEVELOP)
                 {
                     if (Duel_AnimationManager.Instance.IsPlaying())
                     {
