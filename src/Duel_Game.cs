@@ -1131,7 +1131,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
 
         switch (actionType)
         {
-            case 0: // 建造时代卡
+            case (int)Duel_SelectedCardType.BUILD_EARCARD: // 建造时代卡
                 {
                     if (GetTableEraCard(eraCard) != null)
                     {
@@ -1146,7 +1146,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                         Duel_AnimationManager.Instance.FinishToContinueMessage();
                     break;
                 }
-            case 1: // 弃牌
+            case (int)Duel_SelectedCardType.ABANDON: // 弃牌
                 {
                     if (GetTableEraCard(eraCard) != null)
                     {
@@ -1163,7 +1163,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                     break;
                 }
 
-            case 2: // 建造奇观
+            case (int)Duel_SelectedCardType.BUILD_WONDERCARD: // 建造奇观
                 {
                     SetBuildWonder(false);    // 取消建立奇观状态
 
