@@ -1600,17 +1600,17 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                 {
                     switch (restoreAction.actionType)
                     {
-                        case 1: // 摧毁对手的牌
+                        case DuelData.DUEL_ACTION.DISCARD: // 摧毁对手的牌
                             {
                                 OnRecvAbandonOppoHandCardStart(currentPlayerId, restoreAction.rivalId, restoreAction.rivalCards, restoreAction.abandonType);
                                 break;
                             }
-                        case 2: // 选择成就
+                        case DuelData.DUEL_ACTION.DEVELOP: // 选择成就
                             {
                                 OnRecvSelectedDevelopCardStart(currentPlayerId, restoreAction.develop, restoreAction.from);
                                 break;
                             }
-                        case 4: // 建造弃牌堆卡牌
+                        case DuelData.DUEL_ACTION.BUILDING: // 建造弃牌堆卡牌
                             {
                                 OnRecvBuildAbandonCardStart(currentPlayerId, restoreAction.abandonEra);
                                 break;
