@@ -1352,7 +1352,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     {
         Debug.Log("Game over playerList = " + JsonMapper.ToJson(gameOverData));
         StopCountDownTime();
-        if (gameOverData.winType == 2 || gameOverData.winType ==3 || gameOverData.winType == 4)
+        if (gameOverData.winType == (int)Duel_GameWinType.SCIENCE || gameOverData.winType ==(int)Duel_GameWinType.WAR || gameOverData.winType == (int)Duel_GameWinType.DEFEAT)
         {
             //认输、时间失败和发展失败
             panelGameOver.CalculateScore();

@@ -87,20 +87,20 @@ public class Duel_PanelGameOver : MonoBehaviour {
         // indexes it directly up to 4. Any other value leaves both badge images as they were.
         switch (gameOverData.winType)
         {
-            case 0:
-            case 2:
-            case 3:
+            case (int)Duel_GameWinType.SCORE:
+            case (int)Duel_GameWinType.SCIENCE:
+            case (int)Duel_GameWinType.WAR:
                 imageWinType_1.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_1.gameObject.SetActive(true);
                 imageWinType_2.gameObject.SetActive(false);
                 break;
-            case 1:
+            case (int)Duel_GameWinType.DRAW:
                 imageWinType_1.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_2.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_1.gameObject.SetActive(true);
                 imageWinType_2.gameObject.SetActive(true);
                 break;
-            case 4:
+            case (int)Duel_GameWinType.DEFEAT:
                 imageWinType_1.gameObject.SetActive(false);
                 imageWinType_2.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_2.gameObject.SetActive(true);
@@ -131,7 +131,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
             }
         }
 
-        if (gameOverData.winType == 1)    //语音判断平局
+        if (gameOverData.winType == (int)Duel_GameWinType.DRAW)    //语音判断平局
         {
             Duel_AudioManager.Instance.PlayLongSound("Sound_GameWin");
         }
