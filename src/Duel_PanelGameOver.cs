@@ -394,8 +394,8 @@ public class Duel_PanelGameOver : MonoBehaviour {
     /// </summary>
     public void BtnGameContinue()
     {
-        // Neither button acts in run mode 0 or while replaying.
-        if (Duel_Game.runMode == 0 || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
+        // Neither button acts in the guide or while replaying.
+        if (Duel_Game.runMode == Duel_RunMode.GUIDE || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
             return;
 
         Duel_AudioManager.Instance.PlayOperateSound("Sound_CommoButtonClick");
@@ -424,7 +424,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
     /// </summary>
     public void BtnGameShared()
     {
-        if (Duel_Game.runMode == 0 || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
+        if (Duel_Game.runMode == Duel_RunMode.GUIDE || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
             return;
 
 		// This needs an active object named GlobalListener carrying a GlobalListener component.
