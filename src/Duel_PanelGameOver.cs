@@ -262,10 +262,10 @@ public class Duel_PanelGameOver : MonoBehaviour {
     {
         // Only cards stored under key 7 in earCards are scored here. Each one adds points based on
         // whichever player has more of the counted thing.
-        if (playerInfo.earCards.ContainsKey(7) == false)
+        if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.GUILD) == false)
             return;
 
-        List<int> list = playerInfo.earCards[7];
+        List<int> list = playerInfo.earCards[(int)Duel_EraCard_TYPE.GUILD];
         foreach (int cardNO in list)
         {
             Duel_EraCard_Data cardData = Duel_Game.Instance().GetCardInfo(cardNO);
@@ -281,31 +281,31 @@ public class Duel_PanelGameOver : MonoBehaviour {
                     int count2 = 0;
                     switch (type)
                     {
-                        case 1:
-                        case 2:
+                        case (int)Duel_EraCard_TYPE.RAW:
+                        case (int)Duel_EraCard_TYPE.MANUFACTURED:
                             // Types 1 and 2 share one combined count per player, e.g. self 3 and
                             // opponent 5 give +5.
-                            if (playerInfo.earCards.ContainsKey(1) == true)
+                            if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.RAW) == true)
                             {
-                                count += playerInfo.earCards[1].Count;
+                                count += playerInfo.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
                             }
 
-                            if (playerInfo.earCards.ContainsKey(2) == true)
+                            if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.MANUFACTURED) == true)
                             {
-                                count += playerInfo.earCards[2].Count;
+                                count += playerInfo.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
                             }
 
                             Duel_PlayerInfo playerInfo2 = Duel_Game.Instance().
                                 GetOppoPlayerInfoById(playerInfo.playerId);
 
-                            if (playerInfo2.earCards.ContainsKey(1) == true)
+                            if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.RAW) == true)
                             {
-                                count1 += playerInfo2.earCards[1].Count;
+                                count1 += playerInfo2.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
                             }
 
-                            if (playerInfo2.earCards.ContainsKey(2) == true)
+                            if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.MANUFACTURED) == true)
                             {
-                                count1 += playerInfo2.earCards[2].Count;
+                                count1 += playerInfo2.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
                             }
 
                             count2 = count > count1 ? count : count1;
@@ -317,10 +317,10 @@ public class Duel_PanelGameOver : MonoBehaviour {
 
 
 
-                        case 3:
-                        case 4:
-                        case 5:
-                        case 6:
+                        case (int)Duel_EraCard_TYPE.COMMERCIAL:
+                        case (int)Duel_EraCard_TYPE.CIVILIAN:
+                        case (int)Duel_EraCard_TYPE.SCIENTIFIC:
+                        case (int)Duel_EraCard_TYPE.MILITARY:
                             if (playerInfo.earCards.ContainsKey(type) == true)
                             {
                                 count = playerInfo.earCards[type].Count;
@@ -337,7 +337,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
                             playerInfo.score += count2;
                             break;
 
-                        case 9:    //银子算分
+                        case (int)Duel_EraCard_TYPE.GOLD:    //银子算分
                             count = playerInfo.rGold;
                             playerInfo2 = Duel_Game.Instance().GetOppoPlayerInfoById(playerInfo.playerId);
                             count1 = playerInfo2.rGold;
@@ -348,7 +348,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
                             playerInfo.score += count2 / 3;
                             break;                                          
 
-                        case 8:    //奇迹数量成倍加分
+                        case (int)Duel_EraCard_TYPE.WONDER:    //奇迹数量成倍加分
                             count = 0;
                             foreach (var wonders in playerInfo.wonders.Values)
                             {
