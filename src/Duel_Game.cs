@@ -1576,16 +1576,16 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
             }
         }
 
-        GetSelfPlayerInfo().resource.rsChina.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsChina.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsClay.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsClay.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsSilk.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsSilk.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsStone.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsStone.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsWood.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsWood.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsChina.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsChina.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsClay.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsClay.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsSilk.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsSilk.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsStone.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsStone.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsWood.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsWood.resourceNum + 2;
+        GetSelfPlayerInfo().resource.rsChina.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsChina.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsClay.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsClay.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsSilk.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsSilk.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsStone.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsStone.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsWood.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsWood.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsChina.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsChina.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsClay.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsClay.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsSilk.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsSilk.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsStone.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsStone.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsWood.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsWood.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
 
         // 重连计算数据
         Refresh_ResPanel();
