@@ -83,8 +83,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
 
     public SpriteManager GetSpriteManager()
     {
-        SpriteManager spriteManager = GameObject.Find("Game/SpriteManager").GetComponent<SpriteManager>();
-        return spriteManager;
+        return GameObject.Find("Game/SpriteManager").GetComponent<SpriteManager>();
     }
 
     // 在游戏销毁的时候设置实例为空,  便于下次游戏场景的时候重新构建
@@ -293,8 +292,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     //全局获取卡牌信息 
     public Duel_EraCard_Data GetCardInfo(int cardid)
     {
-        Duel_EraCard_Data cardInfo = Duel_Create_EraCard.GetInstance().GetEraCardData(cardid);
-        return cardInfo;
+        return Duel_Create_EraCard.GetInstance().GetEraCardData(cardid);
     }
 
     #region 获取玩家信息
@@ -900,8 +898,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
         Duel_WonderCard_Data wonderCardData = Duel_WonderCardHelper.GetInstance().GetWonderCardData(wonderCard);
         if (wonderCardData.worth.conflict > 0)
         {
-            int effect = wonderCardData.worth.conflict;
-            UpdateWarFireFlag(playerId, effect, false);
+            UpdateWarFireFlag(playerId, wonderCardData.worth.conflict, false);
         }
         else
         {
