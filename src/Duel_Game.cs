@@ -1635,10 +1635,10 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     {
         for (int i = 1; i <= 3; i++)
         {
-            Transform temp = GameObject.Find("/Game/TableEraCard_" + i).transform;
-            for (int j = 0; j < temp.childCount; j++)
+            Transform table = GameObject.Find("/Game/TableEraCard_" + i).transform;
+            for (int j = 0; j < table.childCount; j++)
             {
-                GameObject.Destroy(temp.GetChild(j).gameObject);
+                GameObject.Destroy(table.GetChild(j).gameObject);
             }
         }
         panelSelectWonderCard.Dismiss();
