@@ -47,7 +47,7 @@ public class Duel_AnimAbandonEraCard
         RectTransform rectTransform = cardRectObject.transform.GetComponent<RectTransform>();
         // Insets the card 119 units on each side and fixes its height at 587, centred vertically.
         rectTransform.offsetMin = new Vector2(119, rectTransform.offsetMin.y);
-        // The top offset reuses offsetMin.y, as written.
+        // The top offset reuses offsetMin.y.
         rectTransform.offsetMax = new Vector2(-119, rectTransform.offsetMin.y);
         rectTransform.anchoredPosition3D = new Vector3(rectTransform.anchoredPosition3D.x, 0, 0);
         rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, 587);
