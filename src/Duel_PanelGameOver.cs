@@ -277,8 +277,8 @@ public class Duel_PanelGameOver : MonoBehaviour {
                     // Only the first element type of the reward is used.
                     int type = reward.elementTypes[0];
                     int count = 0;
-                    int count1 = 0;
-                    int count2 = 0;
+                    int oppoCount = 0;
+                    int maxCount = 0;
                     switch (type)
                     {
                         case (int)Duel_EraCard_TYPE.RAW:
@@ -300,17 +300,17 @@ public class Duel_PanelGameOver : MonoBehaviour {
 
                             if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.RAW) == true)
                             {
-                                count1 += playerInfo2.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
+                                oppoCount += playerInfo2.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
                             }
 
                             if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.MANUFACTURED) == true)
                             {
-                                count1 += playerInfo2.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
+                                oppoCount += playerInfo2.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
                             }
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
 
-                            playerInfo.score += count2;
+                            playerInfo.score += maxCount;
                             break;
 
 
@@ -330,22 +330,22 @@ public class Duel_PanelGameOver : MonoBehaviour {
 
                             if (playerInfo2.earCards.ContainsKey(type) == true)
                             {
-                                count1 = playerInfo2.earCards[type].Count;
+                                oppoCount = playerInfo2.earCards[type].Count;
                             }
 
-                            count2 = count > count1 ? count : count1;
-                            playerInfo.score += count2;
+                            maxCount = count > oppoCount ? count : oppoCount;
+                            playerInfo.score += maxCount;
                             break;
 
                         case (int)Duel_EraCard_TYPE.GOLD:    //银子算分
                             count = playerInfo.rGold;
                             playerInfo2 = Duel_Game.Instance().GetOppoPlayerInfoById(playerInfo.playerId);
-                            count1 = playerInfo2.rGold;
+                            oppoCount = playerInfo2.rGold;
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
 
                             // Integer division truncates, e.g. a larger gold of 10 gives +3.
-                            playerInfo.score += count2 / 3;
+                            playerInfo.score += maxCount / 3;
                             break;                                          
 
                         case (int)Duel_EraCard_TYPE.WONDER:    //奇迹数量成倍加分
@@ -356,16 +356,16 @@ public class Duel_PanelGameOver : MonoBehaviour {
                                     count += 1;
                             }
                             playerInfo2 = Duel_Game.Instance().GetOppoPlayerInfoById(playerInfo.playerId);
-                            count1 = 0;
+                            oppoCount = 0;
                             foreach (var wonders in playerInfo2.wonders.Values)
                             {
                                 if (wonders.isBuilt == true)
-                                    count1 += 1;
+                                    oppoCount += 1;
                             }
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
                             // Built wonders of the player with more, doubled, e.g. 3 gives +6.
-                            playerInfo.score += count2 * 2;
+                            playerInfo.score += maxCount * 2;
                             break;
 
                         default:
