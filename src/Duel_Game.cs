@@ -1505,9 +1505,9 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                 playerInfo.ownScience.Add(int.Parse(key), restorePlayerInfo.ownScience[key]);
             }
 
-            foreach (int eraCardNo in playerInfo.ownDevelop)
+            foreach (int developCardNo in playerInfo.ownDevelop)
             {
-                if (eraCardNo == 404)
+                if (developCardNo == 404)
                 {
                     if (playerInfo.ownScience != null)
                     {
