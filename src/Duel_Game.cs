@@ -83,8 +83,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
 
     public SpriteManager GetSpriteManager()
     {
-        SpriteManager spriteManager = GameObject.Find("Game/SpriteManager").GetComponent<SpriteManager>();
-        return spriteManager;
+        return GameObject.Find("Game/SpriteManager").GetComponent<SpriteManager>();
     }
 
     // 在游戏销毁的时候设置实例为空,  便于下次游戏场景的时候重新构建
@@ -293,8 +292,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     //全局获取卡牌信息 
     public Duel_EraCard_Data GetCardInfo(int cardid)
     {
-        Duel_EraCard_Data cardInfo = Duel_Create_EraCard.GetInstance().GetEraCardData(cardid);
-        return cardInfo;
+        return Duel_Create_EraCard.GetInstance().GetEraCardData(cardid);
     }
 
     #region 获取玩家信息
@@ -900,8 +898,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
         Duel_WonderCard_Data wonderCardData = Duel_WonderCardHelper.GetInstance().GetWonderCardData(wonderCard);
         if (wonderCardData.worth.conflict > 0)
         {
-            int effect = wonderCardData.worth.conflict;
-            UpdateWarFireFlag(playerId, effect, false);
+            UpdateWarFireFlag(playerId, wonderCardData.worth.conflict, false);
         }
         else
         {
@@ -1131,7 +1128,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
 
         switch (actionType)
         {
-            case 0: // 建造时代卡
+            case (int)Duel_SelectedCardType.BUILD_EARCARD: // 建造时代卡
                 {
                     if (GetTableEraCard(eraCard) != null)
                     {
@@ -1146,7 +1143,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                         Duel_AnimationManager.Instance.FinishToContinueMessage();
                     break;
                 }
-            case 1: // 弃牌
+            case (int)Duel_SelectedCardType.ABANDON: // 弃牌
                 {
                     if (GetTableEraCard(eraCard) != null)
                     {
@@ -1163,7 +1160,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                     break;
                 }
 
-            case 2: // 建造奇观
+            case (int)Duel_SelectedCardType.BUILD_WONDERCARD: // 建造奇观
                 {
                     SetBuildWonder(false);    // 取消建立奇观状态
 
@@ -1352,7 +1349,7 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     {
         Debug.Log("Game over playerList = " + JsonMapper.ToJson(gameOverData));
         StopCountDownTime();
-        if (gameOverData.winType == 2 || gameOverData.winType ==3 || gameOverData.winType == 4)
+        if (gameOverData.winType == (int)Duel_GameWinType.SCIENCE || gameOverData.winType ==(int)Duel_GameWinType.WAR || gameOverData.winType == (int)Duel_GameWinType.DEFEAT)
         {
             //认输、时间失败和发展失败
             panelGameOver.CalculateScore();
@@ -1508,9 +1505,9 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                 playerInfo.ownScience.Add(int.Parse(key), restorePlayerInfo.ownScience[key]);
             }
 
-            foreach (int eraCardNo in playerInfo.ownDevelop)
+            foreach (int developCardNo in playerInfo.ownDevelop)
             {
-                if (eraCardNo == 404)
+                if (developCardNo == 404)
                 {
                     if (playerInfo.ownScience != null)
                     {
@@ -1576,16 +1573,16 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
             }
         }
 
-        GetSelfPlayerInfo().resource.rsChina.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsChina.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsClay.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsClay.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsSilk.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsSilk.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsStone.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsStone.resourceNum + 2;
-        GetSelfPlayerInfo().resource.rsWood.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsWood.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsChina.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsChina.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsClay.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsClay.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsSilk.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsSilk.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsStone.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsStone.resourceNum + 2;
-        GetOppoPlayerInfo().resource.rsWood.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsWood.resourceNum + 2;
+        GetSelfPlayerInfo().resource.rsChina.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsChina.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsClay.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsClay.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsSilk.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsSilk.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsStone.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsStone.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetSelfPlayerInfo().resource.rsWood.resourcePrice = (GetSelfPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetOppoPlayerInfo().resource.rsWood.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsChina.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsChina.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsChina.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsClay.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsClay.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsClay.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsSilk.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsSilk.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsSilk.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsStone.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsStone.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsStone.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
+        GetOppoPlayerInfo().resource.rsWood.resourcePrice = (GetOppoPlayerInfo().resFixedCost.rsWood.resourcePrice > 0) ? 1 : GetSelfPlayerInfo().resource.rsWood.resourceNum + Duel_PlayerInfo.DEFAULT_PRICE;
 
         // 重连计算数据
         Refresh_ResPanel();
@@ -1600,17 +1597,17 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
                 {
                     switch (restoreAction.actionType)
                     {
-                        case 1: // 摧毁对手的牌
+                        case DuelData.DUEL_ACTION.DISCARD: // 摧毁对手的牌
                             {
                                 OnRecvAbandonOppoHandCardStart(currentPlayerId, restoreAction.rivalId, restoreAction.rivalCards, restoreAction.abandonType);
                                 break;
                             }
-                        case 2: // 选择成就
+                        case DuelData.DUEL_ACTION.DEVELOP: // 选择成就
                             {
                                 OnRecvSelectedDevelopCardStart(currentPlayerId, restoreAction.develop, restoreAction.from);
                                 break;
                             }
-                        case 4: // 建造弃牌堆卡牌
+                        case DuelData.DUEL_ACTION.BUILDING: // 建造弃牌堆卡牌
                             {
                                 OnRecvBuildAbandonCardStart(currentPlayerId, restoreAction.abandonEra);
                                 break;
@@ -1638,10 +1635,10 @@ public class Duel_Game : MonoBehaviour, INetRecvMsgDuelCallback
     {
         for (int i = 1; i <= 3; i++)
         {
-            Transform temp = GameObject.Find("/Game/TableEraCard_" + i).transform;
-            for (int j = 0; j < temp.childCount; j++)
+            Transform table = GameObject.Find("/Game/TableEraCard_" + i).transform;
+            for (int j = 0; j < table.childCount; j++)
             {
-                GameObject.Destroy(temp.GetChild(j).gameObject);
+                GameObject.Destroy(table.GetChild(j).gameObject);
             }
         }
         panelSelectWonderCard.Dismiss();

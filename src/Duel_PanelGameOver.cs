@@ -87,20 +87,20 @@ public class Duel_PanelGameOver : MonoBehaviour {
         // indexes it directly up to 4. Any other value leaves both badge images as they were.
         switch (gameOverData.winType)
         {
-            case 0:
-            case 2:
-            case 3:
+            case (int)Duel_GameWinType.SCORE:
+            case (int)Duel_GameWinType.SCIENCE:
+            case (int)Duel_GameWinType.WAR:
                 imageWinType_1.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_1.gameObject.SetActive(true);
                 imageWinType_2.gameObject.SetActive(false);
                 break;
-            case 1:
+            case (int)Duel_GameWinType.DRAW:
                 imageWinType_1.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_2.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_1.gameObject.SetActive(true);
                 imageWinType_2.gameObject.SetActive(true);
                 break;
-            case 4:
+            case (int)Duel_GameWinType.DEFEAT:
                 imageWinType_1.gameObject.SetActive(false);
                 imageWinType_2.sprite = spriteWinType[gameOverData.winType];
                 imageWinType_2.gameObject.SetActive(true);
@@ -131,7 +131,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
             }
         }
 
-        if (gameOverData.winType == 1)    //语音判断平局
+        if (gameOverData.winType == (int)Duel_GameWinType.DRAW)    //语音判断平局
         {
             Duel_AudioManager.Instance.PlayLongSound("Sound_GameWin");
         }
@@ -262,10 +262,10 @@ public class Duel_PanelGameOver : MonoBehaviour {
     {
         // Only cards stored under key 7 in earCards are scored here. Each one adds points based on
         // whichever player has more of the counted thing.
-        if (playerInfo.earCards.ContainsKey(7) == false)
+        if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.GUILD) == false)
             return;
 
-        List<int> list = playerInfo.earCards[7];
+        List<int> list = playerInfo.earCards[(int)Duel_EraCard_TYPE.GUILD];
         foreach (int cardNO in list)
         {
             Duel_EraCard_Data cardData = Duel_Game.Instance().GetCardInfo(cardNO);
@@ -277,50 +277,50 @@ public class Duel_PanelGameOver : MonoBehaviour {
                     // Only the first element type of the reward is used.
                     int type = reward.elementTypes[0];
                     int count = 0;
-                    int count1 = 0;
-                    int count2 = 0;
+                    int oppoCount = 0;
+                    int maxCount = 0;
                     switch (type)
                     {
-                        case 1:
-                        case 2:
+                        case (int)Duel_EraCard_TYPE.RAW:
+                        case (int)Duel_EraCard_TYPE.MANUFACTURED:
                             // Types 1 and 2 share one combined count per player, e.g. self 3 and
                             // opponent 5 give +5.
-                            if (playerInfo.earCards.ContainsKey(1) == true)
+                            if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.RAW) == true)
                             {
-                                count += playerInfo.earCards[1].Count;
+                                count += playerInfo.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
                             }
 
-                            if (playerInfo.earCards.ContainsKey(2) == true)
+                            if (playerInfo.earCards.ContainsKey((int)Duel_EraCard_TYPE.MANUFACTURED) == true)
                             {
-                                count += playerInfo.earCards[2].Count;
+                                count += playerInfo.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
                             }
 
                             Duel_PlayerInfo playerInfo2 = Duel_Game.Instance().
                                 GetOppoPlayerInfoById(playerInfo.playerId);
 
-                            if (playerInfo2.earCards.ContainsKey(1) == true)
+                            if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.RAW) == true)
                             {
-                                count1 += playerInfo2.earCards[1].Count;
+                                oppoCount += playerInfo2.earCards[(int)Duel_EraCard_TYPE.RAW].Count;
                             }
 
-                            if (playerInfo2.earCards.ContainsKey(2) == true)
+                            if (playerInfo2.earCards.ContainsKey((int)Duel_EraCard_TYPE.MANUFACTURED) == true)
                             {
-                                count1 += playerInfo2.earCards[2].Count;
+                                oppoCount += playerInfo2.earCards[(int)Duel_EraCard_TYPE.MANUFACTURED].Count;
                             }
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
 
-                            playerInfo.score += count2;
+                            playerInfo.score += maxCount;
                             break;
 
 
 
 
 
-                        case 3:
-                        case 4:
-                        case 5:
-                        case 6:
+                        case (int)Duel_EraCard_TYPE.COMMERCIAL:
+                        case (int)Duel_EraCard_TYPE.CIVILIAN:
+                        case (int)Duel_EraCard_TYPE.SCIENTIFIC:
+                        case (int)Duel_EraCard_TYPE.MILITARY:
                             if (playerInfo.earCards.ContainsKey(type) == true)
                             {
                                 count = playerInfo.earCards[type].Count;
@@ -330,25 +330,25 @@ public class Duel_PanelGameOver : MonoBehaviour {
 
                             if (playerInfo2.earCards.ContainsKey(type) == true)
                             {
-                                count1 = playerInfo2.earCards[type].Count;
+                                oppoCount = playerInfo2.earCards[type].Count;
                             }
 
-                            count2 = count > count1 ? count : count1;
-                            playerInfo.score += count2;
+                            maxCount = count > oppoCount ? count : oppoCount;
+                            playerInfo.score += maxCount;
                             break;
 
-                        case 9:    //银子算分
+                        case (int)Duel_EraCard_TYPE.GOLD:    //银子算分
                             count = playerInfo.rGold;
                             playerInfo2 = Duel_Game.Instance().GetOppoPlayerInfoById(playerInfo.playerId);
-                            count1 = playerInfo2.rGold;
+                            oppoCount = playerInfo2.rGold;
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
 
                             // Integer division truncates, e.g. a larger gold of 10 gives +3.
-                            playerInfo.score += count2 / 3;
+                            playerInfo.score += maxCount / 3;
                             break;                                          
 
-                        case 8:    //奇迹数量成倍加分
+                        case (int)Duel_EraCard_TYPE.WONDER:    //奇迹数量成倍加分
                             count = 0;
                             foreach (var wonders in playerInfo.wonders.Values)
                             {
@@ -356,16 +356,16 @@ public class Duel_PanelGameOver : MonoBehaviour {
                                     count += 1;
                             }
                             playerInfo2 = Duel_Game.Instance().GetOppoPlayerInfoById(playerInfo.playerId);
-                            count1 = 0;
+                            oppoCount = 0;
                             foreach (var wonders in playerInfo2.wonders.Values)
                             {
                                 if (wonders.isBuilt == true)
-                                    count1 += 1;
+                                    oppoCount += 1;
                             }
 
-                            count2 = count > count1 ? count : count1;
+                            maxCount = count > oppoCount ? count : oppoCount;
                             // Built wonders of the player with more, doubled, e.g. 3 gives +6.
-                            playerInfo.score += count2 * 2;
+                            playerInfo.score += maxCount * 2;
                             break;
 
                         default:
@@ -394,8 +394,8 @@ public class Duel_PanelGameOver : MonoBehaviour {
     /// </summary>
     public void BtnGameContinue()
     {
-        // Neither button acts in run mode 0 or while replaying.
-        if (Duel_Game.runMode == 0 || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
+        // Neither button acts in the guide or while replaying.
+        if (Duel_Game.runMode == Duel_RunMode.GUIDE || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
             return;
 
         Duel_AudioManager.Instance.PlayOperateSound("Sound_CommoButtonClick");
@@ -424,7 +424,7 @@ public class Duel_PanelGameOver : MonoBehaviour {
     /// </summary>
     public void BtnGameShared()
     {
-        if (Duel_Game.runMode == 0 || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
+        if (Duel_Game.runMode == Duel_RunMode.GUIDE || Duel_Game.runMode == Duel_RunMode.PLAY_VEDIO)
             return;
 
 		// This needs an active object named GlobalListener carrying a GlobalListener component.
