@@ -194,7 +194,7 @@ public class MrJack_Map : MonoBehaviour {
             // message.
             if(_timenum > 0)
             {
-                Timer2();
+                CountDown();
             }
             else
             {
@@ -204,7 +204,7 @@ public class MrJack_Map : MonoBehaviour {
         }
     }
 
-    void Timer2()
+    void CountDown()
     {
         _totalTime += Time.deltaTime;
 
