@@ -812,11 +812,9 @@ public class MrJack_Map : MonoBehaviour {
         int round;
         day = (int) data["day"];
         MrJack_GameDefaultManager.Instance.CurrentDay = day;
-        day = (int) day;
 
         round = (int) data["round"];
         MrJack_GameDefaultManager.Instance.CurrentRound = round;
-        int round2 = (int) round;
 
         // Day 9 or later means the game has ended, so the tracker is not advanced.
         if (day >= 9)
@@ -858,10 +856,10 @@ public class MrJack_Map : MonoBehaviour {
 
         // Slot index on the round tracker: odd days use slots 0-3 and even days slots 4-7.
         // Example: day 2, round 3 gives |0-1|*4 + 3 - 1 = 6; day 3, round 1 gives 0 + 1 - 1 = 0.
-        int choose_role_num = Mathf.Abs(day % 2 - 1) * 4 + round2 - 1;
+        int choose_role_num = Mathf.Abs(day % 2 - 1) * 4 + round - 1;
         // The green icon marks whose turn it is. On odd days rounds 1 and 4 are not Jack's, and on
         // even days they are, so the XOR of (round%3==1) and (odd day) picks Jack.
-        if ((round2 % 3 == 1) ^ (day % 2 == 1))
+        if ((round % 3 == 1) ^ (day % 2 == 1))
         {
             _showRound.GetChild(choose_role_num).GetComponent<Image>().sprite = _iconJackGreen;
             // The previous slot changes from green to blue, keeping its side: Jack green becomes
