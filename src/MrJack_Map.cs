@@ -225,22 +225,22 @@ public class MrJack_Map : MonoBehaviour {
         if (CommonFunc.IsiPhoneX)
         {
             //左右栏目的ui面板加载重构
-            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar_x")) as GameObject;
+            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar_x"));
             left_bar.transform.SetParent(transform, false);
             left_bar.name = "Left_bar";
 
-            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar_x")) as GameObject;
+            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar_x"));
             right_bar.transform.SetParent(transform, false);
             right_bar.name = "Right_bar";
         }
         else
         {
             //左右栏目的ui面板加载重构
-            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar")) as GameObject;
+            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar"));
             left_bar.transform.SetParent(transform, false);
             left_bar.name = "Left_bar";
 
-            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar")) as GameObject;
+            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar"));
             right_bar.transform.SetParent(transform, false);
             right_bar.name = "Right_bar";
         }
@@ -1592,7 +1592,7 @@ public class MrJack_Map : MonoBehaviour {
 
     public void AddCardToRightBar(string cardName, int rightBarCardNum)
     {
-        GameObject tmp = Instantiate(MrJack_GameResourcesManager.GetRoundCardPrefab(cardName)) as GameObject;
+        GameObject tmp = Instantiate(MrJack_GameResourcesManager.GetRoundCardPrefab(cardName));
         tmp.transform.SetParent(_roundCardRightBar, false);
         tmp.transform.position = _roundBg.GetChild(rightBarCardNum).position;
         tmp.name = cardName;
@@ -1727,7 +1727,7 @@ public class MrJack_Map : MonoBehaviour {
         if (data["jack_choose_card"].GetJsonType() == JsonType.Int)
 		{
 			MrJack_GameDefaultManager.Instance._jackChessUnitKind = (ChessUnitKind) ((int) data["jack_choose_card"]);
-			GameObject child = Instantiate(MrJack_GameResourcesManager.GetInnocentCardPrefab(MrJack_GameDefaultManager.Instance._jackChessUnitKind.ToString())) as GameObject;
+			GameObject child = Instantiate(MrJack_GameResourcesManager.GetInnocentCardPrefab(MrJack_GameDefaultManager.Instance._jackChessUnitKind.ToString()));
 			child.name = "JackCard";
 			child.transform.SetParent(_left_bar.Find("JackCard/JackRole"), false);
 			child.transform.localPosition = new Vector3((float) 0.0, (float) 0.0, (float) 0.0);
@@ -2289,7 +2289,7 @@ public class MrJack_Map : MonoBehaviour {
 
 				foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
 				{
-					if ((chess.GetComponent<MrJack_ChessUnit>().chessUnitKind == (ChessUnitKind) chess_Kind_InServer))
+					if ((chess.GetComponent<MrJack_ChessUnit>().chessUnitKind == chess_Kind_InServer))
 					{
 						myTmpChess = chess;
 						break;
