@@ -298,9 +298,9 @@ public class MrJack_Map : MonoBehaviour {
             else
             {
                 string action = (string)data["action"];
-                if (action == "game_end" && (int)data["overtype"] == 5)
+                if (action == "game_end" && (EndMode)(int)data["overtype"] == EndMode.GiveUp)
                 {
-                    // A game_end with overtype 5 skips the queue and is handled at once. The queue
+                    // A game_end with overtype GiveUp skips the queue and is handled at once. The queue
                     // is nulled so any pending or later queued messages are dropped.
                     _messageQueue = null;
                     GameEnd(data);
@@ -2047,18 +2047,18 @@ public class MrJack_Map : MonoBehaviour {
 					chessUnit.chessUnitXYZ = mapUnit.mapUnitXYZ;
 					chessUnit._standAtMapTransform = mapUnit.transform;
 					break;
-				// Boards are restored on the holder's existing object. Ids 19 and 20 are shown at
-				// full opacity, and 21 only changes kind.
+				// Boards are restored on the holder's existing object. Boards A and B are shown at
+				// full opacity, and the empty board only changes kind.
 				case MapUnitKind.PoliceBoardHolder:
 					switch (cardLocation.chess_num)
 					{
-						case 19:
-						case 20:
+						case (int) ChessUnitKind.PoliceBoardA:
+						case (int) ChessUnitKind.PoliceBoardB:
 							mapUnit._putOnObject.GetComponent<MrJack_ChessUnit>().chessUnitKind = (ChessUnitKind) cardLocation.chess_num;
 							mapUnit._putOnObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);
 							mapUnit._putOnObject.gameObject.SetActive(true);
 							break;
-						case 21:
+						case (int) ChessUnitKind.PoliceBoardEmpty:
 							mapUnit._putOnObject.GetComponent<MrJack_ChessUnit>().chessUnitKind = (ChessUnitKind) cardLocation.chess_num;
 							break;
 					}
