@@ -1179,13 +1179,12 @@ public class MrJack_Map : MonoBehaviour {
     private void RemoveChessOnMapUnit(GameObject obj, TweenCallback callback)
     {
         //删除chue
-        Transform child = MrJack_GameDefaultManager._mapTrans;
-        foreach (Transform item in child)
+        foreach (Transform item in MrJack_GameDefaultManager._mapTrans)
         {
-            MrJack_MapUnit item_MapUnit1 = item.GetComponent<MrJack_MapUnit>();
-            if (item_MapUnit1._putOnObject == obj)
+            MrJack_MapUnit item_MapUnit = item.GetComponent<MrJack_MapUnit>();
+            if (item_MapUnit._putOnObject == obj)
             {
-                item_MapUnit1._putOnObject = null;
+                item_MapUnit._putOnObject = null;
 
                 // Moved to last sibling so that it draws above the other pieces while it flies to
                 // the map centre.
