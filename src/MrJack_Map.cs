@@ -1969,7 +1969,7 @@ public class MrJack_Map : MonoBehaviour {
 
 		//chess
 		//全玩家遍历地图
-		Transform _mapRoot = MrJack_GameDefaultManager._mapTrans;
+		Transform mapTrans = MrJack_GameDefaultManager._mapTrans;
         foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
         {
             MrJack_ChessUnit chessUnit = chess.GetComponent<MrJack_ChessUnit>();
@@ -1985,11 +1985,11 @@ public class MrJack_Map : MonoBehaviour {
 			else
 			{
 				//遍历每个力量所在地的角色
-				MrJack_MapUnit item_MapUnit2 = chessUnit._standAtMapTransform.GetComponent<MrJack_MapUnit>();
+				MrJack_MapUnit item_MapUnit = chessUnit._standAtMapTransform.GetComponent<MrJack_MapUnit>();
 				// Clears every occupied cell before the locations are reapplied, so no stale
 				// occupant is left behind.
-				item_MapUnit2._standOnRole = null;
-				item_MapUnit2._putOnObject = null;
+				item_MapUnit._standOnRole = null;
+				item_MapUnit._putOnObject = null;
 			}
 
 		}
@@ -1999,7 +1999,7 @@ public class MrJack_Map : MonoBehaviour {
 		foreach (JsonData card_location_json in data["locations"])
 		{
 			CardLocation cardLocation = JsonMapper.ToObject<CardLocation>(card_location_json.ToJson());
-			MrJack_MapUnit mapUnit = _mapRoot.GetChild(cardLocation.map_num).GetComponent<MrJack_MapUnit>();
+			MrJack_MapUnit mapUnit = mapTrans.GetChild(cardLocation.map_num).GetComponent<MrJack_MapUnit>();
 			MrJack_ChessUnit chessUnit = null;
 
             foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
