@@ -500,8 +500,7 @@ public class MrJack_Map : MonoBehaviour {
                 //获取棋盘和地图的信息
                 //棋盘部分
                 Transform myTmpChess = null;
-                Transform chessItems = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in chessItems) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 					{
@@ -539,8 +538,7 @@ public class MrJack_Map : MonoBehaviour {
             
                 //棋盘部分
                 Transform _searchRouteChess = null;
-                Transform chessTrans = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in chessTrans) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int)chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"])
 					{
@@ -585,8 +583,7 @@ public class MrJack_Map : MonoBehaviour {
             
                 //棋盘部分
                 Transform _exchangeChess = null;
-                Transform _chessTrans = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in _chessTrans) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 					{
@@ -627,8 +624,7 @@ public class MrJack_Map : MonoBehaviour {
                 
                     //初始化
                     Transform _lightGoodlayCall_Chess = null;
-                    Transform _chessTrans2 = MrJack_GameDefaultManager._chessTrans;
-                    foreach (Transform chess in _chessTrans2) 
+                    foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 					{
                         if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 						{
