@@ -601,8 +601,8 @@ public class MrJack_Map : MonoBehaviour {
                 if (MrJack_PanelMainUIController.Instance.PanelMask.activeSelf)
                 {
                     //收到他人选择角色信道，赋值到数据中，开始选择角色玩法
-                    ChessUnitKind chessUnitKind1 = (ChessUnitKind) (int) data["goodlay_call_chess"];
-                    Transform _goodlayCallChess = MrJack_GameDefaultManager._chessTrans.Find(chessUnitKind1.ToString());
+                    ChessUnitKind _goodlayCallKind = (ChessUnitKind) (int) data["goodlay_call_chess"];
+                    Transform _goodlayCallChess = MrJack_GameDefaultManager._chessTrans.Find(_goodlayCallKind.ToString());
                     MrJack_ChessUnit _goodlayCallChessUnit = _goodlayCallChess.GetComponent<MrJack_ChessUnit>();
                     _goodlayCallChessUnit.ChessClickWithData(data);
                 }
