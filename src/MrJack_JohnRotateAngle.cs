@@ -26,14 +26,14 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
 
         if (!MrJack_PanelMainUIController.Instance.PanelMask.activeSelf && !MrJack_GameDefaultManager.Instance._gullExchangeRole && !MrJack_GameDefaultManager.Instance.GoodlayCallRole)
         {
-            JsonData mJson_Android = new JsonData();
+            JsonData data = new JsonData();
 
-            mJson_Android["action"] = "john_H_Waston_rotate";
+            data["action"] = "john_H_Waston_rotate";
             // The sibling index of this button is what the room receives as the angle choice, so
             // reordering the buttons under their parent changes which direction gets sent.
-            mJson_Android["john_H_Waston_angle_index"] = transform.GetSiblingIndex();
+            data["john_H_Waston_angle_index"] = transform.GetSiblingIndex();
 
-            NetManager.Instance().netSendMsg.mrJack.SendRoomMessage(mJson_Android);
+            NetManager.Instance().netSendMsg.mrJack.SendRoomMessage(data);
         }
         // This runs whether or not a message was sent, as long as the mask is off.
         MrJack_GameDefaultManager.Instance._mapScript.CancelBtnUnable();
