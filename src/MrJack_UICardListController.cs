@@ -183,8 +183,8 @@ public class MrJack_UICardListController : MonoBehaviour
         {
             _tempJackCardObj.transform.Find("back").gameObject.SetActive(false);
             _tempJackCardObj.transform.Find("front").gameObject.SetActive(true);
-            string _kingChineseName = MrJack_GameMainLogic.ReturnChineseName(MrJack_GameDefaultManager.Instance._jackChessUnitKind);
-            _Title.text = $"杰克就是，{_kingChineseName}";
+            string _jackChineseName = MrJack_GameMainLogic.ReturnChineseName(MrJack_GameDefaultManager.Instance._jackChessUnitKind);
+            _Title.text = $"杰克就是，{_jackChineseName}";
         }
         else
         {
