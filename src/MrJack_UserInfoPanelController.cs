@@ -31,9 +31,9 @@ public class MrJack_UserInfoPanelController : MonoBehaviour
                     {
                         // The popup layer is switched on alongside the panel and switched off
                         // again by the close button.
-                        GameObject uiMain = MrJack_PanelMainUIController.Instance.AddUI(MrJack_PanelMainUIController.UILayer.L_PopupWindow, "UserInfoPanel", 10);
+                        GameObject panel = MrJack_PanelMainUIController.Instance.AddUI(MrJack_PanelMainUIController.UILayer.L_PopupWindow, "UserInfoPanel", 10);
                         MrJack_PanelMainUIController.Instance.PanelPopupWindow.SetActive(true);
-                        _instance = uiMain.GetComponent<MrJack_UserInfoPanelController>();
+                        _instance = panel.GetComponent<MrJack_UserInfoPanelController>();
                     }
                 }
             }

@@ -29,8 +29,8 @@ public class MrJack_VSPanelController : MonoBehaviour {
                 {
                     if (_instance == null)
                     {
-                        GameObject uiMain = MrJack_PanelMainUIController.Instance.AddUI(MrJack_PanelMainUIController.UILayer.L_Top, "VSPanel", 100);
-                        _instance = uiMain.GetComponent<MrJack_VSPanelController>();
+                        GameObject panel = MrJack_PanelMainUIController.Instance.AddUI(MrJack_PanelMainUIController.UILayer.L_Top, "VSPanel", 100);
+                        _instance = panel.GetComponent<MrJack_VSPanelController>();
                     }
                 }
             }
