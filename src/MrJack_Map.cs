@@ -955,9 +955,9 @@ public class MrJack_Map : MonoBehaviour {
         MrJack_GameDefaultManager.Instance.RoleChessList.Clear();
         if (_tempArray.Length == 8)
         {
-            foreach (string data1 in _tempArray) 
+            foreach (string cardId in _tempArray) 
 			{
-                MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(data1));
+                MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(cardId));
             }
             
             MrJack_UICardListController.Instance._innocentCardListScript.AddInnocentCard();
@@ -1916,9 +1916,9 @@ public class MrJack_Map : MonoBehaviour {
 			string jack_cards = (string) data["jack_cards"];
 			MrJack_GameDefaultManager.Instance.RoleChessList.Clear();
 			string[] _tempArray = jack_cards.Split(',');
-			foreach (string data1 in _tempArray)
+			foreach (string cardId in _tempArray)
 			{
-				MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(data1));
+				MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(cardId));
 			}
 
 			MrJack_UICardListController.Instance._innocentCardListScript.AddInnocentCard();
