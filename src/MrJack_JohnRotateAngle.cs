@@ -80,7 +80,7 @@ public class MrJack_JohnRotateAngle : MonoBehaviour
         foreach (Transform mapUnit in MrJack_GameDefaultManager.Instance._John_H_WastonExposeList)
         {
             MrJack_MapUnit mapUnitSc = mapUnit.GetComponent<MrJack_MapUnit>();
-            // Only Normal and Well tiles are highlighted; any other kind left in the list stays in
+            // Only Street and Well tiles are highlighted; any other kind left in the list stays in
             // it without being shown.
             if (mapUnitSc.mapUnitKind == MapUnitKind.Street || mapUnitSc.mapUnitKind == MapUnitKind.Well)
             {
