@@ -219,10 +219,10 @@ public class MrJack_UICardListController : MonoBehaviour
     /// </summary>
     void SequenceCallBack()
     {
-        Transform _showJackObj2 = transform.Find("ShowJackObj");
-        Transform _tempJackCardObj2 = _showJackObj2.Find("JackCard");
-        _tempJackCardObj2.SetParent(MrJack_GameDefaultManager.Instance._mapScript._left_bar.Find("JackCard/JackRole"), false);
-        _tempJackCardObj2.localPosition = new Vector3(0, 0, 0);
+        Transform _showJackObj = transform.Find("ShowJackObj");
+        Transform _tempJackCardObj = _showJackObj.Find("JackCard");
+        _tempJackCardObj.SetParent(MrJack_GameDefaultManager.Instance._mapScript._left_bar.Find("JackCard/JackRole"), false);
+        _tempJackCardObj.localPosition = new Vector3(0, 0, 0);
 
         //销毁大厅的显示
         Destroy(transform.Find("ShowJackObj").gameObject);
