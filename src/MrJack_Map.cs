@@ -194,7 +194,7 @@ public class MrJack_Map : MonoBehaviour {
             // message.
             if(_timenum > 0)
             {
-                Timer2();
+                CountDown();
             }
             else
             {
@@ -204,7 +204,7 @@ public class MrJack_Map : MonoBehaviour {
         }
     }
 
-    void Timer2()
+    void CountDown()
     {
         _totalTime += Time.deltaTime;
 
@@ -225,22 +225,22 @@ public class MrJack_Map : MonoBehaviour {
         if (CommonFunc.IsiPhoneX)
         {
             //左右栏目的ui面板加载重构
-            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar_x")) as GameObject;
+            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar_x"));
             left_bar.transform.SetParent(transform, false);
             left_bar.name = "Left_bar";
 
-            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar_x")) as GameObject;
+            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar_x"));
             right_bar.transform.SetParent(transform, false);
             right_bar.name = "Right_bar";
         }
         else
         {
             //左右栏目的ui面板加载重构
-            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar")) as GameObject;
+            GameObject left_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Left_bar"));
             left_bar.transform.SetParent(transform, false);
             left_bar.name = "Left_bar";
 
-            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar")) as GameObject;
+            GameObject right_bar = Instantiate(MrJack_GameResourcesManager.GetUIPrefab("Right_bar"));
             right_bar.transform.SetParent(transform, false);
             right_bar.name = "Right_bar";
         }
@@ -298,9 +298,9 @@ public class MrJack_Map : MonoBehaviour {
             else
             {
                 string action = (string)data["action"];
-                if (action == "game_end" && (int)data["overtype"] == 5)
+                if (action == "game_end" && (EndMode)(int)data["overtype"] == EndMode.GiveUp)
                 {
-                    // A game_end with overtype 5 skips the queue and is handled at once. The queue
+                    // A game_end with overtype GiveUp skips the queue and is handled at once. The queue
                     // is nulled so any pending or later queued messages are dropped.
                     _messageQueue = null;
                     GameEnd(data);
@@ -500,8 +500,7 @@ public class MrJack_Map : MonoBehaviour {
                 //获取棋盘和地图的信息
                 //棋盘部分
                 Transform myTmpChess = null;
-                Transform chessItems = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in chessItems) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 					{
@@ -539,8 +538,7 @@ public class MrJack_Map : MonoBehaviour {
             
                 //棋盘部分
                 Transform _searchRouteChess = null;
-                Transform chessTrans = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in chessTrans) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int)chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"])
 					{
@@ -585,8 +583,7 @@ public class MrJack_Map : MonoBehaviour {
             
                 //棋盘部分
                 Transform _exchangeChess = null;
-                Transform _chessTrans = MrJack_GameDefaultManager._chessTrans;
-                foreach (Transform chess in _chessTrans) 
+                foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 				{
                     if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 					{
@@ -604,8 +601,8 @@ public class MrJack_Map : MonoBehaviour {
                 if (MrJack_PanelMainUIController.Instance.PanelMask.activeSelf)
                 {
                     //收到他人选择角色信道，赋值到数据中，开始选择角色玩法
-                    ChessUnitKind chessUnitKind1 = (ChessUnitKind) (int) data["goodlay_call_chess"];
-                    Transform _goodlayCallChess = MrJack_GameDefaultManager._chessTrans.Find(chessUnitKind1.ToString());
+                    ChessUnitKind _goodlayCallKind = (ChessUnitKind) (int) data["goodlay_call_chess"];
+                    Transform _goodlayCallChess = MrJack_GameDefaultManager._chessTrans.Find(_goodlayCallKind.ToString());
                     MrJack_ChessUnit _goodlayCallChessUnit = _goodlayCallChess.GetComponent<MrJack_ChessUnit>();
                     _goodlayCallChessUnit.ChessClickWithData(data);
                 }
@@ -627,8 +624,7 @@ public class MrJack_Map : MonoBehaviour {
                 
                     //初始化
                     Transform _lightGoodlayCall_Chess = null;
-                    Transform _chessTrans2 = MrJack_GameDefaultManager._chessTrans;
-                    foreach (Transform chess in _chessTrans2) 
+                    foreach (Transform chess in MrJack_GameDefaultManager._chessTrans) 
 					{
                         if (((int) chess.GetComponent<MrJack_ChessUnit>().chessUnitKind) == (int) data["move_chess"]) 
 						{
@@ -812,11 +808,9 @@ public class MrJack_Map : MonoBehaviour {
         int round;
         day = (int) data["day"];
         MrJack_GameDefaultManager.Instance.CurrentDay = day;
-        day = (int) day;
 
         round = (int) data["round"];
         MrJack_GameDefaultManager.Instance.CurrentRound = round;
-        int round2 = (int) round;
 
         // Day 9 or later means the game has ended, so the tracker is not advanced.
         if (day >= 9)
@@ -858,10 +852,10 @@ public class MrJack_Map : MonoBehaviour {
 
         // Slot index on the round tracker: odd days use slots 0-3 and even days slots 4-7.
         // Example: day 2, round 3 gives |0-1|*4 + 3 - 1 = 6; day 3, round 1 gives 0 + 1 - 1 = 0.
-        int choose_role_num = Mathf.Abs(day % 2 - 1) * 4 + round2 - 1;
+        int choose_role_num = Mathf.Abs(day % 2 - 1) * 4 + round - 1;
         // The green icon marks whose turn it is. On odd days rounds 1 and 4 are not Jack's, and on
         // even days they are, so the XOR of (round%3==1) and (odd day) picks Jack.
-        if ((round2 % 3 == 1) ^ (day % 2 == 1))
+        if ((round % 3 == 1) ^ (day % 2 == 1))
         {
             _showRound.GetChild(choose_role_num).GetComponent<Image>().sprite = _iconJackGreen;
             // The previous slot changes from green to blue, keeping its side: Jack green becomes
@@ -961,9 +955,9 @@ public class MrJack_Map : MonoBehaviour {
         MrJack_GameDefaultManager.Instance.RoleChessList.Clear();
         if (_tempArray.Length == 8)
         {
-            foreach (string data1 in _tempArray) 
+            foreach (string cardId in _tempArray) 
 			{
-                MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(data1));
+                MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(cardId));
             }
             
             MrJack_UICardListController.Instance._innocentCardListScript.AddInnocentCard();
@@ -1181,13 +1175,12 @@ public class MrJack_Map : MonoBehaviour {
     private void RemoveChessOnMapUnit(GameObject obj, TweenCallback callback)
     {
         //删除chue
-        Transform child = MrJack_GameDefaultManager._mapTrans;
-        foreach (Transform item in child)
+        foreach (Transform item in MrJack_GameDefaultManager._mapTrans)
         {
-            MrJack_MapUnit item_MapUnit1 = item.GetComponent<MrJack_MapUnit>();
-            if (item_MapUnit1._putOnObject == obj)
+            MrJack_MapUnit item_MapUnit = item.GetComponent<MrJack_MapUnit>();
+            if (item_MapUnit._putOnObject == obj)
             {
-                item_MapUnit1._putOnObject = null;
+                item_MapUnit._putOnObject = null;
 
                 // Moved to last sibling so that it draws above the other pieces while it flies to
                 // the map centre.
@@ -1594,7 +1587,7 @@ public class MrJack_Map : MonoBehaviour {
 
     public void AddCardToRightBar(string cardName, int rightBarCardNum)
     {
-        GameObject tmp = Instantiate(MrJack_GameResourcesManager.GetRoundCardPrefab(cardName)) as GameObject;
+        GameObject tmp = Instantiate(MrJack_GameResourcesManager.GetRoundCardPrefab(cardName));
         tmp.transform.SetParent(_roundCardRightBar, false);
         tmp.transform.position = _roundBg.GetChild(rightBarCardNum).position;
         tmp.name = cardName;
@@ -1729,7 +1722,7 @@ public class MrJack_Map : MonoBehaviour {
         if (data["jack_choose_card"].GetJsonType() == JsonType.Int)
 		{
 			MrJack_GameDefaultManager.Instance._jackChessUnitKind = (ChessUnitKind) ((int) data["jack_choose_card"]);
-			GameObject child = Instantiate(MrJack_GameResourcesManager.GetInnocentCardPrefab(MrJack_GameDefaultManager.Instance._jackChessUnitKind.ToString())) as GameObject;
+			GameObject child = Instantiate(MrJack_GameResourcesManager.GetInnocentCardPrefab(MrJack_GameDefaultManager.Instance._jackChessUnitKind.ToString()));
 			child.name = "JackCard";
 			child.transform.SetParent(_left_bar.Find("JackCard/JackRole"), false);
 			child.transform.localPosition = new Vector3((float) 0.0, (float) 0.0, (float) 0.0);
@@ -1923,9 +1916,9 @@ public class MrJack_Map : MonoBehaviour {
 			string jack_cards = (string) data["jack_cards"];
 			MrJack_GameDefaultManager.Instance.RoleChessList.Clear();
 			string[] _tempArray = jack_cards.Split(',');
-			foreach (string data1 in _tempArray)
+			foreach (string cardId in _tempArray)
 			{
-				MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(data1));
+				MrJack_GameDefaultManager.Instance.RoleChessList.Add((ChessUnitKind) int.Parse(cardId));
 			}
 
 			MrJack_UICardListController.Instance._innocentCardListScript.AddInnocentCard();
@@ -1972,7 +1965,7 @@ public class MrJack_Map : MonoBehaviour {
 
 		//chess
 		//全玩家遍历地图
-		Transform _mapRoot = MrJack_GameDefaultManager._mapTrans;
+		Transform mapTrans = MrJack_GameDefaultManager._mapTrans;
         foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
         {
             MrJack_ChessUnit chessUnit = chess.GetComponent<MrJack_ChessUnit>();
@@ -1988,11 +1981,11 @@ public class MrJack_Map : MonoBehaviour {
 			else
 			{
 				//遍历每个力量所在地的角色
-				MrJack_MapUnit item_MapUnit2 = chessUnit._standAtMapTransform.GetComponent<MrJack_MapUnit>();
+				MrJack_MapUnit item_MapUnit = chessUnit._standAtMapTransform.GetComponent<MrJack_MapUnit>();
 				// Clears every occupied cell before the locations are reapplied, so no stale
 				// occupant is left behind.
-				item_MapUnit2._standOnRole = null;
-				item_MapUnit2._putOnObject = null;
+				item_MapUnit._standOnRole = null;
+				item_MapUnit._putOnObject = null;
 			}
 
 		}
@@ -2002,7 +1995,7 @@ public class MrJack_Map : MonoBehaviour {
 		foreach (JsonData card_location_json in data["locations"])
 		{
 			CardLocation cardLocation = JsonMapper.ToObject<CardLocation>(card_location_json.ToJson());
-			MrJack_MapUnit mapUnit = _mapRoot.GetChild(cardLocation.map_num).GetComponent<MrJack_MapUnit>();
+			MrJack_MapUnit mapUnit = mapTrans.GetChild(cardLocation.map_num).GetComponent<MrJack_MapUnit>();
 			MrJack_ChessUnit chessUnit = null;
 
             foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
@@ -2049,18 +2042,18 @@ public class MrJack_Map : MonoBehaviour {
 					chessUnit.chessUnitXYZ = mapUnit.mapUnitXYZ;
 					chessUnit._standAtMapTransform = mapUnit.transform;
 					break;
-				// Boards are restored on the holder's existing object. Ids 19 and 20 are shown at
-				// full opacity, and 21 only changes kind.
+				// Boards are restored on the holder's existing object. Boards A and B are shown at
+				// full opacity, and the empty board only changes kind.
 				case MapUnitKind.PoliceBoardHolder:
 					switch (cardLocation.chess_num)
 					{
-						case 19:
-						case 20:
+						case (int) ChessUnitKind.PoliceBoardA:
+						case (int) ChessUnitKind.PoliceBoardB:
 							mapUnit._putOnObject.GetComponent<MrJack_ChessUnit>().chessUnitKind = (ChessUnitKind) cardLocation.chess_num;
 							mapUnit._putOnObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);
 							mapUnit._putOnObject.gameObject.SetActive(true);
 							break;
-						case 21:
+						case (int) ChessUnitKind.PoliceBoardEmpty:
 							mapUnit._putOnObject.GetComponent<MrJack_ChessUnit>().chessUnitKind = (ChessUnitKind) cardLocation.chess_num;
 							break;
 					}
@@ -2291,7 +2284,7 @@ public class MrJack_Map : MonoBehaviour {
 
 				foreach (Transform chess in MrJack_GameDefaultManager._chessTrans)
 				{
-					if ((chess.GetComponent<MrJack_ChessUnit>().chessUnitKind == (ChessUnitKind) chess_Kind_InServer))
+					if ((chess.GetComponent<MrJack_ChessUnit>().chessUnitKind == chess_Kind_InServer))
 					{
 						myTmpChess = chess;
 						break;
